@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Progress callback receiving the DTask.
+/// </summary>
+public delegate void DownloadAllProgress(DTask www);

@@ -1,0 +1,22 @@
+using System;
+
+namespace elnovik
+{
+    public class AccountHead : cslib.Account
+    {
+        public DateTime logoffTime;
+        public Account.AccountState accountState;
+        /// <summary>
+        /// Starts as an empty string rather than null, like nickname.
+        /// </summary>
+        public String name = "";
+        public String nickname = "";
+
+        /// <summary>
+        /// The id is passed straight to the base account.
+        /// </summary>
+        public AccountHead(uint _id)
+            : base(_id)
+        { }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using cslib;
+
+
+namespace elnovik.excel
+{
+    public class HeroStar : ExcelItem
+    {
+        public int collectNum
+        {
+            get;
+            private set;
+        }
+        public override bool FillData(Queue<string> data)
+        {
+            // One integer cell; a non-numeric cell throws rather than returning false.
+            if (data.Count != 1)
+                return false;
+
+            //{{AUTO-GEN-EXCEL - do not remove this line
+            collectNum = Convert.ToInt32(data.Dequeue());
+            return true;
+        }
+    }
+}
