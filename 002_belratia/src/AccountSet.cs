@@ -56,46 +56,46 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
     public void RegistResponse(Client thiz)
     {
         var response = thiz.response;
-        response[OperationCode.S2C.APPOINT_ACCOUNT].Event += Response_AppointAccount;
-        response[OperationCode.S2C.ACCOUNT].Event += Response_Account;
-        response[OperationCode.S2C.GARRISON].Event += Response_Garrison;
-        response[OperationCode.S2C.BUILDING].Event += Response_Building;
-        response[OperationCode.S2C.HERO].Event += Response_Hero;
-        response[OperationCode.S2C.MATERIAL].Event += Response_Material;
-        response[OperationCode.S2C.MISSION].Event += Response_Mission;
-        response[OperationCode.S2C.MARCH].Event += Response_March;
-        response[OperationCode.S2C.EQUIP].Event += Response_Equip;
-        response[OperationCode.S2C.TUTORIAL].Event += Response_Tutorial;
-        response[OperationCode.S2C.ATTENTION].Event += Response_Attention;
-        response[OperationCode.S2C.MAIL].Event += Response_Mail;
-        response[OperationCode.S2C.DEFENSE].Event += Response_Defense;
-        response[OperationCode.S2C.TIMER].Event += Response_Timer;
-        response[OperationCode.S2C.COMPETITION].Event += Response_Competition;
-        response[OperationCode.S2C.SELECT_CAMP].Event += Response_SelectCamp;
-        response[OperationCode.S2C.SKILL].Event += Response_Skill;
+        response[OperationCode.S2C.appointAccount].Event += Response_AppointAccount;
+        response[OperationCode.S2C.account].Event += Response_Account;
+        response[OperationCode.S2C.garrison].Event += Response_Garrison;
+        response[OperationCode.S2C.building].Event += Response_Building;
+        response[OperationCode.S2C.hero].Event += Response_Hero;
+        response[OperationCode.S2C.material].Event += Response_Material;
+        response[OperationCode.S2C.mission].Event += Response_Mission;
+        response[OperationCode.S2C.march].Event += Response_March;
+        response[OperationCode.S2C.equip].Event += Response_Equip;
+        response[OperationCode.S2C.tutorial].Event += Response_Tutorial;
+        response[OperationCode.S2C.attention].Event += Response_Attention;
+        response[OperationCode.S2C.mail].Event += Response_Mail;
+        response[OperationCode.S2C.defense].Event += Response_Defense;
+        response[OperationCode.S2C.timer].Event += Response_Timer;
+        response[OperationCode.S2C.competition].Event += Response_Competition;
+        response[OperationCode.S2C.selectCamp].Event += Response_SelectCamp;
+        response[OperationCode.S2C.skill].Event += Response_Skill;
         // Handlers bound to thiz's sub-objects are tied to those instances. Unregistering only
         // removes them if thiz still holds the same objects.
-        response[OperationCode.S2C.BATTLE].Event += thiz.gsBattle.Response_Battle;
-        response[OperationCode.S2C.DOMAIN].Event += thiz.gsDomain.Response_Domain;
-        response[OperationCode.S2C.ACCOUNT_HEAD_LIST].Event += thiz.gsLogin.Response_AccountHeadList;
-        response[OperationCode.S2C.SERVER_TIME].Event += thiz.gsManor.Response_ServerTime;
-        response[OperationCode.S2C.SUPPLIES].Event += thiz.gsManor.Response_Supplies;
-        response[OperationCode.S2C.ADD_SOLDIER].Event += thiz.gsManor.Response_AddSoldier;
-        response[OperationCode.S2C.PLANT_HARVEST].Event += thiz.gsManor.Response_PlantHavest;
-        response[OperationCode.S2C.FACTORY_HARVEST].Event += thiz.gsManor.Response_FactoryHavest;
-        response[OperationCode.S2C.ORANEANCE_HARVEST].Event += thiz.gsManor.Response_OraneanceHavest;
-        response[OperationCode.S2C.MISSION_TEMP].Event += thiz.gsMission.Response_Mission;
-        response[OperationCode.S2C.RANDOMWAR].Event += thiz.gsRandomWar.Response_RandomWar;
-        response[OperationCode.S2C.FEEDBACK].Event += Response_FeedBack;
-        response[OperationCode.S2C.PRACTICE].Event += thiz.gsPractice.Response_ChallengeHero;
-        response[OperationCode.S2C.AFFAIR].Event += Response_Affair;
-        response[OperationCode.S2C.AFFAIR_CLEAR].Event += Response_AffairClear;
-        response[OperationCode.S2C.FACILITY].Event += thiz.gsManor.Response_TrainingPlace;
-        response[OperationCode.S2C.SCIENCE].Event += Response_Science;
-        response[OperationCode.S2C.ACCOUNT_QUERY_REPAIRTIME].Event += Response_AccountQueryRepair;
-        response[OperationCode.S2C.MATERIAL_BOX].Event += UIMessage.instance.ShowMaterialBox;
-        response[OperationCode.S2C.SHOW_HANDBOOK].Event += UIMessage.instance.ShowHandBook;
-        response[OperationCode.S2C.MAKE_UP].Event += UIMessage.instance.Response_MakeUp;
+        response[OperationCode.S2C.battle].Event += thiz.gsBattle.Response_Battle;
+        response[OperationCode.S2C.domain].Event += thiz.gsDomain.Response_Domain;
+        response[OperationCode.S2C.accountHeadList].Event += thiz.gsLogin.Response_AccountHeadList;
+        response[OperationCode.S2C.serverTime].Event += thiz.gsManor.Response_ServerTime;
+        response[OperationCode.S2C.supplies].Event += thiz.gsManor.Response_Supplies;
+        response[OperationCode.S2C.addsoldier].Event += thiz.gsManor.Response_AddSoldier;
+        response[OperationCode.S2C.plantHavest].Event += thiz.gsManor.Response_PlantHavest;
+        response[OperationCode.S2C.factoryHavest].Event += thiz.gsManor.Response_FactoryHavest;
+        response[OperationCode.S2C.orandanceHavest].Event += thiz.gsManor.Response_OraneanceHavest;
+        response[OperationCode.S2C.missionOperate].Event += thiz.gsMission.Response_Mission;
+        response[OperationCode.S2C.randomWar].Event += thiz.gsRandomWar.Response_RandomWar;
+        response[OperationCode.S2C.feedback].Event += Response_FeedBack;
+        response[OperationCode.S2C.challengeHero].Event += thiz.gsPractice.Response_ChallengeHero;
+        response[OperationCode.S2C.affair].Event += Response_Affair;
+        response[OperationCode.S2C.affairClear].Event += Response_AffairClear;
+        response[OperationCode.S2C.trainingPlace].Event += thiz.gsManor.Response_TrainingPlace;
+        response[OperationCode.S2C.science].Event += Response_Science;
+        response[OperationCode.S2C.accountQueryRepair].Event += Response_AccountQueryRepair;
+        response[OperationCode.S2C.openBox].Event += UIMessage.instance.ShowMaterialBox;
+        response[OperationCode.S2C.handBook].Event += UIMessage.instance.ShowHandBook;
+        response[OperationCode.S2C.makeUp].Event += UIMessage.instance.Response_MakeUp;
     }
     /// <summary>
     /// Must mirror RegistResponse line for line. Removing a handler that was never added is a no-op
@@ -104,44 +104,44 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
     public void UnRegistResponse(Client thiz)
     {
         var response = thiz.response;
-        response[OperationCode.S2C.APPOINT_ACCOUNT].Event -= Response_AppointAccount;
-        response[OperationCode.S2C.ACCOUNT].Event -= Response_Account;
-        response[OperationCode.S2C.GARRISON].Event -= Response_Garrison;
-        response[OperationCode.S2C.BUILDING].Event -= Response_Building;
-        response[OperationCode.S2C.HERO].Event -= Response_Hero;
-        response[OperationCode.S2C.MATERIAL].Event -= Response_Material;
-        response[OperationCode.S2C.MISSION].Event -= Response_Mission;
-        response[OperationCode.S2C.MARCH].Event -= Response_March;
-        response[OperationCode.S2C.EQUIP].Event -= Response_Equip;
-        response[OperationCode.S2C.TUTORIAL].Event -= Response_Tutorial;
-        response[OperationCode.S2C.ATTENTION].Event -= Response_Attention;
-        response[OperationCode.S2C.MAIL].Event -= Response_Mail;
-        response[OperationCode.S2C.DEFENSE].Event -= Response_Defense;
-        response[OperationCode.S2C.TIMER].Event -= Response_Timer;
-        response[OperationCode.S2C.COMPETITION].Event -= Response_Competition;
-        response[OperationCode.S2C.SELECT_CAMP].Event -= Response_SelectCamp;
-        response[OperationCode.S2C.SKILL].Event -= Response_Skill;
-        response[OperationCode.S2C.BATTLE].Event -= thiz.gsBattle.Response_Battle;
-        response[OperationCode.S2C.DOMAIN].Event -= thiz.gsDomain.Response_Domain;
-        response[OperationCode.S2C.ACCOUNT_HEAD_LIST].Event -= thiz.gsLogin.Response_AccountHeadList;
-        response[OperationCode.S2C.SERVER_TIME].Event -= thiz.gsManor.Response_ServerTime;
-        response[OperationCode.S2C.SUPPLIES].Event -= thiz.gsManor.Response_Supplies;
-        response[OperationCode.S2C.ADD_SOLDIER].Event -= thiz.gsManor.Response_AddSoldier;
-        response[OperationCode.S2C.PLANT_HARVEST].Event -= thiz.gsManor.Response_PlantHavest;
-        response[OperationCode.S2C.FACTORY_HARVEST].Event -= thiz.gsManor.Response_FactoryHavest;
-        response[OperationCode.S2C.ORANEANCE_HARVEST].Event -= thiz.gsManor.Response_OraneanceHavest;
-        response[OperationCode.S2C.MISSION_TEMP].Event -= thiz.gsMission.Response_Mission;
-        response[OperationCode.S2C.RANDOMWAR].Event -= thiz.gsRandomWar.Response_RandomWar;
-        response[OperationCode.S2C.FEEDBACK].Event -= Response_FeedBack;
-        response[OperationCode.S2C.PRACTICE].Event -= thiz.gsPractice.Response_ChallengeHero;
-        response[OperationCode.S2C.AFFAIR].Event -= Response_Affair;
-        response[OperationCode.S2C.AFFAIR_CLEAR].Event -= Response_AffairClear;
-        response[OperationCode.S2C.FACILITY].Event -= thiz.gsManor.Response_TrainingPlace;
-        response[OperationCode.S2C.SCIENCE].Event -= Response_Science;
-        response[OperationCode.S2C.ACCOUNT_QUERY_REPAIRTIME].Event -= Response_AccountQueryRepair;
-        response[OperationCode.S2C.MATERIAL_BOX].Event -= UIMessage.instance.ShowMaterialBox;
-        response[OperationCode.S2C.SHOW_HANDBOOK].Event -= UIMessage.instance.ShowHandBook;
-        response[OperationCode.S2C.MAKE_UP].Event -= UIMessage.instance.Response_MakeUp;
+        response[OperationCode.S2C.appointAccount].Event -= Response_AppointAccount;
+        response[OperationCode.S2C.account].Event -= Response_Account;
+        response[OperationCode.S2C.garrison].Event -= Response_Garrison;
+        response[OperationCode.S2C.building].Event -= Response_Building;
+        response[OperationCode.S2C.hero].Event -= Response_Hero;
+        response[OperationCode.S2C.material].Event -= Response_Material;
+        response[OperationCode.S2C.mission].Event -= Response_Mission;
+        response[OperationCode.S2C.march].Event -= Response_March;
+        response[OperationCode.S2C.equip].Event -= Response_Equip;
+        response[OperationCode.S2C.tutorial].Event -= Response_Tutorial;
+        response[OperationCode.S2C.attention].Event -= Response_Attention;
+        response[OperationCode.S2C.mail].Event -= Response_Mail;
+        response[OperationCode.S2C.defense].Event -= Response_Defense;
+        response[OperationCode.S2C.timer].Event -= Response_Timer;
+        response[OperationCode.S2C.competition].Event -= Response_Competition;
+        response[OperationCode.S2C.selectCamp].Event -= Response_SelectCamp;
+        response[OperationCode.S2C.skill].Event -= Response_Skill;
+        response[OperationCode.S2C.battle].Event -= thiz.gsBattle.Response_Battle;
+        response[OperationCode.S2C.domain].Event -= thiz.gsDomain.Response_Domain;
+        response[OperationCode.S2C.accountHeadList].Event -= thiz.gsLogin.Response_AccountHeadList;
+        response[OperationCode.S2C.serverTime].Event -= thiz.gsManor.Response_ServerTime;
+        response[OperationCode.S2C.supplies].Event -= thiz.gsManor.Response_Supplies;
+        response[OperationCode.S2C.addsoldier].Event -= thiz.gsManor.Response_AddSoldier;
+        response[OperationCode.S2C.plantHavest].Event -= thiz.gsManor.Response_PlantHavest;
+        response[OperationCode.S2C.factoryHavest].Event -= thiz.gsManor.Response_FactoryHavest;
+        response[OperationCode.S2C.orandanceHavest].Event -= thiz.gsManor.Response_OraneanceHavest;
+        response[OperationCode.S2C.missionOperate].Event -= thiz.gsMission.Response_Mission;
+        response[OperationCode.S2C.randomWar].Event -= thiz.gsRandomWar.Response_RandomWar;
+        response[OperationCode.S2C.feedback].Event -= Response_FeedBack;
+        response[OperationCode.S2C.challengeHero].Event -= thiz.gsPractice.Response_ChallengeHero;
+        response[OperationCode.S2C.affair].Event -= Response_Affair;
+        response[OperationCode.S2C.affairClear].Event -= Response_AffairClear;
+        response[OperationCode.S2C.trainingPlace].Event -= thiz.gsManor.Response_TrainingPlace;
+        response[OperationCode.S2C.science].Event -= Response_Science;
+        response[OperationCode.S2C.accountQueryRepair].Event -= Response_AccountQueryRepair;
+        response[OperationCode.S2C.openBox].Event -= UIMessage.instance.ShowMaterialBox;
+        response[OperationCode.S2C.handBook].Event -= UIMessage.instance.ShowHandBook;
+        response[OperationCode.S2C.makeUp].Event -= UIMessage.instance.Response_MakeUp;
     }
 
     /// <summary>
@@ -205,7 +205,7 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
         {
             // Reuses the garrison at this location if one exists. Otherwise it registers a new one
             // before filling, so the receive event always finds it in place.
-            case OperationCode.S2CGarrison.Add:
+            case OperationCode.S2CGarrison.sync:
                 {
                     ClientGarrison garrison = null;
                     if (account.garrisonsClone.ContainsKey(location))
@@ -222,7 +222,7 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
                     break;
                 }
             // Removal raises no receive event, and unknown modes are ignored.
-            case OperationCode.S2CGarrison.Remove:
+            case OperationCode.S2CGarrison.remove:
                 account.RemoveGarrison(location);
                 break;
             default:
@@ -243,14 +243,14 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
     }
     void Response_Hero(Dictionary<byte, object> parameters)
     {
-        var id = (uint)(int)parameters[(byte)OperationCode.S2CAccount.Account];
+        var id = (uint)(int)parameters[(byte)elnovik.Hero.SyncKey.account];
         var account = Find(id);
         if (account == null) return;
 
-        var heroId = parameters[(byte)OperationCode.S2CHero.HeroId] as string;
+        var heroId = parameters[(byte)elnovik.Hero.SyncKey.id] as string;
         // Presence of the Delete key alone means deletion, whatever its value. Deleting a hero
         // that isn't known does nothing.
-        if (parameters.ContainsKey((byte)OperationCode.S2CHero.Delete))
+        if (parameters.ContainsKey((byte)elnovik.Hero.SyncKey.del))
         {
             var hero = account.FindHero(heroId);
             if (hero != null)
@@ -317,16 +317,16 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
     }
     void Response_Equip(Dictionary<byte, object> parameters)
     {
-        var id = (uint)(int)parameters[(byte)OperationCode.S2CEquip.Account];
+        var id = (uint)(int)parameters[(byte)Equip.SyncKey.account];
         var account = Find(id);
         if (account == null) return;
 
-        var heroId = parameters[(byte)OperationCode.S2CEquip.HeroId] as string;
+        var heroId = parameters[(byte)Equip.SyncKey.hero] as string;
         var hero = account.FindHero(heroId) as ClientHero;
         // Equipment for a hero this client doesn't know is ignored.
         if (hero == null) return;
 
-        var type = (Equip.Type)(int)parameters[(byte)OperationCode.S2CEquip.EquipType];
+        var type = (Equip.Type)(int)parameters[(byte)Equip.SyncKey.type];
         hero.FillEquipTree(type, parameters);
     }
     void Response_Tutorial(Dictionary<byte, object> parameters)
@@ -359,7 +359,7 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
                     account.RemoveAttention(attentionUserId);
                 }
                 break;
-            case OperationCode.S2CAttention.SyncEvent:
+            case OperationCode.S2CAttention.FoundList:
                 {
                     int aeventType = (int)parameters[(byte)OperationCode.S2CAttention.AttentionEventType];
                     var attentions = new List<uint>();
@@ -386,7 +386,7 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
                     account.RemoveFans(attentionUserId);
                 }
                 break;
-            case OperationCode.S2CAttention.HelpAttack:
+            case OperationCode.S2CAttention.Assist:
                 {
                     // 自己攻击了他人，减助攻次数
                     var attentionUserId = (uint)(int)parameters[(byte)OperationCode.S2CAttention.AttentionUser];
@@ -410,13 +410,13 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
         // unknown modes are dropped.
         switch (mode)
         {
-            case OperationCode.S2CMail.MailCounts:
+            case OperationCode.S2CMail.count:
                 MailHelper.Instance.OnReceiveMailCounts(parameters);
                 break;
-            case OperationCode.S2CMail.Mail:
+            case OperationCode.S2CMail.content:
                 MailHelper.Instance.OnReceiveMail(parameters);
                 break;
-            case OperationCode.S2CMail.RequestResult:
+            case OperationCode.S2CMail.requestResult:
                 MailHelper.Instance.OnRequestResult(parameters);
                 break;
             default:
@@ -484,7 +484,7 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
         OperationCode.S2CSkill opcode = (OperationCode.S2CSkill)(int)parameters[(byte)OperationCode.S2CSkill.Code];
         switch (opcode)
         {
-            case OperationCode.S2CSkill.Tree:
+            case OperationCode.S2CSkill.sync:
                 {
                     uint accountID = (uint)(int)parameters[(byte)(OperationCode.S2CSkill.AccountID)];
                     ClientAccount account = AccountSet.Instance.Find(accountID);
@@ -497,16 +497,16 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
                     hero.FillSkillTree(parameters);
                 }
                 break;
-            case OperationCode.S2CSkill.OpenSkillSlot:
+            case OperationCode.S2CSkill.operateResult:
                 {
                     // The SkillSlot key carries the result code. Other codes show nothing.
                     OperationCode.SkillResult result = (OperationCode.SkillResult)(int)parameters[(byte)OperationCode.S2CSkill.SkillSlot];
                     switch (result)
                     {
-                        case OperationCode.SkillResult.Failed:
+                        case OperationCode.SkillResult.slotFailed:
                             UIMessage.instance.SendMes(UITextLib.Text("ui_skill_slot_open_failed"));
                             break;
-                        case OperationCode.SkillResult.Success:
+                        case OperationCode.SkillResult.slotSuccess:
                             UIMessage.instance.SendMes(UITextLib.Text("ui_skill_slot_open_success"));
                             break;
                         default:
@@ -530,7 +530,7 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
         int count = parameters.Count;
         switch (type)
         {
-            case FeedBack.FeedBackType.OnScreen:
+            case FeedBack.FeedBackType.EFBT_TIPS:
                 {
                     string str = string.Format("{0}", UITextLib.Text(text));
                     // Each remaining key is applied in its own string.Format pass, and each pass
@@ -545,7 +545,7 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
                     UIMessage.instance.SendMes(str);
                 }
                 break;
-            case FeedBack.FeedBackType.PropertyHUD:
+            case FeedBack.FeedBackType.EFBT_ICO:
                 {
                     // Key 2 holds the value. The text is passed on as received, without a
                     // UITextLib lookup.
@@ -554,7 +554,7 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
                 }
 
                 break;
-            case FeedBack.FeedBackType.Chat:
+            case FeedBack.FeedBackType.EFBT_CHAT:
                 {
                     string sender = (string)parameters[i++];
                     UIMissionChat chat = UIManager.instance.winMissionChat;

@@ -131,7 +131,7 @@ public class BuildingControler : MonoBehaviour
                 case Building.Type.CENTER:
                     // The center window only opens when viewing your own town. In other modes a
                     // center click still returns here.
-                    if (Client.instance.watchMode == WatchMode.Self)
+                    if (Client.instance.watchMode == WatchMode.none)
                     {
                         scene_main.winCenter.buildPosID = thisBuilding.position;
                         scene_main.winCenter.Open();
@@ -201,8 +201,8 @@ public class BuildingControler : MonoBehaviour
 
             // In attack or challenge viewing, a building is never selected and its menu never
             // opens.
-            if (Client.instance.watchMode == WatchMode.Attack
-                || Client.instance.watchMode == WatchMode.Challenge)
+            if (Client.instance.watchMode == WatchMode.prey
+                || Client.instance.watchMode == WatchMode.prey)
                 return;
 
             mCurSelected = thisBuilding;
@@ -225,7 +225,7 @@ public class BuildingControler : MonoBehaviour
     {
         // In challenge mode each collection counts against a limit. This returns false with a
         // prompt once preyTimes reaches the garrison's hero count.
-        if (Client.instance.watchMode == WatchMode.Challenge)
+        if (Client.instance.watchMode == WatchMode.prey)
         {
             var self = AccountSet.Instance.self;
             if (self.preyTimes >= AccountSet.Instance.self.encounterGarrison.heroNum)
@@ -280,7 +280,7 @@ public class BuildingControler : MonoBehaviour
                 thisBuilding.winState.showType = UIBuildingStateWindow.ShowType.ShowState;
                 break;
             case Building.State.HARVEST:
-                if (Client.instance.watchMode == WatchMode.Challenge)
+                if (Client.instance.watchMode == WatchMode.prey)
                 {
                     //战败了，但没强占资源点，没有被侵略，则资源点依旧处于开放状态
                     if (thisBuilding.robNum == 0)

@@ -124,7 +124,7 @@ public class ButtonEvent : MonoBehaviour
                 break;
 
             case EventOnClick.backToMain:
-                Client.instance.RequestChangeState(GameState.Type.main);
+                Client.instance.RequestChangeState(GameState.Type.manor);
                 break;
 
             case EventOnClick.GoToLevel:
@@ -133,7 +133,7 @@ public class ButtonEvent : MonoBehaviour
                 needLevel = elnovik.excel._ExcelSet.Instance.tutorKey.Items["battle"].level;
                 if(self.level >= needLevel)
 				{
-					Client.instance.RequestChangeState(GameState.Type.battleMissionList);
+					Client.instance.RequestChangeState(GameState.Type.mission);
 				}
                 else
                 {
@@ -145,7 +145,7 @@ public class ButtonEvent : MonoBehaviour
                 needLevel = elnovik.excel._ExcelSet.Instance.tutorKey.Items["randomwar"].level;
                 if (self.level >= needLevel)
 				{
-					Client.instance.RequestChangeState(GameState.Type.world);
+					Client.instance.RequestChangeState(GameState.Type.randomWar);
 				}
                 else
                 {

@@ -1,4 +1,3 @@
-using it_sharp;
 using UnityEngine;
 
 /// <summary>

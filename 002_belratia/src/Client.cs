@@ -74,7 +74,7 @@ public class Client : PhotonClient
 	public GsSchool gsSchool { get { return stateDriver.Get((int)elnovik.GameState.Type.school) as GsSchool; } }
 	public GsRandomWar gsRandomWar { get { return stateDriver.Get((int)elnovik.GameState.Type.randomWar) as GsRandomWar; } }
 	public GsPractice gsPractice { get { return stateDriver.Get((int)elnovik.GameState.Type.practice) as GsPractice; } }
-	public GsPVP gsPVP { get { return stateDriver.Get((int)elnovik.GameState.Type.PVP) as GsPVP; } }
+	public GsPVP gsPVP { get { return stateDriver.Get((int)elnovik.GameState.Type.pvp) as GsPVP; } }
 
 	public bool backgroudService
 	{
@@ -113,7 +113,7 @@ public class Client : PhotonClient
 	{
 		DontDestroyOnLoad(transform.gameObject);
 
-		stateDriver.Set((int)elnovik.GameState.Type.invalid, null);
+		stateDriver.Set((int)elnovik.GameState.Type.none, null);
 		stateDriver.Set((int)elnovik.GameState.Type.login, new GsLogin());
 		stateDriver.Set((int)elnovik.GameState.Type.roleSelect, new GsRoleSelect());
 		stateDriver.Set((int)elnovik.GameState.Type.manor, new GsManor());
@@ -124,10 +124,10 @@ public class Client : PhotonClient
 		stateDriver.Set((int)elnovik.GameState.Type.school, new GsSchool());
 		stateDriver.Set((int)elnovik.GameState.Type.randomWar, new GsRandomWar());
 		stateDriver.Set((int)elnovik.GameState.Type.practice, new GsPractice());
-		stateDriver.Set((int)elnovik.GameState.Type.PVP, new GsPVP());
+		stateDriver.Set((int)elnovik.GameState.Type.pvp, new GsPVP());
 		// Every state object is registered before the first switch, and the driver starts in
 		// invalid, which has no state object.
-		stateDriver.Switch((int) elnovik.GameState.Type.invalid);
+		stateDriver.Switch((int) elnovik.GameState.Type.none);
 
 		RegistCustomTypes();
 
@@ -160,7 +160,7 @@ public class Client : PhotonClient
 			{
 			Dictionary<byte, object> parameters = new Dictionary<byte, object>();
 			parameters[(byte)0] = pauseStatus;
-			instance.SendRequest((byte)elnovik.OperationCode.C2S.Humble, parameters);		
+			instance.SendRequest((byte)elnovik.OperationCode.C2S.gamePause, parameters);		
 		}
 	}
 
@@ -264,11 +264,11 @@ public class Client : PhotonClient
 
 		switch (watchMode)
 		{
-		case elnovik.WatchMode.team:
-		case elnovik.WatchMode.panoramic:
+		case elnovik.WatchMode.friend:
+		case elnovik.WatchMode.none:
 			EnterManor();
 			break;
-		case elnovik.WatchMode.practice:
+		case elnovik.WatchMode.prey:
 			RequestChangeState(elnovik.GameState.Type.randomWar);
 			break;
 		}
@@ -480,7 +480,7 @@ public class Client : PhotonClient
 		gsLogin.gcUserNumId = null;
 
 		// Going through invalid first leaves the current state before login is entered again.
-		ChangeState(elnovik.GameState.Type.invalid);
+		ChangeState(elnovik.GameState.Type.none);
 		ChangeState(elnovik.GameState.Type.login);
 	}
 
@@ -552,7 +552,7 @@ public class Client : PhotonClient
 
 		Dictionary<byte, object> parameters = new Dictionary<byte, object>();
 		parameters[(byte)0] = (int)type;
-		SendRequest((byte)elnovik.OperationCode.C2S.GameState, parameters);
+		SendRequest((byte)elnovik.OperationCode.C2S.gameState, parameters);
 	}
 
 	/// <summary>
@@ -565,7 +565,7 @@ public class Client : PhotonClient
 		// Unchecked cast keeps the bits; for example 4294967295 is sent as -1.
 		int i_accountID = (int)accountID;
         parameters[(byte)0] = i_accountID;
-        instance.SendRequest((byte)elnovik.OperationCode.C2S.Visit, parameters);
+        instance.SendRequest((byte)elnovik.OperationCode.C2S.visit, parameters);
     }
 
 	public event LogoutEventHandler logoutEvent;
@@ -577,7 +577,7 @@ public class Client : PhotonClient
     public void RequestLogout()
     {
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-        SendRequest((byte)elnovik.OperationCode.C2S.Logout, parameters);
+        SendRequest((byte)elnovik.OperationCode.C2S.logout, parameters);
         // The event fires right after the request is handed to SendRequest, even when it is only
         // queued.
         if(logoutEvent != null)
@@ -596,7 +596,7 @@ public class Client : PhotonClient
 
 		// The join request skips the offline queue; if it cannot be sent the connection is dropped
 		// instead.
-		if (!Peer.OpCustom((byte)elnovik.OperationCode.C2S.JoinGame, args, true))
+		if (!Peer.OpCustom((byte)elnovik.OperationCode.C2S.join, args, true))
 		{
 			Peer.Disconnect();
 		}
@@ -607,18 +607,18 @@ public class Client : PhotonClient
 	public void RequestAttention(string nickname)
 	{
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-        parameters[(byte)0] = elnovik.OperationCode.C2SAttention.ByName;
+        parameters[(byte)0] = elnovik.OperationCode.C2SAttention.Find;
         parameters[(byte)1] = nickname;
-        instance.SendRequest((byte)elnovik.OperationCode.C2S.Attention, parameters);
+        instance.SendRequest((byte)elnovik.OperationCode.C2S.friend, parameters);
 	}
 
 	public void RequestAppointRandomWar(uint accountID)
     {
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-        parameters[(byte)0] = elnovik.OperationCode.C2SRandomWar.Apopint;
+        parameters[(byte)0] = elnovik.OperationCode.C2SRandomWar.Appoint;
 		int i_accountID = (int)accountID;
         parameters[(byte)1] = i_accountID;
-        instance.SendRequest((byte)elnovik.OperationCode.C2S.RandomWar, parameters);
+        instance.SendRequest((byte)elnovik.OperationCode.C2S.randomWar, parameters);
     }
 
     public void RequestStartRandomWar(uint accountID)
@@ -627,7 +627,7 @@ public class Client : PhotonClient
         parameters[(byte)0] = elnovik.OperationCode.C2SRandomWar.Start;
 		int i_accountID=(int)accountID;
         parameters[(byte)1] = i_accountID;
-        instance.SendRequest((byte)elnovik.OperationCode.C2S.RandomWar, parameters);
+        instance.SendRequest((byte)elnovik.OperationCode.C2S.randomWar, parameters);
     }
 
 
@@ -671,23 +671,23 @@ public class Client : PhotonClient
 
 	private void RegistResponse()
 	{
-		response[elnovik.OperationCode.S2C.Exception].Event += Response_Exception;		
-		response[elnovik.OperationCode.S2C.GameState].Event += Response_GameState;
-		response[elnovik.OperationCode.S2C.Join].Event += Response_Join;
-		response[elnovik.OperationCode.S2C.Store].Event += Reseponse_Store;
-		response[elnovik.OperationCode.S2C.ScrollNotice].Event += Response_ScrollNotice;
-		response[elnovik.OperationCode.S2C.Charge].Event += Reseponse_Charge;
+		response[elnovik.OperationCode.S2C.exception].Event += Response_Exception;		
+		response[elnovik.OperationCode.S2C.gameState].Event += Response_GameState;
+		response[elnovik.OperationCode.S2C.join].Event += Response_Join;
+		response[elnovik.OperationCode.S2C.store].Event += Reseponse_Store;
+		response[elnovik.OperationCode.S2C.scrollNotice].Event += Response_ScrollNotice;
+		response[elnovik.OperationCode.S2C.charge].Event += Reseponse_Charge;
 		response[elnovik.OperationCode.S2C.ChitChat].Event += Reseponse_ChitChat;
 	}
 
 	private void UnRegistResponse()
 	{
-		response[elnovik.OperationCode.S2C.Exception].Event -= Response_Exception;
-		response[elnovik.OperationCode.S2C.GameState].Event -= Response_GameState;
-		response[elnovik.OperationCode.S2C.Join].Event -= Response_Join;
-		response[elnovik.OperationCode.S2C.Store].Event -= Reseponse_Store;
-		response[elnovik.OperationCode.S2C.ScrollNotice].Event -= Response_ScrollNotice;
-		response[elnovik.OperationCode.S2C.Charge].Event -= Reseponse_Charge;
+		response[elnovik.OperationCode.S2C.exception].Event -= Response_Exception;
+		response[elnovik.OperationCode.S2C.gameState].Event -= Response_GameState;
+		response[elnovik.OperationCode.S2C.join].Event -= Response_Join;
+		response[elnovik.OperationCode.S2C.store].Event -= Reseponse_Store;
+		response[elnovik.OperationCode.S2C.scrollNotice].Event -= Response_ScrollNotice;
+		response[elnovik.OperationCode.S2C.charge].Event -= Reseponse_Charge;
 		response[elnovik.OperationCode.S2C.ChitChat].Event -= Reseponse_ChitChat;
 	}
 
@@ -779,19 +779,19 @@ public class Client : PhotonClient
 
 		switch (exeplion)
 		{
-		case elnovik.OperationCode.S2CException.UnknownDevice:
+		case elnovik.OperationCode.S2CException.reconnectFailure:
             UIMessage.instance.SendMes(UITextLib.Text("ui_ReLogin_Error01"));
             break;
-		case elnovik.OperationCode.S2CException.Subscribed:
+		case elnovik.OperationCode.S2CException.loginOverlap:
             UIMessage.instance.SendMes(UITextLib.Text("ui_ReLogin_Error02"));
 			break;
-		case elnovik.OperationCode.S2CException.NoSuchAccount:
+		case elnovik.OperationCode.S2CException.accountLost:
             UIMessage.instance.SendMes(UITextLib.Text("ui_ReLogin_Error03"));
 			break;
 		}
 
 		// Any server exception, listed or not, sends the player back to a fresh login state.
-		ChangeState(elnovik.GameState.Type.invalid);
+		ChangeState(elnovik.GameState.Type.none);
 		ChangeState(elnovik.GameState.Type.login);
 	}
 
@@ -830,7 +830,7 @@ public class Client : PhotonClient
 
         switch (operation)
         {
-            case elnovik.OperationCode.S2CStore.Synchro:
+            case elnovik.OperationCode.S2CStore.item:
                 {
                     StoreHelper.Instance.Receive(parameters);
                 }
@@ -869,13 +869,13 @@ public class Client : PhotonClient
 
 		switch (type)
 		{
-			case elnovik.OperationCode.S2CCharge.Synchro:
+			case elnovik.OperationCode.S2CCharge.item:
 				{
 					ChargeHelper.Instance.Receive(parameters);
 				}
 				break;
 
-			case elnovik.OperationCode.S2CCharge.Consume:
+			case elnovik.OperationCode.S2CCharge.pay:
 				{
 					var itemName = parameters[(byte)2] as string;
 					var item = ChargeHelper.Instance.FindItem(itemName);
@@ -889,7 +889,7 @@ public class Client : PhotonClient
 				}
 				break;
 
-			case elnovik.OperationCode.S2CCharge.Recharge:
+			case elnovik.OperationCode.S2CCharge.result:
 				{
 					string giveMessage = (string)parameters[(byte)1];
 					bool firstFlag =(bool) parameters[(byte)2];

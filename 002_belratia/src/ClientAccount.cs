@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using cslib;
 using elnovik;
 using elnovik.excel;
-using elnovik.util;
 using belratia.client;
 
 /// <summary>
@@ -73,7 +72,7 @@ public class ClientAccount : elnovik.Account
 					param[index++] = o;
 				}
 			}
-			Client.instance.SendRequest((byte)OperationCode.S2CAccount.Query, param);
+			Client.instance.SendRequest((byte)OperationCode.C2S.queryAccount, param);
 		}
 	}
 
@@ -246,7 +245,7 @@ public class ClientAccount : elnovik.Account
 			case Account.CampKey.Wei:
 				UIName = "Ico_CampWei";
 				break;
-			case Account.CampKey.WU:
+			case Account.CampKey.Wu:
 				UIName = "Ico_CampWu";
 				break;
 			default:
@@ -268,7 +267,7 @@ public class ClientAccount : elnovik.Account
 			case Account.CampKey.Wei:
 				name = UITextLib.Text("ui_Base_Wei");
 				break;
-			case Account.CampKey.WU:
+			case Account.CampKey.Wu:
 				name = UITextLib.Text("ui_Base_Wu");
 				break;
 			default:
@@ -285,7 +284,7 @@ public class ClientAccount : elnovik.Account
 
 		List<uint> accounts = new List<uint>();
 		accounts.Add(account_id);
-		RaiseAttentionEvent(accounts, OperationCode.S2CAttention.AddAttention, 0);
+		RaiseAttentionEvent(accounts, OperationCode.S2CAttention.Add, 0);
 	}
 
 	public void RemoveAttention(uint account_id)
@@ -300,7 +299,7 @@ public class ClientAccount : elnovik.Account
 
 		List<uint> accounts = new List<uint>();
 		accounts.Add(account_id);
-		RaiseAttentionEvent(accounts, OperationCode.S2CAttention.RemoveAttention, 0);
+		RaiseAttentionEvent(accounts, OperationCode.S2CAttention.Remove, 0);
 	}
 
 	public void SortAttention(uint account_id)
@@ -395,7 +394,7 @@ public class ClientAccount : elnovik.Account
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
 		param[(byte)ParameterCode.Tutorial.Key.ID] = tutorialID;
 		param[(byte)ParameterCode.Tutorial.Key.Value] = value;
-		Client.instance.SendRequest((byte)OperationCode.C2STutorial.Update, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.tutorial, param);
 		Debug.Log(string.Format("SendTutorial: {0} = {1}", param[(byte)ParameterCode.Tutorial.Key.ID], param[(byte)ParameterCode.Tutorial.Key.Value]));
 	}
 
@@ -479,14 +478,14 @@ public class ClientAccount : elnovik.Account
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
 
 		param[(byte)ParameterCode.C2SAccount.Key.Type] = camp;
-		Client.instance.SendRequest((byte)OperationCode.C2SAccount.SelectCamp, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.selectCamp, param);
 	}
 
 	public void UpRank(int position)
 	{
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
 		param.Add((byte)ParameterCode.C2SRank.Key.Num, position);
-		Client.instance.SendRequest((byte)OperationCode.C2SAccount.RankUp, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.upRank, param);
 	}
 
 	public void QueryFullAffairReward()
@@ -495,7 +494,7 @@ public class ClientAccount : elnovik.Account
 		if(affairTimes == 0)
 		{
 			Dictionary<byte, object> param = new Dictionary<byte, object>();
-			Client.instance.SendRequest((byte)OperationCode.C2SAccount.FullAffairReward, param);
+			Client.instance.SendRequest((byte)OperationCode.C2S.executeFullAffair, param);
 		}
 	}
 
@@ -512,17 +511,17 @@ public class ClientAccount : elnovik.Account
 	public void MaterialUse(string mid)
 	{
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
-		param.Add((byte)ParameterCode.C2SAccount.Key.Type, OperationCode.C2SMaterial.Use);
+		param.Add((byte)ParameterCode.C2SAccount.Key.Type, OperationCode.C2SMaterial.use);
 		param.Add((byte)ParameterCode.C2SAccount.Key.Num, mid);
-		Client.instance.SendRequest((byte)OperationCode.C2SAccount.Material, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.material, param);
 	}
 
 	public void MaterialDelete(string mid)
 	{
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
-		param.Add((byte)ParameterCode.C2SAccount.Key.Type, OperationCode.C2SMaterial.Delete);
+		param.Add((byte)ParameterCode.C2SAccount.Key.Type, OperationCode.C2SMaterial.delete);
 		param.Add((byte)ParameterCode.C2SAccount.Key.Num, mid);
-		Client.instance.SendRequest((byte)OperationCode.C2SAccount.Material, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.material, param);
 	}
 
 	public void TakeLevy(int force, int type)
@@ -530,19 +529,19 @@ public class ClientAccount : elnovik.Account
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
 		param.Add((byte)ParameterCode.C2SAccount.Key.Force, force);
 		param.Add((byte)ParameterCode.C2SAccount.Key.ResType, type);
-		Client.instance.SendRequest((byte)OperationCode.C2SAccount.TakeLevy, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.levy, param);
 	}
 
 	public void TakeRankReward()
 	{
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
-		Client.instance.SendRequest((byte)OperationCode.C2SAccount.TakeReward, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.rankReward, param);
 	}
 
 	public void UpgradeSoldierLevel()
 	{
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
-		Client.instance.SendRequest((byte)OperationCode.C2SAccount.SoldierUpgrade, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.upgradeSoldierLevel, param);
 	}
 
 	public void UpgradeScience(string id, int lv)
@@ -552,7 +551,7 @@ public class ClientAccount : elnovik.Account
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
 		param[(byte)ParameterCode.C2SAccount.Key.Type] = id;
 		param[(byte)ParameterCode.C2SAccount.Key.Num] = lv;
-		Client.instance.SendRequest((byte)OperationCode.C2SAccount.SoldierUpgrade, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.upgradeSoldierLevel, param);
 	}
 
 	public void QueryRmbReward(int rewardId, int choose)
@@ -560,7 +559,7 @@ public class ClientAccount : elnovik.Account
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
 		param.Add((byte)ParameterCode.C2SAccount.Key.Num, rewardId);
 		param.Add((byte)ParameterCode.C2SAccount.Key.Last, choose);
-		Client.instance.SendRequest((byte)OperationCode.C2SRMB.RmbBuy, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.queryRmbReward, param);
 	}
 
 	public void OnLogin()
@@ -568,18 +567,18 @@ public class ClientAccount : elnovik.Account
 		int tutorialFight = ReadTutorial("tutorial_fight");
 		Client.instance.gsBattle.Reset();
 
-		GameState.Type type = GameState.Type.City;
+		GameState.Type type = GameState.Type.manor;
 
 		// The checks run in this order: an account with no leading role always goes to Select
 		// first, and the tutorial fight is only considered once a role exists. A missing tutorial
 		// record reads as finished, so it leads to City.
 		if (leadingRole == null)
 		{
-			type = GameState.Type.Select;
+			type = GameState.Type.roleSelect;
 		}
 		else if (tutorialFight != Account.tutorialFinishValue)
 		{
-			type = GameState.Type.FightTutorial;
+			type = GameState.Type.school;
 		}
 
 		Client.instance.RequestChangeState(type);
@@ -596,46 +595,46 @@ public class ClientAccount : elnovik.Account
 	public void RequestDailyMissionBegin()
 	{
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
-		param.Add((byte)ParameterCode.C2SDailyMission.Key.ID, OperationCode.C2SDailyMission.Mission_Begin);
+		param.Add((byte)ParameterCode.C2SDailyMission.Key.ID, OperationCode.C2SDailyMission.beginMission);
 		param.Add((byte)ParameterCode.C2SDailyMission.Key.Num, dailyMissionID);
-		Client.instance.SendRequest((byte)OperationCode.C2SDailyMission.Mission, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.DailyMission, param);
 	}
 
 	public void RequestDailyMissionComplete()
 	{
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
-		param.Add((byte)ParameterCode.C2SDailyMission.Key.ID, OperationCode.C2SDailyMission.Mission_Complete);
+		param.Add((byte)ParameterCode.C2SDailyMission.Key.ID, OperationCode.C2SDailyMission.reward);
 		param.Add((byte)ParameterCode.C2SDailyMission.Key.Num, dailyMissionID);
-		Client.instance.SendRequest((byte)OperationCode.C2SDailyMission.Mission, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.DailyMission, param);
 	}
 
 	public void RequestBehaviorLog()
 	{
 		// This request carries no parameter dictionary.
-		Client.instance.SendRequest((byte)OperationCode.C2SBehavior.BehaviorLog, null);
+		Client.instance.SendRequest((byte)OperationCode.C2S.queryBehavior, null);
 	}
 
 	public void RequestBehaviorReward(string rewardid)
 	{
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
 		param.Add((byte)ParameterCode.C2SBehavior.Key.Index, rewardid);
-		Client.instance.SendRequest((byte)OperationCode.C2SBehavior.BehaviorReward, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.queryBehaviorReward, param);
 	}
 
 	public void RequestHeroHandbook(string heroId)
 	{
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
-		param.Add((byte)ParameterCode.C2SHero.Key.SubFunction, OperationCode.C2SHero.Hand_Book);
+		param.Add((byte)ParameterCode.C2SHero.Key.SubFunction, OperationCode.C2SHero.Handbook);
 		param.Add((byte)ParameterCode.C2SHero.Key.ID, heroId);
-		Client.instance.SendRequest((byte)OperationCode.C2SFunction.Hero, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.hero, param);
 	}
 
 	public void RequestHeroHandbookFirst(string heroId)
 	{
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
-		param.Add((byte)ParameterCode.C2SHero.Key.SubFunction, OperationCode.C2SHero.Random);
+		param.Add((byte)ParameterCode.C2SHero.Key.SubFunction, OperationCode.C2SHero.HandbookFirst);
 		param.Add((byte)ParameterCode.C2SHero.Key.ID, heroId);
-		Client.instance.SendRequest((byte)OperationCode.C2SFunction.Hero, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.hero, param);
 	}
 
 	public void RequestHeroExchange(string heroId)
@@ -643,7 +642,7 @@ public class ClientAccount : elnovik.Account
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
 		param.Add((byte)ParameterCode.C2SHero.Key.SubFunction, OperationCode.C2SHero.Exchange);
 		param.Add((byte)ParameterCode.C2SHero.Key.ID, heroId);
-		Client.instance.SendRequest((byte)OperationCode.C2SFunction.Hero, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.hero, param);
 	}
 
 	public void RequestHeroStar(int type, string heroId)
@@ -651,14 +650,14 @@ public class ClientAccount : elnovik.Account
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
 		param.Add((byte)ParameterCode.C2SHero.Key.SubFunction, type);
 		param.Add((byte)ParameterCode.C2SHero.Key.ID, heroId);
-		Client.instance.SendRequest((byte)OperationCode.C2SHero.StarUp, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.requestHeroStar, param);
 	}
 
 	public void RequestFreeHeroStar(int behaviorId)
 	{
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
 		param.Add((byte)ParameterCode.C2SHero.Key.Num, behaviorId);
-		Client.instance.SendRequest((byte)OperationCode.C2SHero.StarUpFree, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.requestFreeHeroStar, param);
 	}
 
 	public void RequestCatchHeroBattle()
@@ -666,7 +665,7 @@ public class ClientAccount : elnovik.Account
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
 		// Always starts the fixed Stage_Newbie03 campaign.
 		param.Add((byte)ParameterCode.C2SCampaign.Key.CampaignID, "Stage_Newbie03");
-		Client.instance.SendRequest((byte)OperationCode.C2SCampaign.CampaignStart, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.queryCatchHeroBattle, param);
 	}
 
 	public void RequestAddHeroExp(string heroId, string stars)
@@ -674,13 +673,13 @@ public class ClientAccount : elnovik.Account
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
 		param.Add((byte)ParameterCode.C2SHero.Key.Num, heroId);
 		param.Add((byte)ParameterCode.C2SHero.Key.ID, stars);
-		Client.instance.SendRequest((byte)OperationCode.C2SHero.LevelUp, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.addHeroExp, param);
 	}
 
 	public void RequestRestoreActoin()
 	{
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
-		Client.instance.SendRequest((byte)OperationCode.C2SMoney.RestoreAction, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.dayAndNightAction, param);
 	}
 
 	public void RequestCombinHeroStar(string hero, List<string> materials)
@@ -692,14 +691,14 @@ public class ClientAccount : elnovik.Account
 		param.Add((byte)ParameterCode.C2SHero.Key.ID, materials[0]);
 		param.Add((byte)ParameterCode.C2SHero.Key.HeroID, materials[1]);
 		param.Add((byte)ParameterCode.C2SHero.Key.Exp, materials[2]);
-		Client.instance.SendRequest((byte)OperationCode.C2SHero.StarMerge, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.combinHeroStar, param);
 	}
 
 	
 	public void RequestBuyAction()
 	{
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
-		Client.instance.SendRequest((byte)OperationCode.C2SMoney.BuyAction, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.buyAction, param);
 	}
 
 	public void RequestDeleteHero(string hero)
@@ -707,50 +706,50 @@ public class ClientAccount : elnovik.Account
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
 		param[(byte)ParameterCode.C2SHero.Key.SubFunction] = OperationCode.C2SHero.Delete;
 		param.Add((byte)ParameterCode.C2SHero.Key.ID, hero);
-		Client.instance.SendRequest((byte)OperationCode.C2SFunction.Hero, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.hero, param);
 	}
 
 	public void RequestBuyHeroLimit()
 	{
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
-		Client.instance.SendRequest((byte)OperationCode.C2SMoney.BuyHeroLimit, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.depositBuyHeroLimit, param);
 	}
 
 	public void RequestBuyTaoFaLing()
 	{
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
-		Client.instance.SendRequest((byte)OperationCode.C2SMoney.BuyTaoFaLing, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.BuyTaoFaLing, param);
 	}
 
 	public void RequestBuyLoyalty()
 	{
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
-		Client.instance.SendRequest((byte)OperationCode.C2SMoney.BuyLoyalty, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.BuyLoyalty, param);
 	}
 
 	public void RequestBuyProsperity()
 	{
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
-		Client.instance.SendRequest((byte)OperationCode.C2SMoney.BuyProsperity, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.BuyProsperity, param);
 	}
 	
 	public void RequestMoreDepositBuy()
 	{
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
-		Client.instance.SendRequest((byte)OperationCode.C2SMoney.MoreDepositBuy, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.moreDepositBuy, param);
 	}
 	
 	public void RequestMoreDepositGet()
 	{
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
-		Client.instance.SendRequest((byte)OperationCode.C2SMoney.MoreDepositGet, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.moreDepositGet, param);
 	}
 
 	public void RequestInviteCodeReward(int position)
 	{
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
 		param[(byte)ParameterCode.C2ACInvite.Key.Num] = position;
-		Client.instance.SendRequest((byte)OperationCode.C2SAccount.InviteReward, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.GetInviteReword, param);
 	}
 
 	public void RequestUseInvite(string InviteCode, string DeviceCode)
@@ -758,7 +757,7 @@ public class ClientAccount : elnovik.Account
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
 		param[(byte)ParameterCode.C2ACInvite.Key.Type] = InviteCode;
 		param[(byte)ParameterCode.C2ACInvite.Key.Num] = DeviceCode;
-		Client.instance.SendRequest((byte)OperationCode.C2SAccount.Invite, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.UseInviteCode, param);
 	}
 
 	public bool canFastSupply

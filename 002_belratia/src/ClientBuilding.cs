@@ -167,9 +167,9 @@ public class ClientBuilding : elnovik.Building
 		// keys depend on the subcode.
 		Dictionary<byte, object> parameters = new Dictionary<byte, object>();
 		parameters[0] = position;
-		parameters[1] = (int)SubCode.Build;
+		parameters[1] = (int)OperationCode.C2SBuilding.Build;
 		parameters[2] = id;
-		Client.instance.SendRequest((byte)OperationCode.GB, parameters);
+		Client.instance.SendRequest((byte)OperationCode.C2S.building, parameters);
         // The tutorial chat starts 0.5 s after the request is sent.
         UIMessage.instance.StartDelayCall(0.5f, delegate()
             {
@@ -182,9 +182,9 @@ public class ClientBuilding : elnovik.Building
 	{
 		Dictionary<byte, object> parameters = new Dictionary<byte, object>();
 		parameters[0] = position;
-		parameters[1] = (int)SubCode.Upgrade;
+		parameters[1] = (int)OperationCode.C2SBuilding.Upgrade;
 		parameters[2] = id; //newBuildingId
-		Client.instance.SendRequest((byte)OperationCode.GB, parameters);
+		Client.instance.SendRequest((byte)OperationCode.C2S.building, parameters);
         UIMessage.instance.StartDelayCall(0.5f, delegate()
             {
               TutorialLib.instance.StartMissionChat("upGrade");
@@ -202,20 +202,20 @@ public class ClientBuilding : elnovik.Building
 	{
 		Dictionary<byte, object> parameters = new Dictionary<byte, object>();
 		parameters[0] = position;
-		parameters[1] = (int)SubCode.Produce;
+		parameters[1] = (int)OperationCode.C2SBuilding.Produce;
 		parameters[2] = id;
 		parameters[3] = hero;
-		Client.instance.SendRequest((byte)OperationCode.GB, parameters);
+		Client.instance.SendRequest((byte)OperationCode.C2S.building, parameters);
 	}
     //--- 选择英雄征兵
 	public void RequestDraftSolider(string id, string hero) //士兵
 	{
 		Dictionary<byte, object> parameters = new Dictionary<byte, object>();
 		parameters[0] = position;
-		parameters[1] = (int)SubCode.DraftSolider;
+		parameters[1] = (int)OperationCode.C2SBuilding.DraftSolider;
 		parameters[2] = id;
 		parameters[3] = hero;
-		Client.instance.SendRequest((byte)OperationCode.GB, parameters);
+		Client.instance.SendRequest((byte)OperationCode.C2S.building, parameters);
 	}
 	
 	/// <summary>
@@ -225,36 +225,36 @@ public class ClientBuilding : elnovik.Building
 	{
 		Dictionary<byte, object> parameters = new Dictionary<byte, object>();
 		parameters[0] = position;
-		parameters[1] = (int)SubCode.FreeHero;
-		Client.instance.SendRequest((byte)OperationCode.GB, parameters);
+		parameters[1] = (int)OperationCode.C2SBuilding.FreeHero;
+		Client.instance.SendRequest((byte)OperationCode.C2S.building, parameters);
 	}
 	
 	public void RequestChangeState(string id, State newState, string hero)//切换：2种状态 插
 	{
 		Dictionary<byte, object> parameters = new Dictionary<byte, object>();
 		parameters[0] = position;
-		parameters[1] = (int)SubCode.ChangeState;
+		parameters[1] = (int)OperationCode.C2SBuilding.ChangeState;
 		parameters[2] = (int)newState;
 		parameters[3] = id;
 		parameters[4] = hero;
-		Client.instance.SendRequest((byte)OperationCode.GB, parameters);
+		Client.instance.SendRequest((byte)OperationCode.C2S.building, parameters);
 	}
 	
 	public void RequestHarvest()//种田：生产完成收入
 	{
 		Dictionary<byte, object> parameters = new Dictionary<byte, object>();
 		parameters[0] = position;
-		parameters[1] = (int)SubCode.Harvest;
-		Client.instance.SendRequest((byte)OperationCode.GB, parameters);
+		parameters[1] = (int)OperationCode.C2SBuilding.Harvest;
+		Client.instance.SendRequest((byte)OperationCode.C2S.building, parameters);
 	}
 	
 	public void RequestCombine(int targetCombinePosition) //合建
 	{
 		Dictionary<byte, object> parameters = new Dictionary<byte, object>();
 		parameters[0] = position;
-		parameters[1] = (int)SubCode.Combine;
+		parameters[1] = (int)OperationCode.C2SBuilding.Combine;
 		parameters[2] = targetCombinePosition;
-		Client.instance.SendRequest((byte)OperationCode.GB, parameters);
+		Client.instance.SendRequest((byte)OperationCode.C2S.building, parameters);
 	}
 
 	/// <summary>
@@ -265,9 +265,9 @@ public class ClientBuilding : elnovik.Building
 	{
 		Dictionary<byte, object> parameters = new Dictionary<byte, object>();
 		parameters[0] = position;
-		parameters[1] = (int)SubCode.ChangePosition;
+		parameters[1] = (int)OperationCode.C2SBuilding.ChangePosition;
 		parameters[2] = targetPosition;
-		Client.instance.SendRequest((byte)OperationCode.GB, parameters);
+		Client.instance.SendRequest((byte)OperationCode.C2S.building, parameters);
 	}
 	
 	//可升级的（不改变状态）

@@ -1,7 +1,6 @@
 using UnityEngine;
 using cslib;
 using elnovik;
-using FastBuf;
 /// <summary>
 /// Server states start at 1, so 0 matches none of them.
 /// </summary>

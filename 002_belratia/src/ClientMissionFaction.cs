@@ -1,8 +1,6 @@
 using System;
 using elnovik;
 using elnovik.excel;
-using Object = elnovik.excel.Object;
-using Action = elnovik.excel.Action;
 
 public class ClientMissionFaction : elnovik.MissionFaction
 {

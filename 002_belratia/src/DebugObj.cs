@@ -1,4 +1,3 @@
-using Solrovio;
 using UnityEngine;
 
 public class DebugObj : MonoBehaviour {

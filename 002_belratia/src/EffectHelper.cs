@@ -1,6 +1,5 @@
 using System;
 using cslib;
-using cslib.excel;
 using elnovik;
 using elnovik.excel;
 using UnityEngine;

@@ -15,7 +15,7 @@ public class FrameCounter : MonoBehaviour {
 
 	void Update() {
 		// The network state and offline reason refresh every frame, unlike the fps text.
-		stateNet.text = Solrovio.Client.instance.NetState + "(" + Solrovio.Client.instance.OfflineReason + ")";
+		stateNet.text = Client.instance.NetState + "(" + Client.instance.OfflineReason + ")";
 		timeLeft -= Time.deltaTime;
 		accum += Time.deltaTime;
 		frames++;

@@ -85,7 +85,7 @@ public class MailHelper
 			if (Requesting)
 				return;
 			var parameters = new Dictionary<byte, object>();
-			parameters[0] = OperationCode.C2SMail.RequestMail;
+			parameters[0] = OperationCode.C2SMail.receive;
 			parameters[1] = (int)_mailType;
 			parameters[2] = (int)_minID;
 			Client.instance.SendRequest(25, parameters);

@@ -248,7 +248,7 @@ public class RewardElement : MonoBehaviour {
             elnovik.Mission mission = account.missionTree.missions[item.id];
             // Hero name is green with the whole line when completed. Otherwise only the hero name
             // is red. The group name follows in brackets.
-            label.text = mission.state == elnovik.Mission.State.completed ?
+            label.text = mission.state == elnovik.Mission.State.Finished ?
                 string.Format("[00ff00]{0}[{1}]", ClientHero.GetHeroName((ClientMission)mission), UITextLib.Text(mission.group.record.name)) :
                 string.Format("[ff0000]{0}[-][{1}]", ClientHero.GetHeroName((ClientMission)mission), UITextLib.Text(mission.group.record.name));
             icon.spriteName = GetSpriteName( item );

@@ -36,9 +36,9 @@ public class Scene_HeroPractice : SceneBase {
         if (currentFocus == UIManager.instance.winStore) {
             currentFocus.Close();
             // Leaving the store resets the stage on the server.
-            gsPractice.RequestOperate(OperationCode.C2SChallengeHero.ResetStage);
+            gsPractice.RequestOperate(OperationCode.C2SChallengeHero.Refresh);
         } else {
-            Client.instance.RequestChangeState(GameState.Type.Main);
+            Client.instance.RequestChangeState(GameState.Type.manor);
         }
     }
 
@@ -51,7 +51,7 @@ public class Scene_HeroPractice : SceneBase {
 
         if (self.challengeTimes > 0) {
             go.GetComponent<UIButton>().isEnabled = false;
-            gsPractice.RequestOperate(OperationCode.C2SChallengeHero.StartChallenge);
+            gsPractice.RequestOperate(OperationCode.C2SChallengeHero.Random);
         } else {
             UIMessage.instance.winHelp.Show("challenge", true);
         }
@@ -66,12 +66,12 @@ public class Scene_HeroPractice : SceneBase {
             UIMessage.instance.SendMes(UITextLib.Text("ui_Prompt_FightAgain"));
         }
         UIMessage.instance.BuyItemIfNotEnough("Item_RetryPaper", 1, "RMB_RetryPaper", () => {
-            gsPractice.RequestOperate(OperationCode.C2SChallengeHero.Retry);
+            gsPractice.RequestOperate(OperationCode.C2SChallengeHero.ReTry);
         });
     }
 
     public void OnClick_Start(GameObject sender) {
-        gsPractice.RequestOperate(OperationCode.C2SChallengeHero.Sweep);
+        gsPractice.RequestOperate(OperationCode.C2SChallengeHero.Start);
 
         // ===== 清空上次战斗标记 =====
         // challengeCone 和 ChallengeWin 共用战斗场景，为防止错误的"重试"功能
@@ -86,7 +86,7 @@ public class Scene_HeroPractice : SceneBase {
             UIMessage.instance.SendMes(UITextLib.Text("ui_Prompt_NoMoney"));
             return;
         }
-        gsPractice.RequestOperate(OperationCode.C2SChallengeHero.ResetChallenge);
+        gsPractice.RequestOperate(OperationCode.C2SChallengeHero.Reset);
     }
 
     /// <summary>
@@ -94,6 +94,6 @@ public class Scene_HeroPractice : SceneBase {
     /// </summary>
     public void OnClick_Giveup(object sender) {
         if (SceneBase.instance != null) { SceneBase.instance.BackUI(); }
-        gsPractice.RequestOperate(OperationCode.C2SChallengeHero.Cancel);
+        gsPractice.RequestOperate(OperationCode.C2SChallengeHero.Giveup);
     }
 }

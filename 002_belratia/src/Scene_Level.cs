@@ -69,7 +69,7 @@ public class Scene_Level : SceneBase {
         }
 
         if (currentFocus == winLevelMain) {     // 如果正在主界面--》关闭
-            Client.instance.RequestChangeState(GameState.Type.Main);
+            Client.instance.RequestChangeState(GameState.Type.manor);
             return;
         }
 
@@ -130,7 +130,7 @@ public class Scene_Level : SceneBase {
     public bool Next() {
         if (nextFaction == null) { return false; }
         // A next level exists and is not locked.
-        return !(nextFaction.state == Mission.State.locked);
+        return !(nextFaction.state == Mission.State.Locked);
     }
 
     public bool Back() {
@@ -162,7 +162,7 @@ public class Scene_Level : SceneBase {
         var max = groups.Length;
         float mark = 0;
         foreach (var item in groups) {
-            mark += item.mGroup.state == Mission.State.completed ? 1 : 0;
+            mark += item.mGroup.state == Mission.State.Finished ? 1 : 0;
         }
         return (int)(mark / max * 100);
     }

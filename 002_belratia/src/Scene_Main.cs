@@ -93,7 +93,7 @@ public class Scene_Main : SceneBase {
 	void RefreshMerchant(){
 		// The merchant appears only on the player's own base, once a camp is chosen, and at or
 		// above the "merchant" tutor level.
-		if (self.camp == Account.CampKey.no || self.level < _ExcelSet.Instance.tutorKey.Items ["merchant"].level || current != self)
+		if (self.camp == Account.CampKey.None || self.level < _ExcelSet.Instance.tutorKey.Items ["merchant"].level || current != self)
 			return;
 		GameObject cPrefab = PrefabManager.instance.Query ("Building/merchant");
 		objMerchant = NGUITools.AddChild (posMerchant, cPrefab);
@@ -116,7 +116,7 @@ public class Scene_Main : SceneBase {
 /// <param name="sender">Sender.</param>
 	public void OnClickEncounter(GameObject sender)
 	{
-		Client.instance.RequestChangeState(GameState.Type.ENCOUNTER);    
+		Client.instance.RequestChangeState(GameState.Type.randomWar);    
 	}
 
 	/// <summary>
@@ -266,14 +266,14 @@ public class Scene_Main : SceneBase {
 	/// </summary>
 	public override void BackUI(){
 		if (_quit) {
-			Client.instance.ChangeState(GameState.Type.QUIT);
+			Client.instance.ChangeState(GameState.Type.none);
 			return;
 		}
 		if (currentFocus == winMain && currentFocus.state == UIWindow.State.Opened) {
 			// On the player's own base, the first press arms _quit for 3 seconds and a second
 			// press within that time quits. When visiting, the press returns to the player's own
 			// base.
-			if(Client.instance.watchMode == WatchMode.self){
+			if(Client.instance.watchMode == WatchMode.none){
 				UIMessage.instance.SendMes(UITextLib.Text("ui_Prompt_QuitMain"),3f);
 				_quit = true;
 				StartCoroutine(ReadyToQuit(3f));

@@ -32,18 +32,18 @@ public class Scene_PVP : SceneBase {
 	public override void BackUI() {
 		var win = UIManager.instance.winPVP;
 		win.Close ();
-		Client.instance.RequestChangeState(GameState.Type.MAIN);
+		Client.instance.RequestChangeState(GameState.Type.manor);
 	}
 	void OnEnable ()
 	{
 		// Subscribed only while enabled and removed in OnDisable, so no handler outlives the
 		// scene.
-		Client.instance.response [OperationCode.S2C.Battle].Event += PVPBattleEnd;
+		Client.instance.response [OperationCode.S2C.pvpBattleEnd].Event += PVPBattleEnd;
 	}
 
 	void OnDisable ()
 	{
-		Client.instance.response [OperationCode.S2C.Battle].Event -= PVPBattleEnd;
+		Client.instance.response [OperationCode.S2C.pvpBattleEnd].Event -= PVPBattleEnd;
 	}
 	
 	void PVPBattleEnd (Dictionary<byte, object> parameters)

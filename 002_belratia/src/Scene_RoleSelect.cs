@@ -39,7 +39,7 @@ public class Scene_RoleSelect : SceneBase {
 		// Only an added hero, as after CreateRole, moves on to the newbie state.
 		if (!add)
 			return;
-		Client.instance.RequestChangeState (GameState.Type.NEWBIE);
+		Client.instance.RequestChangeState (GameState.Type.school);
 	}
 	
 	void OnClick_Start(GameObject sender)
@@ -50,7 +50,7 @@ public class Scene_RoleSelect : SceneBase {
 		UIMessage.SetUIWidgets (sender, false);
 		Dictionary<byte, object> parameters = new Dictionary<byte, object>();
 		parameters[(byte)0] = heroID;
-		Client.instance.SendRequest(OperationCode.C2S.CreateRole, parameters);	
+		Client.instance.SendRequest(OperationCode.C2S.heroSelect, parameters);	
 	}
 	void Update(){
 		ProcessInput();
@@ -59,7 +59,7 @@ public class Scene_RoleSelect : SceneBase {
 		if (Input.GetKeyUp(KeyCode.Escape))
 		{
 			// The back key here quits the game outright.
-			Client.instance.ChangeState(GameState.Type.QUIT); return;
+			Client.instance.ChangeState(GameState.Type.none); return;
 		}
 	}
 

@@ -14,7 +14,7 @@ using elnovik.excel;
 public class Scene_WarSelect : SceneBase {
 	
 	public UITweener twCam;
-	public RandomWarMode mode = RandomWarMode.Random; 
+	public RandomWarMode mode = RandomWarMode.select; 
 	public UIRandomWarInfo winRandomWar;
 	public UIRandomWarResult winRandomWarResult;
 	public GameObject[] heroPos_Opponent;
@@ -74,9 +74,9 @@ public class Scene_WarSelect : SceneBase {
 		yield return new WaitForSeconds (2);
 		UIMessage.instance.ShowWaiting (true);
 		Dictionary<byte, object> opParameters = new Dictionary<byte, object>();
-		opParameters[(byte)0] = OperationCode.C2SRandomWar.FindTarget;
+		opParameters[(byte)0] = OperationCode.C2SRandomWar.Seek;
 		opParameters[(byte)1] = bfirst;
-		Client.instance.SendRequest(OperationCode.C2S.RandomWar, opParameters);
+		Client.instance.SendRequest(OperationCode.C2S.randomWar, opParameters);
 	}
 	public void FinishFind(){
 		// The window opens one second after the camera tween starts, filled with the server-chosen
@@ -87,11 +87,11 @@ public class Scene_WarSelect : SceneBase {
 	public void ChangeMode(RandomWarMode _mode){
 		mode = _mode;
 		switch (mode) {
-		case RandomWarMode.Random:
+		case RandomWarMode.select:
 			winRandomWarResult.Close ();
 			winRandomWar.Open ();			
 			break;
-		case RandomWarMode.Result:
+		case RandomWarMode.result:
 			winRandomWar.Close ();
 			winRandomWarResult.Open ();			
 			break;
@@ -113,7 +113,7 @@ public class Scene_WarSelect : SceneBase {
 		// Back from the war window leaves to the main state. From any other window it returns to
 		// the war window.
 		if (currentFocus == winRandomWar) {
-			Client.instance.RequestChangeState (GameState.Type.MAIN);
+			Client.instance.RequestChangeState (GameState.Type.manor);
 			return;
 		}
 		winRandomWar.Open ();

@@ -1,6 +1,5 @@
 using System;
 using elnovik;
-using elnovik.manual;
 using UnityEngine;
 
 public class SoldierHelper
@@ -24,15 +23,15 @@ public class SoldierHelper
         // Each troop type maps to a fixed icon name.
         switch (type)
         {
-            case elnovik.SoldierType.Warrior:
+            case elnovik.SoldierType.sword:
                 return "IcoShild";
-            case elnovik.SoldierType.Archer:
+            case elnovik.SoldierType.arrow:
                 return "IcoArcher";
-            case elnovik.SoldierType.Soldier:
+            case elnovik.SoldierType.lance:
                 return "IcoHalberd";
-            case elnovik.SoldierType.Cavalryman:
+            case elnovik.SoldierType.hussar:
                 return "IcoCavalryMan";
-            case elnovik.SoldierType.Vehicle:
+            case elnovik.SoldierType.catapult:
                 return "IcoBattleCar";
         }
         // Types not listed get an empty string, so callers must handle "".

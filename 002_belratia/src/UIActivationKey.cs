@@ -19,7 +19,7 @@ public class UIActivationKey : UIWindow
     /// </summary>
     public override void Open()
     {
-        Client.instance.response[(elnovik.OperationCode.S2C)(elnovik.OperationCode.S2C.ActivationKey)].Event += ActivationKeyBack;
+        Client.instance.response[(elnovik.OperationCode.S2C)(elnovik.OperationCode.S2C.activationkey)].Event += ActivationKeyBack;
         base.Open();
     }
     public void OnClick_Submit()
@@ -39,7 +39,7 @@ public class UIActivationKey : UIWindow
 
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
         parameters[(byte)0] = keyInput.text;
-        Client.instance.SendRequest((byte)elnovik.OperationCode.C2S.ActivationKey, parameters);
+        Client.instance.SendRequest((byte)elnovik.OperationCode.C2S.activationkey, parameters);
         // The input is cleared as soon as the request is sent, before any reply arrives.
         keyInput.text = string.Empty;
     }
@@ -51,7 +51,7 @@ public class UIActivationKey : UIWindow
 
     protected override void OnClosed()
     {
-        Client.instance.response[(elnovik.OperationCode.S2C)(elnovik.OperationCode.S2C.ActivationKey)].Event -= ActivationKeyBack;
+        Client.instance.response[(elnovik.OperationCode.S2C)(elnovik.OperationCode.S2C.activationkey)].Event -= ActivationKeyBack;
     }
 
     private void OnClick()

@@ -33,7 +33,7 @@ public class UIActive_Behavior : UIWindow
 
         // Subscribes before RequestBehaviorLog is sent, so the reply has a handler. Close removes
         // both handlers.
-        Client.instance.response[(elnovik.OperationCode.S2C)(elnovik.OperationCode.S2C.RequestBehaviorLogBack)].Event += Refresh_Behavior;
+        Client.instance.response[(elnovik.OperationCode.S2C)(elnovik.OperationCode.S2C.responseBehavior)].Event += Refresh_Behavior;
 
         _selfAccount.attributes.changedEvent += OnAccountChanged;
 
@@ -44,7 +44,7 @@ public class UIActive_Behavior : UIWindow
 
     public override void Close()
     {
-        Client.instance.response[(elnovik.OperationCode.S2C)(elnovik.OperationCode.S2C.RequestBehaviorLogBack)].Event -= Refresh_Behavior;
+        Client.instance.response[(elnovik.OperationCode.S2C)(elnovik.OperationCode.S2C.responseBehavior)].Event -= Refresh_Behavior;
         _selfAccount.attributes.changedEvent -= OnAccountChanged;
 
         base.Close();

@@ -22,13 +22,13 @@ public class UIActive_ChargeGo : UIWindow
 
     public override void Open()
     {
-        Client.instance.response[(elnovik.OperationCode.S2C)(elnovik.OperationCode.S2C.RequestPayReward)].Event += SetShowData;
+        Client.instance.response[(elnovik.OperationCode.S2C)(elnovik.OperationCode.S2C.GetPayRewardShow)].Event += SetShowData;
         base.Open();
     }
 
     public override void Close()
     {
-        Client.instance.response[(elnovik.OperationCode.S2C)(elnovik.OperationCode.S2C.RequestPayReward)].Event -= SetShowData;
+        Client.instance.response[(elnovik.OperationCode.S2C)(elnovik.OperationCode.S2C.GetPayRewardShow)].Event -= SetShowData;
         base.Close();
     }
 
@@ -38,7 +38,7 @@ public class UIActive_ChargeGo : UIWindow
     protected override void OnOpened()
     {
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-        Client.instance.SendRequest((byte)elnovik.OperationCode.C2S.RequestPayReward, parameters);
+        Client.instance.SendRequest((byte)elnovik.OperationCode.C2S.GetPayRewardShow, parameters);
         base.OnOpened();
     }
 

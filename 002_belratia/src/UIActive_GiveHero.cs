@@ -69,14 +69,14 @@ public class UIActive_GiveHero : UIWindow
     }
     public override void Open()
     {
-        Client.instance.response[(elnovik.OperationCode.S2C)(elnovik.OperationCode.S2C.Reward)].Event += RmbRewardComplete;
+        Client.instance.response[(elnovik.OperationCode.S2C)(elnovik.OperationCode.S2C.rmbRewardComplete)].Event += RmbRewardComplete;
 
         base.Open();
     }
 
     public override void Close()
     {
-        Client.instance.response[(elnovik.OperationCode.S2C)(elnovik.OperationCode.S2C.Reward)].Event -= RmbRewardComplete;
+        Client.instance.response[(elnovik.OperationCode.S2C)(elnovik.OperationCode.S2C.rmbRewardComplete)].Event -= RmbRewardComplete;
         base.Close();
     }
 

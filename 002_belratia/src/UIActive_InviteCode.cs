@@ -30,16 +30,16 @@ public class UIActive_InviteCode : UIWindow
     /// </summary>
     protected override void OnOpen()
     {
-        Client.instance.response[(elnovik.OperationCode.S2C)elnovik.OperationCode.S2C.RequestInvitationCodeInfo].Event += SetPageParam;
+        Client.instance.response[(elnovik.OperationCode.S2C)elnovik.OperationCode.S2C.GetAccountInviteCode].Event += SetPageParam;
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
         parameters[0] = UnityEngine.SystemInfo.deviceUniqueIdentifier;
-        Client.instance.SendRequest((byte)elnovik.OperationCode.C2S.RequestInvitationCodeInfo, parameters);
+        Client.instance.SendRequest((byte)elnovik.OperationCode.C2S.GetAccountInviteCode, parameters);
 
     }
 
     protected override void OnClose()
     {
-        Client.instance.response[(elnovik.OperationCode.S2C)elnovik.OperationCode.S2C.RequestInvitationCodeInfo].Event -= SetPageParam;
+        Client.instance.response[(elnovik.OperationCode.S2C)elnovik.OperationCode.S2C.GetAccountInviteCode].Event -= SetPageParam;
 
 
     }

@@ -21,18 +21,18 @@ public class UIActive_LevelGo : UIWindow {
     /// query.
     /// </summary>
     public override void Open() {
-        Client.instance.response[OperationCode.S2C.ResetLevelQuery].Event += SetShowData;
+        Client.instance.response[OperationCode.S2C.GetLevelRewardShow].Event += SetShowData;
         base.Open();
     }
 
     public override void Close() {
-        Client.instance.response[OperationCode.S2C.ResetLevelQuery].Event -= SetShowData;
+        Client.instance.response[OperationCode.S2C.GetLevelRewardShow].Event -= SetShowData;
         base.Close();
     }
 
     protected override void OnOpened() {
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-        Client.instance.SendRequest(OperationCode.C2S.ResetLevelQuery, parameters);
+        Client.instance.SendRequest(OperationCode.C2S.GetLevelRewardShow, parameters);
         base.OnOpened();
     }
 
@@ -77,6 +77,6 @@ public class UIActive_LevelGo : UIWindow {
     public void Get(int condition) {
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
         parameters[0] = condition;
-        Client.instance.SendRequest(OperationCode.C2S.ResetLevelReward, parameters);
+        Client.instance.SendRequest(OperationCode.C2S.GetLevelReward, parameters);
     }
 }

@@ -60,17 +60,17 @@ public class UIActive_LuckStar : UIWindow {
 
     protected override void OnOpen() {
         AccountSet.Instance.current.attributes.changedEvent += OnAccountChanged;
-        Client.instance.response[OperationCode.S2C.SlotMachineReward].Event += SetContinusLoginDayNum;
+        Client.instance.response[OperationCode.S2C.ContinusLoginDayNum].Event += SetContinusLoginDayNum;
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
 
-        Client.instance.SendRequest(OperationCode.C2S.SlotMachineReward, parameters);
+        Client.instance.SendRequest(OperationCode.C2S.ContinusLoginDayNum, parameters);
 
         Pan.btStar.isEnabled = true;
     }
 
     protected override void OnClose() {
         AccountSet.Instance.current.attributes.changedEvent -= OnAccountChanged;
-        Client.instance.response[OperationCode.S2C.SlotMachineReward].Event -= SetContinusLoginDayNum;
+        Client.instance.response[OperationCode.S2C.ContinusLoginDayNum].Event -= SetContinusLoginDayNum;
     }
 
     public override void RefreshInfo() {
@@ -127,7 +127,7 @@ public class UIActive_LuckStar : UIWindow {
 
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
 
-        Client.instance.SendRequest(OperationCode.C2S.SlotMachineBuy, parameters);
+        Client.instance.SendRequest(OperationCode.C2S.BuySlotMachineCount, parameters);
     }
 
     /// <summary>
@@ -166,6 +166,6 @@ public class UIActive_LuckStar : UIWindow {
         Pan.btStar.isEnabled = false;
 
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-        Client.instance.SendRequest(OperationCode.C2S.ExchangeRotation, parameters);
+        Client.instance.SendRequest(OperationCode.C2S.SlotMachineStart, parameters);
     }
 }

@@ -132,7 +132,7 @@ public class UIActive_SignIn : UIWindow {
 
         Dictionary<byte, object> parameter = new Dictionary<byte, object>();
 
-        Client.instance.SendRequest(OperationCode.C2S.DailySignIn, parameter);
+        Client.instance.SendRequest(OperationCode.C2S.dailysignin, parameter);
     }
 
     public void DailyReward(GameObject go) {
@@ -147,7 +147,7 @@ public class UIActive_SignIn : UIWindow {
             NGUITools.SetActive(icon.gameObject, false);
             Dictionary<byte, object> parameters = new Dictionary<byte, object>();
             parameters[0] = dsis[param].id;
-            Client.instance.SendRequest(OperationCode.C2S.DailySignInReward, parameters);
+            Client.instance.SendRequest(OperationCode.C2S.rewarddaily, parameters);
         }
 
         GameObject gotten = go.transform.FindChild("Gotten").gameObject;

@@ -36,20 +36,20 @@ public class UIActive_SignIn02 : UIWindow {
     /// 打开窗口
     /// </summary>
     public override void Open() {
-        Client.instance.response[OperationCode.S2C.AttributeChanged].Event += Refresh_SignDays;
+        Client.instance.response[OperationCode.S2C.account].Event += Refresh_SignDays;
         ParseSign();
         base.Open();
 
         Dictionary<byte, object> parameter = new Dictionary<byte, object>();
 
-        Client.instance.SendRequest(OperationCode.C2S.DailySignIn, parameter);
+        Client.instance.SendRequest(OperationCode.C2S.dailysignin, parameter);
     }
 
     /// <summary>
     /// 关闭窗口
     /// </summary>
     public override void Close() {
-        Client.instance.response[OperationCode.S2C.AttributeChanged].Event -= Refresh_SignDays;
+        Client.instance.response[OperationCode.S2C.account].Event -= Refresh_SignDays;
         base.Close();
     }
 
@@ -120,7 +120,7 @@ public class UIActive_SignIn02 : UIWindow {
         if (dsi.reward == 0) {
             Dictionary<byte, object> parameters = new Dictionary<byte, object>();
             parameters[0] = dsi.id;
-            Client.instance.SendRequest(OperationCode.C2S.DailySignInReward, parameters);
+            Client.instance.SendRequest(OperationCode.C2S.rewarddaily, parameters);
         }
     }
 

@@ -31,10 +31,10 @@ public class UIActive_TreasureHunt : UIWindow {
     /// Asks the server for the mission state. Later AttributeChanged events redraw the window.
     /// </summary>
     public override void Open() {
-        Client.instance.response[OperationCode.S2C.AttributeChanged].Event += Refresh_Account;
+        Client.instance.response[OperationCode.S2C.account].Event += Refresh_Account;
 
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-        parameters[0] = OperationCode.C2SDailyMission.Query;
+        parameters[0] = OperationCode.C2SDailyMission.query;
 
         Client.instance.SendRequest(OperationCode.C2S.DailyMission, parameters);
 
@@ -42,7 +42,7 @@ public class UIActive_TreasureHunt : UIWindow {
     }
 
     public override void Close() {
-        Client.instance.response[OperationCode.S2C.AttributeChanged].Event -= Refresh_Account;
+        Client.instance.response[OperationCode.S2C.account].Event -= Refresh_Account;
         base.Close();
     }
 
@@ -54,7 +54,7 @@ public class UIActive_TreasureHunt : UIWindow {
         ChangeState();
         // dailyMissionID is the current mission, so the number finished is id - 1 until it
         // completes. With id 3 in progress this shows 2, and once complete it shows 3.
-        lbCount.text = _account.dailyMissionState == (byte)elnovik.DailyMission.MissionState.Complete ? _account.dailyMissionID.ToString() : (_account.dailyMissionID - 1).ToString();
+        lbCount.text = _account.dailyMissionState == (byte)elnovik.DailyMission.MissionState.Reward ? _account.dailyMissionID.ToString() : (_account.dailyMissionID - 1).ToString();
 
         elnovik.excel.DailyMission datum = _ExcelSet.Instance.dailyMission.Items[_account.dailyMissionID.ToString()];
 
@@ -117,7 +117,7 @@ public class UIActive_TreasureHunt : UIWindow {
         // re-enabled when the not-started view is shown again.
         btStart.isEnabled = false;
 
-        _account.dailyMissionState = (int)elnovik.DailyMission.MissionState.Start;
+        _account.dailyMissionState = (int)elnovik.DailyMission.MissionState.Begining;
 
         RefreshInfo();
     }
@@ -136,20 +136,20 @@ public class UIActive_TreasureHunt : UIWindow {
         // Start and BattleComplete both show the in-progress view, and Complete sets both flags.
         // Any other value leaves the previous flags unchanged.
         switch ((elnovik.DailyMission.MissionState)_account.dailyMissionState) {
-            case elnovik.DailyMission.MissionState.NoStart:
+            case elnovik.DailyMission.MissionState.UnBegin:
                 _start = false;
                 _end = false;
 
                 break;
 
-            case elnovik.DailyMission.MissionState.Start:
-            case elnovik.DailyMission.MissionState.BattleComplete:
+            case elnovik.DailyMission.MissionState.Begining:
+            case elnovik.DailyMission.MissionState.End:
                 _start = true;
                 _end = false;
 
                 break;
 
-            case elnovik.DailyMission.MissionState.Complete:
+            case elnovik.DailyMission.MissionState.Reward:
                 _start = true;
                 _end = true;
 

@@ -62,7 +62,7 @@ public class UIAvoidWarWindow : UIWindow
                     var msgData = new System.Collections.Generic.Dictionary<byte, object>();
 
                     // Payload key 0 holds the operation and key 1 the item ID.
-                    msgData[0] = elnovik.OperationCode.C2SRandomWar.TryUseAvoidWar;
+                    msgData[0] = elnovik.OperationCode.C2SRandomWar.AvoidWar;
                     msgData[1] = btParam.paramString;
 
                     Client.instance.SendRequest(17, msgData);

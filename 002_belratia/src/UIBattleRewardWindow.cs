@@ -223,13 +223,13 @@ public class UIBattleRewardWindow : UIWindow
         // it loads.
         Scene_Main.goOrdnance = true;
         Close();
-        Client.instance.RequestChangeState(GameState.Type.main);
+        Client.instance.RequestChangeState(GameState.Type.manor);
     }
 
     void OnClick_GotoRetry(GameObject sender)
     {
         UIMessage.SelectedShow(sender);
-        Client.instance.gsPractice.RequestOperate(OperationCode.C2SChallengeHero.look);
+        Client.instance.gsPractice.RequestOperate(OperationCode.C2SChallengeHero.Refresh);
         Close();
     }
 
@@ -245,9 +245,9 @@ public class UIBattleRewardWindow : UIWindow
         OnClick();
         UIMessage.SelectedShow(sender);
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-        parameters[(byte)elnovik.OperationParameterKey.act] = OperationCode.C2SMission.battle;
+        parameters[(byte)elnovik.OperationParameterKey.act] = OperationCode.C2SMission.Operate;
         parameters[(byte)elnovik.OperationParameterKey.id] = mission.id;
-        Client.instance.SendRequest((byte)elnovik.OperationCode.Request.C2SMission, parameters);
+        Client.instance.SendRequest((byte)elnovik.OperationCode.C2S.mission, parameters);
     }
 
     IEnumerator ShowBattleAgain()

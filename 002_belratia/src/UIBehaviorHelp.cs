@@ -78,15 +78,15 @@ public class UIBehaviorHelp : UIWindow
 		if (this._param == "battle")
 		{
 			SceneBase.instance.BackUI();
-			Client.instance.RequestChangeState(GameState.Type.BATTLE);
+			Client.instance.RequestChangeState(GameState.Type.mission);
 		}
 		else if (this._param == "randomwar")
 		{
-			Client.instance.RequestChangeState(GameState.Type.RANDOM_WAR);
+			Client.instance.RequestChangeState(GameState.Type.randomWar);
 		}
 		else if (this._param == "signin")
 		{
-			UIManager.instance.winGetReward.ShowActive(UIGetRewardMain.ActiveType.SignIn);
+			UIManager.instance.winGetReward.ShowActive(UIActiveteMain.ActiveType.SignIn);
 		}
 		else if (this._param == "soldier")
 		{

@@ -233,7 +233,7 @@ public class UIBuildingMove : UIWindow
         // same layout as the barren-land request in UIBuildingStateWindow.
         Dictionary<byte, object> requestData = new Dictionary<byte, object>();
         requestData[(byte)0] = building.position;
-        requestData[(byte)1] = (object)OperationCode.C2SBuilding.Dismantle;
+        requestData[(byte)1] = (object)OperationCode.C2SBuilding.Sell;
         Client.instance.SendRequest(2, requestData);
 
         SfxLibrary.instance.PlaySound(SfxLibrary.instance.Query("sfxBuildDestroy"));

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UT = elnovik.Util;
 using System.Timers;
 
 /// <summary>

@@ -197,7 +197,7 @@ public class UIBuildingWindow : UIWindow
 		// The level comes from the building's excel entry. Practice needs a level above 1;
 		// otherwise a system notice is shown.
 		if( _ExcelSet.Instance.building.Items[ curBuilding.excelID ].level > 1)
-			Client.instance.RequestChangeState( GameState.Type.HeroTrain );
+			Client.instance.RequestChangeState( GameState.Type.practice );
 		else
 			UIManager.instance.winDisSysterm.Show( UIDisSysterm.SysType.YanWu );
 	}
@@ -227,6 +227,6 @@ public class UIBuildingWindow : UIWindow
 	
 	void OpenPVPWindow()
 	{
-		Client.instance.RequestChangeState( GameState.Type.PVP );
+		Client.instance.RequestChangeState( GameState.Type.pvp );
 	}
 }

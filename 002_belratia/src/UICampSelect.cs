@@ -1,7 +1,5 @@
 using UnityEngine;
 using elnovik;
-using UT = elnovik.Util;
-using UTunity = cslib.UTunity;
 
 
 public class UICampSelect : MonoBehaviour

@@ -1,7 +1,6 @@
 using UnityEngine;
 using cslib;
 using elnovik;
-using UT = elnovik.Util;
 
 public class UICampWindow : UIWindow
 {

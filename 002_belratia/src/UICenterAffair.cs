@@ -6,9 +6,7 @@ using UnityEngine;
 using belratia.client;
 using elnovik;
 using elnovik.excel;
-using elnovik.message;
 using cslib;
-using cs;
 
 public class UICenterAffair : UIWindow
 {
@@ -48,15 +46,15 @@ public class UICenterAffair : UIWindow
 	{
 		// Each handler added here is removed in OnClosed; without that, reopening the window would
 		// add the handlers again.
-		Client.instance.response [OperationCode.S2C.AFFAIR].Event += RefreshAffair;
-		Client.instance.response [OperationCode.S2C.AFFAIR_HERO].Event += FreeAffairHero_Event;
+		Client.instance.response [OperationCode.S2C.queryAffair].Event += RefreshAffair;
+		Client.instance.response [OperationCode.S2C.freeHeroAffair].Event += FreeAffairHero_Event;
 		gridRoot.SortByCustom += SortGrid;
 	}
 
 	protected override void OnClosed ()
 	{
-		Client.instance.response [OperationCode.S2C.AFFAIR].Event -= RefreshAffair;
-		Client.instance.response [OperationCode.S2C.AFFAIR_HERO].Event -= FreeAffairHero_Event;
+		Client.instance.response [OperationCode.S2C.queryAffair].Event -= RefreshAffair;
+		Client.instance.response [OperationCode.S2C.freeHeroAffair].Event -= FreeAffairHero_Event;
 		gridRoot.SortByCustom -= SortGrid;
 	}
 
@@ -341,42 +339,42 @@ public class UICenterAffair : UIWindow
 
 				// Each task type checks exactly one resource, and only the first matching branch
 				// runs; ABILITY and POPULATION check money, KNOWLEDGE food and CANCEL wood.
-				if( currentAffair.type == (int)ResourceType.ACTION && selfAccount.actionPower < materialItems.action)
+				if( currentAffair.type == (int)Affair.AffairType.action && selfAccount.actionPower < materialItems.action)
 				{
 					UIMessage.instance.SendMes(UITextLib.Text("ui_Prompt_NoAction"));
 					return false;
 				}
-				else if( currentAffair.type == (int)ResourceType.FOOD && selfAccount.food < materialItems.food)
+				else if( currentAffair.type == (int)Affair.AffairType.food && selfAccount.food < materialItems.food)
 				{
 					UIMessage.instance.SendMes(UITextLib.Text("ui_Prompt_NoFood"));
 					return false;
 				}
-				else if( currentAffair.type == (int)ResourceType.MONEY && selfAccount.money < materialItems.money)
+				else if( currentAffair.type == (int)Affair.AffairType.money && selfAccount.money < materialItems.money)
 				{
 					UIMessage.instance.SendMes(UITextLib.Text("ui_Prompt_NoMoney"));
 					return false;
 				}
-				else if( currentAffair.type == (int)ResourceType.PRESTIGE && selfAccount.prestigeExp < materialItems.prestigeExp)
+				else if( currentAffair.type == (int)Affair.AffairType.prestige && selfAccount.prestigeExp < materialItems.prestigeExp)
 				{
 					UIMessage.instance.SendMes(UITextLib.Text("ui_Prompt_NoPrestige"));
 					return false;
 				}
-				else if( currentAffair.type == (int)ResourceType.ABILITY && selfAccount.money < materialItems.money)
+				else if( currentAffair.type == (int)Affair.AffairType.ability && selfAccount.money < materialItems.money)
 				{
 					UIMessage.instance.SendMes(UITextLib.Text("ui_Prompt_NoMoney"));
 					return false;
 				}
-				else if( currentAffair.type == (int)ResourceType.POPULATION && selfAccount.money < materialItems.money)
+				else if( currentAffair.type == (int)Affair.AffairType.population && selfAccount.money < materialItems.money)
 				{
 					UIMessage.instance.SendMes(UITextLib.Text("ui_Prompt_NoMoney"));
 					return false;
 				}
-				else if( currentAffair.type == (int)ResourceType.KNOWLEDGE && selfAccount.food < materialItems.food)
+				else if( currentAffair.type == (int)Affair.AffairType.knowledge && selfAccount.food < materialItems.food)
 				{
 					UIMessage.instance.SendMes(UITextLib.Text("ui_Prompt_NoFood"));
 					return false;
 				}
-				else if( currentAffair.type == (int)ResourceType.CANCEL && selfAccount.wood < materialItems.wood)
+				else if( currentAffair.type == (int)Affair.AffairType.cancel && selfAccount.wood < materialItems.wood)
 				{
 					UIMessage.instance.SendMes(UITextLib.Text("ui_Prompt_NoWood"));
 					return false;
@@ -403,7 +401,7 @@ public class UICenterAffair : UIWindow
 		//排除服务器错误的返回；返回码之后依次为武将、类型、序号、星级
 		OperationCode.S2CAffair rc = (OperationCode.S2CAffair)(int)parameters[(byte)0];
 		// Any other return code is ignored and leaves the screen as it was.
-		if(rc == OperationCode.S2CAffair.OK)
+		if(rc == OperationCode.S2CAffair.success)
 		{
 			string heroExcelId = parameters[(byte)1].ToString();
 			int affairType = (int)parameters[(byte)2];
@@ -447,7 +445,7 @@ public class UICenterAffair : UIWindow
 			// Sends the HeroExcelIDs of today's tasks joined by commas; with no tasks this is an
 			// empty string.
 			p[(byte)OperationCode.P.PLAYER_STRING] = string.Join(",", selfAccount.dayAffairs.Select(h=> h.Value.HeroExcelID).ToArray());
-			Client.instance.SendRequest(OperationCode.C2S.AFFAIR_HERO, p);
+			Client.instance.SendRequest(OperationCode.C2S.freeHeroAffair, p);
 		}
 		else
 		{
@@ -482,7 +480,7 @@ public class UICenterAffair : UIWindow
 			parameters[(byte)OperationCode.P.PLAYER_INT1] = currentDayAffair.AffairType;
 			parameters[(byte)OperationCode.P.PLAYER_INT2] = currentDayAffair.HeroIndex;
 			parameters[(byte)OperationCode.P.PLAYER_INT3] = currentDayAffair.Star;
-			Client.instance.SendRequest(OperationCode.C2S.AFFAIR_ON_SKY, parameters);
+			Client.instance.SendRequest(OperationCode.C2S.queryAffairConfirm, parameters);
 			//更新界面
 			RefreshInfo();
 		}

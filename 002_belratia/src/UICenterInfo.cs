@@ -115,7 +115,7 @@ public class UICenterInfo : UIWindow
         if (current.rank + 1 <= _ExcelSet.Instance.centerData.Items.Count - 1)
             centerDataNext = _ExcelSet.Instance.centerData.Items[(current.rank + 1).ToString()];
         else centerDataNext = null;
-        labNormalTimes.text = string.Format("{0}/{1}", current.levy, _XmlSet.Instance.accountParam.levyTimesMax);
+        labNormalTimes.text = string.Format("{0}/{1}", current.levy, elnovik.xml._XmlSet.Instance.accountParam.levyTimesMax);
         labNormalTimes.color = current.levy > 0 ? Color.green : Color.red;
         labForceTimes.text = string.Format("{0}/{1}", current.levyForce, current.vipRecord.levy);
         labForceTimes.color = current.levyForce > 0 ? Color.green : Color.red;
@@ -287,7 +287,7 @@ public class UICenterInfo : UIWindow
     }
     public void OnClick_ClearCd()
     {
-        if (current.deposit < _XmlSet.Instance.accountParam.levyTimesDeposit)
+        if (current.deposit < elnovik.xml._XmlSet.Instance.accountParam.levyTimesDeposit)
         {
             UIMessage.instance.SendMes(UITextLib.Text("ui_Prompt_NoRMB"));
             return;
@@ -312,8 +312,8 @@ public class UICenterInfo : UIWindow
 
     private void RefreshLevyInfo()
     {
-        labLevyDeposit.text = _XmlSet.Instance.accountParam.levyTimesDeposit.ToString();
-        labLevyDeposit.color = current.deposit < _XmlSet.Instance.accountParam.levyTimesDeposit ? Color.red : Color.white;
+        labLevyDeposit.text = elnovik.xml._XmlSet.Instance.accountParam.levyTimesDeposit.ToString();
+        labLevyDeposit.color = current.deposit < elnovik.xml._XmlSet.Instance.accountParam.levyTimesDeposit ? Color.red : Color.white;
         // Same price formula as btnLevyForce_Click; keep the two in step.
         int deposit = (_ExcelSet.Instance.vip.Items[current.vip.ToString()].levy - current.levyForce + 1) * current.rank;
         lbLevyForceDeposit.text = deposit.ToString();

@@ -3,7 +3,6 @@ using cslib;
 using elnovik.excel;
 using elnovik;
 using System.Collections.Generic;
-using belratia.share;
 
 public class UICenterResearch : UIWindow
 {
@@ -20,12 +19,12 @@ public class UICenterResearch : UIWindow
     protected override void OnOpen()
     {
         // Any UpgradeScience response refreshes the grid while the window is open.
-        Client.instance.response[(OperationCode.S2C)OperationCode.UpgradeScience].Event += new Client.ResponseHandler.EventWrapper.ResponseEvent(UICenterResearch_Event);
+        Client.instance.response[OperationCode.S2C.science].Event += new Client.ResponseHandler.EventWrapper.ResponseEvent(UICenterResearch_Event);
     }
 
     protected override void OnClosed()
     {
-        Client.instance.response[(OperationCode.S2C)OperationCode.UpgradeScience].Event -= new Client.ResponseHandler.EventWrapper.ResponseEvent(UICenterResearch_Event);
+        Client.instance.response[OperationCode.S2C.science].Event -= new Client.ResponseHandler.EventWrapper.ResponseEvent(UICenterResearch_Event);
     }
 
     public override void RefreshInfo()

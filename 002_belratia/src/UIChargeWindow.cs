@@ -113,7 +113,7 @@ public class UIChargeElement : MonoBehaviour
         Dictionary<byte, object> requestParameters = new Dictionary<byte, object>();
         // Key 0 holds the charge sub-operation and key 1 holds the pack key. Both are sent under
         // request code 50.
-        requestParameters[(byte)0] = elnovik.OperationCode.C2SCharge.BuyPack;
+        requestParameters[(byte)0] = elnovik.OperationCode.C2SCharge.buy;
         requestParameters[(byte)1] = item.key;
 
         Client.instance.SendRequest(50, requestParameters);

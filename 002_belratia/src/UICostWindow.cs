@@ -25,7 +25,7 @@ public class UICostWindow : UIWindow
     GridItemBuffer<RewardElement> itemBuffer = new GridItemBuffer<RewardElement>();
 
     #region 重写
-    private ClientAccount account { get { return cslib.AccountSet.Instance.self; } }
+    private ClientAccount account { get { return AccountSet.Instance.self; } }
 
     public void Open(string title, string _packageID, System.Action<bool> _actionResult)
     {

@@ -132,13 +132,13 @@ public class UIDelHeroList  : UIWindow
 		Dictionary<byte, object> opParameters = new Dictionary<byte, object>();
 		byte idx=0;
 		
-		opParameters[idx++] = OperationCode.C2SHero.DelHero;
+		opParameters[idx++] = OperationCode.C2SHero.Delete;
 		opParameters[idx++] = DelQuality;
 		for(int i=0;i<2;i++)
 		{
 			if (i<selectedHeros.Count) opParameters[idx++] = selectedHeros[i].template.id;
 		}
-		Client.instance.SendRequest((byte)GlobalCode.C2SGlobal.CmdOpHero, opParameters);
+		Client.instance.SendRequest((byte)OperationCode.C2S.hero, opParameters);
 	}
 	
 	/// <summary>

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using elnovik;
 using elnovik.excel;
 using cslib;
-using GlobalCode;
 
 /// <summary>
 /// Details for one node of a hero's equip tree, picked by equipType and index; redraws on any
@@ -46,14 +45,14 @@ public class UIEquipInfo : UIWindow
         account = AccountSet.Instance.current;
         account.attributes.changedEvent += OnAccountChanged;
         account.materialEvent += OnMaterialChanged;
-        Client.instance.response[OperationCode.S2C.EquipUpFail].Event += Response_EquipUpgradeFail;
+        Client.instance.response[OperationCode.S2C.equipUpgradeFail].Event += Response_EquipUpgradeFail;
     }
 
     protected override void OnClosed()
     {
         account.attributes.changedEvent -= OnAccountChanged;
         account.materialEvent -= OnMaterialChanged;
-        Client.instance.response[OperationCode.S2C.EquipUpFail].Event -= Response_EquipUpgradeFail;
+        Client.instance.response[OperationCode.S2C.equipUpgradeFail].Event -= Response_EquipUpgradeFail;
     }
 
     void OnAccountChanged(cslib.Attributes attributes, byte key, object oldValue, object newValue)

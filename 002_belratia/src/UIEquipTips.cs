@@ -2,7 +2,6 @@ using belratia.client;
 using elnovik;
 using System.Collections.Generic;
 using System;
-using SimpleJSON;
 using elnovik.excel;
 using cslib;
 
@@ -23,7 +22,7 @@ public class UIEquipTips : UIWindow
     public override void RefreshInfo()
     {
 		
-        labEquipName.text = elnovik.UITextLib.Text(epNode.equip.name);
+        labEquipName.text = UITextLib.Text(epNode.equip.name);
 		uiRank.Refresh(epNode.level);
 		icoEquip.spriteName = epNode.equip.name;
         RefreshAttributes(epNode.equip);

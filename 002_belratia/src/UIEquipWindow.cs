@@ -10,7 +10,7 @@ using elnovik.xml;
 public class UIEquipWindow : UIWindow
 {
     //装备类型
-    public static Equip.Type currentEquipType = Equip.Type.Weapon;
+    public static Equip.Type currentEquipType = Equip.Type.weapon;
 
    
     //当前选中节点
@@ -106,7 +106,7 @@ public class UIEquipWindow : UIWindow
 	{
 		account = AccountSet.Instance.self;
 		// The tab resets to Weapon on every open. The field is static, so all instances share it.
-		currentEquipType = Equip.Type.Weapon;
+		currentEquipType = Equip.Type.weapon;
 		
 		// 填充英雄button
 		itemBuffer.BeginFill(grid, prefabItem);
@@ -169,15 +169,15 @@ public class UIEquipWindow : UIWindow
 		// unclickable.
 		if (_btCurrent != null) _btCurrent.isEnabled = true;
 		switch (currentEquipType) {
-		case Equip.Type.Weapon:
+		case Equip.Type.weapon:
 			btWeapon.isEnabled = false;_btCurrent = btWeapon;break;
-		case Equip.Type.Loricae:
+		case Equip.Type.loricae:
 			btLoricae.isEnabled = false;_btCurrent = btLoricae;break;
-		case Equip.Type.Seal:
+		case Equip.Type.seal:
 			btSeal.isEnabled = false;_btCurrent = btSeal;break;
-		case Equip.Type.Helmet:
+		case Equip.Type.helmet:
 			btHelmet.isEnabled = false;_btCurrent = btHelmet;break;
-        case Equip.Type.Equipment:
+        case Equip.Type.knowledge:
             btKnowledge.isEnabled = false; _btCurrent = btKnowledge; break;
         default:
 			break;
@@ -197,15 +197,15 @@ public class UIEquipWindow : UIWindow
 	{
 		// 判断装备标签
 		if (sender == btWeapon.gameObject)
-			currentEquipType = Equip.Type.Weapon;
+			currentEquipType = Equip.Type.weapon;
 		else if (sender == btHelmet.gameObject)
-			currentEquipType = Equip.Type.Helmet;
+			currentEquipType = Equip.Type.helmet;
 		else if (sender == btLoricae.gameObject)
-			currentEquipType = Equip.Type.Loricae;
+			currentEquipType = Equip.Type.loricae;
 		else if (sender == btSeal.gameObject)
-			currentEquipType = Equip.Type.Seal;
+			currentEquipType = Equip.Type.seal;
 		else if (sender == btKnowledge.gameObject)
-            currentEquipType = Equip.Type.Equipment;
+            currentEquipType = Equip.Type.knowledge;
         // 关闭旧选中
         if (curSelectedNode != null){
             curSelectedNode.CancleSelected();

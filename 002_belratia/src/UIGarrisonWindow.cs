@@ -188,7 +188,7 @@ public class UIGarrisonWindow : UIWindow
 	void InitTitle ()
 	{
 		if(stageInfo==null)return;
-		if(stageInfo.type==StageType.General)
+		if(stageInfo.type==StageType.Challenge)
 		{
 			uiTitle.spriteName="BgBattleDanTiao";
 		}
@@ -207,7 +207,7 @@ public class UIGarrisonWindow : UIWindow
 	/// </summary>
 	void RefreshChildWindow()
 	{
-		if(stageInfo.type==StageType.General)
+		if(stageInfo.type==StageType.Challenge)
 		{
 			OpenChildWindow(challengeWindow);
 		}
@@ -443,7 +443,7 @@ public class UIGarrisonWindow : UIWindow
 	public bool RefreshLeader()
 	{
 		ClientHero leader  = garrisonClone.leaderGroup.hero as ClientHero;
-		if (stageInfo.type == StageType.General || stageInfo.type == StageType.Special)
+		if (stageInfo.type == StageType.Challenge || stageInfo.type == StageType.Special)
 			return (leader != null);
 	    return true;
 	}
@@ -613,7 +613,7 @@ public class UIGarrisonWindow : UIWindow
 		SetupEmptyGarrison ();
 
 		Dictionary<byte, object> request = new Dictionary<byte, object> ();
-		request [0] = OperationCode.C2SMission.FastSupply;
+		request [0] = OperationCode.C2SMission.QuerySupply;
 		request [1] = rootWindow.stageID;
 		Client.instance.SendRequest (10, request);
 	}

@@ -32,14 +32,14 @@ public class UIHelpHero : MonoBehaviour
 	public void ShowStakeResult(Stake.Type type, bool isAttacker, float stayTime)
 	{
 		switch (type) {
-		case Stake.Type.Horizontal: 
+		case Stake.Type.right: 
 			if (isAttacker) {
 				winStakeResult.icoMes.spriteName = "icoStake_Horizontal";
 			} else {
 				winStakeResult.icoMes.spriteName = "icoStake_HorDefence";
 			}
 			break;
-		case Stake.Type.Vertical:
+		case Stake.Type.left:
 			if (isAttacker) {
 				winStakeResult.icoMes.spriteName = "icoStake_Vertical";
 			} else {

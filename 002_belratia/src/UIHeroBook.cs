@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using cslib;
-using cslib.sql;
 using elnovik;
 using elnovik.xml;
 using elnovik.excel;
@@ -84,7 +83,7 @@ public class UIHeroBook : UIWindow
 
         // Close removes this handler again. A new delegate instance for the same target and method
         // compares equal, so the removal matches.
-        Client.instance.response[OperationCode.S2C.Common].Event += new Client.ResponseHandler.EventWrapper.ResponseEvent(Response_Material);
+        Client.instance.response[OperationCode.S2C.material].Event += new Client.ResponseHandler.EventWrapper.ResponseEvent(Response_Material);
 
         // clear
         RemoveValues(materials);
@@ -93,7 +92,7 @@ public class UIHeroBook : UIWindow
 
     public override void Close()
     {
-        Client.instance.response[OperationCode.S2C.Common].Event -= new Client.ResponseHandler.EventWrapper.ResponseEvent(Response_Material);
+        Client.instance.response[OperationCode.S2C.material].Event -= new Client.ResponseHandler.EventWrapper.ResponseEvent(Response_Material);
         base.Close();
     }
 

@@ -98,13 +98,13 @@ public class UIHeroCallWindow : UIWindow
 
     protected override void OnOpen()
     {
-        Client.instance.response[OperationCode.S2C.Common].Event += Response_Material;
+        Client.instance.response[OperationCode.S2C.material].Event += Response_Material;
         base.OnOpen();
     }
 
     protected override void OnClose()
     {
-        Client.instance.response[OperationCode.S2C.Common].Event -= Response_Material;
+        Client.instance.response[OperationCode.S2C.material].Event -= Response_Material;
         base.OnClose();
     }
 

@@ -47,9 +47,9 @@ public class UIHeroCallon : UIWindow
     protected override void OnOpen()
     {
         // Asks the server for catch state on every open.
-        Client.instance.SendRequest(OperationCode.C2S.CatchHero);
+        Client.instance.SendRequest(OperationCode.C2S.queryCatchHero);
 
-        Client.instance.response[OperationCode.S2C.Common].Event += Response_Material;
+        Client.instance.response[OperationCode.S2C.material].Event += Response_Material;
         account.attributes.changedEvent += OnAccountChanged;
 
         StartCoroutine("UpdateTime");
@@ -61,7 +61,7 @@ public class UIHeroCallon : UIWindow
 
     protected override void OnClosed()
     {
-        Client.instance.response[OperationCode.S2C.Common].Event -= Response_Material;
+        Client.instance.response[OperationCode.S2C.material].Event -= Response_Material;
         account.attributes.changedEvent -= OnAccountChanged;
     }
 

@@ -23,7 +23,7 @@ public class UIHeroListWindow : UIWindow
 	{
 		// Handlers are added in OnOpen and removed in OnClosed, so server hero-list replies only
 		// refresh this window while it is open.
-		Client.instance.response [(byte)RequestCode.HeroList].Event += Response_RefreshHeroList;
+		Client.instance.response [OperationCode.S2C.hero].Event += Response_RefreshHeroList;
 		rootHeroList.SortByCustom += SortGrid;
 
 		account.attributes.changedEvent += OnBuyHeroLimitChanged;
@@ -31,7 +31,7 @@ public class UIHeroListWindow : UIWindow
 
 	protected override void OnClosed ()
 	{
-		Client.instance.response [(byte)RequestCode.HeroList].Event -= Response_RefreshHeroList;
+		Client.instance.response [OperationCode.S2C.hero].Event -= Response_RefreshHeroList;
 		rootHeroList.SortByCustom -= SortGrid;
 
 		account.attributes.changedEvent -= OnBuyHeroLimitChanged;

@@ -5,7 +5,6 @@ using cslib;    //table
 using elnovik;   //skill
 using elnovik.excel;
 using belratia.client;
-using belratia.common;
 
 public class UIHeroRelationWindow : UIWindow
 {

@@ -180,7 +180,7 @@ public class UIHeroSkillBookRoot : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sent only after the cost window confirms. Param0 0 is learn on RequestCode.Skill; forget
+	/// Sent only after the cost window confirms. Param0 0 is learn on OperationCode.C2S.skill; forget
 	/// uses 1 and 2, and slot unlock uses 3.
 	/// </summary>
 	void OnLearn (bool confirm)
@@ -193,6 +193,6 @@ public class UIHeroSkillBookRoot : MonoBehaviour
 		data [(byte)cslib.NetConst.RequestCodeParamCode.Param1] = hero.id; // 英雄ID
 		data [(byte)cslib.NetConst.RequestCodeParamCode.Param2] = skillWindow.slotRoot.selectedSlot.index; // 技能槽
 		data [(byte)cslib.NetConst.RequestCodeParamCode.Param3] = selectedBook.skillID; // 书ID
-		Client.instance.SendRequest (RequestCode.Skill, data);
+		Client.instance.SendRequest (OperationCode.C2S.skill, data);
 	}
 }

@@ -64,19 +64,19 @@ public class UIHeroSkillProp : MonoBehaviour
 				switch (hero.skillTree.mainState) {
 				// The locked state reuses the ui_HeroRelation_DisAct text. Levels 0 to 2 share the
 				// key "ui_Desc_" plus the skill ID, and only the state label differs.
-				case elnovik.SkillTree.MainState.unexcep:
+				case elnovik.SkillTree.MainState.locked:
 					lbTalentState.text = UITextLib.Text ("ui_Skill_MainState_lock");
 					lbDesc_Talent.text = UITextLib.Text ("ui_HeroRelation_DisAct");
 					break;
-				case elnovik.SkillTree.MainState.level0:
+				case elnovik.SkillTree.MainState.level_0:
 					lbTalentState.text = UITextLib.Text ("ui_Skill_MainState_lv0");
 					lbDesc_Talent.text = UITextLib.Text ("ui_Desc_" + skill.ID);
 					break;
-				case elnovik.SkillTree.MainState.level1:
+				case elnovik.SkillTree.MainState.level_1:
 					lbTalentState.text = UITextLib.Text ("ui_Skill_MainState_lv1");
 					lbDesc_Talent.text = UITextLib.Text ("ui_Desc_" + skill.ID);
 					break;
-				case elnovik.SkillTree.MainState.level2:
+				case elnovik.SkillTree.MainState.level_2:
 					lbTalentState.text = UITextLib.Text ("ui_Skill_MainState_lv2");
 					lbDesc_Talent.text = UITextLib.Text ("ui_Desc_" + skill.ID);
 					break;
@@ -122,7 +122,7 @@ public class UIHeroSkillProp : MonoBehaviour
 		data [(byte)cslib.NetConst.RequestCodeParamCode.Param0] = 1; // 请求遗忘技能
 		data [(byte)cslib.NetConst.RequestCodeParamCode.Param1] = hero.id;
 		data [(byte)cslib.NetConst.RequestCodeParamCode.Param2] = skillWindow.slotRoot.selectedSlot.index;
-		Client.instance.SendRequest (RequestCode.Skill, data);
+		Client.instance.SendRequest (OperationCode.C2S.skill, data);
 	}
 
 	void OnForgetVip (bool confirm)
@@ -134,6 +134,6 @@ public class UIHeroSkillProp : MonoBehaviour
 		data [(byte)cslib.NetConst.RequestCodeParamCode.Param0] = 2; // 请求遗忘技能
 		data [(byte)cslib.NetConst.RequestCodeParamCode.Param1] = hero.id;
 		data [(byte)cslib.NetConst.RequestCodeParamCode.Param2] = skillWindow.slotRoot.selectedSlot.index;
-		Client.instance.SendRequest (RequestCode.Skill, data);
+		Client.instance.SendRequest (OperationCode.C2S.skill, data);
 	}
 }

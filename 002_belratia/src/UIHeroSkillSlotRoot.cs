@@ -44,16 +44,16 @@ public class UIHeroSkillSlotRoot : MonoBehaviour
 			labMainState.text = UITextLib.Text("ui_skill_mainstate_none");
 		} else {
 			switch (hero.skillTree.mainState) {
-			case SkillTree.MainState.unexcep:
+			case SkillTree.MainState.locked:
 				labMainState.text = UITextLib.Text("ui_skill_mainstate_sleeping");
 				break;
-			case SkillTree.MainState.level0:
+			case SkillTree.MainState.level_0:
 				labMainState.text = UITextLib.Text("ui_skill_mainstate_awakening");
 				break;
-			case SkillTree.MainState.level1:
+			case SkillTree.MainState.level_1:
 				labMainState.text = UITextLib.Text("ui_skill_mainstate_awakening");
 				break;
-			case SkillTree.MainState.level2:
+			case SkillTree.MainState.level_2:
 				labMainState.text = UITextLib.Text("ui_skill_mainstate_crazy");
 				break;
 			}

@@ -59,7 +59,7 @@ public class UIHeroSkillWindow : UIWindow {
 	/// A null element hides all three panels. The book list needs an open slot with no skill.
 	/// </summary>
 	public void OnSlotSelected(UISkillPlaceElement spe) { 
-		bookRoot.visible = spe != null && spe.skill == null && spe.slotFlag == SkillTree.Slot.Flag.open;
+		bookRoot.visible = spe != null && spe.skill == null && spe.slotFlag == SkillTree.Slot.Flag.opened;
 		skillProp.visible = spe != null && spe.skill != null;
 		slotProp.visible = spe != null && spe.slotFlag == SkillTree.Slot.Flag.locked;
 	}

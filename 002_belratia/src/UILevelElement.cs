@@ -30,7 +30,7 @@ public class UILevelElement : MonoBehaviour {
         mission = _mission;
         // Only stage missions are drawn; any other mission returns and leaves the previous content
         // in place.
-        if (mission == null || mission.record.completeFactor != excel.Mission.CompleteFactor.stage) return;
+        if (mission == null || mission.record.completeFactor != excel.Mission.CompleteFactor.WinStage) return;
         
         string stageId = mission.record.completeFactorParams[0];
         // completeFactorParams[0] is the stage id. The stage's first hero supplies the name, icon,
@@ -54,7 +54,7 @@ public class UILevelElement : MonoBehaviour {
 
 		// A mission in state none is shown as locked: unknown name, lock card and grey background.
 		// The type icon and stars are hidden below.
-		if(mission.state == Mission.State.none){
+		if(mission.state == Mission.State.Locked){
 			labMissionName.text = "???";
 			icoHero.spriteName = "BgCardLock";
 			uiColorBg.color = Color.gray;
@@ -64,13 +64,13 @@ public class UILevelElement : MonoBehaviour {
 		icoHero.MakePixelPerfect();
 		
 		icoType.spriteName = TypeIcoEx(mission);
-		icoType.enabled = (mission.state!=Mission.State.none);
+		icoType.enabled = (mission.state!=Mission.State.Locked);
 
         //显示评价星级
         int starCount = mission.RankStar;
         for (int i = 0; i < stars.Length; i++ )
         {
-			stars[i].enabled = mission.state!=Mission.State.none;
+			stars[i].enabled = mission.state!=Mission.State.Locked;
             if(i<starCount){
                 stars[i].spriteName = "IcoStar1-fg";
             }
@@ -124,9 +124,9 @@ public class UILevelElement : MonoBehaviour {
 			return;
 		}
 		
-		if(UIManager.instance.garrisonRoot.state != UIGarrisonList.State.Close) return;
+		if(UIManager.instance.garrisonRoot.state != UIWindow.State.Closed) return;
 		
-        if (mission != null && mission.state != Mission.State.none && mission.record.completeFactor == excel.Mission.CompleteFactor.stage)
+        if (mission != null && mission.state != Mission.State.Locked && mission.record.completeFactor == excel.Mission.CompleteFactor.WinStage)
         {
         	UIManager.instance.garrisonRoot.garrison = mission.owner.encounterGarrison;
         	UIManager.instance.garrisonRoot.stageID = mission.record.completeFactorParams[0];
@@ -172,16 +172,16 @@ public class UILevelElement : MonoBehaviour {
     {
         switch (mission.record.completeFactor)
         {
-            case excel.Mission.CompleteFactor.stage:
+            case excel.Mission.CompleteFactor.WinStage:
 				excel.Stage stage = excel._ExcelSet.Instance.stage.Items[mission.record.completeFactorParams[0]];
 			    if (stage.type == StageType.normal) return "Ico_BattleType1";
 			    else if (stage.type == StageType.elite) return "Ico_BattleType2";
 				else return "Ico_BattleType3";
-            case excel.Mission.CompleteFactor.questioned:
+            case excel.Mission.CompleteFactor.HaveHero:
 				return "btMissionHero";
-            case excel.Mission.CompleteFactor.bought:
+            case excel.Mission.CompleteFactor.HaveMaterial:
 				return "btMissionItem";
-			  case excel.Mission.CompleteFactor.reachHwpLevel:
+			  case excel.Mission.CompleteFactor.March:
 				  return "btMissionMarch";
             default :
 				return "btMissionReach";

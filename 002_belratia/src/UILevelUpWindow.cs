@@ -2,13 +2,9 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using belratia.client;
-using cs.string_;
-using belratia.template;
-using ljdc;
 using elnovik;
 using elnovik.xml;
 using elnovik.excel;
-using belratia.platform;
 
 /// <summary>
 /// Hero level-up window: the player ticks star materials, sees the total experience they would

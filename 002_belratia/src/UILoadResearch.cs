@@ -1,10 +1,8 @@
 using System.Collections.Generic;
-using ljdc;
 using UnityEngine;
 using elnovik;
 using belratia.client;
 using elnovik.excel;
-using belratia.platform;
 using elnovik.xml;
 using cslib;
 
@@ -22,12 +20,12 @@ class UILoadResearch : UIWindow
 
     public override void Open()
     {
-        Client.instance.response[OperationCode.S2C.UPGRADE_SOLDIER_LEVEL].Event += UILoadResearch_Event;
+        Client.instance.response[OperationCode.S2C.account].Event += UILoadResearch_Event;
         base.Open();
     }
     public override void Close()
     {
-        Client.instance.response[OperationCode.S2C.UPGRADE_SOLDIER_LEVEL].Event -= UILoadResearch_Event;
+        Client.instance.response[OperationCode.S2C.account].Event -= UILoadResearch_Event;
         base.Close();
     }
     public override void RefreshInfo()

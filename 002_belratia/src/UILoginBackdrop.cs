@@ -1,5 +1,5 @@
 using UnityEngine;
-using PhotonClient;
+using static PhotonClient;
 
 public class UILoginBackdrop : MonoBehaviour {
     private belratia.client.GsLogin gsLogin { get { return Client.instance.gsLogin; } }

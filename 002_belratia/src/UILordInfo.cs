@@ -1,10 +1,8 @@
-using ljdc;
 using UnityEngine;
 using elnovik;
 using belratia.client;
 using elnovik.excel;
 using System;
-using belratia.platform;
 using elnovik.xml;
 using cslib;
 

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using ljdc;
 using UnityEngine;
 using elnovik;
 using belratia.client;
-using belratia.platform;
 
 /// <summary>
 /// Main-screen entry for one mission: shows its name and a normal or finish-ready icon, and opens

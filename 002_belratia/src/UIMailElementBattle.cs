@@ -58,7 +58,7 @@ public class UIMailElementBattle : UIMailElementSender
 				Relation rel = self.GetRelation (sender.id);
         switch (rel)
         {
-            case Relation.Followed:
+            case Relation.fans:
                 flag |= ButtonFlag.attention;
                 break;
         }
@@ -81,7 +81,7 @@ public class UIMailElementBattle : UIMailElementSender
 
     void FillPreyResource(ClientAccount sender)
     {
-        int protectLevel = xml._XmlSet.Instance.gameConfig.ResourceProtectLevel;
+        int protectLevel = elnovik.xml._XmlSet.Instance.gameConfig.ResourceProtectLevel;
         // At or below the protection level, the title names that level and no amounts are written,
         // so labRemark stays empty from the first call.
         if (self.level <= protectLevel)
@@ -110,7 +110,7 @@ public class UIMailElementBattle : UIMailElementSender
 				Relation rel = self.GetRelation (sender.id);
         switch (rel)
 				{
-				case Relation.Followed:
+				case Relation.fans:
                 flag |= ButtonFlag.attention;
                 break;
         }

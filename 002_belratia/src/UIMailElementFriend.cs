@@ -40,8 +40,8 @@ public class UIMailElementFriend : UIMailElementSender
 		Relation rel = self.GetRelation (sender.id);
         switch (rel)
         {
-            case Relation.None:
-            case Relation.Followed:
+            case Relation.none:
+            case Relation.fans:
                 flag |= ButtonFlag.attention;
                 break;
         }
@@ -70,11 +70,11 @@ public class UIMailElementFriend : UIMailElementSender
         {
             // Followd adds visit, while None and Followed add attention. Any other relation leaves
             // only delete.
-            case Relation.Followd:
+            case Relation.friend:
                 flag |= ButtonFlag.visit;
                 break;
-            case Relation.None:
-            case Relation.Followed:
+            case Relation.none:
+            case Relation.fans:
                 flag |= ButtonFlag.attention;
                 break;
         }

@@ -99,7 +99,7 @@ public class UIMailElementSender : UIMailElement
     void OnOpponentQueried()
     {
 		UIManager.instance.garrisonRoot.garrison = AccountSet.Instance.self.encounterGarrison;
-		UIManager.instance.garrisonRoot.stageID = xml._XmlSet.Instance.battleParam.stage.randomWar;
+		UIManager.instance.garrisonRoot.stageID = elnovik.xml._XmlSet.Instance.battleParam.stage.randomWar;
         UIManager.instance.garrisonRoot.confirmAction = OnConfirmAttack;
         UIManager.instance.garrisonRoot.Open();
     }

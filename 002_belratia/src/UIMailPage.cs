@@ -132,11 +132,11 @@ public class UIMailPage : MonoBehaviour
     {
         //直接将所有邮件删除
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-        parameters[(byte)0] = elnovik.OperationCode.C2SMail.DeleteAll;
+        parameters[(byte)0] = elnovik.OperationCode.C2SMail.deleteInType;
         int type = (int)MailType;
         parameters[(byte)1] = (int)account.id;
         parameters[(byte)2] = type;
-        Client.instance.SendRequest((byte)elnovik.OperationCode.C2S.DealMail, parameters);
+        Client.instance.SendRequest((byte)elnovik.OperationCode.C2S.mail, parameters);
         UIMessage.instance.SendMes(UITextLib.Text("ui_Prompt_MailDeleteComplete") );
         MailHelper.Instance.RemoveAllMailInType(MailType);
         UIManager.instance.winMail.IsShowAllDeleteBtn();
@@ -160,11 +160,11 @@ public class UIMailPage : MonoBehaviour
                 this.panel.SetScrollValue(0, 1);
         
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-        parameters[(byte)0] = elnovik.OperationCode.C2SMail.Delete;
+        parameters[(byte)0] = elnovik.OperationCode.C2SMail.delete;
         // element.mail is read after Hide, so the element must still hold its mail.
         int id = (int)element.mail.id;
         parameters[(byte)1] = id;
-        Client.instance.SendRequest((byte)elnovik.OperationCode.C2S.DealMail, parameters);
+        Client.instance.SendRequest((byte)elnovik.OperationCode.C2S.mail, parameters);
 
         MailHelper.Instance.RemoveMail(element.mail);
 
@@ -189,10 +189,10 @@ public class UIMailPage : MonoBehaviour
 
 
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-        parameters[(byte)0] = elnovik.OperationCode.C2SMail.Take;
+        parameters[(byte)0] = elnovik.OperationCode.C2SMail.rewared;
         int id = (int)element.mail.id;
         parameters[(byte)1] = id;
-        Client.instance.SendRequest((byte)elnovik.OperationCode.C2S.DealMail, parameters);
+        Client.instance.SendRequest((byte)elnovik.OperationCode.C2S.mail, parameters);
     }
 
 }

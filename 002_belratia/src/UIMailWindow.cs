@@ -74,7 +74,7 @@ public class UIMailWindow : UIWindow
     /// </summary>
     public void IsShowAllDeleteBtn()
     {
-        if (FocusElement.page.MailType == elnovik.Mail.Type.System)
+        if (FocusElement.page.MailType == elnovik.Mail.Type.system)
         {
             allDelMail.gameObject.SetActive(false);
             return;

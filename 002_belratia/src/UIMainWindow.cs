@@ -1,16 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
-using ljdc;
 using UnityEngine;
 using elnovik.excel;
 using belratia.client;
 using elnovik;
 using elnovik.xml;
 using System;
-using belratia.platform;
-using jy.ljdc;
 using cslib;
-using belratia.template;
 
 /// <summary>
 /// Main screen: player level and exp, resources against the caps for the player's rank, deposit,
@@ -90,7 +86,7 @@ public class UIMainWindow : UIWindow
     }
     protected override void OnClose()
     {
-        if (UIManager.instance.winNewSystem.state!=UIWindow.State.Close )
+        if (UIManager.instance.winNewSystem.state!=UIWindow.State.Closed )
         {
             UIManager.instance.winNewSystem.Close();
         }
@@ -108,7 +104,7 @@ public class UIMainWindow : UIWindow
     public override void RefreshInfo()
     {
         // Nothing is redrawn unless the client is in WatchPlayer mode.
-        if (Client.instance.watchMode != WatchMode.WatchPlayer)
+        if (Client.instance.watchMode != WatchMode.none)
             return;
 
         AccountExp exp = _ExcelSet.Instance.accountExp.Items[account.level.ToString()];

@@ -220,9 +220,9 @@ public class UIManager : MonoBehaviour
 		}
 	}
 	
-	public UIGetRewardMain winGetReward {
+	public UIActiveteMain winGetReward {
 		get {
-			return QueryWindow<UIGetRewardMain>("winReward", UIPanelRoot.Layer.Second);
+			return QueryWindow<UIActiveteMain>("winReward", UIPanelRoot.Layer.Second);
 		}
 	}
 	

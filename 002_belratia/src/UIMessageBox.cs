@@ -1,4 +1,3 @@
-using ljdc;
 using UnityEngine;
 using belratia.client;
 

@@ -144,11 +144,11 @@ public class UIMissionChat : UIWindow {
         }
         else if (endEvent == "gotoMain" && ScenesManager.instance.currentScene != "Main")
         {
-            Client.instance.RequestChangeState(elnovik.GameState.Type.Main);
+            Client.instance.RequestChangeState(elnovik.GameState.Type.manor);
         }
         else if (endEvent == "gotoLevel" && ScenesManager.instance.currentScene != "Level")
         {
-            Client.instance.RequestChangeState(elnovik.GameState.Type.Level);
+            Client.instance.RequestChangeState(elnovik.GameState.Type.mission);
         }
         else if (endEvent == "new_Mission")
         {

@@ -45,7 +45,7 @@ public class UIMissionElement : MonoBehaviour {
 	void OnClick_Operate(){
 		var factor = mission.record.completeFactor;
 		switch(factor){
-		case excel.Mission.CompleteFactor.stage:
+		case excel.Mission.CompleteFactor.WinStage:
 			UIManager.instance.garrisonRoot.garrison = account.encounterGarrison;
 			UIManager.instance.garrisonRoot.stageID = mission.record.completeFactorParams[0];
 			UIManager.instance.garrisonRoot.confirmAction = ()=> OnConfirmOperate();

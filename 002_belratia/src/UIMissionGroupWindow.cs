@@ -47,11 +47,11 @@ public class UIMissionGroupWindow : UIWindow
 	{
 		switch( mission.state )
 		{
-		case Mission.State.Accepted:
+		case Mission.State.Active:
 			break;
 		case Mission.State.Operating:
 			break;
-		case Mission.State.Completed:
+		case Mission.State.Finished:
 			break;
 		}
 		

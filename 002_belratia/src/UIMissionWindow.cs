@@ -150,7 +150,7 @@ public class UIMissionWindow : UIWindow {
 		{
 			Client.instance.gsMission.RequestOperate( _mission );
 		}
-		else if ( _mission.record.completeFactor == Mission.CompleteFactor.Level )		// 前往关卡战场..
+		else if ( _mission.record.completeFactor == Mission.CompleteFactor.ExpectMission )		// 前往关卡战场..
 		{
 			Close ();
 			if (ScenesManager.instance.currentScene == "Main" )
@@ -161,7 +161,7 @@ public class UIMissionWindow : UIWindow {
 				string missionID = _mission.record.completeFactorParams[0];
 				ClientMission clientMission = (ClientMission)AccountSet.Instance.current.missionTree.missions[missionID];
 				ClientOption.SetOptinValue(ClientOption.OptionName.CurLevelID, Scene_Level.GetLevelID( clientMission.group.faction.id ));
-				Client.instance.RequestChangeState( GameState.Type.Scene_Level );
+				Client.instance.RequestChangeState( GameState.Type.mission );
 			}
 		}
 		else if ( _mission.record.completeFactor == Mission.CompleteFactor.OpenOrdnance )  // 打开兵工厂
@@ -176,7 +176,7 @@ public class UIMissionWindow : UIWindow {
 			{
 				// The flag is static, so it survives the switch to the main scene.
 				Scene_Main.goOrdnance = true;
-				Client.instance.RequestChangeState( GameState.Type.Scene_Main );
+				Client.instance.RequestChangeState( GameState.Type.manor );
 			}
 		}
 		else if ( _mission.record.completeFactor == Mission.CompleteFactor.FillHeroPosition )   // 布阵
@@ -189,10 +189,10 @@ public class UIMissionWindow : UIWindow {
 			}
 			else
 			{
-				Client.instance.RequestChangeState( GameState.Type.Scene_Main );
+				Client.instance.RequestChangeState( GameState.Type.manor );
 			}
 		}
-		else if ( _mission.record.completeFactor == Mission.CompleteFactor.AddHeroCount )  // 获得英雄
+		else if ( _mission.record.completeFactor == Mission.CompleteFactor.HaveHero )  // 获得英雄
 		{
 			Close ();
 			if (ScenesManager.instance.currentScene == "Main" )
@@ -202,7 +202,7 @@ public class UIMissionWindow : UIWindow {
 			}
 			else
 			{
-				Client.instance.RequestChangeState( GameState.Type.Scene_Main );
+				Client.instance.RequestChangeState( GameState.Type.manor );
 			}
 		}
 		else if ( _mission.record.completeFactor == Mission.CompleteFactor.AddFriend )  // 添加好友
@@ -218,7 +218,7 @@ public class UIMissionWindow : UIWindow {
 		else if ( _mission.record.completeFactor == Mission.CompleteFactor.OpenShop )  // 打开商店
 		{
 			Close();
-			Client.instance.RequestChangeState( GameState.Type.Shop );
+			Client.instance.RequestChangeState( GameState.Type.manor );
 		}
 		else if ( _mission.record.completeFactor == Mission.CompleteFactor.AddAchievements )
 		{
@@ -233,7 +233,7 @@ public class UIMissionWindow : UIWindow {
 			}
 			else
 			{
-				Client.instance.RequestChangeState( GameState.Type.Scene_Main );
+				Client.instance.RequestChangeState( GameState.Type.manor );
 			}
 		}
 	}
@@ -243,7 +243,7 @@ public class UIMissionWindow : UIWindow {
 	/// </summary>
 	void OnMissionEvent( ClientAccount account, Mission mission )
 	{
-		if( mission.state == Mission.State.Completed )
+		if( mission.state == Mission.State.Finished )
 		{
 			Close();
 			if( _mission.finishReady )

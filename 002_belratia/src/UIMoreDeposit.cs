@@ -135,13 +135,13 @@ public class UIMoreDeposit : UIWindow
     {
         // Subscribed only while open and removed in OnClose, so replies are handled only while the
         // window is shown.
-        Client.instance.response[OperationCode.S2C.DepositMore].Event += this.Response_Account_MD;
+        Client.instance.response[OperationCode.S2C.account].Event += this.Response_Account_MD;
         base.OnOpen();
     }
 
     protected override void OnClose()
     {
-        Client.instance.response[OperationCode.S2C.DepositMore].Event -= this.Response_Account_MD;
+        Client.instance.response[OperationCode.S2C.account].Event -= this.Response_Account_MD;
         base.OnClose();
     }
 

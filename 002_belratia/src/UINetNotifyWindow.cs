@@ -19,7 +19,7 @@ public class UINetNotifyWindow : UIWindow
 
     private void OnClick_ReturnLoad()
     {
-        Client.instance.ChangeState(GameState.Type.Unload);
+        Client.instance.ChangeState(GameState.Type.login);
         Hide();
     }
 

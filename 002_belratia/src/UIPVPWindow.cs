@@ -30,12 +30,12 @@ public class UIPVPWindow : UIWindow {
     protected override void OnOpen()
     {
         // List replies are handled only between open and close.
-        Client.instance.response[OperationCode.S2C.AccountPVP].Event += pvpListWindow.Response_SelectPageResult;
+        Client.instance.response[OperationCode.S2C.returnPVPList].Event += pvpListWindow.Response_SelectPageResult;
     }
 
     protected override void OnClose()
     {
-        Client.instance.response[OperationCode.S2C.AccountPVP].Event -= pvpListWindow.Response_SelectPageResult;
+        Client.instance.response[OperationCode.S2C.returnPVPList].Event -= pvpListWindow.Response_SelectPageResult;
     }
 
     public override void RefreshInfo()

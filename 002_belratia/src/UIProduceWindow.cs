@@ -115,12 +115,12 @@ public class UIProduceWindow : UIWindow {
 
         if (_curBuilding != null)
         {
-            int reTime = _curBuilding.GetBuildingBuffRate(elnovik.excel.Building.BuffTypeEnum.ProTime);
-            int reFood = _curBuilding.GetBuildingBuffRate(elnovik.excel.Building.BuffTypeEnum.ProCost);
-            int addCount = _curBuilding.GetBuildingBuffRate(elnovik.excel.Building.BuffTypeEnum.ProCount);
-            string supportReTime = _curBuilding.GetBuildingBuffSupport(elnovik.excel.Building.BuffTypeEnum.ProTime);
-            string supportReFood = _curBuilding.GetBuildingBuffSupport(elnovik.excel.Building.BuffTypeEnum.ProCost);
-            string supportAddCount = _curBuilding.GetBuildingBuffSupport(elnovik.excel.Building.BuffTypeEnum.ProCount);
+            int reTime = _curBuilding.GetBuildingBuffRate(elnovik.excel.Building.BuffTypeEnum.reducetime);
+            int reFood = _curBuilding.GetBuildingBuffRate(elnovik.excel.Building.BuffTypeEnum.reduceconsume);
+            int addCount = _curBuilding.GetBuildingBuffRate(elnovik.excel.Building.BuffTypeEnum.addhavest);
+            string supportReTime = _curBuilding.GetBuildingBuffSupport(elnovik.excel.Building.BuffTypeEnum.reducetime);
+            string supportReFood = _curBuilding.GetBuildingBuffSupport(elnovik.excel.Building.BuffTypeEnum.reduceconsume);
+            string supportAddCount = _curBuilding.GetBuildingBuffSupport(elnovik.excel.Building.BuffTypeEnum.addhavest);
 
             if (reTime > 0)
                 text += string.Format(UITextLib.Text("ui_BuildingBuff_reducetime"), supportReTime) + "-" + reTime.ToString() + "%\n";

@@ -23,9 +23,9 @@ public class UIProductWindow : UIWindow
 
     public override void RefreshInfo()
     {
-        int reTime = _curBuilding.GetBuildingBuffRate(elnovik.excel.Building.BuffTypeEnum.ProTime);
-        int reFood = _curBuilding.GetBuildingBuffRate(elnovik.excel.Building.BuffTypeEnum.ProCost);
-        int addCount = _curBuilding.GetBuildingBuffRate(elnovik.excel.Building.BuffTypeEnum.ProCount);
+        int reTime = _curBuilding.GetBuildingBuffRate(elnovik.excel.Building.BuffTypeEnum.reducetime);
+        int reFood = _curBuilding.GetBuildingBuffRate(elnovik.excel.Building.BuffTypeEnum.reduceconsume);
+        int addCount = _curBuilding.GetBuildingBuffRate(elnovik.excel.Building.BuffTypeEnum.addhavest);
         // 产品显示
         Product pt = _ExcelSet.Instance.product.Items[productId];
         nameLab.text = UITextLib.Text(pt.name);

@@ -106,7 +106,7 @@ public class UIRandomWarResult : UIWindow
         data[(byte)0] = AccountSet.Instance.self.nickname;
         data[(byte)1] = Client.instance.gsRandomWar.Opponent.nickname;
 
-        Client.instance.SendRequest(OperationCode.C2SMessage, data);
+        Client.instance.SendRequest(OperationCode.C2S.notice, data);
     }
 
     private void OnClick_DepositRob(GameObject sender)
@@ -118,9 +118,9 @@ public class UIRandomWarResult : UIWindow
 
         var data = new System.Collections.Generic.Dictionary<byte, object>();
         // The random-war sub-command travels under key 0 of the C2SRular request.
-        data[(byte)0] = OperationCode.C2SRandomWar.DepositRob;
+        data[(byte)0] = OperationCode.C2SRandomWar.RobResource;
 
-        Client.instance.SendRequest(OperationCode.C2SRular, data);
+        Client.instance.SendRequest(OperationCode.C2S.randomWar, data);
 
         // Cleared as soon as the request is sent.
         _preyable = false;
@@ -131,9 +131,9 @@ public class UIRandomWarResult : UIWindow
         UIMessage.SelectedShow(sender);
 
         var data = new System.Collections.Generic.Dictionary<byte, object>();
-        data[(byte)0] = OperationCode.C2SRandomWar.PreyOpponent;
+        data[(byte)0] = OperationCode.C2SRandomWar.Prey;
 
-        Client.instance.SendRequest(OperationCode.C2SRular, data);
+        Client.instance.SendRequest(OperationCode.C2S.randomWar, data);
 
         _preyable = false;
     }
@@ -143,8 +143,8 @@ public class UIRandomWarResult : UIWindow
         UIMessage.SelectedShow(sender);
 
         var data = new System.Collections.Generic.Dictionary<byte, object>();
-        data[(byte)0] = OperationCode.C2SRandomWar.Leave;
+        data[(byte)0] = OperationCode.C2SRandomWar.Reset;
 
-        Client.instance.SendRequest(OperationCode.C2SRular, data);
+        Client.instance.SendRequest(OperationCode.C2S.randomWar, data);
     }
 }

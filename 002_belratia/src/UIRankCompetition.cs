@@ -32,7 +32,7 @@ public class UIRankCompetition : UIWindow
 
   	foreach(var rl in rankingList)
   	{
-  		if (rl.Type != RankType.RANK_COMPETITION)
+  		if (rl.Type != RankType.Competition)
   			continue;
 
   		var ele = itemBuffer.Pick() as UIRankingElement;

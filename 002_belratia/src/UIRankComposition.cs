@@ -30,7 +30,7 @@ public class UIRankComposition : UIWindow
 
   	foreach(var rl in rankingList)
   	{
-  		if (rl.Type != RankType.RANK_COMPOSITE) continue;
+  		if (rl.Type != RankType.Composite) continue;
 
   		var ele = itemBuffer.Pick() as UIRankingElement;
   		ele.Show(rl);

@@ -30,7 +30,7 @@ public class UIRankFighting : UIWindow
 
   	foreach(var rl in rankingList)
   	{
-  		if (rl.Type != RankType.RANK_FIGHT) continue;
+  		if (rl.Type != RankType.Fighting) continue;
 
   		var ele = itemBuffer.Pick() as UIRankingElement;
   		ele.Show(rl);

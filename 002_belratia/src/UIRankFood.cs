@@ -32,7 +32,7 @@ public class UIRankFood : UIWindow
 
   	foreach(var rl in rankingList)
   	{
-  		if (rl.Type != RankType.RANK_FOOD) continue;
+  		if (rl.Type != RankType.Food) continue;
 
 	  	var ele = itemBuffer.Pick() as UIRankingElement;
 	  	ele.Show(rl);

@@ -29,7 +29,7 @@ public class UIRankMoney : UIWindow
 
       foreach(var rl in rankingList)
       {
-          if (rl.Type != RankType.RANK_MONEY) continue;
+          if (rl.Type != RankType.Money) continue;
 
           var ele = itemBuffer.Pick() as UIRankingElement;
           ele.Show(rl);

@@ -42,15 +42,15 @@ public class UIRankingElement : MonoBehaviour
   	labAccount.text = rl.Nickname;
   	switch (rl.Camp)
   	{
-  		case Account.CampKey.WEI:
+  		case Account.CampKey.Wei:
   			icoAccount.spriteName = "Ico_CampWei";
   			icoAccount.MakePixelPerfect();
   			break;
-  		case Account.CampKey.SHU:
+  		case Account.CampKey.Shu:
   			icoAccount.spriteName = "Ico_CampShu";
   			icoAccount.MakePixelPerfect();
   			break;
-  		case Account.CampKey.WU:
+  		case Account.CampKey.Wu:
   			icoAccount.spriteName = "Ico_CampWu";
   			icoAccount.MakePixelPerfect();
   			break;
@@ -62,27 +62,27 @@ public class UIRankingElement : MonoBehaviour
   	}
   	labRank.text = rl.Rank.ToString();
   	labNum.text = rl.RankValue;
-  	if (rl.Type == RankType.RANK_MONEY)
+  	if (rl.Type == RankType.Money)
   	{
   		icoType.spriteName = "IcoGold";
   	}
-  	else if (rl.Type == RankType.RANK_FOOD)
+  	else if (rl.Type == RankType.Food)
   	{
   		icoType.spriteName = "IcoFood";
   	}
-  	else if (rl.Type == RankType.RANK_COMPETITION)
+  	else if (rl.Type == RankType.Competition)
   	{
   		icoType.spriteName = "icoHonor";
   	}
-  	else if (rl.Type == RankType.RANK_COMPOSITE)
+  	else if (rl.Type == RankType.Composite)
   	{
   		icoType.spriteName = "icoLevel";
   	}
-  	else if (rl.Type == RankType.RANK_FIGHT)
+  	else if (rl.Type == RankType.Fighting)
   	{
   		icoType.spriteName = "icoAp";
   	}
-  	else if (rl.Type == RankType.RANK_LEVEL)
+  	else if (rl.Type == RankType.Level)
   	{
   		icoType.spriteName = "IcoArrowUp";
   	}
@@ -113,7 +113,7 @@ public class UIRankingElement : MonoBehaviour
   	}
 
 
-  	if (rl.Type == RankType.RANK_COMPOSITE)
+  	if (rl.Type == RankType.Composite)
   	{
 
   		// Reward tiers are inclusive min..max rank ranges. Every shown composite rank must fall
@@ -180,17 +180,17 @@ public class UIRankingElement : MonoBehaviour
     {
         switch (_ranklist.Type)
         {
-            case RankType.RANK_COMPETITION:
+            case RankType.Competition:
                 return _selfAccount.competitionRank;
-            case RankType.RANK_MONEY:
+            case RankType.Money:
                 return _selfAccount.moneyRank;
-            case RankType.RANK_FOOD:
+            case RankType.Food:
                 return _selfAccount.foodRank;
-            case RankType.RANK_COMPOSITE:
+            case RankType.Composite:
                 return _selfAccount.compositeRank;
-            case RankType.RANK_FIGHT:
+            case RankType.Fighting:
                 return _selfAccount.fightingRank;
-            case RankType.RANK_LEVEL:
+            case RankType.Level:
                 return _selfAccount.levelRank;
             default:
                 return 0;
@@ -201,17 +201,17 @@ public class UIRankingElement : MonoBehaviour
     {
         switch (_ranklist.Type)
         {
-            case RankType.RANK_COMPETITION:
+            case RankType.Competition:
                 return _XmlSet.Instance.rankConfig.showFightingCompetition;
-            case RankType.RANK_MONEY:
+            case RankType.Money:
                 return _XmlSet.Instance.rankConfig.showFightingMoney;
-            case RankType.RANK_FOOD:
+            case RankType.Food:
                 return _XmlSet.Instance.rankConfig.showFightingFood;
-            case RankType.RANK_COMPOSITE:
+            case RankType.Composite:
                 return _XmlSet.Instance.rankConfig.showFightingComposite;
-            case RankType.RANK_FIGHT:
+            case RankType.Fighting:
                 return _XmlSet.Instance.rankConfig.showFightingFighting;
-            case RankType.RANK_LEVEL:
+            case RankType.Level:
                 return _XmlSet.Instance.rankConfig.showFightingLevel;
             default:
                 return false;

@@ -42,7 +42,7 @@ public class UIRankingListWindow : UIWindow {
 		chkComposite.onStateChange += OnCheckComposite;
 		chkFighting.onStateChange += OnCheckFighting;
 
-		Client.instance.response[OperationCode.S2C.RankingReq].Event += Response_RankingList;
+		Client.instance.response[OperationCode.S2C.rankinglist].Event += Response_RankingList;
 		
 		if(rankingList.Count <= 0)
 		{
@@ -64,7 +64,7 @@ public class UIRankingListWindow : UIWindow {
 		chkCompetition.onStateChange -= OnCheckCompetition;
 		chkComposite.onStateChange -= OnCheckComposite;
 		chkFighting.onStateChange -= OnCheckFighting;
-    	Client.instance.response[OperationCode.S2C.RankingReq].Event -= Response_RankingList;
+    	Client.instance.response[OperationCode.S2C.rankinglist].Event -= Response_RankingList;
   }
 
   #region 刷新
@@ -90,7 +90,7 @@ public class UIRankingListWindow : UIWindow {
     	// keeps its earlier state.
     	if (_selfAccount.compositeRank > 0)
     	{
-    		myRanking = rankingList.SingleOrDefault(r => r.AccountID == (long)_selfAccount.id && r.Type == RankType.RANK_COMPOSITE);
+    		myRanking = rankingList.SingleOrDefault(r => r.AccountID == (long)_selfAccount.id && r.Type == RankType.Composite);
     		if(myRanking == null)	return;
     		if (myRanking.Reward == 0)
     		{
@@ -219,7 +219,7 @@ public class UIRankingListWindow : UIWindow {
   {
     // Relies on the player's own composite entry existing. The button is enabled only when it
     // does.
-    myRanking = rankingList.SingleOrDefault(r => r.AccountID == (long)_selfAccount.id && r.Type == RankType.RANK_COMPOSITE);
+    myRanking = rankingList.SingleOrDefault(r => r.AccountID == (long)_selfAccount.id && r.Type == RankType.Composite);
     if (myRanking.Reward != 0)
     {
         UIMessage.instance.SendMes("已领过");

@@ -11,12 +11,12 @@ public class UIRotatePan : MonoBehaviour
 
 	void OnEnable()
 	{
-		Client.instance.response [elnovik.OperationCode.S2C.RESPONSE_START_GVG].Event += RotatePan;
+		Client.instance.response [elnovik.OperationCode.S2C.SlotMachineEnd].Event += RotatePan;
 	}
 
 	void OnDisable()
 	{
-		Client.instance.response [elnovik.OperationCode.S2C.RESPONSE_START_GVG].Event -= RotatePan;
+		Client.instance.response [elnovik.OperationCode.S2C.SlotMachineEnd].Event -= RotatePan;
 	}
 
 	public void RotatePoint(int i)
@@ -27,7 +27,7 @@ public class UIRotatePan : MonoBehaviour
 			this.gameObject.transform.localRotation = Quaternion.AngleAxis ((30 * EndPoint), Vector3.forward);
 
 			Dictionary<byte,object> request = new Dictionary<byte, object> ();
-			Client.instance.SendRequest ((byte)elnovik.OperationCode.C2S.UPDATE_STAR, request);
+			Client.instance.SendRequest ((byte)elnovik.OperationCode.C2S.SlotMachineEnd, request);
 
 			btStar.isEnabled = true;
 		}

@@ -64,9 +64,9 @@ public class UISellWindow:UIWindow
 
 		Dictionary<byte,object> request = new Dictionary<byte, object> ();
 		request [(byte)0] = thisBd.position;
-		request [(byte)1] = OperationCode.C2SBuilding.ReMove;
+		request [(byte)1] = OperationCode.C2SBuilding.Sell;
 
-		Client.instance.SendRequest ((byte)elnovik.OperationCode.C2S.BUILDING_OPERATION, request);
+		Client.instance.SendRequest ((byte)elnovik.OperationCode.C2S.building, request);
 		SfxLibrary.instance.PlaySound(SfxLibrary.instance.Query("sfxBuildDestroy"));
 
 		thisBd.controller.CancleSelected ();

@@ -25,13 +25,13 @@ public class UISignInWindow : UIWindow
 		chkCamp_Wu.isChecked = true;
 		// Handlers are added on open and removed on close, so a closed window gets no server
 		// replies.
-		Client.instance.response[OperationCode.S2C.CheckAccOrNickname].Event += CheckAccAndNickBack;
+		Client.instance.response[OperationCode.S2C.checkAccAndNick].Event += CheckAccAndNickBack;
 		Client.instance.response[OperationCode.S2C.UseInviteCode].Event += UseInviteCodeBack;
 	}
 
 	protected override void OnClosed()
 	{
-		Client.instance.response[OperationCode.S2C.CheckAccOrNickname].Event -= CheckAccAndNickBack;
+		Client.instance.response[OperationCode.S2C.checkAccAndNick].Event -= CheckAccAndNickBack;
 		Client.instance.response[OperationCode.S2C.UseInviteCode].Event -= UseInviteCodeBack;
 	}
 
@@ -119,7 +119,7 @@ public class UISignInWindow : UIWindow
 		}
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
 		param[(byte)0] = libNickName.text.Trim();
-		Client.instance.SendRequest(OperationCode.C2S.CheckAccOrNickname, param);
+		Client.instance.SendRequest(OperationCode.C2S.checkAccAndNick, param);
 	}
 
 	void CheckAccAndNickBack(Dictionary<byte, object> parameters)
@@ -149,11 +149,11 @@ public class UISignInWindow : UIWindow
 	{
 		Dictionary<byte , object> param2 = new Dictionary<byte,object>();
 		param2[(byte)0] = libNickName.text.Trim();
-		Client.instance.SendRequest(OperationCode.C2S.RegistNickname,param2);
+		Client.instance.SendRequest(OperationCode.C2S.register,param2);
 		UIMessage.instance.ShowWaiting(true);
 		TutorialLib.instance.FinishTutorial(TutorialLib.Type.Fight);
 		self.SelectCamp();
-		Client.instance.RequestChangeState(elnovik.GameState.Type.Prepare);
+		Client.instance.RequestChangeState(elnovik.GameState.Type.manor);
 	}
 
 	void CheckUsername()

@@ -24,7 +24,7 @@ public class UISkillPlaceElement : MonoBehaviour {
 	/// <summary>
 	/// Only indexes 0 to 2 carry a slot flag. Any higher index counts as open.
 	/// </summary>
-	public SkillTree.Slot.Flag slotFlag { get { return index < 3 ? hero.skillTree.slot[index] : SkillTree.Slot.Flag.open;} }
+	public SkillTree.Slot.Flag slotFlag { get { return index < 3 ? hero.skillTree.slot[index] : SkillTree.Slot.Flag.opened;} }
 
 	public void Refresh() {
 		// Index 3 needs a main skill. Without one it shows a placeholder, and its collider is

@@ -122,12 +122,12 @@ public class UISpeedUpWindow : UIWindow
 	{
 		Dictionary<byte,object> request = new Dictionary<byte, object> ();
 		request [(byte)0] = BuildingControler.currentSelected.position;
-		request [(byte)1] = (int)OperationCode.C2SBuilding.SpeedUp;
+		request [(byte)1] = (int)OperationCode.C2SBuilding.Speedup;
 		// The item level is sent as 0 when paying with deposit.
 		request [(byte)2] = (int)SpeedUpBy.staticVal;
 		request [(byte)3] = 0;
 		
-		Client.instance.SendRequest ((byte)elnovik.OperationCode.C2S.BUILDING_OPERATION, request);
+		Client.instance.SendRequest ((byte)elnovik.OperationCode.C2S.building, request);
 		SfxLibrary.instance.PlaySound(SfxLibrary.instance.Query("sfxProgressEnd"));
 
 		BuildingControler.currentSelected.controller.CancleSelected ();
@@ -155,11 +155,11 @@ public class UISpeedUpWindow : UIWindow
 	{
 		Dictionary<byte,object> request = new Dictionary<byte, object> ();
 		request [(byte)0] = BuildingControler.currentSelected.position;
-		request [(byte)1] = (int)OperationCode.C2SBuilding.SpeedUp;
+		request [(byte)1] = (int)OperationCode.C2SBuilding.Speedup;
 		request [(byte)2] = (int)SpeedUpBy.item;
 		request [(byte)3] = lv;
 
-		Client.instance.SendRequest ((byte)elnovik.OperationCode.C2S.BUILDING_OPERATION, request);
+		Client.instance.SendRequest ((byte)elnovik.OperationCode.C2S.building, request);
 		// Unlike the deposit path, the selection stays open and counts down locally until
 		// SpeedUpComplete.
 		speeding = true;

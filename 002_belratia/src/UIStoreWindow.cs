@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using cslib;
-using FastBuf;
 using belratia;
 using belratia.client;
 using elnovik;
@@ -281,7 +280,7 @@ public class UIStoreWindow : UIWindow
 		
 		// Key 0 holds the store operation, key 1 the item key, key 2 the value 1.
 		Dictionary<byte, System.Object> param = new Dictionary<byte, System.Object>();
-		param[(byte)0] = OperationCode.C2SStore.BUY;
+		param[(byte)0] = OperationCode.C2SStore.buy;
 		param[(byte)1] = selected.item.key;
 		param[(byte)2] = 1;
 		

@@ -41,13 +41,13 @@ public class UIStoreageWindow : UIWindow
         // Added here and removed in OnClose, so finished material operations refresh the list only
         // while the window is open. Removing a new delegate of the same method still unsubscribes
         // it.
-        Client.instance.response[OperationCode.S2C.MaterialFinish].Event += new Client.ResponseHandler.EventWrapper.ResponseEvent(Response_MaterialFinish);
+        Client.instance.response[OperationCode.S2C.materialFinish].Event += new Client.ResponseHandler.EventWrapper.ResponseEvent(Response_MaterialFinish);
         
         base.OnOpen();
     }
     protected override void OnClose()
     {
-        Client.instance.response[OperationCode.S2C.MaterialFinish].Event -= new Client.ResponseHandler.EventWrapper.ResponseEvent(Response_MaterialFinish);
+        Client.instance.response[OperationCode.S2C.materialFinish].Event -= new Client.ResponseHandler.EventWrapper.ResponseEvent(Response_MaterialFinish);
         
         base.OnClose();
     }

@@ -248,7 +248,7 @@ public class UISummonHero : UIWindow {
 	void SendSummonRequest(string materialID)
 	{
 		Dictionary<byte, object> pars = new Dictionary<byte, object>();
-		pars[0] = OperationCode.C2SHero.summon;
+		pars[0] = OperationCode.C2SHero.Summon;
 		pars[1] = materialID;
 		Client.instance.SendRequest(8, pars);
 		// Leaving Summon right away stops UpdateInfo from sending again while waiting.

@@ -65,14 +65,14 @@ public class UISweepWindow : UIWindow
 		
 		// The handler is attached only while open, so sweep replies that arrive while closed are
 		// ignored.
-		Client.instance.response[ OperationCode.S2C.SweepResult ].Event += Response_SweepResult;
+		Client.instance.response[ OperationCode.S2C.sweepFinish ].Event += Response_SweepResult;
 		base.OnOpen ();
 		
 	}
 	
 	protected override void OnClose ()
 	{
-		Client.instance.response[ OperationCode.S2C.SweepResult ].Event -= Response_SweepResult;		
+		Client.instance.response[ OperationCode.S2C.sweepFinish ].Event -= Response_SweepResult;		
 		
 		base.OnClose ();
 	}

@@ -60,16 +60,16 @@ public class UISweepWindowNew : UIWindow
 
         // These handlers are added on open and removed in OnClose. The two must stay paired, or a
         // closed window keeps receiving sweep results.
-        Client.instance.response[elnovik.OperationCode.S2C.SweepResult].Event += Response_SweepResult;
-        Client.instance.response[elnovik.OperationCode.S2C.DepositSweepResult].Event += Response_DepositSweepResult;
+        Client.instance.response[elnovik.OperationCode.S2C.sweepFinish].Event += Response_SweepResult;
+        Client.instance.response[elnovik.OperationCode.S2C.depositSweepFinish].Event += Response_DepositSweepResult;
 
         base.OnOpen();
     }
 
     protected override void OnClose()
     {
-        Client.instance.response[elnovik.OperationCode.S2C.SweepResult].Event -= Response_SweepResult;
-        Client.instance.response[elnovik.OperationCode.S2C.DepositSweepResult].Event -= Response_DepositSweepResult;
+        Client.instance.response[elnovik.OperationCode.S2C.sweepFinish].Event -= Response_SweepResult;
+        Client.instance.response[elnovik.OperationCode.S2C.depositSweepFinish].Event -= Response_DepositSweepResult;
 
         base.OnClose();
     }

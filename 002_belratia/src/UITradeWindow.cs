@@ -130,8 +130,8 @@ public class UITradeWindow : UIWindow
     protected override void OnOpen()
     {
         // Removed again in OnClosed. Opening also asks the server for the current market.
-        Client.instance.response[OperationCode.S2C.Trade].Event += Response_Trade;
-        Client.instance.response[OperationCode.S2C.AccountInited_Trade].Event += Response_Account_Trade;
+        Client.instance.response[OperationCode.S2C.responseTrade].Event += Response_Trade;
+        Client.instance.response[OperationCode.S2C.responseTrade].Event += Response_Account_Trade;
         account.attributes.changedEvent += OnAccountChanged;
         
         Query();
@@ -141,8 +141,8 @@ public class UITradeWindow : UIWindow
     {
 
         Debug.Log("OnClosed");
-        Client.instance.response[OperationCode.S2C.Trade].Event -= Response_Trade;
-        Client.instance.response[OperationCode.S2C.AccountInited_Trade].Event -= Response_Account_Trade;
+        Client.instance.response[OperationCode.S2C.responseTrade].Event -= Response_Trade;
+        Client.instance.response[OperationCode.S2C.responseTrade].Event -= Response_Account_Trade;
         account.attributes.changedEvent -= OnAccountChanged;
     }
 
@@ -192,7 +192,7 @@ public class UITradeWindow : UIWindow
     public void Query()
     {
         var parameter = new Dictionary<byte, object>();
-        parameter[0] = (int)TradeCommand.Query;
+        parameter[0] = (int)OperationCode.C2STrade.tradeList;
         Client.instance.SendRequest(52, parameter);
     }
 
@@ -273,7 +273,7 @@ public class UITradeWindow : UIWindow
             if (account.money >= buyPrice)
             {
                 var parameter = new Dictionary<byte, object>();
-                parameter[0] = (int)TradeCommand.Buy;
+                parameter[0] = (int)OperationCode.C2STrade.tradeBuy;
                 parameter[1] = _current;
                 Client.instance.SendRequest(52, parameter);
             }
@@ -301,7 +301,7 @@ public class UITradeWindow : UIWindow
             if (sellMaterial.num >= current.num)
             {
                 var parameter = new Dictionary<byte, object>();
-                parameter[0] = (int)TradeCommand.Sell;
+                parameter[0] = (int)OperationCode.C2STrade.tradeSale;
                 parameter[1] = _current;
                 Client.instance.SendRequest(52, parameter);
             }

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using elnovik.Config;
 using elnovik.excel;
 
 [RequireComponent(typeof(UISprite))]

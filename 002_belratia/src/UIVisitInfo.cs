@@ -54,7 +54,7 @@ public class UIVisitInfo : MonoBehaviour
     public void Refresh()
     {
         // Does nothing outside friend watch mode.
-        if(Client.instance.watchMode != WatchMode.FRIEND) return;
+        if(Client.instance.watchMode != WatchMode.friend) return;
 
         RefreshBase();
         RefreshFriend();

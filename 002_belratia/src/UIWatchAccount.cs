@@ -16,10 +16,10 @@ public class UIWatchAccount : MonoBehaviour {
         switch (Client.instance.watchMode)
         {
             // Any watch mode other than these two leaves the label unchanged.
-            case WatchMode.FRIEND:
+            case WatchMode.friend:
                 labName.text = string.Format("[80ff00]{0}[ffffff]", "返回主城");
                 break;
-            case WatchMode.ENEMY:
+            case WatchMode.prey:
                 labName.text = string.Format("停止掠夺[ff8000]{0}[ffffff]", account.name);
                 break;
         }

@@ -1,10 +1,8 @@
 using UnityEngine;
 using belratia.client;
-using Extensions_Elnovik;
 using elnovik;
 using elnovik.excel;
 using elnovik.xml;
-using pack.protocol;
 using cslib;
 
 /// <summary>
@@ -189,10 +187,10 @@ public class uiFightHeroElement : MonoBehaviour
         }
 
         System.Collections.Generic.Dictionary<byte,object> param = new System.Collections.Generic.Dictionary<byte, object>();
-        param[(byte)GsPVPBase.RequestBattleParamKey.SelfHeroID] = myHeroID;
-        param[(byte)GsPVPBase.RequestBattleParamKey.OpponentAccountId] = (int)thisAccount.id;
-        param[(byte)GsPVPBase.RequestBattleParamKey.OpponentHeroID] = heroID;
-        Client.instance.SendRequest(OperationCode.C2SPVPBegin, param);
+        param[(byte)GsPVP.RequestBattleParamKey.SelfHeroID] = myHeroID;
+        param[(byte)GsPVP.RequestBattleParamKey.OpponentAccountId] = (int)thisAccount.id;
+        param[(byte)GsPVP.RequestBattleParamKey.OpponentHeroID] = heroID;
+        Client.instance.SendRequest(OperationCode.C2S.PVPBattleStar, param);
 
         // The window closes right after sending, without waiting for a reply.
         UIManager.instance.winPVP.Close();

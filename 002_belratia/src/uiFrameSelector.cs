@@ -57,13 +57,13 @@ public class UIFrameSelector : UnityEngine.MonoBehaviour
         // Other modes keep the current frame.
         switch (_watchMode)
         {
-            case WatchMode.Self:
+            case WatchMode.none:
                 this.currentFrame = frameSelf;
                 break;
-            case WatchMode.Visitor:
+            case WatchMode.friend:
                 this.currentFrame = frameVisit;
                 break;
-            case WatchMode.Oppoment:
+            case WatchMode.prey:
                 this.currentFrame = framePrey;
                 break;
         }

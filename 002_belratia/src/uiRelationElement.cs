@@ -2,13 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using belratia.client;
-using Extensions_Elnovik;
 using elnovik;
 using elnovik.excel;
 using elnovik.xml;
-using pack.protocol;
 using cslib;
-using belratia.common;
 
 
 /// <summary>
@@ -39,10 +36,10 @@ public class UIRelationElement : UnityEngine.MonoBehaviour
         // inactive.
         switch (_record.rule)
         {
-            case HeroRelation.Rule.Dispatch:
+            case HeroRelation.Rule.battle:
                 labRule.text = UITextLib.Text("ui_Relation_battle");
                 break;
-            case HeroRelation.Rule.Own:
+            case HeroRelation.Rule.having:
                 labRule.text = UITextLib.Text("ui_Relation_having");
                 break;
         }
@@ -57,7 +54,7 @@ public class UIRelationElement : UnityEngine.MonoBehaviour
 
         switch (_record.rule)
         {
-            case HeroRelation.Rule.Dispatch:
+            case HeroRelation.Rule.battle:
 				{
                     // Dispatch counts only when the hero is in a garrison that satisfies the
                     // relation. Own is checked against the owning account.
@@ -65,7 +62,7 @@ public class UIRelationElement : UnityEngine.MonoBehaviour
                     isActive = garrison != null ? garrison.CheckRelation(_record) : false;
 				}
                 break;
-            case HeroRelation.Rule.Own:
+            case HeroRelation.Rule.having:
                 isActive = hero.owner.CheckRelation(_record);
                 break;
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace elnovik
 {
@@ -17,6 +18,15 @@ namespace elnovik
         /// </summary>
         public AccountHead(uint _id)
             : base(_id)
+        { }
+
+        /// <summary>
+        /// A head is only the summary the server lists before login: there is nothing to query.
+        /// </summary>
+        protected override void Query(Dictionary<int, List<object>> dict)
+        { }
+
+        protected override void QueryFull()
         { }
     }
 }

@@ -93,7 +93,12 @@ namespace elnovik {
         /// <summary>
         /// 所有关卡
         /// </summary>
-        All = 3
+        All = 3,
+        Special = 4,
+        normal = 5,
+        elite = 6,
+        mission = 7,
+        player = 8,
     }
 
     /// <summary>
@@ -158,6 +163,10 @@ namespace elnovik {
         /// Num stays last so it equals the number of types, 5.
         /// </summary>
         Num,
+        /// <summary>
+        /// Ranged like arrow and catapult; outside the five troop types.
+        /// </summary>
+        Rifleman = Num + 1,
     };
 
     public enum SoldierTypeDetail : int {

@@ -4,7 +4,6 @@ namespace elnovik
     using System.Collections.Generic;
     using System.Linq;
     using elnovik.excel;
-    using xml = elnovik.xml;
 
     /// <summary>
     /// 英雄

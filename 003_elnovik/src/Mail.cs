@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using cslib;
 using cslib.LitJson;
+using LitJson;
 using elnovik.excel;
 
 namespace elnovik
@@ -61,6 +62,23 @@ namespace elnovik
             hero = 1,
             vip = 2,
             material = 3
+        }
+
+        /// <summary>
+        /// Keys of the mail messages after S2CMail.Mode (key 0): a content message carries the
+        /// MAIL_* keys, a request result GROUP_TYPE and SENT_COUNT.
+        /// </summary>
+        public enum ParameterCode
+        {
+            MAIL_ID = 1,
+            MAIL_TYPE = 2,
+            MAIL_SENDER = 3,
+            MAIL_RECEIVER = 4,
+            MAIL_TITLE = 5,
+            MAIL_TEXT = 6,
+            MAIL_TIME = 7,
+            GROUP_TYPE = 1,
+            SENT_COUNT = 2,
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using cslib;
 
 namespace elnovik
@@ -127,7 +128,7 @@ namespace elnovik
             this.group.state |= this.state;
             // The group level only ever drops to the lowest mission level seen; it is never raised
             // here.
-            this.group.level = Math.Min(this.group.level, this.record.level);
+            this.group.level = System.Math.Min(this.group.level, this.record.level);
         }
 
         private bool CheckFinish()
@@ -276,7 +277,7 @@ namespace elnovik
                 this._level = value;
                 // Setting a group level also pulls the faction level down to the minimum, never
                 // up.
-                this.faction.level = Math.Min(this.faction.level, this._level);
+                this.faction.level = System.Math.Min(this.faction.level, this._level);
             }
         }
 

@@ -421,6 +421,13 @@ namespace elnovik
             AddFans,
             RemoveFans,
             Assist,
+
+            // message keys; FoundList carries account ids from key 3 on
+            Account = 0,
+            Mode = 1,
+            AttentionEventType = 2,
+            AttentionUser = 2,
+            HelpTimes = 3,
         }
 
         /// <summary>
@@ -430,16 +437,24 @@ namespace elnovik
         {
             count = 1,
             content,
-            requestResult
+            requestResult,
+
+            // message keys
+            Mode = 0,
         }
 
         /// <summary>
-        /// Starts at 1. No member has the value 0.
+        /// The sub-codes start at 1; 0 is only a message key.
         /// </summary>
         public enum S2CGarrison
         {
             sync = 1,
             remove = 2,
+
+            // message keys
+            Account = 0,
+            Mode = 1,
+            Location = 2,
         }
 
         public enum S2CException
@@ -479,13 +494,21 @@ namespace elnovik
             Result,
             Manual,
             FastChallenge,
-            Skill
+            Skill,
+            InitChallenge,
+            StartBout,
         }
 
         public enum S2CSkill
         {
             sync = 0,
             operateResult,
+
+            // message keys; sync goes on with SkillTree.SyncKey
+            Code = 0,
+            AccountID = 1,
+            HeroID = 2,
+            SkillSlot = 3,
         }
 
         public enum S2CStore
@@ -508,6 +531,17 @@ namespace elnovik
             success = 1,
             herobusy,
             timesout,
+
+            // keys of the affair and affairClear messages
+            AccountId = 0,
+            id = 1,
+            account = 2,
+            affairday = 3,
+            heroIndex = 4,
+            heroExcelID = 5,
+            affairType = 6,
+            star = 7,
+            createtime = 8,
         }
 
         public enum S2CCharge
@@ -515,6 +549,13 @@ namespace elnovik
             item = 0,
             pay,
             result,
+
+            // keys of an item message, after the sub-code in key 0
+            Key = 1,
+            Pack = 2,
+            PackPlus = 3,
+            PackFirst = 4,
+            Price = 5,
         }
 
         #endregion // - 子操作码定义
@@ -528,5 +569,259 @@ namespace elnovik
             life = 2,
         }
 
+        #region Message keys
+
+        /// <summary>
+        /// Keys of the join request, sent before login.
+        /// </summary>
+        public enum C2SJoinGame
+        {
+            UID = 0,
+            Login = 1,
+            GCUID = 2,
+            Name = 3,
+        }
+
+        /// <summary>
+        /// Keys of the affair requests (freeHeroAffair, queryAffairConfirm).
+        /// </summary>
+        public enum P
+        {
+            PLAYER_STRING = 0,
+            PLAYER_INT1 = 1,
+            PLAYER_INT2 = 2,
+            PLAYER_INT3 = 3,
+        }
+
+        public enum S2CAppointAccount
+        {
+            Account = 0,
+            WatchMode = 1,
+            ChangeScene = 2,
+        }
+
+        /// <summary>
+        /// The building's own attributes follow from key 2 (BuildingAttributes).
+        /// </summary>
+        public enum S2CBuilding
+        {
+            Account = 0,
+            Location = 1,
+        }
+
+        public enum S2CCompetition
+        {
+            Account = 0,
+            CompetitionRank = 1,
+            MatchRank = 2,
+            History = 3,
+            WelfareTime = 4,
+            CompetitionTime = 5,
+        }
+
+        public enum S2CDefense
+        {
+            Account = 0,
+            Abbr = 1,
+        }
+
+        public enum S2CMarch
+        {
+            Account = 0,
+            Location = 1,
+            Page = 2,
+            Time = 3,
+            System = 4,
+        }
+
+        public enum S2CMaterial
+        {
+            Account = 0,
+            Material = 1,
+            Amount = 2,
+        }
+
+        public enum S2CMission
+        {
+            Account = 0,
+            Mission = 1,
+            Progress = 2,
+            Status = 3,
+        }
+
+        public enum S2CScience
+        {
+            Account = 0,
+            ScienceID = 1,
+            SHString = 2,
+            IntLevel = 3,
+        }
+
+        public enum S2CSelectCamp
+        {
+            HeroID = 0,
+        }
+
+        public enum S2CTimer
+        {
+            Account = 0,
+            SystemId = 1,
+            Time = 2,
+        }
+
+        public enum S2CTutorial
+        {
+            Account = 0,
+            TutorialID = 1,
+            Step = 2,
+        }
+
+        public enum S2CAccountQueryRepairTime
+        {
+            Account = 0,
+            EventType = 1,
+            EventData = 2,
+        }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// Keys of the account requests, and of the account values in replies, one Key enum per
+    /// message family.
+    /// </summary>
+    public static class ParameterCode
+    {
+        public static class C2SHero
+        {
+            public enum Key
+            {
+                SubFunction = 0,
+                ID = 1,
+                Num = 2,
+                HeroID = 3,
+                Exp = 4,
+            }
+        }
+
+        public static class C2SAccount
+        {
+            public enum Key
+            {
+                Type = 0,
+                Num = 1,
+                Force = 2,
+                Last = 3,
+                ResType = 4,
+            }
+        }
+
+        /// <summary>
+        /// Id, Num and Args are the keys of queryAccount; the garrison keys follow those of
+        /// S2CGarrison, and SelfGarrisonPos starts the six (hero, soldier) pairs.
+        /// </summary>
+        public static class S2CAccount
+        {
+            public enum Key
+            {
+                Id = 0,
+                Num = 1,
+                Args = 2,
+                FreeSoldier = 3,
+                SelfGarrisonSelfMasterPos = 4,
+                SelfGarrisonPos = 5,
+            }
+        }
+
+        public static class C2SDailyMission
+        {
+            public enum Key
+            {
+                ID = 0,
+                Num = 1,
+            }
+        }
+
+        public static class Tutorial
+        {
+            public enum Key
+            {
+                ID = 0,
+                Value = 1,
+            }
+        }
+
+        public static class C2ACInvite
+        {
+            public enum Key
+            {
+                Type = 0,
+                Num = 1,
+            }
+        }
+
+        public static class C2SBehavior
+        {
+            public enum Key
+            {
+                Index = 0,
+            }
+        }
+
+        public static class C2SCampaign
+        {
+            public enum Key
+            {
+                CampaignID = 0,
+            }
+        }
+
+        public static class C2SRank
+        {
+            public enum Key
+            {
+                Num = 0,
+            }
+        }
+    }
+
+    /// <summary>
+    /// Keys of the hero and equip requests.
+    /// </summary>
+    public enum DataKey
+    {
+        OperationCode = 0,
+        HeroID = 1,
+        EquipType = 2,
+        EquipIndex = 3,
+    }
+
+    /// <summary>
+    /// Keys of the battle messages; key 0 holds the S2CBattle or C2SBattle sub-code.
+    /// </summary>
+    public enum BattleRequestCode
+    {
+        Code = 0,
+        StageID = 1,
+        AId = 1,
+        AGarrisonIndex = 2,
+        BId = 3,
+        BGarrisonIndex = 4,
+        ATroop = 1,
+        BattleMode = 1,
+        SelfWin = 1,
+        FightPoint = 2,
+        StoryId = 3,
+        ManualOperate = 1,
+        SyncManualOperate = 1,
+    }
+
+    /// <summary>
+    /// How a building speed-up is paid, key 2 of the request.
+    /// </summary>
+    public enum SpeedUpBy
+    {
+        item = 0,
+        staticVal = 1,
     }
 }

@@ -54,6 +54,21 @@ namespace elnovik
         /// </summary>
         public const int maxNum = 6;
 
+        /// <summary>
+        /// Branch slots synced per hero, one flag and one skill each.
+        /// </summary>
+        public const int MaxSlotCount = 3;
+
+        /// <summary>
+        /// Keys of the skill sync message, after those of S2CSkill: Slot + i holds the flag of
+        /// slot i and Branch + i its skill id.
+        /// </summary>
+        public enum SyncKey : byte
+        {
+            Slot = 3,
+            Branch = Slot + MaxSlotCount,
+        }
+
         // ****************************************
         // 芯鈔
         // ****************************************

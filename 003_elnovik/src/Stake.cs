@@ -15,6 +15,8 @@ namespace elnovik
             none = 0,
             right,
             left,
+            Defender,
+            友方,
             Count
         }
     }

@@ -34,7 +34,7 @@ namespace cslib
 			/// </summary>
 			public static State BestState(State state1, State state2)
 			{
-				return (State)Math.Max((int)state1, (int)state2);
+				return (State)System.Math.Max((int)state1, (int)state2);
 			}
 
 			public Data()

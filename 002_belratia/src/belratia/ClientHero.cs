@@ -130,19 +130,19 @@ namespace belratia
 			public void FillEquipTree(Equip.Type equipType, Dictionary<byte, object> parameters)
 			{
 				EquipTree tree = equips[equipType];
-				for ( int i = 0; i < Equip.MaxCount; i++ )
+				for ( int i = 0; i < elnovik.EquipTree.nodeNum; i++ )
 				{
 					// Node keys run Node+0 to Node+MaxCount-1; for example, node 2 is read from
 					// Node+2. They must fit in a byte and not meet Selected.
-					Equip.SyncKey key = (Equip.SyncKey)((byte)Equip.SyncKey.Node+i);
+					Equip.SyncKey key = (Equip.SyncKey)((byte)Equip.SyncKey.level_0+i);
 					if ( parameters.ContainsKey((byte)key) )
 					{
 						tree.nodes[i].level = (int)parameters[(byte)key];
 					}
 				}
-				if ( parameters.ContainsKey((byte)Equip.SyncKey.Selected) ) 
+				if ( parameters.ContainsKey((byte)Equip.SyncKey.selected) ) 
 				{
-					tree.selected = (int)parameters[(byte)Equip.SyncKey.Selected];
+					tree.selected = (int)parameters[(byte)Equip.SyncKey.selected];
 				}
 			}
 
@@ -180,7 +180,7 @@ namespace belratia
 
 				parameters[(byte)DataKey.OperationCode] = OperationCode.C2SHero.Upgrade;
 				parameters[(byte)DataKey.HeroID] = heroID;
-				Client.instance.SendRequest((byte)Client.SubRequest.Hero, parameters);
+				Client.instance.SendRequest((byte)OperationCode.C2S.hero, parameters);
 			}
 
 			/// <summary>
@@ -194,7 +194,7 @@ namespace belratia
 				parameters[(byte)DataKey.HeroID] = id;
 				parameters[(byte)DataKey.EquipType] = (int) equipType;
 				parameters[(byte)DataKey.EquipIndex] = (int) index;				
-				Client.instance.SendRequest((byte)Client.SubRequest.Equip, parameters);
+				Client.instance.SendRequest((byte)OperationCode.C2S.equip, parameters);
 			}
 
 			public void RequestUseEquip( Equip.Type equipType, int index )//穿戴、换装备时用到
@@ -205,7 +205,7 @@ namespace belratia
 				parameters[(byte)DataKey.HeroID] = id;
 				parameters[(byte)DataKey.EquipType] = (int) equipType;
 				parameters[(byte)DataKey.EquipIndex] = (int) index;	
-				Client.instance.SendRequest((byte)Client.SubRequest.Equip, parameters);
+				Client.instance.SendRequest((byte)OperationCode.C2S.equip, parameters);
 			}
 
 			public void RequestBreakEquip( Equip.Type equipType, int index )//分解装备时用到
@@ -216,7 +216,7 @@ namespace belratia
 				parameters[(byte)DataKey.HeroID] = id;
 				parameters[(byte)DataKey.EquipType] = (int) equipType;
 				parameters[(byte)DataKey.EquipIndex] = (int) index;
-				Client.instance.SendRequest((byte)Client.SubRequest.Equip, parameters);
+				Client.instance.SendRequest((byte)OperationCode.C2S.equip, parameters);
 			}
 
 			public void RequestDepositBreakEquip( Equip.Type equipType, int index )//保存装备分解时用到
@@ -227,7 +227,7 @@ namespace belratia
 				parameters[(byte)DataKey.HeroID] = id;
 				parameters[(byte)DataKey.EquipType] = (int) equipType;
 				parameters[(byte)DataKey.EquipIndex] = (int) index;
-				Client.instance.SendRequest((byte)Client.SubRequest.Equip, parameters);
+				Client.instance.SendRequest((byte)OperationCode.C2S.equip, parameters);
 			}
 			
 			public bool isDeletable()
@@ -262,7 +262,7 @@ namespace belratia
 			{
 				// Returns null for any mission not completed by a stage. Otherwise it names the
 				// first hero of the stage given in the first parameter.
-				if (mission.record.completeFactor != elnovik.excel.Mission.CompleteFactor.CompleteStage)
+				if (mission.record.completeFactor != elnovik.excel.Mission.CompleteFactor.WinStage)
 					return null;
 				
 				string[] m_params = mission.record.completeFactorParams;

@@ -23,6 +23,10 @@ namespace elnovik.excel
             prestige = 4,
             passing = 5,
             incorrupt = 6,
+            ability = 7,
+            population = 8,
+            knowledge = 9,
+            cancel = 10,
         }
 
         #endregion

@@ -1,6 +1,7 @@
 using cslib;
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 
 namespace elnovik.excel
 {

@@ -4,6 +4,17 @@ using System.Collections.Generic;
 namespace elnovik.excel
 {
     /// <summary>
+    /// Values of Material.tag that the client picks out.
+    /// </summary>
+    public static class MaterialTag
+    {
+        /// <summary>
+        /// A hero card used to raise a hero's star.
+        /// </summary>
+        public const int Star = 5;
+    }
+
+    /// <summary>
     /// One material/item definition loaded from a spreadsheet row.
     /// </summary>
     public class Material : cslib.ExcelItem

@@ -71,6 +71,13 @@ namespace elnovik.excel
             RobTimes,                   //掠夺多少次
             Equip,                      //装备某个等级的装备(参数：装备获取途径equipGotWay[4])
             Reap,                       //从奖励箱中收取资源
+            HaveReward,                 //拥有某个奖励包中的全部物品（参数：奖励包）
+            OpenOrdnance,               //打开兵工厂
+            FillHeroPosition,           //布阵
+            AddFriend,                  //添加好友
+            OpenFriend,                 //打开好友界面
+            OpenShop,                   //打开商店
+            AddAchievements,
         };
 
         /// <summary>

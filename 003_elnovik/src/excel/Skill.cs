@@ -252,7 +252,8 @@ namespace elnovik.excel
         {
             none = 0,
             replace = 1,
-            append = 2
+            append = 2,
+            Troop = 3,
         }
 
         public enum OperateMode

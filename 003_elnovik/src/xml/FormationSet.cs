@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using cslib;
+using UnityEngine;
 
 namespace elnovik.xml
 {

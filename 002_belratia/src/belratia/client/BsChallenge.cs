@@ -78,7 +78,7 @@ namespace belratia.client
             // Key 0 holds the action code. The remaining keys depend on it.
             switch ((int)parameters[0])
             {
-                case (byte)BattleCommand.Action.InitChallenge:
+                case (byte)OperationCode.S2CBattle.InitChallenge:
                     {
                         var prv = (bool)parameters[1];
                         // True selects the challenge parameters, false the auto variant.
@@ -86,11 +86,11 @@ namespace belratia.client
                             _XmlSet.Instance.battleParam.challenge_auto;
                     }
                     break;
-                case (byte)BattleCommand.Action.StartBout:
+                case (byte)OperationCode.S2CBattle.StartBout:
                     battleState.boutIndex = (int)parameters[1];
                     timer = 0;
                     break;
-                case (byte)BattleCommand.Action.StartQte:
+                case (byte)OperationCode.S2CBattle.AskQte:
                     {
                         // Gestures follow the code as pairs: type at odd keys, param at the next
                         // even key. For example, 5 entries give (5-1)/2 = 2 gestures.
@@ -107,14 +107,14 @@ namespace belratia.client
                             battle.selfTroop.opponent, StageChat.Event.BATTLE_QTE_START);
                     }
                     break;
-                case (byte)BattleCommand.Action.QteFinish:
+                case (byte)OperationCode.S2CBattle.QteResult:
                     {
                         var troopIsA = (bool)parameters[1];
                         var troop = troopIsA ? troopA : troopB;
                         battleState.stageChatHandler.RaiseEventPair(troop, StageChat.Event.BATTLE_QTE_END);
                     }
                     break;
-                case (byte)BattleCommand.Action.RequestStake:
+                case (byte)OperationCode.S2CBattle.AskStake:
                     battle.selfTroop.desireStakeTime = (float)parameters[1];
                     var self = battle.selfTroop.leaderGroup.hero;
                     // Relies on Bout having been set by an earlier SyncBout.
@@ -128,7 +128,7 @@ namespace belratia.client
                     battleState.stageChatHandler.RaiseEventPair(
                         battle.selfTroop.opponent, StageChat.Event.BATTLE_BIDTIME_START);
                     break;
-                case (byte)BattleCommand.Action.StakeResult:
+                case (byte)OperationCode.S2CBattle.StakeResult:
                     {
                         var type = (Stake.Type)(int)parameters[1];
                         var actTroopIsA = (bool)parameters[2];
@@ -146,7 +146,7 @@ namespace belratia.client
                             // target's troop.
                             Bout.FirstTarget.Troop.desireStakeTime = timer;
                         }
-                        else if (Bout.Host.Troop.stake != Stake.Type.Null &&
+                        else if (Bout.Host.Troop.stake != Stake.Type.none &&
                             Bout.Host.Troop.stake == act.stake)
                         {
                             act.leaderGroup.hero.uiState.ShowStakeGrade(grade);
@@ -159,7 +159,7 @@ namespace belratia.client
                         battleState.stageChatHandler.RaiseEventPair(act, StageChat.Event.BATTLE_ACC_CLASH);
                     }
                     break;
-                case (byte)BattleCommand.Action.SyncBout:
+                case (byte)OperationCode.S2CBattle.Bout:
                     ClientBattle.Bout number;
                     Dictionary<int, float> livesUpdate;
                     // ParseBout yields either a new bout or a lives update. A new bout ends the
@@ -236,27 +236,27 @@ namespace belratia.client
         private void OnGestureSuccess()
         {
             var parameters = new Dictionary<byte, object>();
-            parameters[0] = (int)BattleCommand.Action.GestureSuccess;
-            Client.instance.SendRequest(ActionCode.Battle, parameters);
+            parameters[0] = (int)OperationCode.C2SBattle.Qte;
+            Client.instance.SendRequest((byte)OperationCode.C2S.battle, parameters);
         }
 
         public void RequestChat(ChatType type)
         {
             var parameters = new Dictionary<byte, object>();
-            parameters[0] = (int)BattleCommand.Action.Chat;
+            parameters[0] = (int)OperationCode.C2SBattle.Chat;
             parameters[1] = (int)type;
-            Client.instance.SendRequest(ActionCode.Battle, parameters);
+            Client.instance.SendRequest((byte)OperationCode.C2S.battle, parameters);
         }
 
         public void RequestStake(Stake.Type type)
         {
             var parameters = new Dictionary<byte, object>();
-            parameters[0] = (int)BattleCommand.Action.Stake;
+            parameters[0] = (int)OperationCode.C2SBattle.Stake;
             parameters[1] = (int)type;
             // Sends the time elapsed since the bout started, plus the desired stake time.
             parameters[2] = timer;
             parameters[3] = battle.selfTroop.desireStakeTime;
-            Client.instance.SendRequest(ActionCode.Battle, parameters);
+            Client.instance.SendRequest((byte)OperationCode.C2S.battle, parameters);
         }
     }
 }

@@ -39,7 +39,7 @@ namespace belratia.client
         {
             switch ((int)parameters[0])
             {
-                case (byte)BattleCommand.Action.Finish:
+                case (byte)OperationCode.S2CBattle.ChallengeResult:
                     {
                         var hostWin = (bool)parameters[1];
                         // A host win means troop A won.

@@ -1,5 +1,3 @@
-using it_cs;
-using it_sharp;
 using elnovik;
 using System.Collections.Generic;
 using UnityEngine;

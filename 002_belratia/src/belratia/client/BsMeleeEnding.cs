@@ -1,5 +1,3 @@
-using it_sharp;
-using it_cs;
 using cslib;
 using elnovik.excel;
 using elnovik.xml;

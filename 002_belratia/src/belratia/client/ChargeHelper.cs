@@ -84,7 +84,7 @@ namespace belratia.client
         {
             if (queried) return;
             Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-            parameters[0] = OperationCode.C2SCharge.Query;
+            parameters[0] = OperationCode.C2SCharge.query;
             Client.instance.SendRequest(50, parameters);
 
             _items.Clear();

@@ -83,7 +83,7 @@ namespace belratia.client
 			switch((OperationCode.BoutDataType)(int)parameters[1])
 			{
 				//常规包(本地数据)
-				case OperationCode.BoutDataType.Normal :
+				case OperationCode.BoutDataType.action :
 					lives	= null;
 					bout	= new Bout(this);
 					byte	start;
@@ -95,7 +95,7 @@ namespace belratia.client
 						bout.AddTarget((int)content);
 					break;
 				//常规包(服务器端数据)
-				case OperationCode.BoutDataType.Remote :
+				case OperationCode.BoutDataType.life :
 					bout	= null;
 					lives	= new Dictionary<int, float>();
 					// Keys 2 to 13 map to group indices 0 to 11, so key 5 sets lives[3]; missing

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using elnovik;
 using elnovik.excel;
 using elnovik.xml;
-using elnovik.OperationCode;
+using static elnovik.OperationCode;
 
 namespace belratia.client
 {
@@ -122,10 +122,10 @@ namespace belratia.client
             // parameters.
             switch(bout.Host.Hero.soldierTemplate.typeDetail)
             {
-                case SoldierTypeDetail.gongjiantroop: return meleeParam.GongjianTime;
-                case SoldierTypeDetail.qixietroop: return meleeParam.QixieTime;
-                case SoldierTypeDetail.daoshichushis: return meleeParam.DaoshiTime;
-                case SoldierTypeDetail.gejichushi: return meleeParam.GejiTime;
+                case SoldierTypeDetail.GongJian: return meleeParam.GongjianTime;
+                case SoldierTypeDetail.QiXie: return meleeParam.QixieTime;
+                case SoldierTypeDetail.DaoShi: return meleeParam.DaoshiTime;
+                case SoldierTypeDetail.GeJi: return meleeParam.GejiTime;
                 default : return 0.0f;
             }
         }

@@ -104,7 +104,7 @@ namespace belratia.client
 				{
 					foreach( HeroRelation relation in group.hero.ActiveRelations )
 					{
-						if( relation.rule == HeroRelation.Rule.Melee && !dict.ContainsKey( relation.buff ) ) {
+						if( relation.rule == HeroRelation.Rule.battle && !dict.ContainsKey( relation.buff ) ) {
 							show = new RelationShow ();
 							show.BuffID = relation.buff;
 							show.IconName = relation.icon;
@@ -160,8 +160,8 @@ namespace belratia.client
 
 					switch( hero.soldierTemplate.type )
 					{
-						case SoldierType.Archer:
-						case SoldierType.Artillery:
+						case SoldierType.arrow:
+						case SoldierType.catapult:
 						case SoldierType.Rifleman:
 							return true;
 						default:

@@ -32,7 +32,7 @@ namespace belratia.client
 			// Drops the target troop to Common when the host defends or hits the other side.
 			if (this.Bout.Host.Group.owner.stake == Stake.Type.Defender ||
 			    this.Bout.Host.Group.owner.stake != Bout.FirstTarget.Group.owner.stake) {
-				Bout.FirstTarget.Group.owner.operateGrade = OperateGrade.Common;
+				Bout.FirstTarget.Group.owner.operateGrade = OperateGrade.normal;
 			}
 
 			UIMessage.instance.StartDelayCall (this.LifeDelayTime, () => {

@@ -94,7 +94,7 @@ namespace belratia.client
 			// Server response codes and BattleRequestCode values share this switch. Codes not
 			// listed go to the battle's final state.
 			switch ((byte)parameters [(byte)BattleRequestCode.Code]) {
-							case (byte)ServerChallengeResponseCode.StageReady:
+							case (byte)OperationCode.S2CBattle.Stage:
 									stageID = (string)parameters [(byte)BattleRequestCode.StageID];
 									// An unknown stage id is ignored and no scene load starts.
 									if (_ExcelSet.Instance.stage.Items.ContainsKey (stageID)) {
@@ -108,7 +108,7 @@ namespace belratia.client
 											ScenesManager.instance.ChangeSceneTo("BattleUI", () => { OnUIReady(); });
 									}
 									break;
-							case (byte)ServerChallengeResponseCode.Situation:
+							case (byte)OperationCode.S2CBattle.Fighter:
 									// Garrisons are taken from garrisonsClone by the indices the
 									// server sends.
 									accountA = AccountSet.Instance.Refrence ((uint)parameters [(byte)BattleRequestCode.AId]);
@@ -120,7 +120,7 @@ namespace belratia.client
 									battle.Setup (garrisonA, garrisonB);
 									battle.Start ();
 									break;
-							case (byte)ServerChallengeResponseCode.Ready:
+							case (byte)OperationCode.S2CBattle.Ready:
 									bool aTroop = (bool)parameters [(byte)BattleRequestCode.ATroop];
 									ClientTroop troop = aTroop ? battle.troopA : battle.troopB;
 									troop.ready = true;
@@ -136,10 +136,10 @@ namespace belratia.client
 											this.battleUI.SetArmyReady (true);
 									}
 									break;
-							case (byte)BattleRequestCode.ChangeBattleState:
+							case (byte)OperationCode.S2CBattle.State:
 									battle.ChangeState ((Battle.State.Type)(int)parameters [(byte)BattleRequestCode.BattleMode]);
 									break;
-							case (byte)ServerChallengeResponseCode.Result:
+							case (byte)OperationCode.S2CBattle.Result:
 									this.isSelfWin = (bool)parameters [(byte)BattleRequestCode.SelfWin];
 									string storyID = null;
 									List<float> backPointList = null;
@@ -159,7 +159,7 @@ namespace belratia.client
 									}
 									this.battleUI.OnBattleEnd (this.isSelfWin, storyID, this.fightPoint, backPointList);
 									break;
-							case (byte)BattleRequestCode.SyncManualOperate:
+							case (byte)OperationCode.S2CBattle.Manual:
 									bool state = (bool)parameters [(byte)BattleRequestCode.SyncManualOperate];
 									this.battle.selfTroop.manualOperate = state;
 									break;
@@ -224,8 +224,8 @@ namespace belratia.client
 		public void Escape ()
 		{
 			Dictionary<byte,object> parameters=new Dictionary<byte, object>(); 
-			parameters[(byte)ClientRequestCode.C_Code]=(int)ClientChallengeRequestCode.Escape;
-			Client.instance.SendRequest((byte)ClientToServerOpCode.Battle,parameters);
+			parameters[(byte)BattleRequestCode.Code]=(int)OperationCode.C2SBattle.Escape;
+			Client.instance.SendRequest((byte)OperationCode.C2S.battle,parameters);
 		}
 
 		public ClientTroop GetTroop (uint accountID)
@@ -237,16 +237,16 @@ namespace belratia.client
 		public void NotifyReady ()
 		{
 			Dictionary<byte,object>parameters =new Dictionary<byte, object>();
-			parameters[(byte)ClientRequestCode.C_Code]=(int)ClientChallengeRequestCode.UserReady;
-			Client.instance.SendRequest((byte)ClientToServerOpCode.Battle,parameters);
+			parameters[(byte)BattleRequestCode.Code]=(int)OperationCode.C2SBattle.Ready;
+			Client.instance.SendRequest((byte)OperationCode.C2S.battle,parameters);
 		}
 
 		public void RequestManual( bool value )
 		{
 			Dictionary<byte,object> parameters=new Dictionary<byte, object>();
-			parameters[(byte)ClientRequestCode.C_Code]=(int)BattleRequestCode.ChangeBattleMode;
+			parameters[(byte)BattleRequestCode.Code]=(int)OperationCode.C2SBattle.Manual;
 			parameters[(byte)BattleRequestCode.ManualOperate]=value;
-			Client.instance.SendRequest((byte)ClientToServerOpCode.Battle,parameters);
+			Client.instance.SendRequest((byte)OperationCode.C2S.battle,parameters);
 		}
 
 		/// <summary>

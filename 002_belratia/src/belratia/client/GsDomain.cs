@@ -1,7 +1,7 @@
 using UnityEngine;
 using belratia.client;
 using elnovik;
-using elnovik.OperationCode;
+using static elnovik.OperationCode;
 using System.Collections.Generic;
 
 namespace belratia.client
@@ -49,7 +49,7 @@ namespace belratia.client
 
             switch (param)
             {
-                case S2CDomain.CheckPotentate:
+                case S2CDomain.Focus:
                     // Key 1 present means the server named a city to operate on; absent means the
                     // world view is opened instead.
                     if(parameters.ContainsKey(1))
@@ -66,7 +66,7 @@ namespace belratia.client
                         domainFrame.worldWindow.Open();
                     }
                     break;
-                case S2CDomain.QueryCountyData:
+                case S2CDomain.CountyInfo:
                     {
                         string countyID = (string)parameters[1];
                         // The account id travels as a boxed int and is reinterpreted as uint.
@@ -80,7 +80,7 @@ namespace belratia.client
                         domainFrame.RefreshCounty(county);
                     }
                     break;
-                case S2CDomain.QueryCityData:
+                case S2CDomain.CityInfo:
                     {
                         string cityID = (string)parameters[1];
 
@@ -101,34 +101,34 @@ namespace belratia.client
         }
 
         /// <summary>
-        /// Sends the province id; the reply comes back as S2CDomain.QueryCountyData.
+        /// Sends the province id; the reply comes back as S2CDomain.CountyInfo.
         /// </summary>
         public void QueryCountiesData(DomainProvince province)
         {
             Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-            parameters[0] = C2SDomain.QueryCountyData;
+            parameters[0] = C2SDomain.QueryCounties;
             parameters[1] = province.id;
-            Client.instance.SendRequest(OperationCode.Domain, parameters);
+            Client.instance.SendRequest(OperationCode.C2S.domain, parameters);
         }
 
         public void QueryCitiesData(DomainCounty county)
         {
             Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-            parameters[0] = C2SDomain.QueryCityData;
+            parameters[0] = C2SDomain.QueryCities;
             parameters[1] = county.id;
-            Client.instance.SendRequest(OperationCode.Domain, parameters);
+            Client.instance.SendRequest(OperationCode.C2S.domain, parameters);
         }
 
         /// <summary>
         /// Asks whether the city can be operated on; the reply is handled under
-        /// S2CDomain.CheckPotentate.
+        /// S2CDomain.Focus.
         /// </summary>
         public void RequestOperate(DomainCity city)
         {
             Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-            parameters[0] = C2SDomain.CheckPotentate;
+            parameters[0] = C2SDomain.Operate;
             parameters[1] = city.id;
-            Client.instance.SendRequest(OperationCode.Domain, parameters);
+            Client.instance.SendRequest(OperationCode.C2S.domain, parameters);
         }
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 using cslib;
 using elnovik;
 using elnovik.excel;
-using elnovik.OperationCode;
+using static elnovik.OperationCode;
 
 namespace belratia.client
 {

@@ -4,7 +4,7 @@ using cslib;
 using elnovik;
 using elnovik.excel;
 using elnovik.xml;
-using elnovik.OperationCode;
+using static elnovik.OperationCode;
 
 namespace belratia.client
 {
@@ -40,10 +40,10 @@ namespace belratia.client
             switch(param)
             {
                 // enterBattle needs no action in this state.
-                case S2CMissionOperate.enterBattle:
+                case S2CMissionOperate.Focus:
                     break;
 
-                case S2CMissionOperate.passRound:
+                case S2CMissionOperate.Finish:
                     SfxLibrary.instance.PlaySound(SfxLibrary.instance.Query("sfxMissionFinish"));
                     break;
             }
@@ -56,26 +56,26 @@ namespace belratia.client
             currentMission = (ClientMission)mission;
 
             Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-            parameters[0] = C2SMission.operateBegin;
+            parameters[0] = C2SMission.Operate;
             parameters[1] = mission.id;           
          
-            Client.instance.SendRequest(OperationCode.Mission, parameters);
+            Client.instance.SendRequest(OperationCode.C2S.mission, parameters);
         }
 
         public void QueryMarch(int marchID)
         {
             Dictionary<byte, object> param = new Dictionary<byte, object>();
-            param[0] = C2SMission.queryMarch;
+            param[0] = C2SMission.QueryMarch;
             param[1] = marchID;
-            Client.instance.SendRequest(OperationCode.Mission, param);
+            Client.instance.SendRequest(OperationCode.C2S.mission, param);
         }
 
         public void RequestGroupReward(string groupID)
         {
             Dictionary<byte, object> param = new Dictionary<byte, object>();
-            param[0] = C2SMission.groupReward;
+            param[0] = C2SMission.QueryReward;
             param[1] = groupID;
-            Client.instance.SendRequest(OperationCode.Mission, param);
+            Client.instance.SendRequest(OperationCode.C2S.mission, param);
         }
 
         /// <summary>
@@ -84,24 +84,24 @@ namespace belratia.client
         public void RequestSweep(string missionGroupID)
         {
             Dictionary<byte, object> param = new Dictionary<byte, object>();
-            param[0] = C2SMission.sweepGroup;
+            param[0] = C2SMission.Sweep;
             param[1] = missionGroupID;
-            Client.instance.SendRequest(OperationCode.Mission, param);
+            Client.instance.SendRequest(OperationCode.C2S.mission, param);
         }
         public void RequestFreeSweep(string missionGroupID)
         {
             Dictionary<byte, object> param = new Dictionary<byte, object>();
-            param[0] = C2SMission.sweepFreeGroup;
+            param[0] = C2SMission.FreeSweep;
             param[1] = missionGroupID;
-            Client.instance.SendRequest(OperationCode.Mission, param);
+            Client.instance.SendRequest(OperationCode.C2S.mission, param);
         }
 
         public void RequestDepositSweep(string missionGroupID)
         {
             Dictionary<byte, object> param = new Dictionary<byte, object>();
-            param[0] = C2SMission.sweepDepositGroup;
+            param[0] = C2SMission.DepositSweep;
             param[1] = missionGroupID;
-            Client.instance.SendRequest(OperationCode.Mission, param);
+            Client.instance.SendRequest(OperationCode.C2S.mission, param);
         }
     }
 }

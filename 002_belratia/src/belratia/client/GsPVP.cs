@@ -3,7 +3,7 @@ using cslib;
 using elnovik;
 using elnovik.excel;
 using elnovik.xml;
-using elnovik.OperationCode;
+using static elnovik.OperationCode;
 
 namespace belratia.client
 {
@@ -12,6 +12,16 @@ namespace belratia.client
     /// </summary>
     public class GsPVP : ClientGameState
     {
+        /// <summary>
+        /// Keys of the PVPBattleStar request.
+        /// </summary>
+        public enum RequestBattleParamKey
+        {
+            SelfHeroID = 0,
+            OpponentAccountId = 1,
+            OpponentHeroID = 2,
+        }
+
         public int prevStateKey;
 
         ClientAccount self { get { return AccountSet.Instance.self; } }

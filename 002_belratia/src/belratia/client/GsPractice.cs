@@ -5,7 +5,7 @@ using cslib;
 using elnovik;
 using elnovik.excel;
 using elnovik.xml;
-using elnovik.OperationCode;
+using static elnovik.OperationCode;
 
 namespace belratia.client
 {
@@ -101,7 +101,7 @@ namespace belratia.client
         {
             Dictionary<byte, object> parameters = new Dictionary<byte, object>();
             parameters[0] = (int)type;
-            Client.instance.SendRequest(OperationCode.ChallengeHero, parameters);
+            Client.instance.SendRequest(OperationCode.C2S.challengeHero, parameters);
         }
     }
 }

@@ -5,7 +5,7 @@ using cslib;
 using elnovik;
 using elnovik.excel;
 using elnovik.xml;
-using elnovik.OperationCode;
+using static elnovik.OperationCode;
 
 namespace belratia.client
 {
@@ -135,12 +135,12 @@ namespace belratia.client
             
             switch(param)
             {
-                case S2CRandomWar.ChangeMode:
+                case S2CRandomWar.Mode:
                     if(Scene != null)
                         Scene.ChangeMode((RandomWarMode)(int)parameters[1]);
                     break;
 
-                case S2CRandomWar.Matched:
+                case S2CRandomWar.Find:
                 {
                     uint oid = (uint)(int)parameters[1];
 

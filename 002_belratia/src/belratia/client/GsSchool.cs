@@ -4,7 +4,7 @@ using elnovik;
 using elnovik.excel;
 using elnovik.xml;
 using cslib;
-using elnovik.OperationCode;
+using static elnovik.OperationCode;
 
 namespace belratia.client
 {
@@ -26,10 +26,10 @@ namespace belratia.client
         public void RequestBattle(string stage)
         {
            Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-           parameters[0] = (int)C2SBattleOperate.launchStage;
+           parameters[0] = (int)C2SSchool.Battle;
            parameters[1] = stage;
 
-           Client.instance.SendRequest(OperationCode.Battle, parameters);
+           Client.instance.SendRequest(OperationCode.C2S.school, parameters);
         }
 
     }

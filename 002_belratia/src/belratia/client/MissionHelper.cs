@@ -250,7 +250,7 @@ namespace belratia.client
 			}
 
 			//当当前任务空缺或已完成时，重置当前任务
-			if (this.current == null || current.state == elnovik.Mission.State.Finish)
+			if (this.current == null || current.state == elnovik.Mission.State.Finished)
 			{
 				// An active current mission is kept even if another main mission becomes active. A
 				// re-pick happens only when current is null or finished.
@@ -299,7 +299,7 @@ namespace belratia.client
 			case elnovik.excel.Mission.CompleteFactor.HaveHero:
 				finish_ready = CheckMission_HaveHero(mission);
 				break;
-			case elnovik.excel.Mission.CompleteFactor.FinishMarch:
+			case elnovik.excel.Mission.CompleteFactor.March:
 				finish_ready = CheckMission_March(mission);
 				break;
 			case elnovik.excel.Mission.CompleteFactor.SpaceLand:
@@ -317,10 +317,10 @@ namespace belratia.client
 			case elnovik.excel.Mission.CompleteFactor.RobTimes:
 				finish_ready = CheckMission_RobTimes(mission);
 				break;
-			case elnovik.excel.Mission.CompleteFactor.EquipTimes:
+			case elnovik.excel.Mission.CompleteFactor.Equip:
 				finish_ready = CheckMission_EquipTimes(mission);
 				break;
-			case elnovik.excel.Mission.CompleteFactor.ReapTimes:
+			case elnovik.excel.Mission.CompleteFactor.Reap:
 				finish_ready = CheckMission_ReapTimes(mission);
 				break;
 			default:
@@ -550,7 +550,7 @@ namespace belratia.client
 				mission.factorItems.Add(factor_item);
 				// Each non-null id is looked up in missionTree.missions. Items carry 0/0, so only
 				// the id is meaningful for display.
-				finish = finish && (account.missionTree.missions[missionID].state == elnovik.Mission.State.Finish);
+				finish = finish && (account.missionTree.missions[missionID].state == elnovik.Mission.State.Finished);
 			}
 			return finish;
 		}

@@ -1,9 +1,6 @@
 namespace belratia.client {
-	using Solrovio;
-	using Solrovio.Entities;
 	using elnovik.excel;
 	using elnovik.xml;
-	using LitJson;
 	using System;
 	using System.Collections.Generic;
 	using UnityEngine;
@@ -25,7 +22,7 @@ namespace belratia.client {
 		private float AniJumpTime {
 			get {
 				switch (prevState.key) {
-				case (int)Type.cast: 
+				case (int)Type.mana: 
 				case (int)Type.manaBullet:
 					return battle.AniActionTime;
 				default:

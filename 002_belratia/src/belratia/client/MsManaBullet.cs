@@ -1,8 +1,5 @@
 namespace belratia.client {
-	using Solrovio;
-	using Solrovio.Entities;
 	using elnovik.excel;
-	using LitJson;
 	using System;
 	using UnityEngine;
 

@@ -1,11 +1,7 @@
 namespace belratia.client {
-	using Solrovio;
-	using Solrovio.Entities;
 	using elnovik;
 	using elnovik.excel;
-	using elnovik.util;
 	using elnovik.xml;
-	using LitJson;
 	using UnityEngine;
 
 	/**

@@ -1,9 +1,6 @@
 namespace belratia.client {
-	using Solrovio;
-	using Solrovio.Entities;
 	using elnovik.excel;
 	using elnovik.xml;
-	using LitJson;
 	using System;
 	using UnityEngine;
 

@@ -1,7 +1,4 @@
 namespace belratia.client {
-	using Solrovio;
-	using Solrovio.Entities;
-	using elnovik.depot;
 	using elnovik.excel;
 	using System;
 	using UnityEngine;

@@ -1,12 +1,6 @@
 namespace belratia.client {
-	using Solrovio.Entities;
-	using Boomlagoon.JSON;
 	using elnovik;
-	using elnovik.depot;
 	using elnovik.excel;
-	using elnovik.sys;
-	using elnovik.util;
-	using LitJson;
 	using System.Collections.Generic;
 	using System.IO.Compression;
 	using UnityEngine;

@@ -1,6 +1,4 @@
 namespace belratia.client {
-	using Solrovio.Ui;
-	using Solrovio.Util;
 	using elnovik.excel;
 	using System;
 	using System.Collections.Generic;

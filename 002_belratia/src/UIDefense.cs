@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Defense window held by UIMessage.
+/// </summary>
+public class UIDefense : UIWindow
+{
+}
