@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using elnovik;
 using cslib;
 using cslib.LitJson;
+using LitJson;
 using elnovik.excel;
 using belratia.client;
 using UnityEngine;
@@ -173,7 +174,7 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
     /// </summary>
     void Response_Account(Dictionary<byte, object> parameters)
     {
-        var id = (uint)(int)parameters[(byte)OperationCode.S2CAccount.Account];
+        var id = (uint)(int)parameters[(byte)elnovik.Account.SyncKey.id];
         var account = Find(id);
         if (account == null)
         {
@@ -185,7 +186,7 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
         account.attributes.Fill(parameters);
         // Every key in the message raises an attribute event, the account id key included.
         foreach (var i in parameters)
-            account.Receive((byte)OperationCode.S2REventReceive.ACCOUNT_ATTRIBUTE, (Account.SyncKey)i.Key);
+            account.Receive((byte)elnovik.Account.QueryCategory.Attribute, (elnovik.Account.SyncKey)i.Key);
         // Only the first ACCOUNT message after Reset sets self. Later ones update attributes but
         // never change which account self is.
         if (self == null)
@@ -218,7 +219,7 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
                         account.SetGarrison(location, garrison);
                     }
                     account.FillGarrison(garrison, parameters);
-                    account.Receive((byte)OperationCode.S2REventReceive.ACCOUNT_GARRISON, location);
+                    account.Receive((byte)elnovik.Account.QueryCategory.Garrison, location);
                     break;
                 }
             // Removal raises no receive event, and unknown modes are ignored.
@@ -261,7 +262,7 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
             var hero = account.RetrieveHero(heroId);
             hero.attributes.Fill(parameters);
 
-            account.Receive((byte)OperationCode.S2REventReceive.ACCOUNT_HERO, hero.id);
+            account.Receive((byte)elnovik.Account.QueryCategory.Hero, hero.id);
         }
     }
     void Response_Material(Dictionary<byte, object> parameters)
@@ -291,7 +292,7 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
         var account = Find(id);
         if (account == null) return;
 
-        Science sc = new Science();
+        elnovik.Science sc = new elnovik.Science();
         // Convert.ToInt32 accepts any boxed numeric type, unlike the direct int unboxing used
         // elsewhere.
         sc.id = System.Convert.ToInt32(parameters[(byte)OperationCode.S2CScience.ScienceID]);
@@ -459,7 +460,7 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
                                 (DateTime)parameters[(byte)OperationCode.S2CCompetition.WelfareTime],
                                 (DateTime)parameters[(byte)OperationCode.S2CCompetition.CompetitionTime]);
         // Passes null as event data, so listeners must re-read the account's competition fields.
-        account.Receive((byte)OperationCode.S2REventReceive.ACCOUNT_COMPETITION, null);
+        account.Receive((byte)elnovik.Account.QueryCategory.Competition, null);
     }
 
     /// <summary>
@@ -472,7 +473,7 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
 
         UIMissionChat chat = UIManager.instance.winMissionChat;
         string str = UITextLib.Text("ui_HeroChat_SelfIntro");
-        Hero hero = AccountSet.Instance.current.FindHero(heroID);
+        elnovik.Hero hero = AccountSet.Instance.current.FindHero(heroID);
         // If the hero isn't found, the text is shown unformatted.
         if (hero != null)
             str = string.Format(str, UITextLib.Text(_ExcelSet.Instance.hero.Items[hero.id].name));

@@ -18,7 +18,7 @@ public class BuffHelper
     public void ParseDescriptions(string buffID, List<string> list)
     {
         list.Clear();
-        Buff buff;
+        elnovik.excel.Buff buff;
         if (!_ExcelSet.Instance.buff.Items.TryGetValue(buffID, out buff))
         {
             return;

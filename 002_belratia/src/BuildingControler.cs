@@ -3,6 +3,7 @@ using cslib;
 using elnovik.excel;
 using elnovik.xml;
 using elnovik;
+using Building = elnovik.Building;
 
 /// <summary>
 /// Map controller for one ClientBuilding. It shows construct and harvest effects, sets the state

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using cslib;
 using cslib.LitJson;
+using LitJson;
 using UnityEngine;
 
 /// <summary>

@@ -5,6 +5,7 @@ using System.Threading;
 using belratia.client;
 using cslib;
 using cslib.LitJson;
+using LitJson;
 
 public class Client : PhotonClient
 {
@@ -508,7 +509,7 @@ public class Client : PhotonClient
 		}
 	}
 
-	public void SendRequest(byte operation, Dictionary<byte, object> parameters)
+	public void SendRequest(byte operation, Dictionary<byte, object> parameters = null)
 	{
 		LogMsg("SendRequest", operation, parameters);
 		// A non-empty queue forces new requests to the back of it even while connected, so

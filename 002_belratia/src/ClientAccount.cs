@@ -5,6 +5,7 @@ using cslib;
 using elnovik;
 using elnovik.excel;
 using belratia.client;
+using Account = elnovik.Account;
 
 /// <summary>
 /// Client side of the account. It mirrors server state, counts timers down locally, raises events
@@ -13,7 +14,7 @@ using belratia.client;
 public class ClientAccount : elnovik.Account
 {
 	//-> 引出神兵收集界面用
-	public Dictionary<string, Science> ClientSciences = new Dictionary<string, Science>();
+	public Dictionary<string, elnovik.Science> ClientSciences = new Dictionary<string, elnovik.Science>();
 
 	public ClientAccount(uint _id)
 		: base(_id)
@@ -174,10 +175,10 @@ public class ClientAccount : elnovik.Account
 
 	void OnAttributesInitialized(Attributes attributes, byte key, object oldValue, object newValue)
 	{
-		ParameterCode.Attributes code = (ParameterCode.Attributes)key;
+		Account.SyncKey code = (Account.SyncKey)key;
 		switch (code)
 		{
-			case ParameterCode.Attributes.LandNum:
+			case Account.SyncKey.landNum:
 				RevisionLand((int)oldValue, (int)newValue);
 				break;
 		}
@@ -185,10 +186,10 @@ public class ClientAccount : elnovik.Account
 
 	void OnAttributesChanged(Attributes attributes, byte key, object oldValue, object newValue)
 	{
-		ParameterCode.Attributes code = (ParameterCode.Attributes)key;
+		Account.SyncKey code = (Account.SyncKey)key;
 		switch (code)
 		{
-			case ParameterCode.Attributes.LandNum:
+			case Account.SyncKey.landNum:
 				RevisionLand((int)oldValue, (int)newValue);
 				break;
 		}
@@ -203,8 +204,8 @@ public class ClientAccount : elnovik.Account
 		for (int i = oldNum; i < newNum; i++)
 		{
 			ClientBuilding building = new ClientBuilding(this, i);
-			building.excelID = Building.spaceID;
-			building.state = Building.State.Normal;
+			building.excelID = elnovik.Building.spaceID;
+			building.state = elnovik.Building.State.Normal;
 			_AddBuilding(building);
 		}
 	}

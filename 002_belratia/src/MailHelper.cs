@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using cslib;
 using elnovik;
 
@@ -49,7 +50,7 @@ public class MailHelper
 		public void Add(ClientMail mail)
 		{
 			_mails[mail.id] = mail;
-			_minID = Math.Min(_minID, mail.id);
+			_minID = System.Math.Min(_minID, mail.id);
 			// Mail that arrives while a page request is pending counts as loaded history. Only
 			// mail received outside a request raises the new-mail count.
 			if (!Requesting)

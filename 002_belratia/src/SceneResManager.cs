@@ -3,7 +3,7 @@ using elnovik;
 
 public class SceneResManager : MonoBehaviour {
 
-	public Material[] matScene;
+	public UnityEngine.Material[] matScene;
 	public Texture[] texNormal;
 	public Texture[] texWinter;
 

@@ -6,6 +6,7 @@ using elnovik;
 using elnovik.excel;
 using System.Collections;
 using System.Collections.Generic;
+using Building = elnovik.Building;
 
 /// <summary>
 /// Home base scene. It builds the viewed account's buildings, shows the merchant, and routes the

@@ -50,7 +50,7 @@ public class Scene_RoleSelect : SceneBase {
 		UIMessage.SetUIWidgets (sender, false);
 		Dictionary<byte, object> parameters = new Dictionary<byte, object>();
 		parameters[(byte)0] = heroID;
-		Client.instance.SendRequest(OperationCode.C2S.heroSelect, parameters);	
+		Client.instance.SendRequest((byte)OperationCode.C2S.heroSelect, parameters);	
 	}
 	void Update(){
 		ProcessInput();

@@ -76,7 +76,7 @@ public class Scene_WarSelect : SceneBase {
 		Dictionary<byte, object> opParameters = new Dictionary<byte, object>();
 		opParameters[(byte)0] = OperationCode.C2SRandomWar.Seek;
 		opParameters[(byte)1] = bfirst;
-		Client.instance.SendRequest(OperationCode.C2S.randomWar, opParameters);
+		Client.instance.SendRequest((byte)OperationCode.C2S.randomWar, opParameters);
 	}
 	public void FinishFind(){
 		// The window opens one second after the camera tween starts, filled with the server-chosen

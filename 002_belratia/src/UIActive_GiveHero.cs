@@ -85,7 +85,7 @@ public class UIActive_GiveHero : UIWindow
     /// </summary>
     public void Response_Account(Dictionary<byte, object> param)
     {
-        if (param.ContainsKey((byte)AccountAttribute.currentPaidActive))
+        if (param.ContainsKey((byte)elnovik.Account.SyncKey.paidActive))
         {
             Show(CurrentId);
         }

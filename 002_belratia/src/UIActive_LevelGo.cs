@@ -32,7 +32,7 @@ public class UIActive_LevelGo : UIWindow {
 
     protected override void OnOpened() {
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-        Client.instance.SendRequest(OperationCode.C2S.GetLevelRewardShow, parameters);
+        Client.instance.SendRequest((byte)OperationCode.C2S.GetLevelRewardShow, parameters);
         base.OnOpened();
     }
 
@@ -77,6 +77,6 @@ public class UIActive_LevelGo : UIWindow {
     public void Get(int condition) {
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
         parameters[0] = condition;
-        Client.instance.SendRequest(OperationCode.C2S.GetLevelReward, parameters);
+        Client.instance.SendRequest((byte)OperationCode.C2S.GetLevelReward, parameters);
     }
 }

@@ -63,7 +63,7 @@ public class UIActive_LuckStar : UIWindow {
         Client.instance.response[OperationCode.S2C.ContinusLoginDayNum].Event += SetContinusLoginDayNum;
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
 
-        Client.instance.SendRequest(OperationCode.C2S.ContinusLoginDayNum, parameters);
+        Client.instance.SendRequest((byte)OperationCode.C2S.ContinusLoginDayNum, parameters);
 
         Pan.btStar.isEnabled = true;
     }
@@ -127,7 +127,7 @@ public class UIActive_LuckStar : UIWindow {
 
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
 
-        Client.instance.SendRequest(OperationCode.C2S.BuySlotMachineCount, parameters);
+        Client.instance.SendRequest((byte)OperationCode.C2S.BuySlotMachineCount, parameters);
     }
 
     /// <summary>
@@ -135,8 +135,8 @@ public class UIActive_LuckStar : UIWindow {
     /// </summary>
     void OnAccountChanged(Attributes attributes, byte key, object oldValue, object newValue) {
         switch (key) {
-            case AccountAttributeProperties.SLOT_MACHINE_COUNT:
-            case AccountAttributeProperties.SLOT_MACHINE_BUY_COUNT:
+            case (byte)elnovik.Account.SyncKey.slotMachineCount:
+            case (byte)elnovik.Account.SyncKey.slotMachineBuyCount:
                 RefreshInfo();
                 break;
 
@@ -166,6 +166,6 @@ public class UIActive_LuckStar : UIWindow {
         Pan.btStar.isEnabled = false;
 
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-        Client.instance.SendRequest(OperationCode.C2S.SlotMachineStart, parameters);
+        Client.instance.SendRequest((byte)OperationCode.C2S.SlotMachineStart, parameters);
     }
 }

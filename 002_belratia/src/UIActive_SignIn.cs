@@ -6,6 +6,7 @@ using elnovik.excel;
 using elnovik.xml;
 using cslib;
 using cslib.LitJson;
+using LitJson;
 
 public class UIActive_SignIn : UIWindow {
     public List<GameObject> grid;
@@ -132,7 +133,7 @@ public class UIActive_SignIn : UIWindow {
 
         Dictionary<byte, object> parameter = new Dictionary<byte, object>();
 
-        Client.instance.SendRequest(OperationCode.C2S.dailysignin, parameter);
+        Client.instance.SendRequest((byte)OperationCode.C2S.dailysignin, parameter);
     }
 
     public void DailyReward(GameObject go) {
@@ -147,7 +148,7 @@ public class UIActive_SignIn : UIWindow {
             NGUITools.SetActive(icon.gameObject, false);
             Dictionary<byte, object> parameters = new Dictionary<byte, object>();
             parameters[0] = dsis[param].id;
-            Client.instance.SendRequest(OperationCode.C2S.rewarddaily, parameters);
+            Client.instance.SendRequest((byte)OperationCode.C2S.rewarddaily, parameters);
         }
 
         GameObject gotten = go.transform.FindChild("Gotten").gameObject;

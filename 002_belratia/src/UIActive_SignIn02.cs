@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using cslib;
 using cslib.LitJson;
+using LitJson;
 using belratia.client;
 using elnovik;
 using elnovik.excel;
@@ -42,7 +43,7 @@ public class UIActive_SignIn02 : UIWindow {
 
         Dictionary<byte, object> parameter = new Dictionary<byte, object>();
 
-        Client.instance.SendRequest(OperationCode.C2S.dailysignin, parameter);
+        Client.instance.SendRequest((byte)OperationCode.C2S.dailysignin, parameter);
     }
 
     /// <summary>
@@ -120,7 +121,7 @@ public class UIActive_SignIn02 : UIWindow {
         if (dsi.reward == 0) {
             Dictionary<byte, object> parameters = new Dictionary<byte, object>();
             parameters[0] = dsi.id;
-            Client.instance.SendRequest(OperationCode.C2S.rewarddaily, parameters);
+            Client.instance.SendRequest((byte)OperationCode.C2S.rewarddaily, parameters);
         }
     }
 

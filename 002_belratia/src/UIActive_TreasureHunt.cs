@@ -36,7 +36,7 @@ public class UIActive_TreasureHunt : UIWindow {
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
         parameters[0] = OperationCode.C2SDailyMission.query;
 
-        Client.instance.SendRequest(OperationCode.C2S.DailyMission, parameters);
+        Client.instance.SendRequest((byte)OperationCode.C2S.DailyMission, parameters);
 
         base.Open();
     }
@@ -58,7 +58,7 @@ public class UIActive_TreasureHunt : UIWindow {
 
         elnovik.excel.DailyMission datum = _ExcelSet.Instance.dailyMission.Items[_account.dailyMissionID.ToString()];
 
-        Hero hero = _ExcelSet.Instance.hero.Items[datum.hero];
+        elnovik.excel.Hero hero = _ExcelSet.Instance.hero.Items[datum.hero];
 
         ClientHero.GetHeroTexture(hero.id, spHero);
 

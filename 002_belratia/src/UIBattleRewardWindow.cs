@@ -153,7 +153,7 @@ public class UIBattleRewardWindow : UIWindow
         int[] expValues = new int[6];
         garrison.CalcExpAlloc(expValues,
                               addExp,
-                              Mission.CalcRankStar(battleState.fightPoint),
+                              elnovik.Mission.CalcRankStar(battleState.fightPoint),
                               battleState.stageInfo);
 
         for (int i = 0; i < 6; i++)

@@ -3,6 +3,7 @@ using elnovik;
 using elnovik.excel;
 using System;
 using UnityEngine;
+using Building = elnovik.Building;
 
 public class UIBehaviorHelp : UIWindow
 {

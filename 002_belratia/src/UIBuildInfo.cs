@@ -125,7 +125,7 @@ public class UIBuildInfo : MonoBehaviour
         // main tutorial is unfinished and that factor asks for this building.
         ResFactorItem item = MissionHelper.Instance.current.factorItems[0];
         if (item.type == ResFactorItem.Type.building &&
-            TutorialLib.instance.tutorKey(TutorialLib.Type.Main) < Account.tutorialFinishValue &&
+            TutorialLib.instance.tutorKey(TutorialLib.Type.Main) < elnovik.Account.tutorialFinishValue &&
             item.id == buildingIndex)
         {
             fxPrompt.SetActive(true);

@@ -88,7 +88,7 @@ public class UIBuildingStateWindow : MonoBehaviour
                     // slider of about 0.74.
                     if (thisBuilding.ExceptTime)
                     {
-                        labTime.text = Math.Floor(thisBuilding.template.buildTime - thisBuilding.holdTime) + "/" + thisBuilding.template.buildTime;
+                        labTime.text = System.Math.Floor(thisBuilding.template.buildTime - thisBuilding.holdTime) + "/" + thisBuilding.template.buildTime;
                         timerSlider.sliderValue = (thisBuilding.template.buildTime - thisBuilding.holdTime) / thisBuilding.template.buildTime;
                     }
                     // An auditorium or warehouse appends used slots over its capacity from the

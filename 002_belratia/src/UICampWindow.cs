@@ -1,6 +1,7 @@
 using UnityEngine;
 using cslib;
 using elnovik;
+using Account = elnovik.Account;
 
 public class UICampWindow : UIWindow
 {

@@ -445,7 +445,7 @@ public class UICenterAffair : UIWindow
 			// Sends the HeroExcelIDs of today's tasks joined by commas; with no tasks this is an
 			// empty string.
 			p[(byte)OperationCode.P.PLAYER_STRING] = string.Join(",", selfAccount.dayAffairs.Select(h=> h.Value.HeroExcelID).ToArray());
-			Client.instance.SendRequest(OperationCode.C2S.freeHeroAffair, p);
+			Client.instance.SendRequest((byte)OperationCode.C2S.freeHeroAffair, p);
 		}
 		else
 		{
@@ -480,7 +480,7 @@ public class UICenterAffair : UIWindow
 			parameters[(byte)OperationCode.P.PLAYER_INT1] = currentDayAffair.AffairType;
 			parameters[(byte)OperationCode.P.PLAYER_INT2] = currentDayAffair.HeroIndex;
 			parameters[(byte)OperationCode.P.PLAYER_INT3] = currentDayAffair.Star;
-			Client.instance.SendRequest(OperationCode.C2S.queryAffairConfirm, parameters);
+			Client.instance.SendRequest((byte)OperationCode.C2S.queryAffairConfirm, parameters);
 			//更新界面
 			RefreshInfo();
 		}

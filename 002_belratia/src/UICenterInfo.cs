@@ -129,7 +129,7 @@ public class UICenterInfo : UIWindow
         // account changes after a levy.
         winChoose.Close();
 
-        Building building = _ExcelSet.Instance.building.Items[centerData.ExcelID];
+        elnovik.excel.Building building = _ExcelSet.Instance.building.Items[centerData.ExcelID];
         nowName.text = string.Format(UITextLib.Text(centerData.name) + "lv.{0}", current.rank + 1);
         nowProsperity.text = current.prosperity.ToString();
         nowLoyalty.text = current.loyalty.ToString();
@@ -214,21 +214,21 @@ public class UICenterInfo : UIWindow
         // before refreshing.
         switch (key)
         {
-            case AccountPropCode.rank:
+            case (byte)elnovik.Account.SyncKey.rank:
                 OpenChildWindow(winUpMes);
                 RefreshInfo();
                 break;
-            case AccountPropCode.myland:
-            case AccountPropCode.heroNum:
+            case (byte)elnovik.Account.SyncKey.landNum:
+            case (byte)elnovik.Account.SyncKey.heroNum:
                 RefreshInfo();
                 break;
-            case AccountPropCode.prosperity:
+            case (byte)elnovik.Account.SyncKey.prosperity:
                 RefreshInfo();
                 break;
-            case AccountPropCode.loyalty:
+            case (byte)elnovik.Account.SyncKey.loyalty:
                 RefreshInfo();
                 break;
-            case AccountPropCode.soldier:
+            case (byte)elnovik.Account.SyncKey.soldier:
                 RefreshInfo();
                 break;// 兵力改变
             default:

@@ -30,7 +30,7 @@ public class UIDoAffairWindow : UIWindow
 
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
         parameters[0] = aff.id;
-        Client.instance.SendRequest(elnovik.OperationCode.C2S.executeAffair, parameters);
+        Client.instance.SendRequest((byte)elnovik.OperationCode.C2S.executeAffair, parameters);
         // The local affair list is cleared at once, and the affairs window refreshes after a delay
         // of 1 instead of immediately.
         AccountSet.Instance.self.dayAffairs.Clear();

@@ -132,7 +132,7 @@ public class UIEquipInfo : UIWindow
 
 	public override void RefreshInfo()
 	{
-		EquipTree tree = winEquip.hero.equips[equipType];
+		elnovik.EquipTree tree = winEquip.hero.equips[equipType];
 		EquipNode node = tree.nodes[index];   
 		
 		labEquipName.text = UITextLib.Text(node.equip.name);
@@ -271,7 +271,7 @@ public class UIEquipInfo : UIWindow
 		{
 			if (ed.requireBuilding != null)
 			{
-				Building building = _ExcelSet.Instance.building.Items[ed.requireBuilding];
+				elnovik.excel.Building building = _ExcelSet.Instance.building.Items[ed.requireBuilding];
 				string buildingname=UITextLib.Text(building.name);
 				labMaterials[count].text = string.Format ("{0}({1}{2})",buildingname,"Lv", (building.level));
 				// Red when the account has none of the required building; the shown level is the

@@ -15,7 +15,7 @@ public class UIEquipNode : MonoBehaviour
 	private bool _selected;
 
 	
-	public void RefreshInfo(EquipTree tree)
+	public void RefreshInfo(elnovik.EquipTree tree)
 	{
 		_node = tree.nodes[index];
 		icoEquip.spriteName = _node.equip.name;

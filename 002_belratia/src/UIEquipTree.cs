@@ -46,7 +46,7 @@ public class UIEquipTree : MonoBehaviour {
             return;
 
         // 刷新
-        EquipTree tree = winEquip.hero.equips[equipType];
+        elnovik.EquipTree tree = winEquip.hero.equips[equipType];
         for (int i = 0; i < tree.nodes.Length; i++)
         {
         }

@@ -79,7 +79,7 @@ public class UIEquipWindow : UIWindow
 		}
 	}
 
-    private void OnEquipSelected(EquipTree tree, int selected)
+    private void OnEquipSelected(elnovik.EquipTree tree, int selected)
     {
 		// A new selection closes any open upgrade notice.
 		if (winEpNotice.state == State.Opened)
@@ -110,7 +110,7 @@ public class UIEquipWindow : UIWindow
 		
 		// 填充英雄button
 		itemBuffer.BeginFill(grid, prefabItem);
-		foreach (KeyValuePair<string, Hero> pair in account.heroesClone)
+		foreach (KeyValuePair<string, elnovik.Hero> pair in account.heroesClone)
 		{
 			UIHeroList item = itemBuffer.Pick();
 			item.hero = pair.Value as ClientHero;
@@ -148,7 +148,7 @@ public class UIEquipWindow : UIWindow
             return;
 
 		// 获取装备
-		EquipTree tree = hero.equips[currentEquipType];
+		elnovik.EquipTree tree = hero.equips[currentEquipType];
         // uiEquipNodes needs at least as many entries as the tree has nodes.
         for (int i = 0; i < tree.nodes.Length; i++)
         {

@@ -100,7 +100,7 @@ public class UIGarrisonRoot : UIWindow {
         //写死空的在最前面
         AddHeroItem(null);
         //玩家Cline的宝可梦列表
-        foreach (KeyValuePair<string, Hero> kv in garrisonClone.owner.heroesClone) {
+        foreach (KeyValuePair<string, elnovik.Hero> kv in garrisonClone.owner.heroesClone) {
             hero = (kv.Value as ClientHero);
             if (hero == null) continue;
             if (hero.IsBusy()) continue;

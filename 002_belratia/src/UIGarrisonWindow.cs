@@ -281,7 +281,7 @@ public class UIGarrisonWindow : UIWindow
 		// costs 10 * 9 = 90.
 		var calcParam = _ExcelSet.Instance.calcParam.Items["FastSupply"];
 		int base_cost = (int)calcParam [0];
-		int cost = (int)(base_cost * Math.Pow (self.fastSupplyTime, 2));
+		int cost = (int)(base_cost * System.Math.Pow (self.fastSupplyTime, 2));
 		
 		// Labels are found by GameObject name, so renaming labDeposit or labNum in the prefab
 		// stops their update.

@@ -220,7 +220,7 @@ public class UIHeroAdvance : UIWindow
         FxLibrary.AddFx(fxPos, "fxHeroAdvance");
         SfxLibrary.instance.PlaySound(SfxLibrary.instance.Query("sfxLevelUp"));
         RefreshInfo();
-        string mes = string.Format(UITextLib.Text("Ui_UiTips_EnhanceHero"), ClientHero.GetHeroName(hero as Hero), hero.ProfessionName());
+        string mes = string.Format(UITextLib.Text("Ui_UiTips_EnhanceHero"), ClientHero.GetHeroName(hero as elnovik.Hero), hero.ProfessionName());
         UIMessage.instance.SendMes(mes);
 
         // The main tutorial moves one step only when its key equals the first btAdvance key,

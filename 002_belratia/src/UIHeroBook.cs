@@ -6,6 +6,7 @@ using elnovik;
 using elnovik.xml;
 using elnovik.excel;
 using belratia.client;
+using Hero = elnovik.excel.Hero;
 
 /// <summary>
 /// Detail window for one hero: stats, fragment progress toward recruiting, and three slots where

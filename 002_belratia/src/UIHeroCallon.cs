@@ -47,7 +47,7 @@ public class UIHeroCallon : UIWindow
     protected override void OnOpen()
     {
         // Asks the server for catch state on every open.
-        Client.instance.SendRequest(OperationCode.C2S.queryCatchHero);
+        Client.instance.SendRequest((byte)OperationCode.C2S.queryCatchHero);
 
         Client.instance.response[OperationCode.S2C.material].Event += Response_Material;
         account.attributes.changedEvent += OnAccountChanged;
@@ -163,15 +163,15 @@ public class UIHeroCallon : UIWindow
 
     private void Response_Material(Dictionary<byte, object> parameters)
     {
-        uint accoutID = (uint)(int)parameters[(byte)cslib.Account.ResponseParameterKey.account];
+        uint accoutID = (uint)(int)parameters[(byte)elnovik.Account.ResponseParameterKey.account];
 
         if (accoutID != account.id)
         {
             return;
         }
-        string item = (string)parameters[(byte)cslib.Account.ResponseParameterKey.reason];
+        string item = (string)parameters[(byte)elnovik.Account.ResponseParameterKey.reason];
 
-        int num = (int)parameters[(byte)cslib.Account.ResponseParameterKey.num];
+        int num = (int)parameters[(byte)elnovik.Account.ResponseParameterKey.num];
 
         if (item.ToLower().IndexOf("hero_") != -1)
         {

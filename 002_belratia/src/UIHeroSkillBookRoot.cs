@@ -193,6 +193,6 @@ public class UIHeroSkillBookRoot : MonoBehaviour
 		data [(byte)cslib.NetConst.RequestCodeParamCode.Param1] = hero.id; // 英雄ID
 		data [(byte)cslib.NetConst.RequestCodeParamCode.Param2] = skillWindow.slotRoot.selectedSlot.index; // 技能槽
 		data [(byte)cslib.NetConst.RequestCodeParamCode.Param3] = selectedBook.skillID; // 书ID
-		Client.instance.SendRequest (OperationCode.C2S.skill, data);
+		Client.instance.SendRequest ((byte)OperationCode.C2S.skill, data);
 	}
 }

@@ -122,7 +122,7 @@ public class UIHeroSkillProp : MonoBehaviour
 		data [(byte)cslib.NetConst.RequestCodeParamCode.Param0] = 1; // 请求遗忘技能
 		data [(byte)cslib.NetConst.RequestCodeParamCode.Param1] = hero.id;
 		data [(byte)cslib.NetConst.RequestCodeParamCode.Param2] = skillWindow.slotRoot.selectedSlot.index;
-		Client.instance.SendRequest (OperationCode.C2S.skill, data);
+		Client.instance.SendRequest ((byte)elnovik.OperationCode.C2S.skill, data);
 	}
 
 	void OnForgetVip (bool confirm)
@@ -134,6 +134,6 @@ public class UIHeroSkillProp : MonoBehaviour
 		data [(byte)cslib.NetConst.RequestCodeParamCode.Param0] = 2; // 请求遗忘技能
 		data [(byte)cslib.NetConst.RequestCodeParamCode.Param1] = hero.id;
 		data [(byte)cslib.NetConst.RequestCodeParamCode.Param2] = skillWindow.slotRoot.selectedSlot.index;
-		Client.instance.SendRequest (OperationCode.C2S.skill, data);
+		Client.instance.SendRequest ((byte)elnovik.OperationCode.C2S.skill, data);
 	}
 }

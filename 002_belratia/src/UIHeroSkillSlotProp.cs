@@ -105,7 +105,7 @@ public class UIHeroSkillSlotProp : MonoBehaviour
 		data [(byte)cslib.NetConst.RequestCodeParamCode.Param0] = 3; // 解锁技能槽
 		data [(byte)cslib.NetConst.RequestCodeParamCode.Param1] = hero.id;
 		data [(byte)cslib.NetConst.RequestCodeParamCode.Param2] = skillWindow.slotRoot.selectedSlot.index;
-		Client.instance.SendRequest (OperationCode.C2S.skill, data);
+		Client.instance.SendRequest ((byte)elnovik.OperationCode.C2S.skill, data);
 		// 延迟调用的原因是服务器数据更新较慢
 		UIMessage.instance.StartDelayCall (1.0f, Refresh);
 	}

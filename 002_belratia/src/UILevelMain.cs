@@ -45,7 +45,7 @@ public class UILevelMain : UIWindow {
 
 	void OnAccountChanged(Attributes attributes, byte key, object oldValue, object newValue){
 		// Only changes to action refresh the window.
-		if(key==(byte)AccountAttributeKey.action){
+		if(key==(byte)elnovik.Account.SyncKey.actionPower){
 			RefreshInfo();
 		}
 	}

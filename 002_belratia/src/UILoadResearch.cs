@@ -41,7 +41,7 @@ class UILoadResearch : UIWindow
         if (_selfAccount.soldierLevel < 4)
         {
             // The cost key uses the next level: at level 2 it reads "UpgradeSoldierLevel3".
-            Science.Param param = _XmlSet.Instance.science.Spends["UpgradeSoldierLevel"+(_selfAccount.soldierLevel+1)];
+            elnovik.xml.Science.Param param = _XmlSet.Instance.science.Spends["UpgradeSoldierLevel"+(_selfAccount.soldierLevel+1)];
             // Both the pack materials and the rank must pass, or the request is not sent.
             if (_selfAccount.CheckPack(param.material) && _selfAccount.rank >= param.rankLevel)
             {

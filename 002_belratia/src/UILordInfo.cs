@@ -5,6 +5,7 @@ using elnovik.excel;
 using System;
 using elnovik.xml;
 using cslib;
+using Account = elnovik.Account;
 
 /// <summary>
 /// Lord profile tab: account stats, the level and prestige progress bars, and the prestige

@@ -159,7 +159,7 @@ public class UIMainWindow : UIWindow
     {
         // Only missions in the Active state get a monitor. The monitor for the current mission
         // becomes the mission tutorial anchor.
-        MissionGroup mainGroup = account.missionTree.factions["Faction_Mission"].groups["Group_Mission"];
+        elnovik.MissionGroup mainGroup = account.missionTree.factions["Faction_Mission"].groups["Group_Mission"];
 
         missionElementBuffer.BeginFill(missionGrid, missionPrefab);
         foreach (elnovik.Mission item in mainGroup.missions.Values)

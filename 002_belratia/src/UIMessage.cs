@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using cslib;
 using elnovik;
 using elnovik.excel;
+using Account = elnovik.Account;
 
 /// <summary>
 /// Shows resource, item and text messages, hints and the waiting indicator, and listens to the

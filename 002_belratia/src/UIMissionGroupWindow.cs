@@ -49,8 +49,6 @@ public class UIMissionGroupWindow : UIWindow
 		{
 		case Mission.State.Active:
 			break;
-		case Mission.State.Operating:
-			break;
 		case Mission.State.Finished:
 			break;
 		}

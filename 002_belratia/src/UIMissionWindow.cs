@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using belratia.client;
 using elnovik;
 using elnovik.excel;
+using Building = elnovik.Building;
 
 /// <summary>
 /// The button either claims a finished mission's reward or closes and sends the player to the
@@ -150,7 +151,7 @@ public class UIMissionWindow : UIWindow {
 		{
 			Client.instance.gsMission.RequestOperate( _mission );
 		}
-		else if ( _mission.record.completeFactor == Mission.CompleteFactor.ExpectMission )		// 前往关卡战场..
+		else if ( _mission.record.completeFactor == elnovik.excel.Mission.CompleteFactor.ExpectMission )		// 前往关卡战场..
 		{
 			Close ();
 			if (ScenesManager.instance.currentScene == "Main" )
@@ -164,7 +165,7 @@ public class UIMissionWindow : UIWindow {
 				Client.instance.RequestChangeState( GameState.Type.mission );
 			}
 		}
-		else if ( _mission.record.completeFactor == Mission.CompleteFactor.OpenOrdnance )  // 打开兵工厂
+		else if ( _mission.record.completeFactor == elnovik.excel.Mission.CompleteFactor.OpenOrdnance )  // 打开兵工厂
 		{
 			Close ();
 			if (ScenesManager.instance.currentScene == "Main" )
@@ -179,7 +180,7 @@ public class UIMissionWindow : UIWindow {
 				Client.instance.RequestChangeState( GameState.Type.manor );
 			}
 		}
-		else if ( _mission.record.completeFactor == Mission.CompleteFactor.FillHeroPosition )   // 布阵
+		else if ( _mission.record.completeFactor == elnovik.excel.Mission.CompleteFactor.FillHeroPosition )   // 布阵
 		{
 			Close ();
 			if (ScenesManager.instance.currentScene == "Main" )
@@ -192,7 +193,7 @@ public class UIMissionWindow : UIWindow {
 				Client.instance.RequestChangeState( GameState.Type.manor );
 			}
 		}
-		else if ( _mission.record.completeFactor == Mission.CompleteFactor.HaveHero )  // 获得英雄
+		else if ( _mission.record.completeFactor == elnovik.excel.Mission.CompleteFactor.HaveHero )  // 获得英雄
 		{
 			Close ();
 			if (ScenesManager.instance.currentScene == "Main" )
@@ -205,22 +206,22 @@ public class UIMissionWindow : UIWindow {
 				Client.instance.RequestChangeState( GameState.Type.manor );
 			}
 		}
-		else if ( _mission.record.completeFactor == Mission.CompleteFactor.AddFriend )  // 添加好友
+		else if ( _mission.record.completeFactor == elnovik.excel.Mission.CompleteFactor.AddFriend )  // 添加好友
 		{
 			Close ();
 			UIManager.instance.winNewSystem.Show(UINewSystemWindow.SystemType.Friend);
 		}
-		else if ( _mission.record.completeFactor == Mission.CompleteFactor.OpenFriend )  // 打开好友界面
+		else if ( _mission.record.completeFactor == elnovik.excel.Mission.CompleteFactor.OpenFriend )  // 打开好友界面
 		{
 			Close ();
 			UIManager.instance.winFriend.Open();
 		}
-		else if ( _mission.record.completeFactor == Mission.CompleteFactor.OpenShop )  // 打开商店
+		else if ( _mission.record.completeFactor == elnovik.excel.Mission.CompleteFactor.OpenShop )  // 打开商店
 		{
 			Close();
 			Client.instance.RequestChangeState( GameState.Type.manor );
 		}
-		else if ( _mission.record.completeFactor == Mission.CompleteFactor.AddAchievements )
+		else if ( _mission.record.completeFactor == elnovik.excel.Mission.CompleteFactor.AddAchievements )
 		{
 			Close();
 		}
@@ -241,9 +242,9 @@ public class UIMissionWindow : UIWindow {
 	/// <summary>
 	/// Reacts to any mission reaching Completed, not only the one shown.
 	/// </summary>
-	void OnMissionEvent( ClientAccount account, Mission mission )
+	void OnMissionEvent( ClientAccount account, elnovik.Mission mission )
 	{
-		if( mission.state == Mission.State.Finished )
+		if( mission.state == elnovik.Mission.State.Finished )
 		{
 			Close();
 			if( _mission.finishReady )

@@ -4,6 +4,7 @@ using UnityEngine;
 using elnovik;
 using System.Net;
 using cslib.LitJson;
+using LitJson;
 using elnovik.xml;
 using System.Text;
 

@@ -106,7 +106,7 @@ public class UIRandomWarResult : UIWindow
         data[(byte)0] = AccountSet.Instance.self.nickname;
         data[(byte)1] = Client.instance.gsRandomWar.Opponent.nickname;
 
-        Client.instance.SendRequest(OperationCode.C2S.notice, data);
+        Client.instance.SendRequest((byte)OperationCode.C2S.notice, data);
     }
 
     private void OnClick_DepositRob(GameObject sender)
@@ -120,7 +120,7 @@ public class UIRandomWarResult : UIWindow
         // The random-war sub-command travels under key 0 of the C2SRular request.
         data[(byte)0] = OperationCode.C2SRandomWar.RobResource;
 
-        Client.instance.SendRequest(OperationCode.C2S.randomWar, data);
+        Client.instance.SendRequest((byte)OperationCode.C2S.randomWar, data);
 
         // Cleared as soon as the request is sent.
         _preyable = false;
@@ -133,7 +133,7 @@ public class UIRandomWarResult : UIWindow
         var data = new System.Collections.Generic.Dictionary<byte, object>();
         data[(byte)0] = OperationCode.C2SRandomWar.Prey;
 
-        Client.instance.SendRequest(OperationCode.C2S.randomWar, data);
+        Client.instance.SendRequest((byte)OperationCode.C2S.randomWar, data);
 
         _preyable = false;
     }
@@ -145,6 +145,6 @@ public class UIRandomWarResult : UIWindow
         var data = new System.Collections.Generic.Dictionary<byte, object>();
         data[(byte)0] = OperationCode.C2SRandomWar.Reset;
 
-        Client.instance.SendRequest(OperationCode.C2S.randomWar, data);
+        Client.instance.SendRequest((byte)OperationCode.C2S.randomWar, data);
     }
 }

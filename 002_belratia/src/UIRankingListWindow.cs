@@ -186,7 +186,7 @@ public class UIRankingListWindow : UIWindow {
   	{
   		string datas = parameters[0].ToString();
   		if (!string.IsNullOrEmpty(datas))
-  			rankingList = cslib.LitJson.JsonMapper.ToObject<List<RankingList>>(datas);
+  			rankingList = LitJson.JsonMapper.ToObject<List<RankingList>>(datas);
 
       winMoney.Refresh(rankingList);
       winFood.Refresh(rankingList);

@@ -119,7 +119,7 @@ public class UISignInWindow : UIWindow
 		}
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
 		param[(byte)0] = libNickName.text.Trim();
-		Client.instance.SendRequest(OperationCode.C2S.checkAccAndNick, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.checkAccAndNick, param);
 	}
 
 	void CheckAccAndNickBack(Dictionary<byte, object> parameters)
@@ -149,7 +149,7 @@ public class UISignInWindow : UIWindow
 	{
 		Dictionary<byte , object> param2 = new Dictionary<byte,object>();
 		param2[(byte)0] = libNickName.text.Trim();
-		Client.instance.SendRequest(OperationCode.C2S.register,param2);
+		Client.instance.SendRequest((byte)OperationCode.C2S.register,param2);
 		UIMessage.instance.ShowWaiting(true);
 		TutorialLib.instance.FinishTutorial(TutorialLib.Type.Fight);
 		self.SelectCamp();

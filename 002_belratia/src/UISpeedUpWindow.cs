@@ -89,7 +89,7 @@ public class UISpeedUpWindow : UIWindow
 		// The price uses the building's stateTime, not the local copy: a parameter of 0.01 and 250
 		// seconds gives 2. The minimum is 1, so finishing is never free.
 		int needDeposit = (int)(_XmlSet.Instance.summonHero.speedupDepositParam * BuildingControler.currentSelected.stateTime);
-		needDeposit = Math.Max (1, needDeposit);
+		needDeposit = System.Math.Max (1, needDeposit);
 		if (needDeposit <= account.deposit) {
 			labRmbCost.text = string.Format ("{0}/{1}", needDeposit, account.deposit);
 		} else {

@@ -5,6 +5,7 @@ using cslib;
 using belratia;
 using belratia.client;
 using elnovik;
+using Account = elnovik.Account;
 
 /// <summary>
 /// Store window: lists the items whose tag equals displayType and shows the account balances.

@@ -50,7 +50,7 @@ public class UISummonHero : UIWindow {
 	/// <summary>
 	/// Only heroes added to the account subscribed in OnOpen count.
 	/// </summary>
-	void OnAccountHeroChanged(Account _account, elnovik.Hero hero, bool add) {
+	void OnAccountHeroChanged(elnovik.Account _account, elnovik.Hero hero, bool add) {
 		if(!add) return;
 		if(account != _account) return;
 		OnSummonComplete(hero as ClientHero);
@@ -104,7 +104,7 @@ public class UISummonHero : UIWindow {
 		account.heroChangedEvent += OnAccountHeroChanged;
 		account.attributes.changedEvent += OnBuyHeroLimitChanged;
 		sceneRoot.SwitchHeroPlatForm(true);
-		talentMarket = account.FindBuilding(Building.Type.talentMarket) as ClientBuilding;
+		talentMarket = account.FindBuilding(elnovik.Building.Type.talentMarket) as ClientBuilding;
 	}
 
 	/// <summary>

@@ -38,7 +38,7 @@ public class UIWatchHeroList : MonoBehaviour {
 	}
 
 	void OnAccountChanged(Attributes attributes, byte key, object oldValue, object newValue){
-		if (key == (byte)AccountAttributeKey.preyTimes) {
+		if (key == (byte)elnovik.Account.SyncKey.preyTimes) {
 			UIMessage.FillInPbText(_Account.preyTimes, _preyTimes, lbPrayTimes, pbPrayTimes);
 		}
 	}

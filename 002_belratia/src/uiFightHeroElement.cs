@@ -4,6 +4,7 @@ using elnovik;
 using elnovik.excel;
 using elnovik.xml;
 using cslib;
+using Account = elnovik.Account;
 
 /// <summary>
 /// One row of the PvP ranking list. The row loads its account's hero details asynchronously.
@@ -142,7 +143,7 @@ public class uiFightHeroElement : MonoBehaviour
         lbAccountName.text = thisAccount.nickname;
 
         // Relies on the query having loaded heroID into heroesClone.
-        Hero _tmpHero = thisAccount.heroesClone[heroID];
+        elnovik.Hero _tmpHero = thisAccount.heroesClone[heroID];
 
         icoHero.spriteName = _tmpHero.template.prefab;
         lbHeroName.text = UITextLib.Text(_tmpHero.template.name);
@@ -190,7 +191,7 @@ public class uiFightHeroElement : MonoBehaviour
         param[(byte)GsPVP.RequestBattleParamKey.SelfHeroID] = myHeroID;
         param[(byte)GsPVP.RequestBattleParamKey.OpponentAccountId] = (int)thisAccount.id;
         param[(byte)GsPVP.RequestBattleParamKey.OpponentHeroID] = heroID;
-        Client.instance.SendRequest(OperationCode.C2S.PVPBattleStar, param);
+        Client.instance.SendRequest((byte)OperationCode.C2S.PVPBattleStar, param);
 
         // The window closes right after sending, without waiting for a reply.
         UIManager.instance.winPVP.Close();

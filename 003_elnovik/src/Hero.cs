@@ -370,8 +370,8 @@ namespace elnovik
                 Collect();
                 // Saves the current life as a fraction of the old maximum so that RefreshEnd can
                 // scale life to the new maximum. For example, life 50 of 200 gives 0.25, and a new
-                // maximum of 240 then restores life to 60.
-                lifeRatio = Owner.life / Owner.lifeMax;
+                // maximum of 240 then restores life to 60. A new hero, with no maximum yet, starts full.
+                if (Owner.lifeMax > 0) lifeRatio = Owner.life / Owner.lifeMax;
             }
             /// <summary>刷新动作后执行的动作</summary>
             private void RefreshEnd()

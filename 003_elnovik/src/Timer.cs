@@ -14,4 +14,12 @@ namespace elnovik
             value = _value;
         }
     }
+
+    /// <summary>
+    /// Keys of the account timers, the system id of the timer message.
+    /// </summary>
+    public static class TimerType
+    {
+        public const int SummonClear = 0;
+    }
 }

@@ -183,9 +183,18 @@ namespace UnityEngine
 			{
 				foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 				{
-					foreach (Type t in a.GetTypes())
+					Type[] types;
+					try
 					{
-						if (t.Name == className && typeof(Component).IsAssignableFrom(t))
+						types = a.GetTypes();
+					}
+					catch (ReflectionTypeLoadException e)
+					{
+						types = e.Types;
+					}
+					foreach (Type t in types)
+					{
+						if (t != null && t.Name == className && typeof(Component).IsAssignableFrom(t))
 						{
 							found = t;
 						}
@@ -382,6 +391,10 @@ namespace UnityEngine
 
 		internal static Object Clone(Object original)
 		{
+			if (original == null)
+			{
+				throw new ArgumentException("The Object you want to instantiate is null.");
+			}
 			GameObject src = original is Component ? ((Component)original).gameObject : original as GameObject;
 			if (src == null)
 			{
@@ -449,14 +462,16 @@ namespace UnityEngine
 			return g;
 		}
 
-		// Unity's serialisation: public or [SerializeField] fields, not static, readonly or [NonSerialized].
+		// Unity's serialisation: public or [SerializeField] fields, not static, readonly or [NonSerialized]; the state of the
+		// engine's own components (Camera, AudioSource, ...) is copied whole.
 		static void CopyFields(object from, object to, Type type, Dictionary<object, object> map, int depth)
 		{
-			for (Type t = type; t != null && t != typeof(object) && t.Namespace != "UnityEngine"; t = t.BaseType)
+			for (Type t = type; t != null && t != typeof(object) && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 			{
+				bool engine = t.Namespace == "UnityEngine";
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
-					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false))
+					if ((engine || f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false))
 					{
 						object value;
 						if (CopyValue(f.GetValue(from), f.FieldType, map, depth, out value))
@@ -690,31 +705,15 @@ namespace UnityEngine
 		static bool Ready(Coroutine co, bool endOfFrame)
 		{
 			object w = co.wait;
-			if (w is WaitForEndOfFrame)
+			if (w is WaitForEndOfFrame || endOfFrame)
 			{
-				return endOfFrame;
+				return w is WaitForEndOfFrame && endOfFrame;
 			}
-			if (endOfFrame)
-			{
-				return false;
-			}
-			if (w is WaitForSeconds)
-			{
-				return Time.time >= co.waitUntil;
-			}
-			if (w is Coroutine)
-			{
-				return ((Coroutine)w).done;
-			}
-			if (w is AsyncOperation)
-			{
-				return ((AsyncOperation)w).isDone;
-			}
-			if (w is WWW)
-			{
-				return ((WWW)w).isDone;
-			}
-			return Time.frameCount > co.waitFrame;
+			return w is WaitForSeconds ? Time.time >= co.waitUntil
+				: w is Coroutine ? ((Coroutine)w).done
+				: w is AsyncOperation ? ((AsyncOperation)w).isDone
+				: w is WWW ? ((WWW)w).isDone
+				: Time.frameCount > co.waitFrame;
 		}
 
 		// Runs the coroutine to its next wait; a yielded IEnumerator runs nested.

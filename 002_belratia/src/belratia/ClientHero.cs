@@ -129,7 +129,7 @@ namespace belratia
 			/// </summary>
 			public void FillEquipTree(Equip.Type equipType, Dictionary<byte, object> parameters)
 			{
-				EquipTree tree = equips[equipType];
+				elnovik.EquipTree tree = equips[equipType];
 				for ( int i = 0; i < elnovik.EquipTree.nodeNum; i++ )
 				{
 					// Node keys run Node+0 to Node+MaxCount-1; for example, node 2 is read from
@@ -547,7 +547,7 @@ namespace belratia
 			public int CountEquip()
 			{
 				int count = 0;
-				foreach( KeyValuePair<Equip.Type, EquipTree> q in this.equips )
+				foreach( KeyValuePair<Equip.Type, elnovik.EquipTree> q in this.equips )
 				{
 					foreach (EquipNode m in q.Value.nodes) 
 					{

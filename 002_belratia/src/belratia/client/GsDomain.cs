@@ -108,7 +108,7 @@ namespace belratia.client
             Dictionary<byte, object> parameters = new Dictionary<byte, object>();
             parameters[0] = C2SDomain.QueryCounties;
             parameters[1] = province.id;
-            Client.instance.SendRequest(OperationCode.C2S.domain, parameters);
+            Client.instance.SendRequest((byte)OperationCode.C2S.domain, parameters);
         }
 
         public void QueryCitiesData(DomainCounty county)
@@ -116,7 +116,7 @@ namespace belratia.client
             Dictionary<byte, object> parameters = new Dictionary<byte, object>();
             parameters[0] = C2SDomain.QueryCities;
             parameters[1] = county.id;
-            Client.instance.SendRequest(OperationCode.C2S.domain, parameters);
+            Client.instance.SendRequest((byte)OperationCode.C2S.domain, parameters);
         }
 
         /// <summary>
@@ -128,7 +128,7 @@ namespace belratia.client
             Dictionary<byte, object> parameters = new Dictionary<byte, object>();
             parameters[0] = C2SDomain.Operate;
             parameters[1] = city.id;
-            Client.instance.SendRequest(OperationCode.C2S.domain, parameters);
+            Client.instance.SendRequest((byte)OperationCode.C2S.domain, parameters);
         }
     }
 }

@@ -112,7 +112,7 @@ namespace belratia.client
             // Key 0 selects the login mode: 0 logs in by account id, 1 by name and password.
             parameters[0] = 0;
             parameters[1] = (int)id;
-            Client.instance.SendRequest(OperationCode.C2S.login, parameters);
+            Client.instance.SendRequest((byte)OperationCode.C2S.login, parameters);
             UIMessage.instance.ShowWaiting(true);
         }
 
@@ -130,7 +130,7 @@ namespace belratia.client
             parameters[1] = name;
             parameters[2] = md5;
 
-            Client.instance.SendRequest(OperationCode.C2S.login, parameters);
+            Client.instance.SendRequest((byte)OperationCode.C2S.login, parameters);
         }
 
         /// <summary>
@@ -143,7 +143,7 @@ namespace belratia.client
 
             parameters[0] = (int)(headList[0]).id;
 
-            Client.instance.SendRequest(OperationCode.C2S.deleteAccount, parameters);
+            Client.instance.SendRequest((byte)OperationCode.C2S.deleteAccount, parameters);
         }
     }
 }

@@ -49,7 +49,7 @@ namespace belratia.client
             }
         }
 
-        public void RequestOperate(Mission mission)
+        public void RequestOperate(elnovik.Mission mission)
         {
             // Stored before sending so the mission is known when replies arrive; the argument must
             // be a ClientMission, or the cast throws.
@@ -59,7 +59,7 @@ namespace belratia.client
             parameters[0] = C2SMission.Operate;
             parameters[1] = mission.id;           
          
-            Client.instance.SendRequest(OperationCode.C2S.mission, parameters);
+            Client.instance.SendRequest((byte)OperationCode.C2S.mission, parameters);
         }
 
         public void QueryMarch(int marchID)
@@ -67,7 +67,7 @@ namespace belratia.client
             Dictionary<byte, object> param = new Dictionary<byte, object>();
             param[0] = C2SMission.QueryMarch;
             param[1] = marchID;
-            Client.instance.SendRequest(OperationCode.C2S.mission, param);
+            Client.instance.SendRequest((byte)OperationCode.C2S.mission, param);
         }
 
         public void RequestGroupReward(string groupID)
@@ -75,7 +75,7 @@ namespace belratia.client
             Dictionary<byte, object> param = new Dictionary<byte, object>();
             param[0] = C2SMission.QueryReward;
             param[1] = groupID;
-            Client.instance.SendRequest(OperationCode.C2S.mission, param);
+            Client.instance.SendRequest((byte)OperationCode.C2S.mission, param);
         }
 
         /// <summary>
@@ -86,14 +86,14 @@ namespace belratia.client
             Dictionary<byte, object> param = new Dictionary<byte, object>();
             param[0] = C2SMission.Sweep;
             param[1] = missionGroupID;
-            Client.instance.SendRequest(OperationCode.C2S.mission, param);
+            Client.instance.SendRequest((byte)OperationCode.C2S.mission, param);
         }
         public void RequestFreeSweep(string missionGroupID)
         {
             Dictionary<byte, object> param = new Dictionary<byte, object>();
             param[0] = C2SMission.FreeSweep;
             param[1] = missionGroupID;
-            Client.instance.SendRequest(OperationCode.C2S.mission, param);
+            Client.instance.SendRequest((byte)OperationCode.C2S.mission, param);
         }
 
         public void RequestDepositSweep(string missionGroupID)
@@ -101,7 +101,7 @@ namespace belratia.client
             Dictionary<byte, object> param = new Dictionary<byte, object>();
             param[0] = C2SMission.DepositSweep;
             param[1] = missionGroupID;
-            Client.instance.SendRequest(OperationCode.C2S.mission, param);
+            Client.instance.SendRequest((byte)OperationCode.C2S.mission, param);
         }
     }
 }

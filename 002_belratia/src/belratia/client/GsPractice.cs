@@ -101,7 +101,7 @@ namespace belratia.client
         {
             Dictionary<byte, object> parameters = new Dictionary<byte, object>();
             parameters[0] = (int)type;
-            Client.instance.SendRequest(OperationCode.C2S.challengeHero, parameters);
+            Client.instance.SendRequest((byte)OperationCode.C2S.challengeHero, parameters);
         }
     }
 }

@@ -29,7 +29,7 @@ namespace belratia.client
            parameters[0] = (int)C2SSchool.Battle;
            parameters[1] = stage;
 
-           Client.instance.SendRequest(OperationCode.C2S.school, parameters);
+           Client.instance.SendRequest((byte)OperationCode.C2S.school, parameters);
         }
 
     }

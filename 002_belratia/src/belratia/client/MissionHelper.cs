@@ -2,6 +2,7 @@ using UnityEngine;
 using cslib;
 using elnovik;
 using elnovik.excel;
+using Building = elnovik.Building;
 
 namespace belratia.client
 {
@@ -132,7 +133,7 @@ namespace belratia.client
 		}
 
 		//处理武将添加或移除的事件
-		void OnAccountHeroChanged(Account account, Hero hero, bool add)
+		void OnAccountHeroChanged(elnovik.Account account, elnovik.Hero hero, bool add)
 		{
 			CheckAllMission();
 		}
@@ -221,7 +222,7 @@ namespace belratia.client
 		{
 			// A mission is main only if it sits in this group and its whole chain passes the check
 			// below.
-			MissionGroup group = account.missionTree.factions["Faction_Mission"].groups["Group_Mission"];
+			elnovik.MissionGroup group = account.missionTree.factions["Faction_Mission"].groups["Group_Mission"];
 			if(mission.group != group)
 				return false;
 			// Walks back through prevMissions[0] and requires each predecessor to list the mission

@@ -106,7 +106,7 @@ namespace belratia.client
 					string materialID = group_item.material;
 					// The default hero material is replaced by the leading role, so the held count
 					// refers to that hero.
-					if(materialID == Account.defaultHeroMaterial)
+					if(materialID == elnovik.Account.defaultHeroMaterial)
 					{	//替换默认武将
 						materialID = account.leadingRole;
 					}
@@ -182,7 +182,7 @@ namespace belratia.client
 						break;
 					
 					string materialID = group_item.material;
-					if(materialID == Account.defaultHeroMaterial)
+					if(materialID == elnovik.Account.defaultHeroMaterial)
 					{	//替换默认武将
 						materialID = account.leadingRole;
 					}
