@@ -29,11 +29,11 @@ public class BuffHelper
             string str = EffectHelper.Instance.GetTypeName(effect.type);
             switch (effect.calc)
             {
-                case Effect.Calc.Add:
+                case Effect.Calc.plus:
                     str += " +";
                     str += effect.value.ToString();
                     break;
-                case Effect.Calc.Mul:
+                case Effect.Calc.multiply:
                     // A multiplier is shown as a percent change. For example, 1.25 gives "+25%"
                     // and 0.8 gives "-20%". Exactly 1 falls to the else branch and shows "-0%".
                     // Calc types other than Add and Mul show only the type name.

@@ -157,7 +157,7 @@ public class BuildingControler : MonoBehaviour
                         thisBuilding.winState.RequestProduce(1f);
                         return;
                     }
-                    else if (thisBuilding.state == Building.State.CONSTRUCT)
+                    else if (thisBuilding.state == Building.State.BUILD)
                     {
                         thisBuilding.winState.RequestGains();
                         return;
@@ -267,7 +267,7 @@ public class BuildingControler : MonoBehaviour
 
         switch (state)
         {
-            case Building.State.CONSTRUCT:
+            case Building.State.BUILD:
                 BuildDisplay(true);
                 thisBuilding.winState.showType = UIBuildingStateWindow.ShowType.ShowState;
                 break;
@@ -276,7 +276,7 @@ public class BuildingControler : MonoBehaviour
                 thisBuilding.winState.showType = UIBuildingStateWindow.ShowType.ShowBaseOnly;
                 break;
             case Building.State.WORK:
-            case Building.State.IDLE:
+            case Building.State.ESTABLISHED:
                 WorkDisplay(true);
                 thisBuilding.winState.showType = UIBuildingStateWindow.ShowType.ShowState;
                 break;
@@ -308,14 +308,14 @@ public class BuildingControler : MonoBehaviour
     {
         switch (state)
         {
-            case Building.State.CONSTRUCT:
+            case Building.State.BUILD:
                 BuildDisplay(false);
                 break;
             case Building.State.READY:
                 ReadyDisplay(false);
                 break;
             case Building.State.WORK:
-            case Building.State.IDLE:
+            case Building.State.ESTABLISHED:
                 WorkDisplay(false);
                 break;
             case Building.State.HARVEST:

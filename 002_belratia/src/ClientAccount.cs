@@ -205,7 +205,7 @@ public class ClientAccount : elnovik.Account
 		{
 			ClientBuilding building = new ClientBuilding(this, i);
 			building.excelID = elnovik.Building.spaceID;
-			building.state = elnovik.Building.State.Normal;
+			building.state = elnovik.Building.State.READY;
 			_AddBuilding(building);
 		}
 	}

@@ -394,7 +394,7 @@ public class ClientBuilding : elnovik.Building
 	{
 		if (state != State.READY)
 			return false;
-		if (type == Type.CASTLE)
+		if (type == Type.Castle)
 			return true;
 		return false;
 	}

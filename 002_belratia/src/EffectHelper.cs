@@ -31,7 +31,7 @@ public class EffectHelper
 				return UITextLib.Text("ui_attribute_power");
 			case Effect.Type.life:
 				return UITextLib.Text("ui_attribute_life");
-			case Effect.Type.soldierLead:
+			case Effect.Type.lead:
 				return UITextLib.Text("ui_attribute_soldierLead");
 			case Effect.Type.stunt:
 				return UITextLib.Text("ui_attribute_stunt");

@@ -39,15 +39,21 @@ public class PhotonClient : MonoBehaviour, IPhotonPeerListener
 		get { return null; }
 	}
 
+	/// <summary>
+	/// The peer comes with the component, so Connect and Disconnect may be called before Start.
+	/// </summary>
 	public PhotonClient()
 	{
+		Peer = new PhotonPeer(this, ConnectionProtocol.Tcp);
 		NetState = ClientState.Disconnected;
 		OfflineReason = StatusCode.Disconnect;
 	}
 
+	/// <summary>
+	/// The peer is ready from construction; nothing is connected until Connect.
+	/// </summary>
 	public virtual void Start()
 	{
-		Peer = new PhotonPeer(this, ConnectionProtocol.Tcp);
 	}
 
 	public virtual void Update()

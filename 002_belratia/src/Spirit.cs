@@ -32,8 +32,10 @@ public class Spirit {
 			return false;
 		}
 		timer += deltaTime;
-		if (gameObject != null && timer < lifeTime) {
+		if (gameObject != null) {
 			OnUpdate(deltaTime);
+		}
+		if (gameObject != null && timer < lifeTime) {
 			return true;
 		}
 		Kill();

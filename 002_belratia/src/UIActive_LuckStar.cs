@@ -51,7 +51,7 @@ public class UIActive_LuckStar : UIWindow {
     public int conditionCount;
 
     /// <summary>
-    /// Set by the SlotMachineReward reply and 0 until it arrives, so spin counts shown earlier
+    /// Set by the ContinusLoginDayNum reply and 0 until it arrives, so spin counts shown earlier
     /// assume no login days.
     /// </summary>
     private int iContinusLoginDays = 0;

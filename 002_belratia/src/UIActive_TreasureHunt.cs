@@ -28,7 +28,7 @@ public class UIActive_TreasureHunt : UIWindow {
     private ClientAccount _account = AccountSet.Instance.current;
 
     /// <summary>
-    /// Asks the server for the mission state. Later AttributeChanged events redraw the window.
+    /// Asks the server for the mission state. Later account messages redraw the window.
     /// </summary>
     public override void Open() {
         Client.instance.response[OperationCode.S2C.account].Event += Refresh_Account;

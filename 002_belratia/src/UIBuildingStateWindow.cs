@@ -194,7 +194,7 @@ public class UIBuildingStateWindow : MonoBehaviour
             SfxLibrary.instance.PlaySound(SfxLibrary.instance.Query("sfxGain_Money"));
             FxLibrary.instance.PlayFx(thisBuilding.gameObject.transform.position, FxLibrary.instance.fxColorSmoke);
         }
-        else if (thisBuilding.type == Building.Type.TAVERN || thisBuilding.type == Building.Type.FARM || thisBuilding.type == Building.Type.WAREHOUSE)
+        else if (thisBuilding.type == Building.Type.TARVERN || thisBuilding.type == Building.Type.FARM || thisBuilding.type == Building.Type.WAREHOUSE)
         {
             thisBuilding.RequestProduce(thisBuilding.template.products[0]);
             SfxLibrary.instance.PlaySound(SfxLibrary.instance.Query("sfxGain_Food"));

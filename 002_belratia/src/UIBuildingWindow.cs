@@ -95,10 +95,10 @@ public class UIBuildingWindow : UIWindow
 		// Commands that depend on the state open after the common ones.
 		switch( curBuilding.state )
 		{
-		case Building.State.Idle:
+		case Building.State.READY:
 			OpenCommand();
 			break;
-		case Building.State.Constructing:
+		case Building.State.BUILD:
 			// A castle under construction gets the Water command instead of speed-up.
 			if( curBuilding.IsSpeedUpable() && curBuilding.type != Building.Type.Castle )
 				OpenChildWindow( command_SpeedUpable );
@@ -106,8 +106,8 @@ public class UIBuildingWindow : UIWindow
 				OpenChildWindow( command_Water );
 				
 			break;
-		case Building.State.Producing:
-		case Building.State.Smelting:
+		case Building.State.WORK:
+		case Building.State.ESTABLISHED:
 			if( curBuilding.IsSpeedUpable() ) OpenChildWindow( command_SpeedUpable );
 			break;
 		default:

@@ -31,7 +31,7 @@ public class UICampWindow : UIWindow
 	
 	void OnAccountChanged( Attributes attributes, byte key, object oldValue, object newValue )
 	{
-		if( (Account.SyncKey)key == Account.SyncKey.Camp )
+		if( (Account.SyncKey)key == Account.SyncKey.camp )
 		{
             // Go back only if the window is still open when the camp sync arrives.
             if (self.camp != Account.CampKey.None && state == UIWindow.State.Opened)

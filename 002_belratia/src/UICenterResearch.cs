@@ -18,7 +18,7 @@ public class UICenterResearch : UIWindow
 
     protected override void OnOpen()
     {
-        // Any UpgradeScience response refreshes the grid while the window is open.
+        // Any science message refreshes the grid while the window is open.
         Client.instance.response[OperationCode.S2C.science].Event += new Client.ResponseHandler.EventWrapper.ResponseEvent(UICenterResearch_Event);
     }
 

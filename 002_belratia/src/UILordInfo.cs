@@ -176,15 +176,15 @@ public class UILordInfo : UIWindow
     {
         switch (current.camp)
         {
-            case Account.CampKey.CampWei:
+            case Account.CampKey.Wei:
                 {
                     return UITextLib.Text("ui_Base_Wei");
                 }
-            case Account.CampKey.CampShu:
+            case Account.CampKey.Shu:
                  {
                      return UITextLib.Text("ui_Base_Shu");
                  }
-            case Account.CampKey.CampWu:
+            case Account.CampKey.Wu:
                 {
                     return UITextLib.Text("ui_Base_Wu");
                 }

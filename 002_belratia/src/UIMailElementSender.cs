@@ -27,9 +27,9 @@ public class UIMailElementSender : UIMailElement
     {
         Dictionary<int, List<object>> query = new Dictionary<int, List<object>>();
         List<object> keys = new List<object>();
-        keys.Add(Account.SyncKey.Head);
-        keys.Add(Account.SyncKey.Encounter);
-        query[(int)Account.Queriable.self] = keys;
+        keys.Add(Account.SyncKey.profileID);
+        keys.Add(Account.SyncKey.encounterGarrisonID);
+        query[(int)Account.QueryCategory.Attribute] = keys;
         // The new reference is taken before the old one is released. Swapping the order would
         // release the account first even when both mails share a sender.
         ClientAccount oldSender = sender;

@@ -110,26 +110,26 @@ public class UIMessage : MonoBehaviour
 		yield return new WaitForSeconds(0.2f);
 		switch(key)
 		{
-		case Account.SyncKey.Gold:
+		case Account.SyncKey.money:
 			SendPropertyHUDMes(newValue - oldValue, "IcoGold");
 			break;
 		
-		case Account.SyncKey.Food:
+		case Account.SyncKey.food:
 			SendPropertyHUDMes(newValue - oldValue, "IcoFood");
 			break;
-		case Account.SyncKey.Wood:
+		case Account.SyncKey.wood:
 			SendPropertyHUDMes(newValue - oldValue, "IcoWood");
 			break;
 			
-		case Account.SyncKey.Act:
+		case Account.SyncKey.actionPower:
 			SendPropertyHUDMes(newValue - oldValue, "IcoAction");
 			break;
 			
-		case Account.SyncKey.RMB:
+		case Account.SyncKey.deposit:
 			SendPropertyHUDMes(newValue - oldValue, "IcoRMB");
 			break;
 		
-		case Account.SyncKey.Exp:
+		case Account.SyncKey.exp:
 			int expBias = newValue - oldValue;
 			if (expBias > 0)
 			{
@@ -137,24 +137,24 @@ public class UIMessage : MonoBehaviour
 			}
 
 			break;
-		case Account.SyncKey.Prestige:
+		case Account.SyncKey.prestigeExp:
 			SendPropertyHUDMes(newValue - oldValue, "IcoPrestege");
                 break;
-            case Account.SyncKey.Prosperity:
+            case Account.SyncKey.prosperity:
                 SendPropertyHUDMes(newValue - oldValue, "icoProsperitye");
 
                 break;
-            case Account.SyncKey.Loyalty:
+            case Account.SyncKey.loyalty:
                 SendPropertyHUDMes(newValue - oldValue, "icoLoyalty");
                 break;
-            case Account.SyncKey.YunShiLing:
+            case Account.SyncKey.againstToken:
 				SendPropertyHUDMes(newValue - oldValue, "Icon_TaoFaLing");
 				break;
 		case Account.SyncKey.YanWuToken:
 			SendPropertyHUDMes(newValue - oldValue, "IcoYanWuToken");
 			break;
 		
-		case Account.SyncKey.Level:
+		case Account.SyncKey.level:
 			int levelBias = newValue - oldValue;
 			// A rise from level 0 shows nothing; only later level gains open the level-up window.
 			if (levelBias > 0 && oldValue > 0)
@@ -164,7 +164,7 @@ public class UIMessage : MonoBehaviour
 
 			break;
 		
-		case Account.SyncKey.VipLevel:
+		case Account.SyncKey.vip:
 			// The VIP window is refreshed only while it is the focused view.
 			if(SceneBase.currentFocus == UIManager.instance.winVip)
 			{
@@ -172,7 +172,7 @@ public class UIMessage : MonoBehaviour
 			}
 			break;
 			
-		case Account.SyncKey.BattlePoint:
+		case Account.SyncKey.fighting:
 			SendPropertyHUDMes(newValue - oldValue, "CharJiFen");
 			break;
 		}

@@ -171,7 +171,7 @@ public class UIMissionWindow : UIWindow {
 			if (ScenesManager.instance.currentScene == "Main" )
 			{
 				Scene_Main s = SceneBase.instance as Scene_Main;
-				s.LookAtBuiliding( Building.Type.Ordnance );
+				s.LookAtBuiliding( Building.Type.ORDNANCE );
 			}
 			else
 			{

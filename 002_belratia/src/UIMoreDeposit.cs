@@ -147,7 +147,7 @@ public class UIMoreDeposit : UIWindow
 
     protected void Response_Account_MD(Dictionary<byte, System.Object> param)
     {
-        // Only replies carrying key 9, 70 or 71 redraw the window; other DepositMore replies are
+        // Only replies carrying key 9, 70 or 71 redraw the window; other account replies are
         // ignored.
         if (param.ContainsKey((byte)9) || param.ContainsKey((byte)70)|| param.ContainsKey((byte)71))
         {

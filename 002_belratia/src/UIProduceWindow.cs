@@ -93,7 +93,7 @@ public class UIProduceWindow : UIWindow {
     {
         switch (_curBuilding.type)
         {
-            case elnovik.Building.Type.farm:
+            case elnovik.Building.Type.FARM:
                 return UITextLib.Text("ui_Prompt_SelectHero_Farm");
             case elnovik.Building.Type.smithy:
                 // Smithy and watchtower share the same prompt text.

@@ -295,7 +295,7 @@ public class UIRandomWarInfo : UIWindow
         {
             // Only token changes are handled. Here the limit is read from vipRecord, while
             // RefreshInfo reads the VIP table row.
-            case (byte)elnovik.Account.SyncKey.Token:
+            case (byte)elnovik.Account.SyncKey.againstToken:
                 sldToken.sliderValue = 1.0f * _self.againstToken / _self.vipRecord.token;
                 labToken.text = string.Format("{0}/{1}", _self.againstToken, _self.vipRecord.token);
                 break;

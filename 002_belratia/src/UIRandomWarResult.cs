@@ -117,7 +117,7 @@ public class UIRandomWarResult : UIWindow
         UIMessage.SelectedShow(sender);
 
         var data = new System.Collections.Generic.Dictionary<byte, object>();
-        // The random-war sub-command travels under key 0 of the C2SRular request.
+        // The random-war sub-command travels under key 0 of the randomWar request.
         data[(byte)0] = OperationCode.C2SRandomWar.RobResource;
 
         Client.instance.SendRequest((byte)OperationCode.C2S.randomWar, data);

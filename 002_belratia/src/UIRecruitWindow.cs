@@ -166,7 +166,7 @@ public class UIRecruitWindow : UIWindow
     }
     else
     {
-      bd.RequestChangeState(bd.template.products[0], elnovik.Building.State.WORKING, winBdHero.curSelectHero.id);
+      bd.RequestChangeState(bd.template.products[0], elnovik.Building.State.WORK, winBdHero.curSelectHero.id);
         UIMessage.instance.StartDelayCall(0.5f, () => {
             TutorialLib.instance.StartMissionChat("recruit");
         });

@@ -89,11 +89,11 @@ public class UIStoreWindow : UIWindow
 	{
 		switch((Account.SyncKey)key) 
 		{
-		case Account.SyncKey.DEPOSIT:
-		case Account.SyncKey.PRESTIGE_EXP:
-		case Account.SyncKey.SCORE:
-		case Account.SyncKey.MONEY:
-		case Account.SyncKey.VIP:
+		case Account.SyncKey.deposit:
+		case Account.SyncKey.prestigeExp:
+		case Account.SyncKey.score:
+		case Account.SyncKey.money:
+		case Account.SyncKey.vip:
 			RefreshInfo();
 			break;
 		}

@@ -131,7 +131,7 @@ public class UITradeWindow : UIWindow
     {
         // Removed again in OnClosed. Opening also asks the server for the current market.
         Client.instance.response[OperationCode.S2C.responseTrade].Event += Response_Trade;
-        Client.instance.response[OperationCode.S2C.responseTrade].Event += Response_Account_Trade;
+        Client.instance.response[OperationCode.S2C.account].Event += Response_Account_Trade;
         account.attributes.changedEvent += OnAccountChanged;
         
         Query();
@@ -142,7 +142,7 @@ public class UITradeWindow : UIWindow
 
         Debug.Log("OnClosed");
         Client.instance.response[OperationCode.S2C.responseTrade].Event -= Response_Trade;
-        Client.instance.response[OperationCode.S2C.responseTrade].Event -= Response_Account_Trade;
+        Client.instance.response[OperationCode.S2C.account].Event -= Response_Account_Trade;
         account.attributes.changedEvent -= OnAccountChanged;
     }
 

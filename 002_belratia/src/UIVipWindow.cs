@@ -59,7 +59,7 @@ public class UIVipWindow : UIWindow
     public override void RefreshInfo()
     {
         vipData = elnovik.excel._ExcelSet.Instance.vip.Items[selfAccount.vip.ToString()];
-        if (selfAccount.GetVipLevel != Account.VipLevel.NONE)
+        if (selfAccount.GetVipLevel != Account.VipLevel.none)
         {
             // salary is the VIP duration in hours from vipCreatetime. E.g. with salary 72 and 34
             // hours elapsed, 38 hours are left and the slider shows 38/72.

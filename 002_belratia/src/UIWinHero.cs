@@ -424,7 +424,7 @@ public class UIHeroFirstWindow : UIWindow
     {
         elnovik.Account.SyncKey syncKey = (elnovik.Account.SyncKey)key;
         // Only prestige changes matter: crossing 4 swaps the hero choice for winHeroCallon.
-        if (syncKey == elnovik.Account.SyncKey.PrestigeLevel)
+        if (syncKey == elnovik.Account.SyncKey.prestigeLevel)
             this.RefreshInfo();
     }
 
@@ -609,7 +609,7 @@ public class UIHeroInfo : UIWindow
         this.labArmy.text = UITextLib.Text(this.thisHero.soldierTemplate.name);
         // The base soldier lead is prefixed with the effect name; the bonus follows the same green
         // rule.
-        str = string.Format("{0}:{1}", (object)EffectHelper.Instance.GetTypeName(Effect.Type.ADD_SOLDIER_LEAD), (object)Math.RoundInt(this.thisHero.baseSoldierLead));
+        str = string.Format("{0}:{1}", (object)EffectHelper.Instance.GetTypeName(Effect.Type.lead), (object)Math.RoundInt(this.thisHero.baseSoldierLead));
         if ((double)this.thisHero.soldierLead > (double)this.thisHero.baseSoldierLead)
             this.labSp.text = string.Format("{0}[00ff00]+{1}", (object)str, (object)Math.RoundInt(this.thisHero.soldierLead - this.thisHero.baseSoldierLead));
         else

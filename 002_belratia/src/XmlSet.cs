@@ -68,5 +68,7 @@ public class XmlSet : _XmlSet
         Setup(heroInit, "Xml/HeroInit");
         activityConfig = new ActivityConfig();
         Setup(activityConfig, "Xml/ActivityConfig");
+        tutorial = new Tutorial();
+        Setup(tutorial, "Xml/Tutorial");
     }
 }

@@ -129,7 +129,7 @@ public class uiFightHeroElement : MonoBehaviour
 		System.Collections.Generic.List<object> syncAttr = new System.Collections.Generic.List<object>();
 		System.Collections.Generic.List<object> syncHero = new System.Collections.Generic.List<object>();
 		
-		syncAttr.Add(Account.SyncKey.Hero);
+		syncAttr.Add(Account.SyncKey.nickname);
 		syncHero.Add(heroID);
 		
 		sync[(int)Account.QueryCategory.Attribute] = syncAttr;

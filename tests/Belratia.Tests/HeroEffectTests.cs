@@ -1,7 +1,3 @@
-using System.Linq;
-using cslib;
-using elnovik.excel;
-using elnovik.xml;
 using Xunit;
 
 namespace Belratia.Tests
@@ -14,81 +10,10 @@ namespace Belratia.Tests
     [Collection("Tables")]
     public class HeroEffectTests
     {
-        /// <summary>
-        /// The rows a hero reads, loaded from tab-separated text as the client loads its sheets.
-        /// </summary>
-        class Tables : _ExcelSet
-        {
-            public Tables()
-            {
-                // faction .. quality (level 11); strength .. defense (strength 50, life 100);
-                // lifeParam .. starParamAdvance (1 and 1); soldierID; weapon .. exchangeItemNum.
-                hero = Load(new Excel<Hero>(), "Guan" + "\t\t\t\t\t\t\t\t11\t\t\t\t" + "\t50\t\t\t\t100\t\t\t\t"
-                    + "\t1\t\t\t\t\t1" + "\tSpear" + new string('\t', 13));
-                soldier = Load(new SoldierTable(), "Spear" + new string('\t', 13));
-                skill = Load(new Excel<Skill>(), "Strike" + new string('\t', 35), "Guard" + new string('\t', 35));
-                equipTree = Load(new Excel<EquipTree>(), Tree("TouKui_TongYong", 1), Tree("KaiJia_TongYong", 2),
-                    Tree("YinXin_TongYong", 3), Tree("BingShu_TongYong", 4));
-                equipData = Load(new Excel<EquipData>(), "Plain" + new string('\t', 15));
-                heroRelation = new HeroRelationTable();
-                heroStarEffect = Load(new Excel<HeroStarEffect>(), "2\t2\t\t");
-                // Level curve p = {1, 2, 50, 1}: level 11 gives (11-1)^2/50 + 1 = 3. Life is cultivated
-                // by 1; the other cultivate rows are 0.
-                calcParam = Load(new Excel<CalcParam>(), "LevelEffect\t1\t2\t50\t1\t\t\t", "LifeCultivate\t1\t\t\t\t\t\t",
-                    "SoldierLeadCultivate" + new string('\t', 7), "StuntCultivate" + new string('\t', 7),
-                    "AttackCultivate" + new string('\t', 7), "DefenseCultivate" + new string('\t', 7));
-                // icon, then strength: +20 and x2.
-                buff = Load(new Excel<Buff>(), "Might\t\t+20" + new string('\t', 10), "Rage\t\tx2" + new string('\t', 10));
-            }
-
-            static string Tree(string id, int type)
-            {
-                return id + "\t" + type + string.Concat(Enumerable.Repeat("\tPlain", 14));
-            }
-        }
-
-        /// <summary>
-        /// The configs a hero reads, each loaded from its xml text.
-        /// </summary>
-        class Configs : _XmlSet
-        {
-            public Configs()
-            {
-                string bout = Values("1", "readyTime", "rushTime", "retreatTime", "manaTime", "damageTime", "endingTime");
-                battleParam = new BattleParam();
-                battleParam.loadData("<battle><global>" + Values("False", "useMonsterAI", "defaultUseAI")
-                    + "<defaultAttackSkill value='Strike'/><defaultDefenseSkill value='Guard'/></global>"
-                    + "<stage>" + Values("", "newbie01", "newbie02", "newbie03", "randomWar") + "</stage>"
-                    + "<stakeGrade>" + Values("1", "attackTimeMin", "attackTimeMax", "perfectRange", "greatRange") + "</stakeGrade>"
-                    + "<chat>" + Values("1", "time", "chooseTime") + "</chat>"
-                    + "<challenge>" + bout + Values("1", "stakeTime") + "</challenge>"
-                    + "<challenge_auto>" + bout + Values("1", "stakeTime") + "</challenge_auto>"
-                    + "<melee>" + bout + Values("1", "gongjianTime", "qixieTime", "daoshiTime", "gejiTime") + "</melee></battle>");
-                equipParam = new EquipParam();
-                equipParam.loadData("<equip><global upgradeLevel='1'/></equip>");
-                skillParam = new SkillParam();
-                skillParam.loadData("<skill><innate><wakeStar value='3'/></innate>"
-                    + "<cost><learn pack=''/><forget pack=''/><forgetVip pack=''/></cost>"
-                    + string.Concat(Enumerable.Range(0, 3).Select(i => "<slot" + i + " level='1' pack='' chance='1'/>")) + "</skill>");
-            }
-
-            static string Values(string value, params string[] names)
-            {
-                return string.Concat(names.Select(n => "<" + n + " value='" + value + "'/>"));
-            }
-        }
-
-        static T Load<T>(T table, params string[] rows) where T : ExcelLoader
-        {
-            string header = "id" + string.Concat(Enumerable.Repeat("\tcolumn", rows[0].Split('\t').Length - 1));
-            Assert.True(table.SetData(header + "\n" + string.Join("\n", rows) + "\n"));
-            return table;
-        }
-
         static elnovik.Hero NewHero()
         {
-            new Tables();
-            new Configs();
+            new HeroTables();
+            new HeroConfigs();
             return new elnovik.Hero(null, "Guan");
         }
 

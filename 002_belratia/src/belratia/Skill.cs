@@ -20,11 +20,11 @@ namespace belratia
 				// None and any unlisted mode both show as the common type.
 				switch(skill.battleLimit)
 				{
-				case elnovik.Battle.Mode.None:
+				case elnovik.Battle.Mode.none:
 					return UITextLib.Text("ui_SkillType_Common");
-				case elnovik.Battle.Mode.Melee:
+				case elnovik.Battle.Mode.melee:
 					return UITextLib.Text("ui_SkillType_Melee");
-				case elnovik.Battle.Mode.Challenge:
+				case elnovik.Battle.Mode.challenge:
 					return UITextLib.Text("ui_SkillType_Challenge");
 				default:
 					return UITextLib.Text("ui_SkillType_Common");

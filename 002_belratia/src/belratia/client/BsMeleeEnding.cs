@@ -73,7 +73,7 @@ namespace belratia.client
             if (UnityEngine.Time.time < endTime)
                 return;
 
-            battle.ChangeState(Battle.State.Type.Ready);
+            battle.ChangeState(elnovik.Battle.State.Type.Ready);
         }
     }
 }

@@ -76,7 +76,7 @@ namespace belratia.client
             // eventLimit values other than those listed play nothing.
             switch (unit.Skill.Template.eventLimit)
             {
-                case elnovik.Battle.EventLimit.Attack://攻击
+                case elnovik.Battle.EventLimit.attack://攻击
                 case elnovik.Battle.EventLimit.IceCurse:
                     // Friendly groups use attackA1, and all others use attackB1.
                     if (unit.Group.owner.stake == elnovik.Stake.Type.友方)
@@ -89,7 +89,7 @@ namespace belratia.client
                     }
                     unit.Group.PlayAniQueued("run");
                     break;
-                case elnovik.Battle.EventLimit.Defence://防御
+                case elnovik.Battle.EventLimit.defense://防御
                     SfxLibrary.instance.PlaySound(SfxLibrary.instance.Query("sfxDefence"), lifeDelayTime);
                     unit.Group.PlayAni("defense");
                     unit.Group.PlayAniQueued("run");

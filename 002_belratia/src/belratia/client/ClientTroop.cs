@@ -397,10 +397,10 @@ namespace belratia.client
 			{
 				switch( owner.battle.mode )
 				{
-					case Battle.Mode.Challenge:
+					case Battle.Mode.challenge:
 						hero.gameObject.animation.Play( name );
 						break;
-					case Battle.Mode.Melee:
+					case Battle.Mode.melee:
 						for( int i = 0; i < AliveEntityNum; i++ )
 						{ entities[i].gameObject.animation.Play( name ); }
 						break;
@@ -411,11 +411,11 @@ namespace belratia.client
 			{
 				switch( owner.battle.mode )
 				{
-					case Battle.Mode.Challenge:
+					case Battle.Mode.challenge:
 						hero.gameObject.animation[name].time = jumpTime;
 						hero.gameObject.animation.Play( name );
 						break;
-					case Battle.Mode.Melee:
+					case Battle.Mode.melee:
 						for( int i = 0; i < AliveEntityNum; i++ ){
 							entities[i].gameObject.animation[name].time = jumpTime;
 							entities[i].gameObject.animation.Play( name );
@@ -432,10 +432,10 @@ namespace belratia.client
 			{
 				switch( owner.battle.mode )
 				{
-					case Battle.Mode.Challenge:
+					case Battle.Mode.challenge:
 						hero.gameObject.animation.Play( heroAni );
 						break;
-					case Battle.Mode.Melee:
+					case Battle.Mode.melee:
 						for( int i = 1; i < AliveEntityNum; i++ )
 							entities[i].gameObject.animation.Play( soldierAni );
 						if( !isDead ) hero.gameObject.animation.Play( heroAni );
@@ -447,11 +447,11 @@ namespace belratia.client
 			{
 				switch( owner.battle.mode )
 				{
-					case Battle.Mode.Challenge:
+					case Battle.Mode.challenge:
 						hero.gameObject.animation[heroAni].time = jumpTime;
 						hero.gameObject.animation.Play( heroAni );
 						break;
-					case Battle.Mode.Melee:
+					case Battle.Mode.melee:
 						for( int i = 1; i < AliveEntityNum; i++ ){
 							entities[i].gameObject.animation[soldierAni].time = jumpTime;
 							entities[i].gameObject.animation.Play( soldierAni );
@@ -471,10 +471,10 @@ namespace belratia.client
 			{
 				switch( owner.battle.mode )
 				{
-					case Battle.Mode.Challenge:
+					case Battle.Mode.challenge:
 						hero.gameObject.animation.PlayQueued( name );
 						break;
-					case Battle.Mode.Melee:
+					case Battle.Mode.melee:
 						for( int i = 0; i < AliveEntityNum; i++ )
 						{ entities[i].gameObject.animation.PlayQueued( name ); }
 						break;

@@ -91,7 +91,7 @@ namespace belratia.client
 
 		public void Response_Battle (Dictionary<byte,object> parameters)
 		{
-			// Server response codes and BattleRequestCode values share this switch. Codes not
+			// Key 0 holds the S2CBattle sub-code. Codes not
 			// listed go to the battle's final state.
 			switch ((byte)parameters [(byte)BattleRequestCode.Code]) {
 							case (byte)OperationCode.S2CBattle.Stage:

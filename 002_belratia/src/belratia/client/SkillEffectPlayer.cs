@@ -323,7 +323,7 @@ namespace belratia.client {
 		public IEnumerable<Transform> ParseTransform(ClientBattle.Bout.Unit unit, SkillShow.EffectPos.Type posType) {
 			// In melee mode the hero's nodes are used, otherwise the group's; foot always uses the
 			// group root.
-			HeroNode battleNode = (Battle.mode == elnovik.Battle.Mode.Melee) ?
+			HeroNode battleNode = (Battle.mode == elnovik.Battle.Mode.melee) ?
 				unit.Hero.BattleNodes : unit.Group.BattleNodes;
 			switch (posType) {
 			case SkillShow.EffectPos.Type.head:
