@@ -271,7 +271,7 @@ public class ClientBuilding : elnovik.Building
 	}
 	
 	//可升级的（不改变状态）
-	public bool IsUpgradeable(bool operable)
+	public bool IsUpgradeable(bool operable = false)
 	{
 		if (state == State.BUILD || state == State.HARVEST)
 			return false;

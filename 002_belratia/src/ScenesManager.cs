@@ -75,7 +75,7 @@ public class ScenesManager : MonoBehaviour
 		stepDriver.Update(Time.deltaTime);
 	} 
 	
-	public void ChangeSceneTo(string sceneName, Action action)
+	public void ChangeSceneTo(string sceneName, Action action = null)
 	{
 		// A request is skipped only when the final queued step targets the same scene. A, then B,
 		// then A queues three steps.

@@ -150,7 +150,7 @@ public class UIMessage : MonoBehaviour
             case Account.SyncKey.againstToken:
 				SendPropertyHUDMes(newValue - oldValue, "Icon_TaoFaLing");
 				break;
-		case Account.SyncKey.YanWuToken:
+		case Account.SyncKey.challengeTimes:
 			SendPropertyHUDMes(newValue - oldValue, "IcoYanWuToken");
 			break;
 		

@@ -670,7 +670,7 @@ public class UIHeroInfo : UIWindow
         if (this.winTips.state == UIWindow.State.Closed)
             this.OpenChildWindow(this.winTips, false);
         else
-            this.CloseChildWindow(this.winTips, false);
+            this.CloseChildWindow(this.winTips);
     }
 
     private void OnClick_OpenTransWin()

@@ -55,6 +55,8 @@ namespace elnovik
         {
             Attribute = 0,
             Hero = 1,
+            Garrison = 2,
+            Competition = 4,
         }
 
         /// <summary>

@@ -160,11 +160,11 @@ namespace elnovik {
         hussar     = 3,
         catapult   = 4,
         /// <summary>
-        /// Num stays last so it equals the number of types, 5.
+        /// Num equals the number of troop types, 5.
         /// </summary>
         Num,
         /// <summary>
-        /// Ranged like arrow and catapult; outside the five troop types.
+        /// Ranged like arrow and catapult; not one of the Num troop types.
         /// </summary>
         Rifleman = Num + 1,
     };

@@ -33,13 +33,14 @@ namespace Belratia.Tests
                 materialGroup = Load(new Excel<MaterialGroup>(), "Gold\t100" + new string('\t', 32),
                     "Study" + new string('\t', 6) + "1" + new string('\t', 27),
                     "Kit" + new string('\t', 13) + "1\t\t\tHero_Default\t1\t\tIron\t5\t" + new string('\t', 12));
+                material = new Excel<elnovik.excel.Material>();
             }
         }
 
         /// <summary>
         /// An account as the client holds it; the server that answers its queries is not here.
         /// </summary>
-        class Player : Account
+        class Player : elnovik.Account
         {
             public Player() : base(1) { }
 

@@ -10,6 +10,20 @@ public static class Math {
 		lock(random) return random.Next(min, max);
 	}
 
+	/// <summary>
+	/// A fraction from 0 up to, but not including, 1.
+	/// </summary>
+	public static float Random() {
+		lock(random) return (float)random.NextDouble();
+	}
+
+	/// <summary>
+	/// A whole number from 0 up to, but not including, max: an index into max items.
+	/// </summary>
+	public static int Random(int max) {
+		return Random(0, max);
+	}
+
 	public static int RoundInt(float value) {
 		return (int)System.Math.Round(value, System.MidpointRounding.AwayFromZero);
 	}

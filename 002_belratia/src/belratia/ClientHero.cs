@@ -265,7 +265,7 @@ namespace belratia
 				if (mission.record.completeFactor != elnovik.excel.Mission.CompleteFactor.WinStage)
 					return null;
 				
-				string[] m_params = mission.record.completeFactorParams;
+				var m_params = mission.record.completeFactorParams;
 				string stageID = m_params[0];
 				
 				elnovik.excel.Stage s = elnovik.excel._ExcelSet.Instance.stage.Items [stageID];
@@ -512,7 +512,7 @@ namespace belratia
 				return UITextLib.Text(res + (this.starGrade + 1).ToString());
 			}
 
-			public static string ProfessionName(int profession, int starGrade)
+			public static string ProfessionName(int profession, int starGrade = 0)
 			{
 				string res = string.Empty;
 				

@@ -59,7 +59,7 @@ namespace belratia.client
 
         public void ShowResult(ClientTroop winner, ClientTroop loser)
         {
-            foreach (var item in winner.validGroups)
+            foreach (ClientTroop.Group item in winner.validGroups)
             {
                 item.PlayAni("win","idle");
                 item.PlayAniQueued("idle");

@@ -38,7 +38,7 @@ namespace belratia.client
 		/// Clears factorItems first. Resource fields equal to 0 are left out, and the held amount
 		/// for heroExp is always 0.
 		/// </summary>
-		public void Parse(string rewardPack, List<ResFactorItem> factorItems, List<float> chanceList)
+		public void Parse(string rewardPack, List<ResFactorItem> factorItems, List<float> chanceList = null)
 		{
 			factorItems.Clear();
 			
