@@ -23,13 +23,14 @@ public class UIHeroAffair : UIWindow {
 
 		for(int i = 0;i< labs.Length;i++)
 		{
-			labs[i].text = UIAffairInfo.GetAffairName(i);
+			labs[i].text = UIAffairInfo.GetAffairName(i + 1);
 		}
-		// labs needs at least affairRandom.Count labels; a label is shown only when its value is
+		// Label i shows affair type i + 1, as the keys start at 1; labs needs at least
+		// affairRandom.Count labels; a label is shown only when its value is
 		// above 0, and labels past that count keep their state.
 		for(int i = 0;i < affairh.affairRandom.Count;i++)
 		{
-            labs[i].enabled = (affairh.affairRandom[i] > 0);
+            labs[i].enabled = (affairh.affairRandom[i + 1] > 0);
 		}
 	}
 }

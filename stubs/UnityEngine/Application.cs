@@ -15,7 +15,7 @@ namespace UnityEngine
 
 	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
 
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Home = 278, Menu = 319, RightAlt = 307, LeftAlt = 308 }
+	public enum KeyCode { None = 0, Escape = 27, LeftAlt = 308 }
 
 	public static class Application
 	{
@@ -50,8 +50,6 @@ namespace UnityEngine
 
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 		public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
 		static string _persistentDataPath = Path.Combine(Path.GetTempPath(), "unity-standin", "persistent");
 
@@ -61,7 +59,6 @@ namespace UnityEngine
 			get { Directory.CreateDirectory(_persistentDataPath); return _persistentDataPath; }
 			set { _persistentDataPath = value; }
 		}
-		public static string temporaryCachePath { get { return Path.Combine(Path.GetTempPath(), "unity-standin", "cache"); } }
 
 		// True once the code has called Quit; the host ends its frame loop.
 		public static bool hasQuit { get; set; }
@@ -199,7 +196,6 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { Data.strings[key] = value; Save(); }
 		public static void SetInt(string key, int value) { Data.ints[key] = value; Save(); }
 		public static void SetFloat(string key, float value) { Data.floats[key] = value; Save(); }
-		public static bool HasKey(string key) { return Data.strings.ContainsKey(key) || Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key); }
 
 		public static void Save()
 		{
@@ -238,23 +234,18 @@ namespace UnityEngine
 	// No key or button is down unless the host says so: it fills the sets for the next frame, and RunFrame empties them.
 	public static class Input
 	{
-		public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>();
-		public static readonly HashSet<int> buttonsDown = new HashSet<int>(), buttonsUp = new HashSet<int>(), buttonsHeld = new HashSet<int>();
+		public static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
+		public static readonly HashSet<int> buttonsDown = new HashSet<int>(), buttonsUp = new HashSet<int>();
 
 		public static Vector3 mousePosition { get; set; }
 		public static Vector3 acceleration { get; set; }
-		public static int touchCount { get { return 0; } }
 
-		public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
-		public static bool GetMouseButton(int button) { return buttonsHeld.Contains(button); }
 		public static bool GetMouseButtonDown(int button) { return buttonsDown.Contains(button); }
 		public static bool GetMouseButtonUp(int button) { return buttonsUp.Contains(button); }
 
 		internal static void EndFrame()
 		{
-			keysDown.Clear();
 			keysUp.Clear();
 			buttonsDown.Clear();
 			buttonsUp.Clear();
@@ -280,12 +271,8 @@ namespace UnityEngine
 	// To the console (standard error, so that standard output stays the host's).
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
-
 		public static void Log(object message) { Console.Error.WriteLine(message); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }

@@ -28,22 +28,19 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour owner;
-		internal readonly string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
 		internal int waitFrame;
 		internal float waitUntil;
 		internal bool done;
 
-		internal Coroutine(MonoBehaviour owner, string methodName) { this.owner = owner; this.methodName = methodName; }
+		internal Coroutine(MonoBehaviour owner) { this.owner = owner; }
 	}
 
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	public static class Engine
@@ -84,7 +81,7 @@ namespace UnityEngine
 					IEnumerator routine = Invoke(mb, "Start", null, false, false) as IEnumerator;
 					if (routine != null)
 					{
-						StartCoroutine(mb, routine, "Start");
+						StartCoroutine(mb, routine);
 					}
 				}
 			}
@@ -304,7 +301,7 @@ namespace UnityEngine
 			bool active = !mb.destroyed && !mb.dying && go.activeInHierarchy;
 			if (!active)
 			{
-				StopCoroutines(mb, null);
+				StopCoroutines(mb);
 			}
 			bool live = active && mb.awoken && mb.enabled;
 			if (live != mb.live)
@@ -372,7 +369,7 @@ namespace UnityEngine
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null)
 			{
-				StopCoroutines(mb, null);
+				StopCoroutines(mb);
 				if (mb.live)
 				{
 					mb.live = false;
@@ -662,7 +659,7 @@ namespace UnityEngine
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string name)
+		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
 		{
 			if (routine == null)
 			{
@@ -673,18 +670,18 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the game object '" + mb.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine(mb, name);
+			Coroutine co = new Coroutine(mb);
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			Step(co);
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour mb, string name)
+		static void StopCoroutines(MonoBehaviour mb)
 		{
 			foreach (Coroutine co in coroutines)
 			{
-				if (co.owner == (object)mb && (name == null || co.methodName == name))
+				if (co.owner == (object)mb)
 				{
 					co.done = true;
 				}

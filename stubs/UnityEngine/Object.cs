@@ -40,7 +40,6 @@ namespace UnityEngine
 		public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && destroyed); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-		public int GetInstanceID() { return base.GetHashCode(); }
 
 		internal Object ShallowCopy() { Object o = (Object)MemberwiseClone(); o.destroyed = false; return o; }
 
@@ -97,12 +96,6 @@ namespace UnityEngine
 			found.CopyTo(result);
 			return result;
 		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			Object[] all = FindObjectsOfType(type);
-			return all.Length > 0 ? all[0] : null;
-		}
 	}
 
 	public class Component : Object
@@ -137,9 +130,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return go.renderer; } }
 		public Animation animation { get { return go.animation; } }
 		public Camera camera { get { return go.camera; } }
-		public AudioSource audio { get { return go.audio; } }
-		public ParticleSystem particleSystem { get { return go.particleSystem; } }
-		public GUIText guiText { get { return go.guiText; } }
 	}
 
 	public class Behaviour : Component
@@ -168,20 +158,15 @@ namespace UnityEngine
 		// Life-cycle state, kept by Engine.
 		internal bool awoken, live, started;
 
-		public static void print(object message) { Debug.Log(message); }
-
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			IEnumerator routine = Engine.Invoke(this, methodName, value, value != null, true) as IEnumerator;
-			return routine == null ? null : Engine.StartCoroutine(this, routine, methodName);
+			return Engine.StartCoroutine(this, routine);
 		}
-
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 	}
 
 	public sealed class GameObject : Object
@@ -200,14 +185,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
-
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type t in components)
-			{
-				AddComponent(t);
-			}
-		}
 
 		internal GameObject(string name, bool inScene)
 		{
@@ -309,9 +286,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 
 		// An active scene object by name, or by path ("a/b"; "/a/b" starts at a root).
 		public static GameObject Find(string name)

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		Transform _parent;
@@ -18,12 +16,11 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return _parent; }
-			set { SetParent(value, true); }
+			set { Reparent(value); }
 		}
 
-		public void SetParent(Transform value) { SetParent(value, true); }
-
-		public void SetParent(Transform value, bool worldPositionStays)
+		// Keeps the world position, rotation and scale, as Unity does.
+		void Reparent(Transform value)
 		{
 			if (ReferenceEquals(value, _parent))
 			{
@@ -40,13 +37,10 @@ namespace UnityEngine
 			{
 				value.children.Add(this);
 			}
-			if (worldPositionStays)
-			{
-				position = p;
-				rotation = r;
-				Vector3 ps = value == null ? Vector3.one : value.lossyScale;
-				localScale = new Vector3(Div(s.x, ps.x), Div(s.y, ps.y), Div(s.z, ps.z));
-			}
+			position = p;
+			rotation = r;
+			Vector3 ps = value == null ? Vector3.one : value.lossyScale;
+			localScale = new Vector3(Div(s.x, ps.x), Div(s.y, ps.y), Div(s.z, ps.z));
 			Engine.Refresh(gameObject);
 		}
 
@@ -72,19 +66,6 @@ namespace UnityEngine
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.parent = null; }
-
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; t != null; t = t._parent)
-			{
-				if (t == other)
-				{
-					return true;
-				}
-			}
-			return false;
-		}
 
 		// A descendant by name or path ("a/b/c"), inactive ones included.
 		public Transform Find(string name)
@@ -127,13 +108,11 @@ namespace UnityEngine
 		}
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
@@ -142,7 +121,6 @@ namespace UnityEngine
 		}
 
 		public void Translate(Vector3 translation) { position += rotation * translation; }
-		public void Translate(Vector3 translation, Space relativeTo) { position += relativeTo == Space.Self ? rotation * translation : translation; }
 		public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
 		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
 		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }

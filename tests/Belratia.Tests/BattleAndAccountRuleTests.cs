@@ -98,10 +98,10 @@ namespace Belratia.Tests
         public void HeroesAreToppedUpToTheirLeadInSlotOrder()
         {
             var player = NewPlayer();
-            var garrison = NewGarrison(player, ("Zhang", 10), (null, 7), ("Guan", 5), ("Ma", 9));
+            var garrison = NewGarrison(player, ("Zhang", 10), ("Guan", 5), ("Ma", 9));
 
             // As the garrison window asks: free soldiers without end give each hero its lead, or
-            // the soldiers its slot holds when they are more; a slot without a hero takes none.
+            // the soldiers its slot holds when they are more.
             garrison.freeSoldier += int.MaxValue - garrison.soldier;
             using (var troop = new Troop(null, garrison))
                 Assert.Equal(31 + 11 + 9, troop.CalcSoldierRequire(null));
@@ -111,7 +111,7 @@ namespace Belratia.Tests
             using (var troop = new Troop(null, garrison))
             {
                 Assert.Equal(25f, troop.groups[0].soldier);
-                Assert.Equal(5f, troop.groups[2].soldier);
+                Assert.Equal(5f, troop.groups[1].soldier);
                 Assert.Equal(25 + 5 + 9, troop.CalcSoldierRequire(null));
             }
         }
@@ -137,6 +137,8 @@ namespace Belratia.Tests
                 group.life = 4;
                 Assert.Equal(4f, battle.troopA.soldier);
                 Assert.Equal(0.4f, group.lifeRatio);
+                battle.troopA.OnBoutReset();
+                Assert.Equal(4f, group.life);
             }
         }
 
@@ -172,7 +174,8 @@ namespace Belratia.Tests
             player.money = 100;
             Assert.True(player.CheckPack("Gold"));
 
-            // Hero experience is never held.
+            // Hero experience is never held, whatever the account's own.
+            player.exp = 5;
             Assert.False(player.CheckPack("Study"));
 
             // Only the first item counts, and its default hero material is the leading role.

@@ -12,9 +12,7 @@ public abstract class DayRefresher {
 	public void Start(DateTime saveTime, int _hourPoint) {
 		hourPoint = _hourPoint;
 		RecalcTime();
-		// TimeSpan.Hours is the hour part only, so it stays below 24 and this test never passes;
-		// only the second test can trigger a refresh.
-		if((DateTime.Now - saveTime).Hours >= 24 || lastTime >= saveTime) {
+		if((DateTime.Now - saveTime).TotalHours >= 24 || lastTime >= saveTime) {
 			Refresh();
 		}
 	}

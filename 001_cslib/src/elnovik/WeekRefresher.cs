@@ -27,7 +27,7 @@ namespace elnovik
             //距离上次登录超一周，刷新
             TimeSpan timeSpan = DateTime.Now - saveTime;
             // A lastTime at or after saveTime means a reset point passed since the save.
-            if (timeSpan.Hours >= 24 * 7 || lastTime >= saveTime)
+            if (timeSpan.TotalHours >= 24 * 7 || lastTime >= saveTime)
             {
                 //如果这次开机没刷新，刷
                 Refresh();
