@@ -281,6 +281,7 @@ class AutoUpdateApk : MonoBehaviour
             {
                 uiMainWin.Open();
             }
+            Singleton<BundleManager>.Instance.CheckLocalResource(null, () => Client.instance.ChangeState(elnovik.GameState.Type.login));
 
             GetComponent<UIWindow>().Close();
         }
@@ -350,6 +351,7 @@ class AutoUpdateApk : MonoBehaviour
         {
             uiMainWin.Close();
         }
+        Client.instance.ChangeState(elnovik.GameState.Type.login);
     }
 
     void CheckServerVersion(WWW www)

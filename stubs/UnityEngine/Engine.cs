@@ -203,8 +203,8 @@ namespace UnityEngine
 		}
 
 		// The placeholder rule: each null public serialised field of type GameObject or Transform gets the child named
-		// after the field (made when missing); a field of a concrete component type gets that component on the object
-		// or an ancestor, else on the child named after the field (added there, and wired the same way).
+		// after the field (made when missing); a field of a concrete component type gets that component (not the
+		// component itself) on the object or an ancestor, else on the child named after the field (added there, and wired the same way).
 		static void Wire(Component c)
 		{
 			for (Type t = c.GetType(); t != null && t.Namespace != "UnityEngine"; t = t.BaseType)
@@ -227,9 +227,11 @@ namespace UnityEngine
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
 					{
+						// A component's field never points at the component itself.
 						for (Transform a = c.go.transform; a != null && value == null; a = a.parent)
 						{
 							value = Existing(a.gameObject, ft);
+							if (value == (object)c) value = null;
 						}
 						if (value == null)
 						{

@@ -1,0 +1,183 @@
+// The start (the host's part of Unity): a builder for each scene the client loads. Engine scenes are not written: each builder makes only the
+// objects, names and components the code looks for; the engine stand-in's placeholder rule fills their serialised fields, and a builder sets only
+// the fields that rule cannot (a subclass, an array, a flag, a wired target).
+using UnityEngine;
+using elnovik.excel;
+
+public static class Scenes
+{
+	/// <summary>
+	/// The scene the Player loads first (build index 0).
+	/// </summary>
+	public const string First = "Start";
+
+	/// <summary>
+	/// The number of building plots under "buildingPosisions" in the Main scene.
+	/// </summary>
+	public const int BuildingPositions = 40;
+
+	public static void RegisterAll()
+	{
+		Application.RegisterScene(First, Start);
+		Application.RegisterScene("Cover", Cover);
+		Application.RegisterScene("Login", Login);
+		Application.RegisterScene("RoleSelect", () => SceneRoot<Scene_RoleSelect>());
+		Application.RegisterScene("Newbie", () => SceneRoot<Scene_Newbie>());
+		Application.RegisterScene("Main", MainScene);
+		Application.RegisterScene("Level", () => SceneRoot<Scene_Level>());
+		Application.RegisterScene("BattleUI", BattleUI);
+		Application.RegisterScene("WarSelect", WarSelect);
+		Application.RegisterScene("HeroPractice", () => SceneRoot<Scene_HeroPractice>());
+		Application.RegisterScene("PVP", () => SceneRoot<Scene_PVP>());
+		Application.RegisterScene("Domain", Domain);
+		Application.RegisterScene("HeroPlatform", () => SceneRoot<Scene_HeroPlatform>());
+		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>());
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	/// <summary>
+	/// The scene's UI root, holding its controller; SceneBaseRoot hands the controller to the scene change that loaded it.
+	/// </summary>
+	static T SceneRoot<T>() where T : SceneBase
+	{
+		GameObject root = new GameObject("UI Root (2D)");
+		T scene = root.AddComponent<T>();
+		root.AddComponent<SceneBaseRoot>();
+		return scene;
+	}
+
+	static void Start()
+	{
+		new GameObject("Logo").AddComponent<UIStartLogo>();
+	}
+
+	/// <summary>
+	/// The persistent managers on one root named "Client" (the object the platform answers), kept across scene loads by the
+	/// DontDestroyOnLoad of Client, ScenesManager and UIManager; then the cover and its update window, whose settings are the text asset
+	/// Resources "Data/update" and whose main window is the cover's.
+	/// </summary>
+	static void Cover()
+	{
+		GameObject client = new GameObject("Client");
+		client.AddComponent<Client>();
+		client.AddComponent<PrefabManager>();
+		client.AddComponent<UITextLib>();
+		client.AddComponent<InstanceHolder>();
+		client.AddComponent<SfxLibrary>();
+		client.AddComponent<FxLibrary>();
+		client.AddComponent<ScenesManager>();
+
+		GameObject ui = Child(client, "UI");
+		UIManager manager = ui.AddComponent<UIManager>();
+		manager.panelRoot_1st.AddComponent<UIPanelRoot>().panelLayer = UIPanelRoot.Layer.First;
+		manager.panelRoot_2nd.AddComponent<UIPanelRoot>().panelLayer = UIPanelRoot.Layer.Second;
+		manager.panelRoot_3rd.AddComponent<UIPanelRoot>().panelLayer = UIPanelRoot.Layer.Third;
+		manager.panelRoot_4th.AddComponent<UIPanelRoot>().panelLayer = UIPanelRoot.Layer.Fourth;
+		manager.panelRoot_5th.AddComponent<UIPanelRoot>().panelLayer = UIPanelRoot.Layer.Fifth;
+		ui.AddComponent<UIMessage>();
+
+		GameObject root = new GameObject("UI Root (2D)");
+		GameObject winUpdate = Child(root, "winUpdate");
+		winUpdate.AddComponent<UIUpdateApkWindow>();
+		Component update = winUpdate.AddComponent("AutoUpdateApk");
+		Scene_Cover cover = root.AddComponent<Scene_Cover>();
+		root.AddComponent<SceneBaseRoot>();
+		Set(update, "updateXml", Resources.Load("Data/update") as TextAsset);
+		Set(update, "uiMainWin", cover.winCover);
+	}
+
+	/// <summary>
+	/// Sets a serialised field of a script the host cannot name (the class is internal), as the engine's scene loader does.
+	/// </summary>
+	static void Set(Component component, string field, object value)
+	{
+		component.GetType().GetField(field).SetValue(component, value);
+	}
+
+	/// <summary>
+	/// The start button sends its function (StartGame or Connect) to the scene controller.
+	/// </summary>
+	static void Login()
+	{
+		Scene_Login login = SceneRoot<Scene_Login>();
+		login.mesBtnStart.target = login.gameObject;
+		Child(login.gameObject, "backdrop").AddComponent<UILoginBackdrop>();
+	}
+
+	/// <summary>
+	/// Scene_Main on "UI Root (2D)" with the dynamic panel root that building HUDs go under; the building plots "0", "1", ...; the main camera.
+	/// </summary>
+	static void MainScene()
+	{
+		Scene_Main main = SceneRoot<Scene_Main>();
+		Child(main.gameObject, "dynamicRoot").AddComponent<UIPanelRoot>().isDynamicRoot = true;
+		GameObject positions = new GameObject("buildingPosisions");
+		for (int i = 0; i < BuildingPositions; i++)
+		{
+			Child(positions, i.ToString());
+		}
+		new GameObject("Main Camera").AddComponent<Camera>();
+	}
+
+	/// <summary>
+	/// The battle's UI scene; the stage scenes of the stage table are added to it by their names.
+	/// </summary>
+	static void BattleUI()
+	{
+		SceneRoot<Scene_Battle>();
+		foreach (Stage stage in _ExcelSet.Instance.stage.Items.Values)
+		{
+			if (!string.IsNullOrEmpty(stage.unityScene))
+			{
+				Application.RegisterScene(stage.unityScene, StageScene);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The marks of a stage that the battle finds by name: the wobble and melee frames, three cameras and six places for each side's
+	/// groups and rushes.
+	/// </summary>
+	static void StageScene()
+	{
+		GameObject stage = new GameObject("Stage");
+		Child(stage, "bc_wobble");
+		Child(stage, "bc_meleeFrame");
+		Child(stage, "bc_camChallenge").AddComponent<Camera>();
+		Child(stage, "bc_camMeleeA").AddComponent<Camera>();
+		Child(stage, "bc_camMeleeB").AddComponent<Camera>();
+		for (int i = 0; i < 6; i++)
+		{
+			Child(stage, "bc_groupA" + i);
+			Child(stage, "bc_groupB" + i);
+			Child(stage, "bc_rushA" + i);
+			Child(stage, "bc_rushB" + i);
+		}
+	}
+
+	/// <summary>
+	/// Six places for the player's heroes and six for the opponent's.
+	/// </summary>
+	static void WarSelect()
+	{
+		Scene_WarSelect war = SceneRoot<Scene_WarSelect>();
+		war.heroPos_Self = new GameObject[6];
+		war.heroPos_Opponent = new GameObject[6];
+		for (int i = 0; i < 6; i++)
+		{
+			war.heroPos_Self[i] = Child(war.gameObject, "heroPos_Self" + i);
+			war.heroPos_Opponent[i] = Child(war.gameObject, "heroPos_Opponent" + i);
+		}
+	}
+
+	static void Domain()
+	{
+		new GameObject("domain_FrameWindow").AddComponent<UIDomainFrame>();
+	}
+}
