@@ -154,7 +154,7 @@ namespace Belratia.Tests
         public void TheDefaultServerOfTheDownloadedListIsChosenWhenNoneWasUsedBefore()
         {
             string full = Path.Combine(folder, "full.xml");
-            File.WriteAllText(full, "<serverlist><server id=\"2\" addr=\"10.1.1.1\" port=\"1\"/>"
+            File.WriteAllText(full, "<serverlist><server id=\"2\" addr=\"127.0.0.9\" port=\"1\"/>"
                 + "<server id=\"3\" addr=\"127.0.0.1\" port=\"" + server.Port + "\" isDefault=\"1\"/></serverlist>");
             Directory.CreateDirectory(Path.Combine(Resources.root, "Data"));
             File.WriteAllText(Path.Combine(Resources.root, "Data", "serverlist.xml"),
@@ -165,7 +165,7 @@ namespace Belratia.Tests
             RunUntil(() => client.NetState == PhotonClient.ClientState.Connected);
 
             Assert.Equal("3", client.serverInfo.id);
-            Assert.Equal("10.1.1.1", all.InstanceList.Query(s => s.id == "2").addr);
+            Assert.Equal("127.0.0.9", all.InstanceList.Query(s => s.id == "2").addr);
             Assert.Same(client.serverInfo, Singleton<SingletonLastLoginList>.Instance.LastServerInfo);
         }
     }
