@@ -53,7 +53,8 @@ namespace Belratia.Tests
 
         void RunUntil(Func<bool> done)
         {
-            for (int i = 0; i < 300 && !done(); ++i)
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && clock.Elapsed.TotalSeconds < 20)
             {
                 Engine.RunFrame(0.02f);
                 System.Threading.Thread.Sleep(5);

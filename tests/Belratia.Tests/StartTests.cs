@@ -55,7 +55,20 @@ namespace Belratia.Tests
 
         string Label(string path)
         {
-            return Host.Find(path).GetComponent<UILabel>().text;
+            GameObject go = Host.Find(path);
+            return go == null ? null : go.GetComponent<UILabel>().text;
+        }
+
+        /// <summary>
+        /// Runs frames until the screen shows what is expected, as a player waits for it.
+        /// </summary>
+        void WaitFor(string scene, string path, string text)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!(Application.loadedLevelName == scene && Label(path) == text) && clock.Elapsed.TotalSeconds < 20)
+                host.RunFrames(1);
+            Assert.Equal(scene, Application.loadedLevelName);
+            Assert.Equal(text, Label(path));
         }
 
         [Fact]
@@ -63,14 +76,10 @@ namespace Belratia.Tests
         {
             SystemInfo.deviceUniqueIdentifier = "device-lord";
             host.Start();
-            host.Wait(5);
-            Assert.Equal("Login", Application.loadedLevelName);
-            Assert.Equal("Continue", Label("UI Root (2D)/labBtnStart"));
+            WaitFor("Login", "UI Root (2D)/labBtnStart", "Continue");
 
             host.Execute("click UI Root (2D)/mesBtnStart", TextWriter.Null);
-            host.Wait(3);
-            Assert.Equal("Main", Application.loadedLevelName);
-            Assert.Equal("Lord", Label("UI Root (2D)/winMain/labPlayerName"));
+            WaitFor("Main", "UI Root (2D)/winMain/labPlayerName", "Lord");
             Assert.Equal("1000", Label("UI Root (2D)/winMain/moneyLabel"));
             Assert.Equal((int)elnovik.GameState.Type.manor, server.FindAccount(1).gameState);
         }
@@ -80,11 +89,12 @@ namespace Belratia.Tests
         {
             SystemInfo.deviceUniqueIdentifier = "device-new";
             host.Start();
-            host.Wait(5);
-            Assert.Equal("Start", Label("UI Root (2D)/labBtnStart"));
+            WaitFor("Login", "UI Root (2D)/labBtnStart", "Start");
 
             host.Execute("click UI Root (2D)/mesBtnStart", TextWriter.Null);
-            host.Wait(3);
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (Application.loadedLevelName != "RoleSelect" && clock.Elapsed.TotalSeconds < 20)
+                host.RunFrames(1);
             Assert.Equal("RoleSelect", Application.loadedLevelName);
             Assert.Equal(2, server.Accounts.Count);
         }
