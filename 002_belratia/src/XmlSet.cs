@@ -1,5 +1,4 @@
 using elnovik.xml;
-using UnityEngine;
 
 /// <summary>
 /// Fills the config fields inherited from _XmlSet from text assets, as ExcelSet does the tables.
@@ -10,22 +9,12 @@ public class XmlSet : _XmlSet
     {}
 
     /// <summary>
-    /// The copy in the data bundle wins, and the Resources asset of the same name is the fallback.
+    /// The copy in the data bundle wins; BundleManager falls back to the Resources asset of the same name.
     /// </summary>
     public void Setup(_Config config, string name)
     {
-        TextAsset temp = Singleton<BundleManager>.Instance.Load(name);
-        if (temp != null)
-        {
-            config.loadData(temp.text);
-            AppLog.DebugFormat("XData Setup Xml[{0}]", name);
-        }
-        else
-        {
-            TextAsset text = Resources.Load(name) as TextAsset;
-            config.loadData(text.text);
-            AppLog.DebugFormat("Setup Xml[{0}]", name);
-        }
+        config.loadData(Singleton<BundleManager>.Instance.Load(name).text);
+        AppLog.DebugFormat("Setup Xml[{0}]", name);
     }
 
     /// <summary>

@@ -31,7 +31,6 @@ namespace GameServer
 		readonly object sync = new object();
 		readonly Dictionary<uint, StoredAccount> accounts = new Dictionary<uint, StoredAccount>();
 		readonly Dictionary<ServerPeer, Session> sessions = new Dictionary<ServerPeer, Session>();
-		readonly List<KeyValuePair<byte, Dictionary<byte, object>>> received = new List<KeyValuePair<byte, Dictionary<byte, object>>>();
 		XmlElement newAccount;
 		PhotonListener listener;
 		FileServer files;
@@ -73,14 +72,6 @@ namespace GameServer
 		{
 			StoredAccount account;
 			lock (sync) return accounts.TryGetValue(id, out account) ? account : null;
-		}
-
-		/// <summary>
-		/// Every request that reached the server, in order: its code and its parameters.
-		/// </summary>
-		public List<KeyValuePair<byte, Dictionary<byte, object>>> Received
-		{
-			get { lock (sync) return received.ToList(); }
 		}
 
 		public void Start(int port, int httpPort)
@@ -125,7 +116,6 @@ namespace GameServer
 		{
 			lock (sync)
 			{
-				received.Add(new KeyValuePair<byte, Dictionary<byte, object>>(code, parameters));
 				Session session;
 				if (!sessions.TryGetValue(peer, out session))
 				{

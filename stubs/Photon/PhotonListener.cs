@@ -84,8 +84,7 @@ namespace ExitGames.Client.Photon
 				for (byte[] frame; (frame = Protocol.ReadFrame(peer.stream)) != null;)
 				{
 					byte code;
-					short returnCode;
-					Dictionary<byte, object> parameters = Protocol.Decode(frame, out code, out returnCode);
+					Dictionary<byte, object> parameters = Protocol.Decode(frame, out code);
 					try
 					{
 						if (RequestReceived != null)
@@ -129,9 +128,9 @@ namespace ExitGames.Client.Photon
 		/// <summary>
 		/// Delivers an OperationResponse to the client's next Service(); false when the connection is gone.
 		/// </summary>
-		public bool Send(byte operationCode, Dictionary<byte, object> parameters, short returnCode = 0)
+		public bool Send(byte operationCode, Dictionary<byte, object> parameters)
 		{
-			byte[] frame = Protocol.Encode(operationCode, returnCode, parameters);
+			byte[] frame = Protocol.Encode(operationCode, parameters);
 			lock (stream)
 			{
 				try

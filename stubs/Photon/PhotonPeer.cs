@@ -46,21 +46,7 @@ namespace ExitGames.Client.Photon
 	public class OperationResponse
 	{
 		public byte OperationCode;
-		public short ReturnCode;
 		public Dictionary<byte, object> Parameters;
-
-		/// <summary>
-		/// The parameter with that key, null when there is none.
-		/// </summary>
-		public object this[byte parameterCode]
-		{
-			get
-			{
-				object value;
-				Parameters.TryGetValue(parameterCode, out value);
-				return value;
-			}
-		}
 	}
 
 	/// <summary>
@@ -213,7 +199,7 @@ namespace ExitGames.Client.Photon
 		/// </summary>
 		public bool OpCustom(byte customOpCode, Dictionary<byte, object> customOpParameters, bool sendReliable)
 		{
-			byte[] frame = Protocol.Encode(customOpCode, 0, customOpParameters);
+			byte[] frame = Protocol.Encode(customOpCode, customOpParameters);
 			lock (sync)
 			{
 				if (PeerState != PeerStateValue.Connected)
@@ -285,7 +271,7 @@ namespace ExitGames.Client.Photon
 					continue;
 				}
 				OperationResponse response = new OperationResponse();
-				response.Parameters = Protocol.Decode(frame, out response.OperationCode, out response.ReturnCode);
+				response.Parameters = Protocol.Decode(frame, out response.OperationCode);
 				listener.OnOperationResponse(response);
 			}
 		}

@@ -13,7 +13,7 @@ namespace ExitGames.Client.Photon
 	public delegate object DeserializeMethod(byte[] serializedCustomObject);
 
 	/// <summary>
-	/// A message is a frame: its length (4 bytes, little-endian), the operation code (byte), the return code (short)
+	/// A message is a frame: its length (4 bytes, little-endian), the operation code (byte)
 	/// and the parameters as one value. A value is a type descriptor, then its body; the elements of arrays and the keys
 	/// and values of dictionaries are values again, so nulls and mixed contents survive and every .NET type comes back
 	/// as it went in. Enums travel as their underlying integer type. Registered custom types travel as their code and
@@ -69,13 +69,12 @@ namespace ExitGames.Client.Photon
 			}
 		}
 
-		public static byte[] Encode(byte operationCode, short returnCode, Dictionary<byte, object> parameters)
+		public static byte[] Encode(byte operationCode, Dictionary<byte, object> parameters)
 		{
 			MemoryStream stream = new MemoryStream();
 			BinaryWriter writer = new BinaryWriter(stream, Encoding.UTF8);
 			writer.Write(0);
 			writer.Write(operationCode);
-			writer.Write(returnCode);
 			WriteValue(writer, parameters ?? new Dictionary<byte, object>());
 			writer.Flush();
 			byte[] frame = stream.ToArray();
@@ -83,11 +82,10 @@ namespace ExitGames.Client.Photon
 			return frame;
 		}
 
-		public static Dictionary<byte, object> Decode(byte[] payload, out byte operationCode, out short returnCode)
+		public static Dictionary<byte, object> Decode(byte[] payload, out byte operationCode)
 		{
 			BinaryReader reader = new BinaryReader(new MemoryStream(payload), Encoding.UTF8);
 			operationCode = reader.ReadByte();
-			returnCode = reader.ReadInt16();
 			return (Dictionary<byte, object>)ReadValue(reader);
 		}
 

@@ -106,8 +106,6 @@ namespace UnityEngine
 
 		public void Call(string methodName, params object[] args) { AndroidPlatform.Answer(methodName, args); }
 		public T Call<T>(string methodName, params object[] args) { return As<T>(AndroidPlatform.Answer(methodName, args)); }
-		public void CallStatic(string methodName, params object[] args) { AndroidPlatform.Answer(methodName, args); }
-		public T CallStatic<T>(string methodName, params object[] args) { return As<T>(AndroidPlatform.Answer(methodName, args)); }
 
 		public T GetStatic<T>(string fieldName)
 		{

@@ -34,10 +34,8 @@ namespace UnityEngine
 		}
 
 		public static string loadedLevelName { get; internal set; } = "";
-		public static int loadedLevel { get; internal set; } = -1;
 
 		public static void LoadLevel(string name) { Engine.LoadScene(name, false, null); }
-		public static void LoadLevelAdditive(string name) { Engine.LoadScene(name, true, null); }
 		public static AsyncOperation LoadLevelAsync(string name) { return LoadLater(name, false); }
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return LoadLater(name, true); }
 

@@ -617,23 +617,13 @@ namespace UnityEngine
 			return null;
 		}
 
-		// mode 0: the object; 1: the object and its ancestors; 2: the object and its descendants.
+		// mode 0: the object; 1: the object and its ancestors.
 		internal static void Send(GameObject go, string method, object value, bool hasArg, SendMessageOptions options, int mode)
 		{
 			bool received = false;
-			if (mode == 2)
+			for (Transform t = go.transform; t != null; t = mode == 1 ? t.parent : null)
 			{
-				foreach (Transform t in go.GetComponentsInChildren<Transform>(false))
-				{
-					received |= SendTo(t.gameObject, method, value, hasArg);
-				}
-			}
-			else
-			{
-				for (Transform t = go.transform; t != null; t = mode == 1 ? t.parent : null)
-				{
-					received |= SendTo(t.gameObject, method, value, hasArg);
-				}
+				received |= SendTo(t.gameObject, method, value, hasArg);
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 			{
@@ -798,7 +788,6 @@ namespace UnityEngine
 				if (!additive)
 				{
 					Application.loadedLevelName = name;
-					Application.loadedLevel = index;
 				}
 				foreach (GameObject go in objects.ToArray())
 				{

@@ -122,9 +122,6 @@ namespace UnityEngine
 		public void SendMessageUpwards(string methodName) { go.SendMessageUpwards(methodName); }
 		public void SendMessageUpwards(string methodName, object value) { go.SendMessageUpwards(methodName, value); }
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { go.SendMessageUpwards(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { go.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object value) { go.BroadcastMessage(methodName, value); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { go.BroadcastMessage(methodName, value, options); }
 
 		public Collider collider { get { return go.collider; } }
 		public Renderer renderer { get { return go.renderer; } }
@@ -277,9 +274,6 @@ namespace UnityEngine
 		public void SendMessageUpwards(string methodName, object value) { Engine.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver, 1); }
 		public void SendMessageUpwards(string methodName, SendMessageOptions options) { Engine.Send(this, methodName, null, false, options, 1); }
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, true, options, 1); }
-		public void BroadcastMessage(string methodName) { Engine.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver, 2); }
-		public void BroadcastMessage(string methodName, object value) { Engine.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver, 2); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, true, options, 2); }
 
 		// Unity 4's component shortcuts (GetComponent of that type).
 		public Collider collider { get { return GetComponent<Collider>(); } }

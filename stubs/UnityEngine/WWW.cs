@@ -89,9 +89,7 @@ namespace UnityEngine
 
 	public class AssetBundle : Object
 	{
-		public Object mainAsset { get { return null; } }
 		public Object Load(string name) { return null; }
-		public Object Load(string name, Type type) { return null; }
 		public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
 	}
 }
