@@ -4,8 +4,13 @@
 //	click PATH FUNCTION   the UIButtonMessage the missing prefab wired there: FUNCTION, with the object, sent upwards from it
 //	type PATH TEXT        sets that UIInput's text
 //	wait SECONDS          runs frames for that long of game time
+//	button EVENT [WINDOW] a button of the missing main HUD prefab: a ButtonEvent with that eventName and, as targetWindow, the window that
+//	                      UIManager.instance or the current scene controller holds under the name WINDOW, clicked
+//	key NAME              one frame in which that key (a KeyCode name, e.g. Escape) goes up
+//	pause, resume         the app going to the background and back (OnApplicationPause)
 //	quit
 // A PATH starts at a root object ("UI Root (2D)/winMain/btnStart"); names may hold spaces, the longest path that names an active object wins.
+// Where several active siblings share a name, show prints "#n" after it (from 1, in their order) and a PATH takes "name#n".
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -90,8 +95,24 @@ public class Host
 			case "type":
 				Type(rest, output);
 				break;
+			case "button":
+				Button(rest, output);
+				break;
+			case "key":
+				KeyCode key;
+				if (!Enum.TryParse(rest, out key))
+				{
+					output.WriteLine("no key " + rest);
+					return true;
+				}
+				Input.keysUp.Add(key);
+				break;
+			case "pause":
+			case "resume":
+				Engine.ApplicationPause(command == "pause");
+				break;
 			default:
-				output.WriteLine("unknown command: " + command + " (show, click PATH [FUNCTION], type PATH TEXT, wait SECONDS, quit)");
+				output.WriteLine("unknown command: " + command + " (show, click PATH [FUNCTION], type PATH TEXT, wait SECONDS, button EVENT [WINDOW], key NAME, pause, resume, quit)");
 				return true;
 		}
 		RunFrames(settleFrames);
@@ -118,6 +139,52 @@ public class Host
 		{
 			go.SendMessageUpwards(function, go, SendMessageOptions.RequireReceiver);
 		}
+	}
+
+	/// <summary>
+	/// The HUD button of the missing prefab: made under the HUD root, clicked, and dropped.
+	/// </summary>
+	void Button(string rest, TextWriter output)
+	{
+		string[] words = rest.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		ButtonEvent.EventOnClick eventName;
+		if (words.Length == 0 || !Enum.TryParse(words[0], out eventName))
+		{
+			output.WriteLine("button EVENT [WINDOW]: no event " + rest);
+			return;
+		}
+		UIWindow window = null;
+		if (words.Length > 1)
+		{
+			window = WindowOf(UIManager.instance, words[1]) ?? WindowOf(SceneBase.instance, words[1]);
+			if (window == null)
+			{
+				output.WriteLine("no window " + words[1]);
+				return;
+			}
+		}
+		GameObject go = new GameObject("HUD " + words[0]);
+		ButtonEvent button = go.AddComponent<ButtonEvent>();
+		button.eventName = eventName;
+		button.targetWindow = window;
+		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		UnityEngine.Object.Destroy(go);
+	}
+
+	/// <summary>
+	/// The window a controller holds under a property or field of that name.
+	/// </summary>
+	static UIWindow WindowOf(object holder, string name)
+	{
+		if (holder == null || holder.Equals(null))
+		{
+			return null;
+		}
+		const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+		PropertyInfo property = holder.GetType().GetProperty(name, flags);
+		FieldInfo field = holder.GetType().GetField(name, flags);
+		object value = property != null ? property.GetValue(holder) : field != null ? field.GetValue(holder) : null;
+		return value as UIWindow;
 	}
 
 	void Type(string rest, TextWriter output)
@@ -157,33 +224,53 @@ public class Host
 	/// </summary>
 	public static GameObject Find(string path)
 	{
-		string[] names = path.TrimStart('/').Split('/');
-		foreach (Transform root in Roots())
-		{
-			Transform found = root.name == names[0] ? Descend(root, names, 1) : null;
-			if (found != null)
-			{
-				return found.gameObject;
-			}
-		}
-		return null;
+		Transform found = Descend(null, path.TrimStart('/').Split('/'), 0);
+		return found != null ? found.gameObject : null;
 	}
 
+	/// <summary>
+	/// The object below t (below the roots when t is null) named by names[index..].
+	/// </summary>
 	static Transform Descend(Transform t, string[] names, int index)
 	{
 		if (index == names.Length)
 		{
 			return t;
 		}
-		foreach (Transform child in t)
+		// "name#n": the n-th active child of that name.
+		string name = names[index];
+		int hash = name.LastIndexOf('#'), wanted = 0, seen = 0;
+		if (hash > 0 && int.TryParse(name.Substring(hash + 1), out wanted))
 		{
-			Transform found = child.name == names[index] && child.gameObject.activeSelf ? Descend(child, names, index + 1) : null;
-			if (found != null)
+			name = name.Substring(0, hash);
+		}
+		foreach (Transform child in Children(t))
+		{
+			if (child.name != name || !child.gameObject.activeSelf || (wanted > 0 && ++seen != wanted))
+			{
+				continue;
+			}
+			Transform found = Descend(child, names, index + 1);
+			if (found != null || wanted > 0)
 			{
 				return found;
 			}
 		}
 		return null;
+	}
+
+	static IEnumerable<Transform> Children(Transform t)
+	{
+		if (t == null)
+		{
+			return Roots();
+		}
+		List<Transform> children = new List<Transform>();
+		foreach (Transform child in t)
+		{
+			children.Add(child);
+		}
+		return children;
 	}
 
 	/// <summary>
@@ -213,10 +300,7 @@ public class Host
 	public void Show(TextWriter output)
 	{
 		output.WriteLine("scene " + Application.loadedLevelName);
-		foreach (Transform root in Roots())
-		{
-			Show(root, root.name, false, output);
-		}
+		ShowChildren(null, "", false, output);
 	}
 
 	/// <summary>
@@ -234,9 +318,31 @@ public class Host
 			output.WriteLine(path + "  " + seen);
 		}
 		inUI |= t.GetComponents<UIWindow>().Length > 0 || t.GetComponents<SceneBase>().Length > 0;
-		foreach (Transform child in t)
+		ShowChildren(t, path + "/", inUI, output);
+	}
+
+	/// <summary>
+	/// The children of t (the roots when t is null), a repeated name followed by "#n".
+	/// </summary>
+	static void ShowChildren(Transform t, string path, bool inUI, TextWriter output)
+	{
+		Dictionary<string, int> count = new Dictionary<string, int>(), index = new Dictionary<string, int>();
+		foreach (Transform child in Children(t))
 		{
-			Show(child, path + "/" + child.name, inUI, output);
+			if (child.gameObject.activeSelf)
+			{
+				count[child.name] = count.TryGetValue(child.name, out int n) ? n + 1 : 1;
+			}
+		}
+		foreach (Transform child in Children(t))
+		{
+			string name = child.name;
+			if (child.gameObject.activeSelf && count[name] > 1)
+			{
+				index[name] = index.TryGetValue(name, out int n) ? n + 1 : 1;
+				name += "#" + index[name];
+			}
+			Show(child, path + name, inUI, output);
 		}
 	}
 

@@ -27,11 +27,11 @@ public static class Scenes
 		Application.RegisterScene("Level", () => SceneRoot<Scene_Level>());
 		Application.RegisterScene("BattleUI", BattleUI);
 		Application.RegisterScene("WarSelect", WarSelect);
-		Application.RegisterScene("HeroPractice", () => SceneRoot<Scene_HeroPractice>());
+		Application.RegisterScene("HeroPractice", () => SceneRoot<Scene_HeroPractice>().gameObject.AddComponent<CameraInPlace>());
 		Application.RegisterScene("PVP", () => SceneRoot<Scene_PVP>());
 		Application.RegisterScene("Domain", Domain);
-		Application.RegisterScene("HeroPlatform", () => SceneRoot<Scene_HeroPlatform>());
-		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>());
+		Application.RegisterScene("HeroPlatform", () => SceneRoot<Scene_HeroPlatform>().gameObject.AddComponent<CameraInPlace>());
+		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -112,10 +112,12 @@ public static class Scenes
 
 	/// <summary>
 	/// Scene_Main on "UI Root (2D)" with the dynamic panel root that building HUDs go under; the building plots "0", "1", ...; the main camera.
+	/// The main window is the focus that the HUD's buttons open their windows from.
 	/// </summary>
 	static void MainScene()
 	{
 		Scene_Main main = SceneRoot<Scene_Main>();
+		main.winMain.focusWindow = true;
 		Child(main.gameObject, "dynamicRoot").AddComponent<UIPanelRoot>().isDynamicRoot = true;
 		GameObject positions = new GameObject("buildingPosisions");
 		for (int i = 0; i < BuildingPositions; i++)
@@ -179,5 +181,18 @@ public static class Scenes
 	static void Domain()
 	{
 		new GameObject("domain_FrameWindow").AddComponent<UIDomainFrame>();
+	}
+}
+
+/// <summary>
+/// Stands in for the camera animation of the HeroPlatform, HeroTrain and HeroPractice scenes: once the scene has started, the animation's
+/// end event OnCameraInPlace goes to the scene controller.
+/// </summary>
+public class CameraInPlace : MonoBehaviour
+{
+	void Update()
+	{
+		enabled = false;
+		SendMessage("OnCameraInPlace", SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -18,15 +18,30 @@ namespace GameServer
 	/// Start listens for Photon peers on 127.0.0.1:port and for HTTP on 127.0.0.1:httpPort (0 picks a free port;
 	/// Port and HttpPort give the ones in use). What is stored and what arrived can be read at any time.
 	/// </summary>
-	public class Server
+	public partial class Server
 	{
 		// One connected client: the device it joined as and the account it logged in to.
-		class Session
+		partial class Session
 		{
 			public string device;
 			public StoredAccount account;
 			public bool paused;
 		}
+
+		/// <summary>
+		/// Marks a method (ServerPeer, Session, Dictionary&lt;byte, object&gt;) of this class, in any of its files, as the handler of a request.
+		/// </summary>
+		[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+		class RequestAttribute : Attribute
+		{
+			public readonly C2S code;
+
+			public RequestAttribute(C2S code) { this.code = code; }
+		}
+
+		delegate void Handler(ServerPeer peer, Session session, Dictionary<byte, object> parameters);
+
+		readonly Dictionary<C2S, Handler> handlers = new Dictionary<C2S, Handler>();
 
 		readonly object sync = new object();
 		readonly Dictionary<uint, StoredAccount> accounts = new Dictionary<uint, StoredAccount>();
@@ -79,6 +94,13 @@ namespace GameServer
 			// The same codes as the client's, so both ends read DateTime and AccountHead alike.
 			PhotonPeer.RegisterType(typeof(DateTime), 0, CustomTypes.Serialize_DateTime, CustomTypes.Deserialize_DateTime);
 			PhotonPeer.RegisterType(typeof(AccountHead), 1, CustomTypes.Serialize_AccountHead, CustomTypes.Deserialize_AccountHead);
+			foreach (System.Reflection.MethodInfo method in GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+			{
+				foreach (RequestAttribute request in method.GetCustomAttributes(typeof(RequestAttribute), false))
+				{
+					handlers[request.code] = (Handler)Delegate.CreateDelegate(typeof(Handler), this, method);
+				}
+			}
 			LoadSeed();
 			listener = new PhotonListener(IPAddress.Loopback, port);
 			listener.RequestReceived += OnRequest;
@@ -121,6 +143,7 @@ namespace GameServer
 				{
 					sessions[peer] = session = new Session();
 				}
+				Handler handler;
 				switch ((C2S)code)
 				{
 				case C2S.join: Join(peer, session, parameters); break;
@@ -130,8 +153,13 @@ namespace GameServer
 				case C2S.notice: peer.Send((byte)S2C.notice, new Dictionary<byte, object> { { 0, "[]" } }); break;
 				case C2S.gamePause: session.paused = (bool)parameters[0]; break;
 				default:
-					Log.WriteLine("Unhandled request {0}({1}) {{{2}}}: no answer", (C2S)code, code, string.Join(", ", parameters.Select(p => p.Key + ":" + p.Value)));
-					return;
+					if (!handlers.TryGetValue((C2S)code, out handler))
+					{
+						Log.WriteLine("Unhandled request {0}({1}) {{{2}}}: no answer", (C2S)code, code, string.Join(", ", (parameters ?? new Dictionary<byte, object>()).Select(p => p.Key + ":" + p.Value)));
+						return;
+					}
+					handler(peer, session, parameters ?? new Dictionary<byte, object>());
+					break;
 				}
 				Log.WriteLine("Request {0}({1}) handled", (C2S)code, code);
 			}

@@ -12,7 +12,7 @@ namespace GameServer
 	/// The values are kept as the client's handlers unbox them: attributes by Account.SyncKey, each building's
 	/// attributes by its BuildingAttributes key (2 to 10), each hero's by Hero.SyncKey (2 to 6); enums as int.
 	/// </summary>
-	public class StoredAccount
+	public partial class StoredAccount
 	{
 		// BuildingAttributes keys 2 to 10, by the Building property each one fills.
 		static readonly string[] buildingKeys = { "excelID", "state", "stateTime", "product", "outputRatio", "hero", "robNum", "holdTime", "usedWareHouseCount" };
@@ -34,6 +34,10 @@ namespace GameServer
 		public readonly SortedDictionary<string, int> materials = new SortedDictionary<string, int>(StringComparer.Ordinal);
 		public readonly SortedDictionary<string, int> tutorials = new SortedDictionary<string, int>(StringComparer.Ordinal);
 		public readonly SortedDictionary<int, float> timers = new SortedDictionary<int, float>();
+		/// <summary>
+		/// The seed's other child elements (mail, equipment, ...), by element name, for the handlers that read them.
+		/// </summary>
+		public readonly List<XmlElement> seed = new List<XmlElement>();
 
 		public StoredAccount(uint id, string device)
 		{
@@ -122,6 +126,9 @@ namespace GameServer
 					break;
 				case "timer":
 					timers[Int(child.GetAttribute("id"))] = Convert.ToSingle(child.GetAttribute("time"), CultureInfo.InvariantCulture);
+					break;
+				default:
+					seed.Add(child);
 					break;
 				}
 			}

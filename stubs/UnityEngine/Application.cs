@@ -99,6 +99,10 @@ namespace UnityEngine
 	{
 		static readonly string[] textExtensions = { ".txt", ".xml", ".bytes", ".json", ".csv" };
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+		static readonly Dictionary<string, Action<GameObject>> prefabs = new Dictionary<string, Action<GameObject>>();
+
+		// The host's stand-in for a prefab's inspector values: build runs on the placeholder of that path when it is made.
+		public static void RegisterPrefab(string path, Action<GameObject> build) { prefabs[path] = build; }
 
 		// The folder that stands for the game's Resources folders (copied beside the program).
 		public static string root { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -122,7 +126,16 @@ namespace UnityEngine
 			}
 			if (type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type))
 			{
-				GameObject go = (GameObject)Cached(path, () => new GameObject(name, false) { wired = true });
+				GameObject go = (GameObject)Cached(path, () =>
+				{
+					GameObject made = new GameObject(name, false) { wired = true };
+					Action<GameObject> build;
+					if (prefabs.TryGetValue(path, out build))
+					{
+						build(made);
+					}
+					return made;
+				});
 				return type.IsAssignableFrom(typeof(GameObject)) ? go : go.GetComponent(type);
 			}
 			if (!type.IsAbstract && typeof(Object).IsAssignableFrom(type))

@@ -26,7 +26,7 @@ namespace Belratia.Tests
             Directory.CreateDirectory(folder);
             Application.persistentDataPath = Path.Combine(folder, "persistent");
             Resources.root = Path.Combine(folder, "Resources");
-            StartTests.FreshLaunch();
+            Game.FreshLaunch();
             server.RequestReceived += (peer, code, parameters) =>
             {
                 lock (received)
