@@ -1,5 +1,4 @@
 using UnityEngine;
-using belratia.client;
 using elnovik;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using UnityEngine;
 
 /// <summary>
 /// Loading screen of the battle scene. It loads like UILoadingWindow but stays open after the load

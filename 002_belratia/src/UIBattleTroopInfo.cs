@@ -1,6 +1,5 @@
 using UnityEngine;
 using belratia.client;
-using elnovik;
 
 /// <summary>
 /// Battle panel of one troop's leader: portrait, name and life bar. Life changes float over it.

@@ -1,4 +1,3 @@
-using UnityEngine;
 
 /// <summary>
 /// A UIButtonMessage that carries a parameter. The message still passes the button object, so the

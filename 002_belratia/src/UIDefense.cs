@@ -1,4 +1,3 @@
-using UnityEngine;
 
 /// <summary>
 /// Defense window held by UIMessage.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
-using belratia.client;
 using elnovik;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using elnovik;
 
 /// <summary>
 /// One followed account in a friend list. A tap checks the row, reports it to eventReceiver and

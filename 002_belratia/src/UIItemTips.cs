@@ -1,5 +1,3 @@
-using UnityEngine;
-using elnovik;
 using elnovik.excel;
 
 /// <summary>

@@ -1,7 +1,3 @@
-using UnityEngine;
-using elnovik.excel;
-using cslib;
-using elnovik;
 
 /// <summary>
 /// One level reward row of UIActive_LevelGo, the twin of UIChargeGoRewardElement.

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using elnovik;
 using elnovik.excel;
 using elnovik.xml;
-using static elnovik.OperationCode;
 
 namespace belratia.client
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using cslib;
 using elnovik;
 using elnovik.excel;
-using static elnovik.OperationCode;
 
 namespace belratia.client
 {

@@ -6,7 +6,6 @@ using ExitGames.Client.Photon;
 using UnityEngine;
 using cslib;
 using elnovik;
-using static elnovik.OperationCode;
 
 namespace belratia.client
 {

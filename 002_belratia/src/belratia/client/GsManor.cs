@@ -4,7 +4,6 @@ using UnityEngine;
 using cslib;
 using elnovik;
 using elnovik.excel;
-using static elnovik.OperationCode;
 
 namespace belratia.client
 {

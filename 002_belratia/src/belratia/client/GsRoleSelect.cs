@@ -4,7 +4,6 @@ using cslib;
 using elnovik;
 using elnovik.excel;
 using elnovik.xml;
-using static elnovik.OperationCode;
 
 namespace belratia.client
 {
