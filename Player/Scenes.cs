@@ -32,6 +32,16 @@ public static class Scenes
 		Application.RegisterScene("Domain", Domain);
 		Application.RegisterScene("HeroPlatform", () => SceneRoot<Scene_HeroPlatform>().gameObject.AddComponent<CameraInPlace>());
 		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
+		Resources.RegisterPrefab("UIXLOAD/winNotice", NoticeWindow);
+	}
+
+	/// <summary>
+	/// The notice window's element: its checkbox reports to the element.
+	/// </summary>
+	static void NoticeWindow(GameObject go)
+	{
+		UINoticeLeftElment element = go.AddComponent<UINoticeWindow>().prebNotice.AddComponent<UINoticeLeftElment>();
+		element.uiCheck.eventReceiver = element.gameObject;
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -81,6 +91,8 @@ public static class Scenes
 		manager.panelRoot_4th.AddComponent<UIPanelRoot>().panelLayer = UIPanelRoot.Layer.Fourth;
 		manager.panelRoot_5th.AddComponent<UIPanelRoot>().panelLayer = UIPanelRoot.Layer.Fifth;
 		ui.AddComponent<UIMessage>();
+		Child(ui, "winScrollSystemNotice").AddComponent<UIScrollSystemNoticeWindow>();
+		Child(ui, "winScrollBattleNotice").AddComponent<UIScrollBattleWindow>();
 
 		GameObject root = new GameObject("UI Root (2D)");
 		GameObject winUpdate = Child(root, "winUpdate");

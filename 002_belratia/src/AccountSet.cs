@@ -97,6 +97,7 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
         response[OperationCode.S2C.openBox].Event += UIMessage.instance.ShowMaterialBox;
         response[OperationCode.S2C.handBook].Event += UIMessage.instance.ShowHandBook;
         response[OperationCode.S2C.makeUp].Event += UIMessage.instance.Response_MakeUp;
+        response[OperationCode.S2C.notice].Event += Reseponse_Notice;
     }
     /// <summary>
     /// Must mirror RegistResponse line for line. Removing a handler that was never added is a no-op
@@ -143,6 +144,7 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
         response[OperationCode.S2C.openBox].Event -= UIMessage.instance.ShowMaterialBox;
         response[OperationCode.S2C.handBook].Event -= UIMessage.instance.ShowHandBook;
         response[OperationCode.S2C.makeUp].Event -= UIMessage.instance.Response_MakeUp;
+        response[OperationCode.S2C.notice].Event -= Reseponse_Notice;
     }
 
     /// <summary>

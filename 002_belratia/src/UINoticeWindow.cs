@@ -16,9 +16,20 @@ public class UINoticeWindow : UIWindow {
     private List<Notice>         Notices=new List<Notice>();
     private GridItemBuffer<UINoticeLeftElment> noticeElementBuffer = new GridItemBuffer<UINoticeLeftElment>();
 
+    void Awake()
+    {
+        Client.instance.response[OperationCode.S2C.notice].Event += Reseponse_Notice;
+    }
+
+    void OnDestroy()
+    {
+        Client.instance.response[OperationCode.S2C.notice].Event -= Reseponse_Notice;
+    }
+
     public override void RefreshInfo()
     {
-        // With no notices the window is never opened, because base.Open runs only here.
+        // With no notices the window is never opened, because base.Open runs only here. Only a closed window is
+        // opened: base.Open calls RefreshInfo again.
         if (Notices.Count > 0)
         {
             noticeElementBuffer.BeginFill(gridNotice, prebNotice);
@@ -32,7 +43,8 @@ public class UINoticeWindow : UIWindow {
                 eachNotice.Show(Notices[i]);
             }
             noticeElementBuffer.EndFill();
-            base.Open();
+            if (state == State.Closed)
+                base.Open();
         }
     }
 

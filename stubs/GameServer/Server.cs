@@ -150,7 +150,6 @@ namespace GameServer
 				case C2S.login: Login(peer, session, parameters); break;
 				case C2S.gameState: GameState(peer, session, parameters); break;
 				case C2S.logout: Logout(session); break;
-				case C2S.notice: peer.Send((byte)S2C.notice, new Dictionary<byte, object> { { 0, "[]" } }); break;
 				case C2S.gamePause: session.paused = (bool)parameters[0]; break;
 				default:
 					if (!handlers.TryGetValue((C2S)code, out handler))
@@ -234,6 +233,7 @@ namespace GameServer
 				{ (byte)S2CAppointAccount.WatchMode, (int)WatchMode.none },
 				{ (byte)S2CAppointAccount.ChangeScene, false } });
 			peer.Send((byte)S2C.join, new Dictionary<byte, object> { { 0, true } });
+			SendScrollNotices(peer);
 		}
 
 		/// <summary>

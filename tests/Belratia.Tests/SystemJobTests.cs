@@ -1,0 +1,31 @@
+using System;
+using Xunit;
+
+namespace Belratia.Tests
+{
+    /// <summary>
+    /// The system jobs (57-61) from the Player's typed lines.
+    /// </summary>
+    [Collection("Tables")]
+    public class SystemJobTests : IDisposable
+    {
+        readonly Game game = new Game();
+
+        public void Dispose()
+        {
+            game.Dispose();
+        }
+
+        [Fact]
+        public void Job57_NoticesAreDownloadedAndScrollingNoticesShowByType()
+        {
+            game.EnterManor("device-lord", "Lord");
+            string screen = game.Type("button openWindow winNotice", "click Client/UI/panelRoot_2nd/winNotice(Clone)/gridNotice/item00001/uiCheck", "wait 2", "show");
+
+            Assert.Contains("winNotice(Clone)/gridNotice/item00000/labTitle  label \"Welcome\"", screen);
+            Assert.Contains("winNotice(Clone)/lbContent  label \"The servers rest on Sunday morning for one hour.\"", screen);
+            Assert.Contains("Client/UI/winScrollSystemNotice/lbMsg  label \"Welcome to the spring season.\"", screen);
+            Assert.Contains("Client/UI/winScrollNotice/lbMsg  label \"Lord has recruited [00ffa0]The Lord[ffffff].\"", screen);
+        }
+    }
+}
