@@ -32,6 +32,7 @@ public static class Scenes
 		Application.RegisterScene("Domain", Domain);
 		Application.RegisterScene("HeroPlatform", () => SceneRoot<Scene_HeroPlatform>().gameObject.AddComponent<CameraInPlace>());
 		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
+		Resources.RegisterPrefab("UIXLOAD/winStoreage", StorageWindow);
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -176,6 +177,16 @@ public static class Scenes
 			war.heroPos_Self[i] = Child(war.gameObject, "heroPos_Self" + i);
 			war.heroPos_Opponent[i] = Child(war.gameObject, "heroPos_Opponent" + i);
 		}
+	}
+
+	/// <summary>
+	/// The storage's delete confirmation: a panel of its own, hidden until a delete asks for it.
+	/// </summary>
+	static void StorageWindow(GameObject win)
+	{
+		UIStoreageWindow storage = win.GetComponent<UIStoreageWindow>();
+		storage.confirmPanel = Child(win, "confirmPanel").AddComponent<UIPanel>();
+		storage.confirmPanel.gameObject.SetActive(false);
 	}
 
 	static void Domain()

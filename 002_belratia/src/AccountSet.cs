@@ -267,12 +267,12 @@ public class AccountSet : cslib.AccountSet<ClientAccount>
     }
     void Response_Material(Dictionary<byte, object> parameters)
     {
-        var id = (uint)(int)parameters[(byte)OperationCode.S2CMaterial.Account];
+        var id = (uint)(int)parameters[(byte)elnovik.Account.ResponseParameterKey.account];
         var account = Find(id);
         if (account == null) return;
 
-        var materialID = (string)parameters[(byte)OperationCode.S2CMaterial.Material];
-        int amount = (int)parameters[(byte)OperationCode.S2CMaterial.Amount];
+        var materialID = (string)parameters[(byte)elnovik.Account.ResponseParameterKey.reason];
+        int amount = (int)parameters[(byte)elnovik.Account.ResponseParameterKey.num];
         account.SetMaterial(materialID, amount);
     }
     void Response_Mission(Dictionary<byte, object> parameters)

@@ -634,13 +634,6 @@ namespace elnovik
             System = 4,
         }
 
-        public enum S2CMaterial
-        {
-            Account = 0,
-            Material = 1,
-            Amount = 2,
-        }
-
         public enum S2CMission
         {
             Account = 0,

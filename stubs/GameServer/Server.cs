@@ -263,7 +263,7 @@ namespace GameServer
 			foreach (KeyValuePair<string, int> material in account.materials)
 			{
 				peer.Send((byte)S2C.material, new Dictionary<byte, object> {
-					{ (byte)S2CMaterial.Account, id }, { (byte)S2CMaterial.Material, material.Key }, { (byte)S2CMaterial.Amount, material.Value } });
+					{ (byte)Account.ResponseParameterKey.account, id }, { (byte)Account.ResponseParameterKey.reason, material.Key }, { (byte)Account.ResponseParameterKey.num, material.Value } });
 			}
 			foreach (KeyValuePair<string, int> tutorial in account.tutorials)
 			{
