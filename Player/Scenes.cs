@@ -33,6 +33,7 @@ public static class Scenes
 		Application.RegisterScene("HeroPlatform", () => SceneRoot<Scene_HeroPlatform>().gameObject.AddComponent<CameraInPlace>());
 		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
 		Resources.RegisterPrefab("UIXLOAD/winStoreage", StorageWindow);
+		Resources.RegisterPrefab("UIXLOAD/winStore", StoreWindow);
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -187,6 +188,19 @@ public static class Scenes
 		UIStoreageWindow storage = win.GetComponent<UIStoreageWindow>();
 		storage.confirmPanel = Child(win, "confirmPanel").AddComponent<UIPanel>();
 		storage.confirmPanel.gameObject.SetActive(false);
+	}
+
+	/// <summary>
+	/// The store's tabs, one for each tag the store lists (1 and 2): each sends ChangeStoreType with its tag.
+	/// </summary>
+	static void StoreWindow(GameObject win)
+	{
+		for (int tag = 1; tag <= 2; tag++)
+		{
+			UIButtonMessageParam tab = Child(win, "tab_" + tag).AddComponent<UIButtonMessageParam>();
+			tab.functionName = "ChangeStoreType";
+			tab.paramInt = tag;
+		}
 	}
 
 	static void Domain()

@@ -59,5 +59,30 @@ namespace Belratia.Tests
             Assert.Equal(0, lord.Material("Drink_Action"));
             Assert.DoesNotContain("label \"Stamina drink\"", screen);
         }
+
+        [Fact]
+        public void TheStoreSellsForItsCurrencyUntilItRunsShort()
+        {
+            const string Store = "Client/UI/panelRoot_4th/winStore(Clone)";
+            game.EnterManor("device-lord", "Lord");
+            string screen = game.Type("button openStoreWindow", "show");
+            Assert.Contains("label \"Chest key\"", screen);
+            screen = game.Type("click " + Element(screen, Store, "Stamina drink"), "click " + Store + "/btOpreate OnClick_Operate", "show");
+            Assert.Contains("Client/UI/panelRoot_1st/winConfirm(Clone)/labCost  label \"30Gold\"", screen);
+            screen = game.Type("click Client/UI/panelRoot_1st/winConfirm(Clone) OnClick_Confirm", "wait 1", "show");
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.Equal(10, lord.Value(elnovik.Account.SyncKey.deposit));
+            Assert.Equal(3, lord.Material("Drink_Action"));
+            Assert.Contains(Store + "/lbDeposit  label \"10\"", screen);
+
+            // A second drink costs more gold than is left: the store says so and opens no confirmation.
+            screen = game.Type("click " + Store + "/btOpreate OnClick_Operate", "show");
+            Assert.Contains("label \"Not enough gold.\"", screen);
+            Assert.DoesNotContain("winConfirm(Clone)  window Opened", screen);
+
+            screen = game.Type("click " + Store + "/tab_2 ChangeStoreType", "show");
+            Assert.Contains("label \"Wooden chest\"", screen);
+            Assert.DoesNotContain("label \"Chest key\"", screen);
+        }
     }
 }
