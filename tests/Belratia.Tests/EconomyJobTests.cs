@@ -30,19 +30,32 @@ namespace Belratia.Tests
             return window + "/grid/" + m.Groups[1].Value;
         }
 
+        /// <summary>
+        /// Shows the screen until it holds text (the server's answers take their time), and returns it.
+        /// </summary>
+        string ShowUntil(string text)
+        {
+            string screen = "";
+            game.Until(() => (screen = game.Type("show")).Contains(text));
+            return screen;
+        }
+
         [Fact]
         public void StoredItemsAreUsedOpenedAndThrownAway()
         {
             game.EnterManor("device-lord", "Lord");
-            string screen = game.Type("button openStoregaWindow", "show");
-            game.Type("click " + Element(screen, Storage, "Stamina drink"), "click " + Storage + "/btUse btnUse_Click", "wait 1");
+            game.Type("button openStoregaWindow");
+            game.Until(() => Host.Find(Storage + "/grid/item00002") != null);
+            string screen = game.Type("show");
+            game.Type("click " + Element(screen, Storage, "Stamina drink"), "click " + Storage + "/btUse btnUse_Click");
+            ShowUntil("UI Root (2D)/winMain/lbActNum  label \"30/100\"");
             GameServer.StoredAccount lord = game.server.FindAccount(1);
             Assert.Equal(30, lord.Value(elnovik.Account.SyncKey.actionPower));
             Assert.Equal(1, lord.Material("Drink_Action"));
 
             screen = game.Type("show");
-            screen = game.Type("click " + Element(screen, Storage, "Wooden chest"), "click " + Storage + "/btUse btnUse_Click", "wait 1", "show");
-            Assert.Contains("Client/UI/winReward  window Opened", screen);
+            game.Type("click " + Element(screen, Storage, "Wooden chest"), "click " + Storage + "/btUse btnUse_Click");
+            Assert.Contains("Client/UI/winReward  window Opened", ShowUntil("Client/UI/winReward  window Opened"));
             Assert.Equal(2, lord.Material("Ore_Iron") + lord.Material("Cloth_Silk"));
             Assert.Equal(0, lord.Material("Key_Wood"));
 
@@ -54,8 +67,10 @@ namespace Belratia.Tests
             Assert.Equal(1, lord.Material("Box_Wood"));
 
             screen = game.Type("show");
-            screen = game.Type("click " + Element(screen, Storage, "Stamina drink"), "click " + Storage + "/btDel btnDelete_Click",
-                "click " + Storage + "/confirmPanel ConfirmOk", "wait 1", "show");
+            game.Type("click " + Element(screen, Storage, "Stamina drink"), "click " + Storage + "/btDel btnDelete_Click",
+                "click " + Storage + "/confirmPanel ConfirmOk");
+            game.Until(() => lord.Material("Drink_Action") == 0);
+            screen = game.Type("wait 1", "show");
             Assert.Equal(0, lord.Material("Drink_Action"));
             Assert.DoesNotContain("label \"Stamina drink\"", screen);
         }
@@ -65,11 +80,14 @@ namespace Belratia.Tests
         {
             const string Store = "Client/UI/panelRoot_4th/winStore(Clone)";
             game.EnterManor("device-lord", "Lord");
-            string screen = game.Type("button openStoreWindow", "show");
+            game.Type("button openStoreWindow");
+            game.Until(() => Host.Find(Store + "/grid/item00001") != null);
+            string screen = game.Type("show");
             Assert.Contains("label \"Chest key\"", screen);
             screen = game.Type("click " + Element(screen, Store, "Stamina drink"), "click " + Store + "/btOpreate OnClick_Operate", "show");
             Assert.Contains("Client/UI/panelRoot_1st/winConfirm(Clone)/labCost  label \"30Gold\"", screen);
-            screen = game.Type("click Client/UI/panelRoot_1st/winConfirm(Clone) OnClick_Confirm", "wait 1", "show");
+            game.Type("click Client/UI/panelRoot_1st/winConfirm(Clone) OnClick_Confirm");
+            screen = ShowUntil(Store + "/lbDeposit  label \"10\"");
             GameServer.StoredAccount lord = game.server.FindAccount(1);
             Assert.Equal(10, lord.Value(elnovik.Account.SyncKey.deposit));
             Assert.Equal(3, lord.Material("Drink_Action"));
