@@ -33,6 +33,8 @@ public static class Scenes
 		Application.RegisterScene("HeroPlatform", () => SceneRoot<Scene_HeroPlatform>().gameObject.AddComponent<CameraInPlace>());
 		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
 		Resources.RegisterPrefab("UIXLOAD/winNotice", NoticeWindow);
+		Resources.RegisterPrefab("UIXLOAD/winStoreage", StorageWindow);
+		Resources.RegisterPrefab("UIXLOAD/winStore", StoreWindow);
 	}
 
 	/// <summary>
@@ -187,6 +189,29 @@ public static class Scenes
 		{
 			war.heroPos_Self[i] = Child(war.gameObject, "heroPos_Self" + i);
 			war.heroPos_Opponent[i] = Child(war.gameObject, "heroPos_Opponent" + i);
+		}
+	}
+
+	/// <summary>
+	/// The storage's delete confirmation: a panel of its own, hidden until a delete asks for it.
+	/// </summary>
+	static void StorageWindow(GameObject win)
+	{
+		UIStoreageWindow storage = win.GetComponent<UIStoreageWindow>();
+		storage.confirmPanel = Child(win, "confirmPanel").AddComponent<UIPanel>();
+		storage.confirmPanel.gameObject.SetActive(false);
+	}
+
+	/// <summary>
+	/// The store's tabs, one for each tag the store lists (1 and 2): each sends ChangeStoreType with its tag.
+	/// </summary>
+	static void StoreWindow(GameObject win)
+	{
+		for (int tag = 1; tag <= 2; tag++)
+		{
+			UIButtonMessageParam tab = Child(win, "tab_" + tag).AddComponent<UIButtonMessageParam>();
+			tab.functionName = "ChangeStoreType";
+			tab.paramInt = tag;
 		}
 	}
 

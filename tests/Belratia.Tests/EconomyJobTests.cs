@@ -1,0 +1,106 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Belratia.Tests
+{
+    /// <summary>
+    /// The economy jobs (42-47) as the Player joins them (see Game), from the seeded lord's manor.
+    /// </summary>
+    [Collection("Tables")]
+    public class EconomyJobTests : IDisposable
+    {
+        const string Storage = "Client/UI/panelRoot_4th/winStoreage(Clone)";
+
+        readonly Game game = new Game();
+
+        public void Dispose()
+        {
+            game.Dispose();
+        }
+
+        /// <summary>
+        /// The path of the grid element under window whose name label shows name, as show printed it.
+        /// </summary>
+        static string Element(string screen, string window, string name)
+        {
+            Match m = Regex.Match(screen, "^" + Regex.Escape(window) + @"/grid/(item\d+)/\w+  label """ + Regex.Escape(name) + @"""", RegexOptions.Multiline);
+            Assert.True(m.Success, name + " is not listed");
+            return window + "/grid/" + m.Groups[1].Value;
+        }
+
+        /// <summary>
+        /// Shows the screen until it holds text (the server's answers take their time), and returns it.
+        /// </summary>
+        string ShowUntil(string text)
+        {
+            string screen = "";
+            game.Until(() => (screen = game.Type("show")).Contains(text));
+            return screen;
+        }
+
+        [Fact]
+        public void StoredItemsAreUsedOpenedAndThrownAway()
+        {
+            game.EnterManor("device-lord", "Lord");
+            game.Type("button openStoregaWindow");
+            game.Until(() => Host.Find(Storage + "/grid/item00002") != null);
+            string screen = game.Type("show");
+            game.Type("click " + Element(screen, Storage, "Stamina drink"), "click " + Storage + "/btUse btnUse_Click");
+            ShowUntil("UI Root (2D)/winMain/lbActNum  label \"30/100\"");
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.Equal(30, lord.Value(elnovik.Account.SyncKey.actionPower));
+            Assert.Equal(1, lord.Material("Drink_Action"));
+
+            screen = game.Type("show");
+            game.Type("click " + Element(screen, Storage, "Wooden chest"), "click " + Storage + "/btUse btnUse_Click");
+            Assert.Contains("Client/UI/winReward  window Opened", ShowUntil("Client/UI/winReward  window Opened"));
+            Assert.Equal(2, lord.Material("Ore_Iron") + lord.Material("Cloth_Silk"));
+            Assert.Equal(0, lord.Material("Key_Wood"));
+
+            // The second chest has no key left: the window says so and sends nothing.
+            game.Type("click Client/UI/winReward", "wait 1");
+            screen = game.Type("show");
+            screen = game.Type("click " + Element(screen, Storage, "Wooden chest"), "click " + Storage + "/btUse btnUse_Click", "show");
+            Assert.Contains("label \"缺少物品：Chest key\"", screen);
+            Assert.Equal(1, lord.Material("Box_Wood"));
+
+            screen = game.Type("show");
+            game.Type("click " + Element(screen, Storage, "Stamina drink"), "click " + Storage + "/btDel btnDelete_Click",
+                "click " + Storage + "/confirmPanel ConfirmOk");
+            game.Until(() => lord.Material("Drink_Action") == 0);
+            screen = game.Type("wait 1", "show");
+            Assert.Equal(0, lord.Material("Drink_Action"));
+            Assert.DoesNotContain("label \"Stamina drink\"", screen);
+        }
+
+        [Fact]
+        public void TheStoreSellsForItsCurrencyUntilItRunsShort()
+        {
+            const string Store = "Client/UI/panelRoot_4th/winStore(Clone)";
+            game.EnterManor("device-lord", "Lord");
+            game.Type("button openStoreWindow");
+            game.Until(() => Host.Find(Store + "/grid/item00001") != null);
+            string screen = game.Type("show");
+            Assert.Contains("label \"Chest key\"", screen);
+            screen = game.Type("click " + Element(screen, Store, "Stamina drink"), "click " + Store + "/btOpreate OnClick_Operate", "show");
+            Assert.Contains("Client/UI/panelRoot_1st/winConfirm(Clone)/labCost  label \"30Gold\"", screen);
+            game.Type("click Client/UI/panelRoot_1st/winConfirm(Clone) OnClick_Confirm");
+            screen = ShowUntil(Store + "/lbDeposit  label \"10\"");
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.Equal(10, lord.Value(elnovik.Account.SyncKey.deposit));
+            Assert.Equal(3, lord.Material("Drink_Action"));
+            Assert.Contains(Store + "/lbDeposit  label \"10\"", screen);
+
+            // A second drink costs more gold than is left: the store says so and opens no confirmation.
+            screen = game.Type("click " + Store + "/btOpreate OnClick_Operate", "show");
+            Assert.Contains("label \"Not enough gold.\"", screen);
+            Assert.DoesNotContain("winConfirm(Clone)  window Opened", screen);
+
+            screen = game.Type("click " + Store + "/tab_2 ChangeStoreType", "show");
+            Assert.Contains("label \"Wooden chest\"", screen);
+            Assert.DoesNotContain("label \"Chest key\"", screen);
+        }
+    }
+}
