@@ -32,6 +32,7 @@ public static class Scenes
 		Application.RegisterScene("Domain", Domain);
 		Application.RegisterScene("HeroPlatform", () => SceneRoot<Scene_HeroPlatform>().gameObject.AddComponent<CameraInPlace>());
 		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
+		Resources.RegisterPrefab("UIXLOAD/winActive", ActiveWindow);
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -181,6 +182,19 @@ public static class Scenes
 	static void Domain()
 	{
 		new GameObject("domain_FrameWindow").AddComponent<UIDomainFrame>();
+	}
+
+	/// <summary>
+	/// The events window's prefab: its tabs are one radio group.
+	/// </summary>
+	static void ActiveWindow(GameObject prefab)
+	{
+		UIActiveteMain main = prefab.GetComponent<UIActiveteMain>();
+		foreach (UICheckbox tab in new[] { main.chkSingIn, main.chkTreasureHunt, main.chkFirstCharge, main.chkGiveHero, main.chkAction,
+			main.chkActivationKey, main.chkMoreDeposit, main.chkLuckStar, main.chkInviteCode })
+		{
+			tab.radioButtonRoot = prefab.transform;
+		}
 	}
 }
 

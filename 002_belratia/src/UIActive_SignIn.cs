@@ -18,6 +18,8 @@ public class UIActive_SignIn : UIWindow {
     /// 打开窗口
     /// </summary>
     public override void Open() {
+        Client.instance.response[OperationCode.S2C.dailysignin].Event += Reseponse_DailySignIn;
+        Client.instance.response[OperationCode.S2C.queryrewarddaily].Event += Reseponse_QueryDailySignIn;
         base.Open();
     }
 
@@ -25,6 +27,8 @@ public class UIActive_SignIn : UIWindow {
     /// 关闭窗口
     /// </summary>
     public override void Close() {
+        Client.instance.response[OperationCode.S2C.dailysignin].Event -= Reseponse_DailySignIn;
+        Client.instance.response[OperationCode.S2C.queryrewarddaily].Event -= Reseponse_QueryDailySignIn;
         base.Close();
     }
 

@@ -1,0 +1,112 @@
+// Stand-in for the game server's events (sign-in, treasure hunt, activeness, top-up and level rewards, extra deposit,
+// luck star, activation keys, invite codes): each event's claimed state per account, and the direct effect of a claim
+// from the tables and configs. No payment is ever made: the paid totals are only what the seed (or a test) sets.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
+using ExitGames.Client.Photon;
+using LitJson;
+using elnovik;
+using elnovik.excel;
+using static elnovik.OperationCode;
+
+namespace GameServer
+{
+	public partial class StoredAccount
+	{
+		/// <summary>
+		/// The day the account last signed in (dailysignin).
+		/// </summary>
+		public DateTime lastSignIn;
+	}
+
+	public partial class Server
+	{
+		/// <summary>
+		/// account(2) with only the given attributes of the account.
+		/// </summary>
+		void SendEventAttributes(ServerPeer peer, StoredAccount account, params Account.SyncKey[] keys)
+		{
+			Dictionary<byte, object> values = new Dictionary<byte, object> { { (byte)Account.SyncKey.id, (int)account.id } };
+			foreach (Account.SyncKey key in keys)
+			{
+				values[(byte)key] = account[key];
+			}
+			peer.Send((byte)S2C.account, values);
+		}
+
+		/// <summary>
+		/// Adds what the material group gives to the account (resources, lord exp, prestige, action, token, items) and
+		/// sends the changed attributes and materials.
+		/// </summary>
+		void GiveEventPack(ServerPeer peer, StoredAccount account, string packID, params Account.SyncKey[] alsoChanged)
+		{
+			MaterialGroup group = _ExcelSet.Instance.materialGroup.Items[packID];
+			Dictionary<Account.SyncKey, int> adds = new Dictionary<Account.SyncKey, int> {
+				{ Account.SyncKey.money, group.money }, { Account.SyncKey.food, group.food }, { Account.SyncKey.wood, group.wood },
+				{ Account.SyncKey.deposit, group.deposit }, { Account.SyncKey.exp, group.accountExp }, { Account.SyncKey.prestigeExp, group.prestigeExp },
+				{ Account.SyncKey.actionPower, group.action }, { Account.SyncKey.loyalty, group.loyalty }, { Account.SyncKey.prosperity, group.prosperity },
+				{ Account.SyncKey.againstToken, group.token } };
+			List<Account.SyncKey> changed = new List<Account.SyncKey>(alsoChanged);
+			foreach (KeyValuePair<Account.SyncKey, int> add in adds.Where(a => a.Value != 0))
+			{
+				account[add.Key] = (int)account[add.Key] + add.Value;
+				changed.Add(add.Key);
+			}
+			SendEventAttributes(peer, account, changed.ToArray());
+			foreach (MaterialGroup.Item item in group.items)
+			{
+				int num;
+				account.materials.TryGetValue(item.material, out num);
+				account.materials[item.material] = num + item.num;
+				peer.Send((byte)S2C.material, new Dictionary<byte, object> {
+					{ (byte)S2CMaterial.Account, (int)account.id }, { (byte)S2CMaterial.Material, item.material }, { (byte)S2CMaterial.Amount, num + item.num } });
+			}
+			Log.WriteLine("Account {0} gets {1}", account.id, packID);
+		}
+
+		/// <summary>
+		/// dailysignin(34) {}: signs the account in for today, once a day (a new entry, unclaimed, in the signDays
+		/// list); answers account(2) {signDays} and dailysignin(38) {0:signDays}.
+		/// </summary>
+		[Request(C2S.dailysignin)]
+		void DailySignIn(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			List<DailySignIn> days = JsonMapper.ToObject<List<DailySignIn>>((string)account[Account.SyncKey.signDays] ?? "[]");
+			if (account.lastSignIn != DateTime.Today)
+			{
+				account.lastSignIn = DateTime.Today;
+				days.Add(new DailySignIn { id = days.Count + 1 });
+				account[Account.SyncKey.signDays] = SignDaysJson(days);
+			}
+			SendEventAttributes(peer, account, Account.SyncKey.signDays);
+			peer.Send((byte)S2C.dailysignin, new Dictionary<byte, object> { { 0, account[Account.SyncKey.signDays] } });
+		}
+
+		/// <summary>
+		/// rewarddaily(35) {0:id}: claims a signed day's reward once: the daily reward row of that day (its position).
+		/// </summary>
+		[Request(C2S.rewarddaily)]
+		void RewardDaily(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			List<DailySignIn> days = JsonMapper.ToObject<List<DailySignIn>>((string)account[Account.SyncKey.signDays] ?? "[]");
+			int index = days.FindIndex(d => d.id == (int)parameters[0] && d.reward == 0);
+			DailyReward row = index < 0 ? null : _ExcelSet.Instance.dailyReward.Items.Values.FirstOrDefault(r => r.signDays == index + 1);
+			if (row == null)
+			{
+				return;
+			}
+			days[index].reward = 1;
+			account[Account.SyncKey.signDays] = SignDaysJson(days);
+			GiveEventPack(peer, account, row.materialGroup, Account.SyncKey.signDays);
+		}
+
+		static string SignDaysJson(List<DailySignIn> days)
+		{
+			return JsonMapper.ToJson(days.Select(d => new Dictionary<string, int> { { "id", d.id }, { "reward", d.reward } }).ToList());
+		}
+	}
+}

@@ -1,0 +1,40 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+namespace Belratia.Tests
+{
+    /// <summary>
+    /// The events jobs (48 to 56) as the Player reaches them: the events window from the manor's HUD, then a tab.
+    /// </summary>
+    [Collection("Tables")]
+    public class EventsJobTests : IDisposable
+    {
+        const string Active = "Client/UI/panelRoot_2nd/winActive(Clone)";
+        readonly Game game = new Game();
+
+        public void Dispose()
+        {
+            game.Dispose();
+        }
+
+        // The lord in the manor with the events window open at the tab.
+        string OpenTab(string tab, params string[] lines)
+        {
+            game.EnterManor("device-lord", "Lord");
+            game.Type("button openWindow winActive", "wait 1", "click " + Active + "/" + tab, "wait 1");
+            return game.Type(lines);
+        }
+
+        [Fact]
+        public void Job48_SigningInListsTheDaysAndClaimsTodaysReward()
+        {
+            string screen = OpenTab("chkSingIn", "click " + Active + "/winSingIn02/grid/item00000#1/btnGet Get", "wait 1", "show");
+            Assert.Contains("winSingIn02/days  label \"1\"", screen);
+            Assert.Contains("winSingIn02/grid/item00007/lbCondition  label \"8\"", screen);
+            Assert.Contains("winSingIn02/grid/item00000#1/objGotten  object", screen);
+            Assert.Contains("moneyLabel  label \"1100\"", screen);
+            Assert.Equal("[{\"id\":1,\"reward\":1}]", game.server.FindAccount(1)[elnovik.Account.SyncKey.signDays]);
+        }
+    }
+}
