@@ -104,6 +104,33 @@ namespace GameServer
 			GiveEventPack(peer, account, row.materialGroup, Account.SyncKey.signDays);
 		}
 
+		/// <summary>
+		/// activationkey(33) {0:code}: a key of the account's seed (activationKey code, pack) gives its material group once;
+		/// activationkey(36) {0:text} says what came of it.
+		/// </summary>
+		[Request(C2S.activationkey)]
+		void ActivationKey(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			XmlElement key = account.seed.FirstOrDefault(e => e.Name == "activationKey" && e.GetAttribute("code") == (string)parameters[0]);
+			string text;
+			if (key == null)
+			{
+				text = "This key is not valid";
+			}
+			else if (key.GetAttribute("used") == "true")
+			{
+				text = "This key has been used";
+			}
+			else
+			{
+				key.SetAttribute("used", "true");
+				GiveEventPack(peer, account, key.GetAttribute("pack"));
+				text = "The key is redeemed: its reward is yours";
+			}
+			peer.Send((byte)S2C.activationkey, new Dictionary<byte, object> { { 0, text } });
+		}
+
 		static string SignDaysJson(List<DailySignIn> days)
 		{
 			return JsonMapper.ToJson(days.Select(d => new Dictionary<string, int> { { "id", d.id }, { "reward", d.reward } }).ToList());

@@ -36,5 +36,20 @@ namespace Belratia.Tests
             Assert.Contains("moneyLabel  label \"1100\"", screen);
             Assert.Equal("[{\"id\":1,\"reward\":1}]", game.server.FindAccount(1)[elnovik.Account.SyncKey.signDays]);
         }
+
+        [Fact]
+        public void Job55_AKeyOfTheWrongFormIsRefusedAndASeededKeyWorksOnce()
+        {
+            string key = Active + "/winActivationKey";
+            string screen = OpenTab("chkActivationKey", "type " + key + "/keyInput short-key", "click " + key + " OnClick_Submit", "wait 0.2", "show");
+            Assert.Contains("labMes  label \"A key is 16 letters and digits\"", screen);
+            Assert.Contains("keyInput  input \"short-key\"", screen);
+            screen = game.Type("type " + key + "/keyInput KEY0LORD00000001", "click " + key + " OnClick_Submit", "wait 0.5", "show");
+            Assert.Contains("labMes  label \"The key is redeemed: its reward is yours\"", screen);
+            Assert.Contains("moneyLabel  label \"1500\"", screen);
+            screen = game.Type("type " + key + "/keyInput KEY0LORD00000001", "click " + key + " OnClick_Submit", "wait 0.5", "show");
+            Assert.Contains("labMes  label \"This key has been used\"", screen);
+            Assert.Equal(1500, game.server.FindAccount(1)[elnovik.Account.SyncKey.money]);
+        }
     }
 }
