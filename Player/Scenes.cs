@@ -185,16 +185,38 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The events window's prefab: its tabs are one radio group.
+	/// The events window's prefab: its tabs are one radio group. The first-charge tab's window shows two gift items and holds the
+	/// buttons that open the top-up and level reward windows.
 	/// </summary>
 	static void ActiveWindow(GameObject prefab)
 	{
+		UIActive_FirstCharge first = PrefabPart(prefab, "UIXLOAD/winActive/winFirstCharge").AddComponent<UIActive_FirstCharge>();
+		first.uiItemTips = new[] { PrefabPart(first.gameObject, "UIXLOAD/winActive/tip1").AddComponent<UITips_ItemInfo>(),
+			PrefabPart(first.gameObject, "UIXLOAD/winActive/tip2").AddComponent<UITips_ItemInfo>() };
+		OpenButton(first.gameObject, "btnChargeGo", PrefabPart(prefab, "UIXLOAD/winActive/winChargeGo").AddComponent<UIActive_ChargeGo>());
+		OpenButton(first.gameObject, "btnLevelGo", PrefabPart(prefab, "UIXLOAD/winActive/winLevelGo").AddComponent<UIActive_LevelGo>());
 		UIActiveteMain main = prefab.GetComponent<UIActiveteMain>();
 		foreach (UICheckbox tab in new[] { main.chkSingIn, main.chkTreasureHunt, main.chkFirstCharge, main.chkGiveHero, main.chkAction,
 			main.chkActivationKey, main.chkMoreDeposit, main.chkLuckStar, main.chkInviteCode })
 		{
 			tab.radioButtonRoot = prefab.transform;
 		}
+	}
+
+	// A part of a prefab: a blank placeholder under the given part.
+	static GameObject PrefabPart(GameObject parent, string path)
+	{
+		GameObject part = (GameObject)Resources.Load(path);
+		part.transform.parent = parent.transform;
+		return part;
+	}
+
+	// A button of a prefab that opens the window.
+	static void OpenButton(GameObject parent, string name, UIWindow window)
+	{
+		ButtonEvent button = PrefabPart(parent, "UIXLOAD/winActive/" + name).AddComponent<ButtonEvent>();
+		button.eventName = ButtonEvent.EventOnClick.openWindow;
+		button.targetWindow = window;
 	}
 }
 

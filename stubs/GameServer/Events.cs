@@ -19,6 +19,10 @@ namespace GameServer
 		/// The day the account last signed in (dailysignin).
 		/// </summary>
 		public DateTime lastSignIn;
+		/// <summary>
+		/// The levels whose level reward the account has claimed.
+		/// </summary>
+		public readonly List<int> levelRewarded = new List<int>();
 	}
 
 	public partial class Server
@@ -129,6 +133,62 @@ namespace GameServer
 				text = "The key is redeemed: its reward is yours";
 			}
 			peer.Send((byte)S2C.activationkey, new Dictionary<byte, object> { { 0, text } });
+		}
+
+		/// <summary>
+		/// GetPayRewardShow(83) {}: GetPayRewardShow(66) {0:the claimed top-up tiers (payrewarded, their amounts as csv), 1:paid}.
+		/// </summary>
+		[Request(C2S.GetPayRewardShow)]
+		void GetPayRewardShow(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			peer.Send((byte)S2C.GetPayRewardShow, new Dictionary<byte, object> {
+				{ 0, (string)session.account[Account.SyncKey.payrewarded] ?? "" }, { 1, session.account[Account.SyncKey.paid] } });
+		}
+
+		/// <summary>
+		/// GetPayReward(85) {0:amount}: the top-up tier of that amount, once the paid total reaches it, gives its group once.
+		/// </summary>
+		[Request(C2S.GetPayReward)]
+		void GetPayReward(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			int amount = (int)parameters[0];
+			List<string> claimed = ((string)account[Account.SyncKey.payrewarded] ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+			PayReward row = _ExcelSet.Instance.payReward.Items.Values.FirstOrDefault(r => r.paymoney == amount);
+			if (row != null && (int)account[Account.SyncKey.paid] >= amount && !claimed.Contains(amount.ToString()))
+			{
+				claimed.Add(amount.ToString());
+				account[Account.SyncKey.payrewarded] = string.Join(",", claimed);
+				GiveEventPack(peer, account, row.materialGroup, Account.SyncKey.payrewarded);
+			}
+			GetPayRewardShow(peer, session, parameters);
+		}
+
+		/// <summary>
+		/// GetLevelRewardShow(82) {}: GetLevelRewardShow(65) {0:the claimed levels as csv, 1:level}.
+		/// </summary>
+		[Request(C2S.GetLevelRewardShow)]
+		void GetLevelRewardShow(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			peer.Send((byte)S2C.GetLevelRewardShow, new Dictionary<byte, object> {
+				{ 0, string.Join(",", session.account.levelRewarded) }, { 1, session.account[Account.SyncKey.level] } });
+		}
+
+		/// <summary>
+		/// GetLevelReward(84) {0:level}: the level reward of that level, once the lord's level reaches it, gives its group once.
+		/// </summary>
+		[Request(C2S.GetLevelReward)]
+		void GetLevelReward(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			int level = (int)parameters[0];
+			LevelReward row = _ExcelSet.Instance.levelReward.Items.Values.FirstOrDefault(r => r.level == level);
+			if (row != null && (int)account[Account.SyncKey.level] >= level && !account.levelRewarded.Contains(level))
+			{
+				account.levelRewarded.Add(level);
+				GiveEventPack(peer, account, row.materialGroup);
+			}
+			GetLevelRewardShow(peer, session, parameters);
 		}
 
 		static string SignDaysJson(List<DailySignIn> days)

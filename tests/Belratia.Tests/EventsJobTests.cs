@@ -51,5 +51,24 @@ namespace Belratia.Tests
             Assert.Contains("labMes  label \"This key has been used\"", screen);
             Assert.Equal(1500, game.server.FindAccount(1)[elnovik.Account.SyncKey.money]);
         }
+
+        [Fact]
+        public void Job52_TheFirstChargeGiftShowsAndALevelRewardTheLordReachesIsClaimedOnce()
+        {
+            string first = Active + "/winFirstCharge";
+            string screen = OpenTab("chkFirstCharge", "click " + first + "/btnChargeGo", "wait 1", "show");
+            Assert.Contains("winFirstCharge/lbRate  label \"11\"", screen);
+            Assert.Contains("winFirstCharge/tip2/labName  label \"Compass\"", screen);
+            Assert.Contains("winChargeGo/lbNowPay  label \"0\"", screen);
+            Assert.Contains("winChargeGo/grid/item00000#1/btnGet  button (disabled)", screen);
+            screen = game.Type("click " + first + "/btnLevelGo", "wait 1", "click " + Active + "/winLevelGo/grid/item00000#1/btnGet Get", "wait 1", "show");
+            Assert.Contains("winLevelGo/grid/item00000#1/objGotten  object", screen);
+            Assert.Contains("winLevelGo/grid/item00001/btnGet  button (disabled)", screen);
+            Assert.Contains("moneyLabel  label \"1200\"", screen);
+            game.Type("click " + first + "/btnLevelGo", "wait 1");
+            Assert.Contains("winLevelGo/grid/item00000#1/objGotten  object", game.Type("show"));
+            Assert.Equal(new[] { 5 }, game.server.FindAccount(1).levelRewarded);
+            Assert.Equal(1200, game.server.FindAccount(1)[elnovik.Account.SyncKey.money]);
+        }
     }
 }
