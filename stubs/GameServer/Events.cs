@@ -23,6 +23,13 @@ namespace GameServer
 		/// The levels whose level reward the account has claimed.
 		/// </summary>
 		public readonly List<int> levelRewarded = new List<int>();
+		/// <summary>
+		/// Today's count of each daily behaviour type (seed: behavior type, count), the types whose free hero star is
+		/// taken, and the activeness rewards (by id) claimed.
+		/// </summary>
+		public Dictionary<int, int> behaviors;
+		public readonly List<int> behaviorStars = new List<int>();
+		public readonly List<int> behaviorRewarded = new List<int>();
 	}
 
 	public partial class Server
@@ -189,6 +196,69 @@ namespace GameServer
 				GiveEventPack(peer, account, row.materialGroup);
 			}
 			GetLevelRewardShow(peer, session, parameters);
+		}
+
+		/// <summary>
+		/// queryBehavior(54) {}: responseBehavior(54) {1:types, 2:counts, 3:reward ids, 4:claimed (0/1), 5:types, 6:stars taken (0/1)},
+		/// each a csv list, one entry per daily behaviour row and per activeness reward.
+		/// </summary>
+		[Request(C2S.queryBehavior)]
+		void QueryBehavior(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			List<int> types = _ExcelSet.Instance.dailyBehavior.Items.Values.Select(b => b.behaviorType).ToList();
+			IList<elnovik.xml.BehaviorReward.Reward> rewards = elnovik.xml._XmlSet.Instance.behaviorReward.rewards;
+			peer.Send((byte)S2C.responseBehavior, new Dictionary<byte, object> {
+				{ 1, string.Join(",", types) }, { 2, string.Join(",", types.Select(t => BehaviorCount(account, t))) },
+				{ 3, string.Join(",", rewards.Select(r => r.id)) }, { 4, string.Join(",", rewards.Select(r => account.behaviorRewarded.Contains(r.id) ? 1 : 0)) },
+				{ 5, string.Join(",", types) }, { 6, string.Join(",", types.Select(t => account.behaviorStars.Contains(t) ? 1 : 0)) } });
+		}
+
+		/// <summary>
+		/// queryBehaviorReward(55) {Index:"i"}: the i-th activeness reward, once today's score (each behaviour's score times its
+		/// count, up to its max) reaches it, gives the package of the lord's rank once.
+		/// </summary>
+		[Request(C2S.queryBehaviorReward)]
+		void QueryBehaviorReward(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			elnovik.xml.BehaviorReward.Reward reward = elnovik.xml._XmlSet.Instance.behaviorReward.rewards[Convert.ToInt32(parameters[(byte)ParameterCode.C2SBehavior.Key.Index])];
+			int score = _ExcelSet.Instance.dailyBehavior.Items.Values.Sum(b => b.score * Math.Min(BehaviorCount(account, b.behaviorType), b.max));
+			int rank = (int)account[Account.SyncKey.compositeRank];
+			elnovik.xml.BehaviorReward.RewardPackage package = reward.rewardPackages.FirstOrDefault(p => p.min <= rank && p.max >= rank);
+			if (score >= reward.max && package != null && !account.behaviorRewarded.Contains(reward.id))
+			{
+				account.behaviorRewarded.Add(reward.id);
+				GiveEventPack(peer, account, package.package);
+			}
+			QueryBehavior(peer, session, parameters);
+		}
+
+		/// <summary>
+		/// requestFreeHeroStar(57) {Num:type}: a behaviour done its full count today has its free star taken, once.
+		/// </summary>
+		[Request(C2S.requestFreeHeroStar)]
+		void RequestFreeHeroStar(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			int type = (int)parameters[(byte)ParameterCode.C2SHero.Key.Num];
+			DailyBehavior row = _ExcelSet.Instance.dailyBehavior.Items.Values.FirstOrDefault(b => b.behaviorType == type);
+			if (row != null && BehaviorCount(account, type) >= row.max && !account.behaviorStars.Contains(type))
+			{
+				account.behaviorStars.Add(type);
+			}
+			QueryBehavior(peer, session, parameters);
+		}
+
+		static int BehaviorCount(StoredAccount account, int type)
+		{
+			if (account.behaviors == null)
+			{
+				account.behaviors = account.seed.Where(e => e.Name == "behavior").ToDictionary(e => Convert.ToInt32(e.GetAttribute("type")), e => Convert.ToInt32(e.GetAttribute("count")));
+			}
+			int count;
+			account.behaviors.TryGetValue(type, out count);
+			return count;
 		}
 
 		static string SignDaysJson(List<DailySignIn> days)

@@ -70,5 +70,24 @@ namespace Belratia.Tests
             Assert.Equal(new[] { 5 }, game.server.FindAccount(1).levelRewarded);
             Assert.Equal(1200, game.server.FindAccount(1)[elnovik.Account.SyncKey.money]);
         }
+
+        [Fact]
+        public void Job50_ActivenessScoresTheBehavioursAndPaysTheRewardItReaches()
+        {
+            const string behavior = "UI Root (2D)/winBehavior(Clone)";
+            game.EnterManor("device-lord", "Lord");
+            string screen = game.Type("button openWindow winBehavior", "wait 1", "show");
+            Assert.Contains("grid/item00000/lbTimes  label \"3/3\"", screen);
+            Assert.Contains("winBehavior(Clone)/lbScore  label \"50\"", screen);
+            Assert.Contains("rewardGrid/item00000/btGet  button (enabled)", screen);
+            Assert.DoesNotContain("rewardGrid/item00001/btGet", screen);
+            screen = game.Type("click " + behavior + "/rewardGrid/item00000/btGet OnClick_GetReward", "wait 1",
+                "click " + behavior + "/grid/item00000/btGetStar GetStar", "wait 1", "show");
+            Assert.DoesNotContain("rewardGrid/item00000/btGet", screen);
+            Assert.Contains("grid/item00000/lbComplete  label \"Complete\"", screen);
+            Assert.Equal(1100, game.server.FindAccount(1)[elnovik.Account.SyncKey.money]);
+            screen = game.Type("click " + behavior + "/grid/item00001/btDoit Get", "wait 1", "click Client/UI/winHelp/btGo Goto", "wait 0.2", "show");
+            Assert.Contains("labMes  label \"Reach level 10 first\"", screen);
+        }
     }
 }
