@@ -1,0 +1,269 @@
+// Stand-in for the game server's events (sign-in, treasure hunt, activeness, top-up and level rewards, extra deposit,
+// luck star, activation keys, invite codes): each event's claimed state per account, and the direct effect of a claim
+// from the tables and configs. No payment is ever made: the paid totals are only what the seed (or a test) sets.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
+using ExitGames.Client.Photon;
+using LitJson;
+using elnovik;
+using elnovik.excel;
+using static elnovik.OperationCode;
+
+namespace GameServer
+{
+	public partial class StoredAccount
+	{
+		/// <summary>
+		/// The day the account last signed in (dailysignin).
+		/// </summary>
+		public DateTime lastSignIn;
+		/// <summary>
+		/// The levels whose level reward the account has claimed.
+		/// </summary>
+		public readonly List<int> levelRewarded = new List<int>();
+		/// <summary>
+		/// Today's count of each daily behaviour type (seed: behavior type, count), the types whose free hero star is
+		/// taken, and the activeness rewards (by id) claimed.
+		/// </summary>
+		public Dictionary<int, int> behaviors;
+		public readonly List<int> behaviorStars = new List<int>();
+		public readonly List<int> behaviorRewarded = new List<int>();
+	}
+
+	public partial class Server
+	{
+		/// <summary>
+		/// account(2) with only the given attributes of the account.
+		/// </summary>
+		void SendEventAttributes(ServerPeer peer, StoredAccount account, params Account.SyncKey[] keys)
+		{
+			Dictionary<byte, object> values = new Dictionary<byte, object> { { (byte)Account.SyncKey.id, (int)account.id } };
+			foreach (Account.SyncKey key in keys)
+			{
+				values[(byte)key] = account[key];
+			}
+			peer.Send((byte)S2C.account, values);
+		}
+
+		/// <summary>
+		/// Adds what the material group gives to the account (resources, lord exp, prestige, action, token, items) and
+		/// sends the changed attributes and materials.
+		/// </summary>
+		void GiveEventPack(ServerPeer peer, StoredAccount account, string packID, params Account.SyncKey[] alsoChanged)
+		{
+			MaterialGroup group = _ExcelSet.Instance.materialGroup.Items[packID];
+			Dictionary<Account.SyncKey, int> adds = new Dictionary<Account.SyncKey, int> {
+				{ Account.SyncKey.money, group.money }, { Account.SyncKey.food, group.food }, { Account.SyncKey.wood, group.wood },
+				{ Account.SyncKey.deposit, group.deposit }, { Account.SyncKey.exp, group.accountExp }, { Account.SyncKey.prestigeExp, group.prestigeExp },
+				{ Account.SyncKey.actionPower, group.action }, { Account.SyncKey.loyalty, group.loyalty }, { Account.SyncKey.prosperity, group.prosperity },
+				{ Account.SyncKey.againstToken, group.token } };
+			List<Account.SyncKey> changed = new List<Account.SyncKey>(alsoChanged);
+			foreach (KeyValuePair<Account.SyncKey, int> add in adds.Where(a => a.Value != 0))
+			{
+				account[add.Key] = (int)account[add.Key] + add.Value;
+				changed.Add(add.Key);
+			}
+			SendEventAttributes(peer, account, changed.ToArray());
+			foreach (MaterialGroup.Item item in group.items)
+			{
+				int num;
+				account.materials.TryGetValue(item.material, out num);
+				account.materials[item.material] = num + item.num;
+				peer.Send((byte)S2C.material, new Dictionary<byte, object> {
+					{ (byte)Account.ResponseParameterKey.account, (int)account.id }, { (byte)Account.ResponseParameterKey.reason, item.material }, { (byte)Account.ResponseParameterKey.num, num + item.num } });
+			}
+			Log.WriteLine("Account {0} gets {1}", account.id, packID);
+		}
+
+		/// <summary>
+		/// dailysignin(34) {}: signs the account in for today, once a day (a new entry, unclaimed, in the signDays
+		/// list); answers account(2) {signDays} and dailysignin(38) {0:signDays}.
+		/// </summary>
+		[Request(C2S.dailysignin)]
+		void DailySignIn(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			List<DailySignIn> days = JsonMapper.ToObject<List<DailySignIn>>((string)account[Account.SyncKey.signDays] ?? "[]");
+			if (account.lastSignIn != DateTime.Today)
+			{
+				account.lastSignIn = DateTime.Today;
+				days.Add(new DailySignIn { id = days.Count + 1 });
+				account[Account.SyncKey.signDays] = SignDaysJson(days);
+			}
+			SendEventAttributes(peer, account, Account.SyncKey.signDays);
+			peer.Send((byte)S2C.dailysignin, new Dictionary<byte, object> { { 0, account[Account.SyncKey.signDays] } });
+		}
+
+		/// <summary>
+		/// rewarddaily(35) {0:id}: claims a signed day's reward once: the daily reward row of that day (its position).
+		/// </summary>
+		[Request(C2S.rewarddaily)]
+		void RewardDaily(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			List<DailySignIn> days = JsonMapper.ToObject<List<DailySignIn>>((string)account[Account.SyncKey.signDays] ?? "[]");
+			int index = days.FindIndex(d => d.id == (int)parameters[0] && d.reward == 0);
+			DailyReward row = index < 0 ? null : _ExcelSet.Instance.dailyReward.Items.Values.FirstOrDefault(r => r.signDays == index + 1);
+			if (row == null)
+			{
+				return;
+			}
+			days[index].reward = 1;
+			account[Account.SyncKey.signDays] = SignDaysJson(days);
+			GiveEventPack(peer, account, row.materialGroup, Account.SyncKey.signDays);
+		}
+
+		/// <summary>
+		/// activationkey(33) {0:code}: a key of the account's seed (activationKey code, pack) gives its material group once;
+		/// activationkey(36) {0:text} says what came of it.
+		/// </summary>
+		[Request(C2S.activationkey)]
+		void ActivationKey(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			XmlElement key = account.seed.FirstOrDefault(e => e.Name == "activationKey" && e.GetAttribute("code") == (string)parameters[0]);
+			string text;
+			if (key == null)
+			{
+				text = "This key is not valid";
+			}
+			else if (key.GetAttribute("used") == "true")
+			{
+				text = "This key has been used";
+			}
+			else
+			{
+				key.SetAttribute("used", "true");
+				GiveEventPack(peer, account, key.GetAttribute("pack"));
+				text = "The key is redeemed: its reward is yours";
+			}
+			peer.Send((byte)S2C.activationkey, new Dictionary<byte, object> { { 0, text } });
+		}
+
+		/// <summary>
+		/// GetPayRewardShow(83) {}: GetPayRewardShow(66) {0:the claimed top-up tiers (payrewarded, their amounts as csv), 1:paid}.
+		/// </summary>
+		[Request(C2S.GetPayRewardShow)]
+		void GetPayRewardShow(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			peer.Send((byte)S2C.GetPayRewardShow, new Dictionary<byte, object> {
+				{ 0, (string)session.account[Account.SyncKey.payrewarded] ?? "" }, { 1, session.account[Account.SyncKey.paid] } });
+		}
+
+		/// <summary>
+		/// GetPayReward(85) {0:amount}: the top-up tier of that amount, once the paid total reaches it, gives its group once.
+		/// </summary>
+		[Request(C2S.GetPayReward)]
+		void GetPayReward(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			int amount = (int)parameters[0];
+			List<string> claimed = ((string)account[Account.SyncKey.payrewarded] ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+			PayReward row = _ExcelSet.Instance.payReward.Items.Values.FirstOrDefault(r => r.paymoney == amount);
+			if (row != null && (int)account[Account.SyncKey.paid] >= amount && !claimed.Contains(amount.ToString()))
+			{
+				claimed.Add(amount.ToString());
+				account[Account.SyncKey.payrewarded] = string.Join(",", claimed);
+				GiveEventPack(peer, account, row.materialGroup, Account.SyncKey.payrewarded);
+			}
+			GetPayRewardShow(peer, session, parameters);
+		}
+
+		/// <summary>
+		/// GetLevelRewardShow(82) {}: GetLevelRewardShow(65) {0:the claimed levels as csv, 1:level}.
+		/// </summary>
+		[Request(C2S.GetLevelRewardShow)]
+		void GetLevelRewardShow(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			peer.Send((byte)S2C.GetLevelRewardShow, new Dictionary<byte, object> {
+				{ 0, string.Join(",", session.account.levelRewarded) }, { 1, session.account[Account.SyncKey.level] } });
+		}
+
+		/// <summary>
+		/// GetLevelReward(84) {0:level}: the level reward of that level, once the lord's level reaches it, gives its group once.
+		/// </summary>
+		[Request(C2S.GetLevelReward)]
+		void GetLevelReward(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			int level = (int)parameters[0];
+			LevelReward row = _ExcelSet.Instance.levelReward.Items.Values.FirstOrDefault(r => r.level == level);
+			if (row != null && (int)account[Account.SyncKey.level] >= level && !account.levelRewarded.Contains(level))
+			{
+				account.levelRewarded.Add(level);
+				GiveEventPack(peer, account, row.materialGroup);
+			}
+			GetLevelRewardShow(peer, session, parameters);
+		}
+
+		/// <summary>
+		/// queryBehavior(54) {}: responseBehavior(54) {1:types, 2:counts, 3:reward ids, 4:claimed (0/1), 5:types, 6:stars taken (0/1)},
+		/// each a csv list, one entry per daily behaviour row and per activeness reward.
+		/// </summary>
+		[Request(C2S.queryBehavior)]
+		void QueryBehavior(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			List<int> types = _ExcelSet.Instance.dailyBehavior.Items.Values.Select(b => b.behaviorType).ToList();
+			IList<elnovik.xml.BehaviorReward.Reward> rewards = elnovik.xml._XmlSet.Instance.behaviorReward.rewards;
+			peer.Send((byte)S2C.responseBehavior, new Dictionary<byte, object> {
+				{ 1, string.Join(",", types) }, { 2, string.Join(",", types.Select(t => BehaviorCount(account, t))) },
+				{ 3, string.Join(",", rewards.Select(r => r.id)) }, { 4, string.Join(",", rewards.Select(r => account.behaviorRewarded.Contains(r.id) ? 1 : 0)) },
+				{ 5, string.Join(",", types) }, { 6, string.Join(",", types.Select(t => account.behaviorStars.Contains(t) ? 1 : 0)) } });
+		}
+
+		/// <summary>
+		/// queryBehaviorReward(55) {Index:"i"}: the i-th activeness reward, once today's score (each behaviour's score times its
+		/// count, up to its max) reaches it, gives the package of the lord's rank once.
+		/// </summary>
+		[Request(C2S.queryBehaviorReward)]
+		void QueryBehaviorReward(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			elnovik.xml.BehaviorReward.Reward reward = elnovik.xml._XmlSet.Instance.behaviorReward.rewards[Convert.ToInt32(parameters[(byte)ParameterCode.C2SBehavior.Key.Index])];
+			int score = _ExcelSet.Instance.dailyBehavior.Items.Values.Sum(b => b.score * Math.Min(BehaviorCount(account, b.behaviorType), b.max));
+			int rank = (int)account[Account.SyncKey.compositeRank];
+			elnovik.xml.BehaviorReward.RewardPackage package = reward.rewardPackages.FirstOrDefault(p => p.min <= rank && p.max >= rank);
+			if (score >= reward.max && package != null && !account.behaviorRewarded.Contains(reward.id))
+			{
+				account.behaviorRewarded.Add(reward.id);
+				GiveEventPack(peer, account, package.package);
+			}
+			QueryBehavior(peer, session, parameters);
+		}
+
+		/// <summary>
+		/// requestFreeHeroStar(57) {Num:type}: a behaviour done its full count today has its free star taken, once.
+		/// </summary>
+		[Request(C2S.requestFreeHeroStar)]
+		void RequestFreeHeroStar(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			int type = (int)parameters[(byte)ParameterCode.C2SHero.Key.Num];
+			DailyBehavior row = _ExcelSet.Instance.dailyBehavior.Items.Values.FirstOrDefault(b => b.behaviorType == type);
+			if (row != null && BehaviorCount(account, type) >= row.max && !account.behaviorStars.Contains(type))
+			{
+				account.behaviorStars.Add(type);
+			}
+			QueryBehavior(peer, session, parameters);
+		}
+
+		static int BehaviorCount(StoredAccount account, int type)
+		{
+			if (account.behaviors == null)
+			{
+				account.behaviors = account.seed.Where(e => e.Name == "behavior").ToDictionary(e => Convert.ToInt32(e.GetAttribute("type")), e => Convert.ToInt32(e.GetAttribute("count")));
+			}
+			int count;
+			account.behaviors.TryGetValue(type, out count);
+			return count;
+		}
+
+		static string SignDaysJson(List<DailySignIn> days)
+		{
+			return JsonMapper.ToJson(days.Select(d => new Dictionary<string, int> { { "id", d.id }, { "reward", d.reward } }).ToList());
+		}
+	}
+}

@@ -1,0 +1,93 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+namespace Belratia.Tests
+{
+    /// <summary>
+    /// The events jobs (48 to 56) as the Player reaches them: the events window from the manor's HUD, then a tab.
+    /// </summary>
+    [Collection("Tables")]
+    public class EventsJobTests : IDisposable
+    {
+        const string Active = "Client/UI/panelRoot_2nd/winActive(Clone)";
+        readonly Game game = new Game();
+
+        public void Dispose()
+        {
+            game.Dispose();
+        }
+
+        // The lord in the manor with the events window open at the tab.
+        string OpenTab(string tab, params string[] lines)
+        {
+            game.EnterManor("device-lord", "Lord");
+            game.Type("button openWindow winActive", "wait 1", "click " + Active + "/" + tab, "wait 1");
+            return game.Type(lines);
+        }
+
+        [Fact]
+        public void Job48_SigningInListsTheDaysAndClaimsTodaysReward()
+        {
+            string screen = OpenTab("chkSingIn", "click " + Active + "/winSingIn02/grid/item00000#1/btnGet Get", "wait 1", "show");
+            Assert.Contains("winSingIn02/days  label \"1\"", screen);
+            Assert.Contains("winSingIn02/grid/item00007/lbCondition  label \"8\"", screen);
+            Assert.Contains("winSingIn02/grid/item00000#1/objGotten  object", screen);
+            Assert.Contains("moneyLabel  label \"1100\"", screen);
+            Assert.Equal("[{\"id\":1,\"reward\":1}]", game.server.FindAccount(1)[elnovik.Account.SyncKey.signDays]);
+        }
+
+        [Fact]
+        public void Job55_AKeyOfTheWrongFormIsRefusedAndASeededKeyWorksOnce()
+        {
+            string key = Active + "/winActivationKey";
+            string screen = OpenTab("chkActivationKey", "type " + key + "/keyInput short-key", "click " + key + " OnClick_Submit", "wait 0.2", "show");
+            Assert.Contains("labMes  label \"A key is 16 letters and digits\"", screen);
+            Assert.Contains("keyInput  input \"short-key\"", screen);
+            screen = game.Type("type " + key + "/keyInput KEY0LORD00000001", "click " + key + " OnClick_Submit", "wait 0.5", "show");
+            Assert.Contains("labMes  label \"The key is redeemed: its reward is yours\"", screen);
+            Assert.Contains("moneyLabel  label \"1500\"", screen);
+            screen = game.Type("type " + key + "/keyInput KEY0LORD00000001", "click " + key + " OnClick_Submit", "wait 0.5", "show");
+            Assert.Contains("labMes  label \"This key has been used\"", screen);
+            Assert.Equal(1500, game.server.FindAccount(1)[elnovik.Account.SyncKey.money]);
+        }
+
+        [Fact]
+        public void Job52_TheFirstChargeGiftShowsAndALevelRewardTheLordReachesIsClaimedOnce()
+        {
+            string first = Active + "/winFirstCharge";
+            string screen = OpenTab("chkFirstCharge", "click " + first + "/btnChargeGo", "wait 1", "show");
+            Assert.Contains("winFirstCharge/lbRate  label \"11\"", screen);
+            Assert.Contains("winFirstCharge/tip2/labName  label \"Compass\"", screen);
+            Assert.Contains("winChargeGo/lbNowPay  label \"0\"", screen);
+            Assert.Contains("winChargeGo/grid/item00000#1/btnGet  button (disabled)", screen);
+            screen = game.Type("click " + first + "/btnLevelGo", "wait 1", "click " + Active + "/winLevelGo/grid/item00000#1/btnGet Get", "wait 1", "show");
+            Assert.Contains("winLevelGo/grid/item00000#1/objGotten  object", screen);
+            Assert.Contains("winLevelGo/grid/item00001/btnGet  button (disabled)", screen);
+            Assert.Contains("moneyLabel  label \"1200\"", screen);
+            game.Type("click " + first + "/btnLevelGo", "wait 1");
+            Assert.Contains("winLevelGo/grid/item00000#1/objGotten  object", game.Type("show"));
+            Assert.Equal(new[] { 5 }, game.server.FindAccount(1).levelRewarded);
+            Assert.Equal(1200, game.server.FindAccount(1)[elnovik.Account.SyncKey.money]);
+        }
+
+        [Fact]
+        public void Job50_ActivenessScoresTheBehavioursAndPaysTheRewardItReaches()
+        {
+            const string behavior = "UI Root (2D)/winBehavior(Clone)";
+            game.EnterManor("device-lord", "Lord");
+            string screen = game.Type("button openWindow winBehavior", "wait 1", "show");
+            Assert.Contains("grid/item00000/lbTimes  label \"3/3\"", screen);
+            Assert.Contains("winBehavior(Clone)/lbScore  label \"50\"", screen);
+            Assert.Contains("rewardGrid/item00000/btGet  button (enabled)", screen);
+            Assert.DoesNotContain("rewardGrid/item00001/btGet", screen);
+            screen = game.Type("click " + behavior + "/rewardGrid/item00000/btGet OnClick_GetReward", "wait 1",
+                "click " + behavior + "/grid/item00000/btGetStar GetStar", "wait 1", "show");
+            Assert.DoesNotContain("rewardGrid/item00000/btGet", screen);
+            Assert.Contains("grid/item00000/lbComplete  label \"Complete\"", screen);
+            Assert.Equal(1100, game.server.FindAccount(1)[elnovik.Account.SyncKey.money]);
+            screen = game.Type("click " + behavior + "/grid/item00001/btDoit Get", "wait 1", "click Client/UI/winHelp/btGo Goto", "wait 0.2", "show");
+            Assert.Contains("labMes  label \"Reach level 10 first\"", screen);
+        }
+    }
+}
