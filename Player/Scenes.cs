@@ -133,6 +133,7 @@ public static class Scenes
 	{
 		Scene_Main main = SceneRoot<Scene_Main>();
 		main.winMain.focusWindow = true;
+		OptionWindow(main.winMain);
 		Child(main.gameObject, "dynamicRoot").AddComponent<UIPanelRoot>().isDynamicRoot = true;
 		GameObject positions = new GameObject("buildingPosisions");
 		for (int i = 0; i < BuildingPositions; i++)
@@ -140,6 +141,27 @@ public static class Scenes
 			Child(positions, i.ToString());
 		}
 		new GameObject("Main Camera").AddComponent<Camera>();
+	}
+
+	/// <summary>
+	/// The main window's option window and its list (a window of its own, not the main window that the rule would give): the mute button (its checkbox on it), the building HUD checkbox reporting to the
+	/// option window, and the platform's jump buttons.
+	/// </summary>
+	static void OptionWindow(UIMainWindow winMain)
+	{
+		GameObject go = winMain.winOption.gameObject;
+		Object.DestroyImmediate(winMain.winOption);
+		UIOptionWindow option = go.AddComponent<UIOptionWindow>();
+		winMain.winOption = option;
+		option.twButton = Child(go, "btnOption").AddComponent<TweenPosition>();
+		option.winGcRoot = Child(go, "winGcRoot").AddComponent<UIWindow>();
+		GameObject mute = Child(option.winGcRoot.gameObject, "btnMute");
+		mute.AddComponent<UICheckbox>();
+		mute.AddComponent<UIMuteOption>();
+		UICheckbox hud = Child(option.winGcRoot.gameObject, "chkBuildingState").AddComponent<UICheckbox>();
+		hud.eventReceiver = go;
+		hud.functionName = "OnTurnoffShow";
+		Child(option.winGcRoot.gameObject, "userHome").AddComponent<UIUserHome>();
 	}
 
 	/// <summary>

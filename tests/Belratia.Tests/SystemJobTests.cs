@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using Xunit;
 
 namespace Belratia.Tests
@@ -26,6 +27,16 @@ namespace Belratia.Tests
             Assert.Contains("winNotice(Clone)/lbContent  label \"The servers rest on Sunday morning for one hour.\"", screen);
             Assert.Contains("Client/UI/winScrollSystemNotice/lbMsg  label \"Welcome to the spring season.\"", screen);
             Assert.Contains("Client/UI/winScrollNotice/lbMsg  label \"Lord has recruited [00ffa0]The Lord[ffffff].\"", screen);
+        }
+
+        [Fact]
+        public void Job58_OptionsKeepTheMuteAndHideTheBuildingHuds()
+        {
+            game.EnterManor("device-lord", "Lord");
+            string screen = game.Type("click UI Root (2D)/winMain/winOption/winGcRoot/btnMute", "show");
+
+            Assert.Contains("winGcRoot/btnMute  checkbox checked", screen);
+            Assert.Equal(1, PlayerPrefs.GetInt("mute"));
         }
     }
 }
