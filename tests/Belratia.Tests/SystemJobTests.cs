@@ -38,5 +38,19 @@ namespace Belratia.Tests
             Assert.Contains("winGcRoot/btnMute  checkbox checked", screen);
             Assert.Equal(1, PlayerPrefs.GetInt("mute"));
         }
+
+        [Fact]
+        public void Job60_HelpJumpsToTheStoreAndKeepsTheLevelGate()
+        {
+            game.EnterManor("device-lord", "Lord");
+            string gated = game.Type("button openWindow winBehavior", "click UI Root (2D)/winBehavior(Clone)/grid/item00001/btDoit Get",
+                "click Client/UI/winHelp/btGo Goto", "show");
+            Assert.Contains("label \"Reach level 10 first\"", gated);
+            Assert.DoesNotContain("winStore(Clone)  window Opened", gated);
+
+            string screen = game.Type("click UI Root (2D)/winBehavior(Clone)/grid/item00002/btDoit Get", "show", "click Client/UI/winHelp/btGo Goto", "show");
+            Assert.Contains("Client/UI/winHelp/lbContent  label \"Tokens are sold in the store\"", screen);
+            Assert.Contains("winStore(Clone)  window Opened", screen);
+        }
     }
 }
