@@ -32,6 +32,7 @@ public static class Scenes
 		Application.RegisterScene("Domain", Domain);
 		Application.RegisterScene("HeroPlatform", () => SceneRoot<Scene_HeroPlatform>().gameObject.AddComponent<CameraInPlace>());
 		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
+		Resources.RegisterPrefab("UIXLOAD/winMail", MailWindow);
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -175,6 +176,46 @@ public static class Scenes
 		{
 			war.heroPos_Self[i] = Child(war.gameObject, "heroPos_Self" + i);
 			war.heroPos_Opponent[i] = Child(war.gameObject, "heroPos_Opponent" + i);
+		}
+	}
+
+	/// <summary>
+	/// A child of a prefab placeholder, outside the scene as the prefab is: the placeholder of its own path, moved under it.
+	/// </summary>
+	static GameObject PrefabChild(GameObject prefab, string path, string name)
+	{
+		GameObject go = Resources.Load<GameObject>(path + "/" + name);
+		go.transform.parent = prefab.transform;
+		return go;
+	}
+
+	/// <summary>
+	/// The mail window: a radio tab for each of the system, friend and battle types (tab_system, ...), each with its own page
+	/// (page_system, ...) whose row template (elementPrefab, hidden) is that type's mail row.
+	/// </summary>
+	static void MailWindow(GameObject win)
+	{
+		win.AddComponent<UIMailWindow>();
+		foreach (elnovik.Mail.Type type in new[] { elnovik.Mail.Type.system, elnovik.Mail.Type.friend, elnovik.Mail.Type.battle })
+		{
+			GameObject page = PrefabChild(win, "UIXLOAD/winMail", "page_" + type);
+			UIMailPage mailPage = page.AddComponent<UIMailPage>();
+			if (type == elnovik.Mail.Type.system)
+				mailPage.elementPrefab.AddComponent<UIMailElementSystem>();
+			else if (type == elnovik.Mail.Type.friend)
+				mailPage.elementPrefab.AddComponent<UIMailElementFriend>();
+			else
+				mailPage.elementPrefab.AddComponent<UIMailElementBattle>();
+			mailPage.elementPrefab.SetActive(false);
+			page.SetActive(false);
+			GameObject tab = PrefabChild(win, "UIXLOAD/winMail", "tab_" + type);
+			UICheckbox checkbox = tab.AddComponent<UICheckbox>();
+			checkbox.radioButtonRoot = win.transform;
+			checkbox.eventReceiver = tab;
+			UIMailGroupElement group = tab.AddComponent<UIMailGroupElement>();
+			group.mailType = type;
+			group.page = mailPage;
+			Object.DestroyImmediate(tab.transform.Find("page").gameObject);
 		}
 	}
 

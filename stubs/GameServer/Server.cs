@@ -228,6 +228,7 @@ namespace GameServer
 			}
 			session.account = account;
 			SendAccount(peer, account);
+			SendSocial(peer, account);
 			peer.Send((byte)S2C.serverTime, new Dictionary<byte, object> { { 0, DateTime.Now } });
 			peer.Send((byte)S2C.appointAccount, new Dictionary<byte, object> {
 				{ (byte)S2CAppointAccount.Account, (int)account.id },

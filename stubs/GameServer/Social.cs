@@ -1,0 +1,258 @@
+// Stand-in for the game server's social side: mail, attentions (following and fans), visits, chat relay, account
+// queries and the ranking lists. Only each request's direct effect on the stored accounts; no game rules beyond that.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Xml;
+using ExitGames.Client.Photon;
+using elnovik;
+using static elnovik.OperationCode;
+
+namespace GameServer
+{
+	public partial class StoredAccount
+	{
+		List<Mail> _mails;
+		List<uint> _attentions;
+
+		/// <summary>
+		/// The account's mail, first read from the seed's mail elements
+		/// (&lt;mail id type from title time&gt;content JSON&lt;/mail&gt;).
+		/// </summary>
+		public List<Mail> mails
+		{
+			get
+			{
+				if (_mails == null)
+				{
+					_mails = new List<Mail>();
+					foreach (XmlElement e in seed.Where(e => e.Name == "mail"))
+					{
+						Mail mail = new Mail();
+						mail.id = Convert.ToUInt32(e.GetAttribute("id"));
+						mail.type = (Mail.Type)Enum.Parse(typeof(Mail.Type), e.GetAttribute("type"));
+						mail.from = Convert.ToUInt32(e.GetAttribute("from"));
+						mail.to = id;
+						mail.title = e.GetAttribute("title");
+						mail.time = DateTime.Parse(e.GetAttribute("time"), CultureInfo.InvariantCulture);
+						mail.content.data = e.InnerText;
+						_mails.Add(mail);
+					}
+				}
+				return _mails;
+			}
+		}
+
+		/// <summary>
+		/// The ids of the accounts this one follows, first read from the seed's &lt;attention id="..."/&gt; elements.
+		/// </summary>
+		public List<uint> attentions
+		{
+			get
+			{
+				if (_attentions == null)
+				{
+					_attentions = seed.Where(e => e.Name == "attention").Select(e => Convert.ToUInt32(e.GetAttribute("id"))).ToList();
+				}
+				return _attentions;
+			}
+		}
+	}
+
+	public partial class Server
+	{
+		/// <summary>
+		/// The server's mail page size, as the client's AccountParam mail pageCapacity: a shorter page ends the client's paging.
+		/// </summary>
+		const int MailPage = 10;
+
+		ServerPeer PeerOf(StoredAccount account)
+		{
+			return sessions.Where(s => s.Value.account == account).Select(s => s.Key).FirstOrDefault();
+		}
+
+		/// <summary>
+		/// At login: the accounts followed (each one's attributes, then attention Add), the fans (AddFans) and the
+		/// mail counts, key n for Mail.Type n - 1.
+		/// </summary>
+		void SendSocial(ServerPeer peer, StoredAccount account)
+		{
+			foreach (uint id in account.attentions)
+			{
+				SendAttributes(peer, FindAccount(id));
+				SendAttention(peer, account, S2CAttention.Add, id);
+			}
+			foreach (StoredAccount fan in accounts.Values.Where(a => a.attentions.Contains(account.id)))
+			{
+				SendAttention(peer, account, S2CAttention.AddFans, fan.id);
+			}
+			Dictionary<byte, object> counts = new Dictionary<byte, object> { { (byte)S2CMail.Mode, (int)S2CMail.count } };
+			for (Mail.Type type = Mail.Type.system; type < Mail.Type._Count; type++)
+			{
+				counts[(byte)(type + 1)] = account.mails.Count(m => m.type == type);
+			}
+			peer.Send((byte)S2C.mail, counts);
+		}
+
+		void SendAttributes(ServerPeer peer, StoredAccount account)
+		{
+			Dictionary<byte, object> values = new Dictionary<byte, object>(account.attributes);
+			values[(byte)Account.SyncKey.id] = (int)account.id;
+			peer.Send((byte)S2C.account, values);
+		}
+
+		void SendAttention(ServerPeer peer, StoredAccount account, S2CAttention mode, uint other)
+		{
+			peer.Send((byte)S2C.attention, new Dictionary<byte, object> {
+				{ (byte)S2CAttention.Account, (int)account.id }, { (byte)S2CAttention.Mode, (int)mode }, { (byte)S2CAttention.AttentionUser, (int)other } });
+		}
+
+		void SendMail(ServerPeer peer, Mail mail)
+		{
+			peer.Send((byte)S2C.mail, new Dictionary<byte, object> {
+				{ (byte)S2CMail.Mode, (int)S2CMail.content },
+				{ (byte)Mail.ParameterCode.MAIL_ID, (int)mail.id },
+				{ (byte)Mail.ParameterCode.MAIL_TYPE, (int)mail.type },
+				{ (byte)Mail.ParameterCode.MAIL_SENDER, (int)mail.from },
+				{ (byte)Mail.ParameterCode.MAIL_RECEIVER, (int)mail.to },
+				{ (byte)Mail.ParameterCode.MAIL_TITLE, mail.title },
+				{ (byte)Mail.ParameterCode.MAIL_TEXT, mail.content.data },
+				{ (byte)Mail.ParameterCode.MAIL_TIME, mail.time.ToString() } });
+		}
+
+		/// <summary>
+		/// Stores a new mail for the receiver and hands it to his session when he is online.
+		/// </summary>
+		void Post(StoredAccount to, Mail mail)
+		{
+			mail.id = accounts.Values.SelectMany(a => a.mails).Select(m => m.id).DefaultIfEmpty(0u).Max() + 1;
+			mail.to = to.id;
+			to.mails.Add(mail);
+			ServerPeer peer = PeerOf(to);
+			if (peer != null)
+			{
+				SendMail(peer, mail);
+			}
+		}
+
+		/// <summary>
+		/// mail(25) {0:C2SMail}: receive {1:type, 2:below id (-1 from the newest)} answers a page of that type, newest
+		/// first, then requestResult {GROUP_TYPE, SENT_COUNT}; delete {1:id}; rewared {1:id} adds the mail's reward (rt
+		/// material: rtn of material rtv) and drops the mail; deleteInType {1:account, 2:type} drops that type.
+		/// </summary>
+		[Request(C2S.mail)]
+		void MailRequest(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			switch ((C2SMail)(int)parameters[0])
+			{
+			case C2SMail.receive:
+				Mail.Type type = (Mail.Type)(int)parameters[1];
+				uint below = (uint)(int)parameters[2];
+				List<Mail> page = account.mails.Where(m => m.type == type && m.id < below).OrderByDescending(m => m.id).Take(MailPage).ToList();
+				foreach (Mail mail in page)
+				{
+					SendMail(peer, mail);
+				}
+				peer.Send((byte)S2C.mail, new Dictionary<byte, object> {
+					{ (byte)S2CMail.Mode, (int)S2CMail.requestResult },
+					{ (byte)Mail.ParameterCode.GROUP_TYPE, (int)type },
+					{ (byte)Mail.ParameterCode.SENT_COUNT, page.Count } });
+				break;
+			case C2SMail.delete:
+				account.mails.RemoveAll(m => m.id == (uint)(int)parameters[1]);
+				break;
+			case C2SMail.rewared:
+				Mail claimed = account.mails.FirstOrDefault(m => m.id == (uint)(int)parameters[1]);
+				if (claimed == null)
+				{
+					return;
+				}
+				account.mails.Remove(claimed);
+				object rt = claimed.content["rt"];
+				if (rt != null && (int)rt == (int)Mail.RewardType.material)
+				{
+					string material = (string)claimed.content["rtv"];
+					int num;
+					account.materials.TryGetValue(material, out num);
+					account.materials[material] = num + (int)claimed.content["rtn"];
+					peer.Send((byte)S2C.material, new Dictionary<byte, object> {
+						{ (byte)S2CMaterial.Account, (int)account.id }, { (byte)S2CMaterial.Material, material }, { (byte)S2CMaterial.Amount, account.materials[material] } });
+				}
+				break;
+			case C2SMail.deleteInType:
+				FindAccount((uint)(int)parameters[1]).mails.RemoveAll(m => m.type == (Mail.Type)(int)parameters[2]);
+				break;
+			}
+		}
+
+		/// <summary>
+		/// friend(14) {0:C2SAttention Find, 1:nickname}: the found list (attention FoundList, the found ids from key 3 on);
+		/// a found account not yet followed is followed: attention Add to the follower (after the account's attributes),
+		/// AddFans and an attention mail to the one followed.
+		/// </summary>
+		[Request(C2S.friend)]
+		void Friend(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			if ((int)parameters[0] != (int)C2SAttention.Find)
+			{
+				return;
+			}
+			StoredAccount found = accounts.Values.FirstOrDefault(a => a != account && a.nickname == (string)parameters[1]);
+			Dictionary<byte, object> list = new Dictionary<byte, object> {
+				{ (byte)S2CAttention.Account, (int)account.id }, { (byte)S2CAttention.Mode, (int)S2CAttention.FoundList },
+				{ (byte)S2CAttention.AttentionEventType, (int)C2SAttention.Find } };
+			if (found != null)
+			{
+				list[3] = (int)found.id;
+			}
+			peer.Send((byte)S2C.attention, list);
+			if (found == null || account.attentions.Contains(found.id))
+			{
+				return;
+			}
+			account.attentions.Add(found.id);
+			SendAttributes(peer, found);
+			SendAttention(peer, account, S2CAttention.Add, found.id);
+			ServerPeer other = PeerOf(found);
+			if (other != null)
+			{
+				SendAttention(other, found, S2CAttention.AddFans, account.id);
+			}
+			Mail mail = new Mail { type = Mail.Type.friend, from = account.id, title = "attention" };
+			mail.content["type"] = "attention";
+			Post(found, mail);
+		}
+
+		/// <summary>
+		/// queryAccount(18) {0:id, 1:QueryCategory, 2...:keys}: Attribute answers the account's attributes (account(2)),
+		/// Hero its heroes (hero(5)).
+		/// </summary>
+		[Request(C2S.queryAccount)]
+		void QueryAccount(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = FindAccount((uint)(int)parameters[0]);
+			if (account == null)
+			{
+				return;
+			}
+			switch ((Account.QueryCategory)(int)parameters[1])
+			{
+			case Account.QueryCategory.Attribute:
+				SendAttributes(peer, account);
+				break;
+			case Account.QueryCategory.Hero:
+				foreach (KeyValuePair<string, Dictionary<byte, object>> hero in account.heroes)
+				{
+					Dictionary<byte, object> message = new Dictionary<byte, object>(hero.Value);
+					message[(byte)Hero.SyncKey.account] = (int)account.id;
+					message[(byte)Hero.SyncKey.id] = hero.Key;
+					peer.Send((byte)S2C.hero, message);
+				}
+				break;
+			}
+		}
+	}
+}

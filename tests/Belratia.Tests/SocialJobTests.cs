@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ExitGames.Client.Photon;
+using elnovik;
+using Xunit;
+using static elnovik.OperationCode;
+
+namespace Belratia.Tests
+{
+    /// <summary>
+    /// The social jobs (visit, friends, mail, chat, rankings) as the Player joins them; the seeded second player,
+    /// Ally (account 70, device-ally), acts through a Photon peer of the test's own.
+    /// </summary>
+    [Collection("Tables")]
+    public class SocialJobTests : IDisposable
+    {
+        const string Mail = "Client/UI/panelRoot_2nd/winMail(Clone)/";
+
+        readonly Game game = new Game();
+
+        public void Dispose()
+        {
+            game.Dispose();
+        }
+
+        /// <summary>
+        /// The second player: joins and logs in to his seeded account, sends requests and keeps what the server answers.
+        /// </summary>
+        public class Other : IPhotonPeerListener, IDisposable
+        {
+            readonly PhotonPeer peer;
+            public readonly List<OperationResponse> received = new List<OperationResponse>();
+
+            public Other(Game game, string device, int account)
+            {
+                peer = new PhotonPeer(this, ConnectionProtocol.Tcp);
+                peer.Connect("127.0.0.1:" + game.server.Port, "Belratia");
+                Service(() => connected);
+                Send(C2S.join, new Dictionary<byte, object> { { (byte)C2SJoinGame.UID, device }, { (byte)C2SJoinGame.Login, true } });
+                Send(C2S.login, new Dictionary<byte, object> { { 0, (int)C2SLogin.auto }, { 1, account } });
+                Until(S2C.join);
+            }
+
+            public void Send(C2S code, Dictionary<byte, object> parameters)
+            {
+                peer.OpCustom((byte)code, parameters, true);
+                peer.SendOutgoingCommands();
+            }
+
+            /// <summary>
+            /// Services the peer until a message with that code has arrived, up to a real-time limit.
+            /// </summary>
+            public OperationResponse Until(S2C code)
+            {
+                Service(() => received.Any(r => r.OperationCode == (byte)code));
+                return received.LastOrDefault(r => r.OperationCode == (byte)code);
+            }
+
+            void Service(Func<bool> condition)
+            {
+                var clock = System.Diagnostics.Stopwatch.StartNew();
+                while (!condition() && clock.Elapsed.TotalSeconds < 10)
+                {
+                    peer.Service();
+                    System.Threading.Thread.Sleep(10);
+                }
+            }
+
+            bool connected;
+
+            public void OnStatusChanged(StatusCode statusCode)
+            {
+                connected |= statusCode == StatusCode.Connect;
+            }
+
+            public void OnOperationResponse(OperationResponse operationResponse)
+            {
+                received.Add(operationResponse);
+            }
+
+            public void Dispose()
+            {
+                peer.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void MailIsReadClaimedAndDeletedAndTheOtherPlayersMailArrives()
+        {
+            game.EnterManor("device-lord", "Lord");
+            using var ally = new Other(game, "device-ally", 70);
+            ally.Send(C2S.friend, new Dictionary<byte, object> { { 0, (int)C2SAttention.Find }, { 1, "Lord" } });
+            game.Until(() => MailHelper.Instance.GetNewMailCount(elnovik.Mail.Type.friend) > 0);
+
+            string screen = game.Type("button openWindow winMail", "wait 1", "click " + Mail + "tab_friend", "wait 1", "show");
+            Assert.Contains(Mail + "page_friend/elementGrid/item00000/labTitle  label \"[0000ff]Ally[000000] follows you\"", screen);
+
+            screen = game.Type("click " + Mail + "tab_system", "wait 1", "show");
+            Assert.Contains(Mail + "page_system/elementGrid/item00000/labTitle  label \"A gift of 2 stones\"", screen);
+            Assert.Contains(Mail + "page_system/elementGrid/item00001/labTitle  label \"Welcome to your manor\"", screen);
+            game.Type("click " + Mail + "page_system/elementGrid/item00000/btnReceive OnClickButton",
+                "click " + Mail + "page_system/elementGrid/item00001/btnDelete OnClickButton", "wait 1");
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            game.Until(() => lord.mails.Count(m => m.type == elnovik.Mail.Type.system) == 0);
+            Assert.DoesNotContain(lord.mails, m => m.type == elnovik.Mail.Type.system);
+            Assert.Equal(2, lord.materials["Mat_Stone"]);
+        }
+    }
+}
