@@ -86,6 +86,24 @@ namespace Belratia.Tests
         }
 
         [Fact]
+        public void FollowingTheOtherPlayerFromHisMailListsHimAmongTheFriends()
+        {
+            game.EnterManor("device-lord", "Lord");
+            using var ally = new Other(game, "device-ally", 70);
+            ally.Send(C2S.friend, new Dictionary<byte, object> { { 0, (int)C2SAttention.Find }, { 1, "Lord" } });
+            game.Until(() => MailHelper.Instance.GetNewMailCount(elnovik.Mail.Type.friend) > 0);
+            Assert.Equal(Relation.fans, AccountSet.Instance.self.GetRelation(70));
+
+            game.Type("button openWindow winMail", "wait 1", "click " + Mail + "tab_friend", "wait 1",
+                "click " + Mail + "page_friend/elementGrid/item00000/btnAttention OnClickButton", "wait 1");
+            game.Until(() => AccountSet.Instance.self.FindAttention(70) != null);
+            string screen = game.Type("button openWindow winFriend", "wait 1", "show");
+            Assert.Contains("winFriend(Clone)/grid/item00000/labName  label \"Ally\"", screen);
+            Assert.Equal(new uint[] { 70 }, game.server.FindAccount(1).attentions);
+            Assert.Equal((int)S2CAttention.AddFans, ally.Until(S2C.attention).Parameters[(byte)S2CAttention.Mode]);
+        }
+
+        [Fact]
         public void MailIsReadClaimedAndDeletedAndTheOtherPlayersMailArrives()
         {
             game.EnterManor("device-lord", "Lord");
