@@ -33,6 +33,7 @@ public static class Scenes
 		Application.RegisterScene("HeroPlatform", () => SceneRoot<Scene_HeroPlatform>().gameObject.AddComponent<CameraInPlace>());
 		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
 		Resources.RegisterPrefab("UIXLOAD/winMail", MailWindow);
+		Resources.RegisterPrefab("UIXLOAD/winChitChat", ChitChatWindow);
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -216,6 +217,22 @@ public static class Scenes
 			group.mailType = type;
 			group.page = mailPage;
 			Object.DestroyImmediate(tab.transform.Find("page").gameObject);
+		}
+	}
+
+	/// <summary>
+	/// The chat window with its buttons, each sending its OnClick_ function to the window: btnSend, btnWorld, btnWhisper, btnClose.
+	/// </summary>
+	static void ChitChatWindow(GameObject win)
+	{
+		win.AddComponent<UIChitChatWindow>();
+		foreach (string name in new[] { "Send", "World", "Whisper", "Close" })
+		{
+			GameObject button = PrefabChild(win, "UIXLOAD/winChitChat", "btn" + name);
+			button.AddComponent<UIButton>();
+			UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+			message.target = win;
+			message.functionName = "OnClick_" + name;
 		}
 	}
 

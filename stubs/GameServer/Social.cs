@@ -227,6 +227,25 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// ChitChat(86) {0:range, 1:sender's id, 2:text}: ChitChat(67) {0:range, 1:sender's nickname, 2:text} to every player
+		/// online for world, to the sender and the players he follows for whisper (each client leaves out its own echo).
+		/// </summary>
+		[Request(C2S.ChitChat)]
+		void ChitChat(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			bool world = (byte)parameters[0] == (byte)C2SChitChat.world;
+			Dictionary<byte, object> line = new Dictionary<byte, object> { { 0, parameters[0] }, { 1, account.nickname }, { 2, parameters[2] } };
+			foreach (KeyValuePair<ServerPeer, Session> other in sessions.ToList())
+			{
+				if (other.Value.account != null && (world || other.Value.account == account || account.attentions.Contains(other.Value.account.id)))
+				{
+					other.Key.Send((byte)S2C.ChitChat, line);
+				}
+			}
+		}
+
+		/// <summary>
 		/// queryAccount(18) {0:id, 1:QueryCategory, 2...:keys}: Attribute answers the account's attributes (account(2)),
 		/// Hero its heroes (hero(5)).
 		/// </summary>

@@ -104,6 +104,24 @@ namespace Belratia.Tests
         }
 
         [Fact]
+        public void ChatGoesToTheOtherPlayerAndHisLineShowsWithoutTheOwnEcho()
+        {
+            const string Chat = "Client/UI/panelRoot_2nd/winChitChat(Clone)/";
+            game.EnterManor("device-lord", "Lord");
+            using var ally = new Other(game, "device-ally", 70);
+
+            game.Type("button openWindow winChitChat", "wait 1", "type " + Chat + "inputChat hello", "click " + Chat + "btnSend", "wait 1");
+            OperationResponse heard = ally.Until(S2C.ChitChat);
+            Assert.Equal("Lord", heard.Parameters[1]);
+            Assert.Equal("hello", heard.Parameters[2]);
+
+            ally.Send(C2S.ChitChat, new Dictionary<byte, object> { { 0, (byte)C2SChitChat.world }, { 1, 70 }, { 2, "welcome" } });
+            game.Until(() => game.Label(Chat + "labChat").Contains("Ally"));
+            string screen = game.Type("show");
+            Assert.Contains(Chat + "labChat  label \"Me: hello\\nAlly: welcome\"", screen);
+        }
+
+        [Fact]
         public void MailIsReadClaimedAndDeletedAndTheOtherPlayersMailArrives()
         {
             game.EnterManor("device-lord", "Lord");
