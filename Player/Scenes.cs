@@ -60,7 +60,7 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The persistent managers on one root named "Client" (the object the platform answers), kept across scene loads by the
+	/// The persistent managers on one root named "Client" (the object the platform answers), with the cost window the scenes share, kept across scene loads by the
 	/// DontDestroyOnLoad of Client, ScenesManager and UIManager; then the cover and its update window, whose settings are the text asset
 	/// Resources "Data/update" and whose main window is the cover's.
 	/// </summary>
@@ -83,6 +83,7 @@ public static class Scenes
 		manager.panelRoot_4th.AddComponent<UIPanelRoot>().panelLayer = UIPanelRoot.Layer.Fourth;
 		manager.panelRoot_5th.AddComponent<UIPanelRoot>().panelLayer = UIPanelRoot.Layer.Fifth;
 		ui.AddComponent<UIMessage>();
+		Child(ui, "winCost").AddComponent<UICostWindow>();
 
 		GameObject root = new GameObject("UI Root (2D)");
 		GameObject winUpdate = Child(root, "winUpdate");
@@ -114,7 +115,8 @@ public static class Scenes
 
 	/// <summary>
 	/// Scene_Main on "UI Root (2D)" with the dynamic panel root that building HUDs go under; the building plots "0", "1", ...; the main camera.
-	/// The main window is the focus that the HUD's buttons open their windows from.
+	/// The main window is the focus that the HUD's buttons open their windows from. The frames the watch mode chooses: frameVisit holds the
+	/// visit's panel and the bar whose btnBye leaves.
 	/// </summary>
 	static void MainScene()
 	{
@@ -127,6 +129,13 @@ public static class Scenes
 			Child(positions, i.ToString());
 		}
 		new GameObject("Main Camera").AddComponent<Camera>();
+		UIFrameSelector frames = Child(main.gameObject, "frames").AddComponent<UIFrameSelector>();
+		frames.frameVisit.AddComponent<UIVisitInfo>();
+		GameObject watch = Child(frames.frameVisit, "watchAccount");
+		watch.AddComponent<UIWatchAccount>();
+		UIButtonMessage bye = Child(watch, "btnBye").AddComponent<UIButtonMessage>();
+		bye.target = watch;
+		bye.functionName = "OnClick_Bye";
 	}
 
 	/// <summary>

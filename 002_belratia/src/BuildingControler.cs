@@ -200,9 +200,9 @@ public class BuildingControler : MonoBehaviour
                     break;
             }
 
-            // In attack or challenge viewing, a building is never selected and its menu never
+            // While visiting a friend or raiding, a building is never selected and its menu never
             // opens.
-            if (Client.instance.watchMode == WatchMode.prey
+            if (Client.instance.watchMode == WatchMode.friend
                 || Client.instance.watchMode == WatchMode.prey)
                 return;
 

@@ -227,6 +227,28 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// visit(22) {0:id}: another account is sent whole and appointed in the friend watch mode; one's own id appoints
+		/// one's own account again (watch mode none). The scene changes either way.
+		/// </summary>
+		[Request(C2S.visit)]
+		void Visit(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount visited = FindAccount((uint)(int)parameters[0]);
+			if (visited == null)
+			{
+				return;
+			}
+			if (visited != session.account)
+			{
+				SendAccount(peer, visited);
+			}
+			peer.Send((byte)S2C.appointAccount, new Dictionary<byte, object> {
+				{ (byte)S2CAppointAccount.Account, (int)visited.id },
+				{ (byte)S2CAppointAccount.WatchMode, (int)(visited == session.account ? WatchMode.none : WatchMode.friend) },
+				{ (byte)S2CAppointAccount.ChangeScene, true } });
+		}
+
+		/// <summary>
 		/// ChitChat(86) {0:range, 1:sender's id, 2:text}: ChitChat(67) {0:range, 1:sender's nickname, 2:text} to every player
 		/// online for world, to the sender and the players he follows for whisper (each client leaves out its own echo).
 		/// </summary>

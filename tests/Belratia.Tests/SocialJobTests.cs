@@ -122,6 +122,25 @@ namespace Belratia.Tests
         }
 
         [Fact]
+        public void VisitingAFriendShowsHisManorAndTheBackKeyReturns()
+        {
+            game.server.FindAccount(1).attentions.Add(70);
+            game.EnterManor("device-lord", "Lord");
+
+            string screen = game.Type("button openWindow winFriend", "wait 1", "click Client/UI/panelRoot_2nd/winFriend(Clone)/grid/item00000", "wait 1", "show");
+            Assert.Equal(WatchMode.friend, Client.instance.watchMode);
+            Assert.Contains("UI Root (2D)/frames/frameVisit/labName  label \"Visiting Ally\"", screen);
+            Assert.Contains("Farm_1(Clone)#2", screen);
+            // A friend's building is not selected: its menu stays closed.
+            Assert.DoesNotContain("winBuilding", game.Type("click Farm_1(Clone)#2", "wait 1", "show"));
+
+            screen = game.Type("key Escape", "wait 1", "show");
+            Assert.Equal(WatchMode.none, Client.instance.watchMode);
+            Assert.DoesNotContain("frameVisit", screen);
+            Assert.DoesNotContain("Farm_1(Clone)#2", screen);
+        }
+
+        [Fact]
         public void MailIsReadClaimedAndDeletedAndTheOtherPlayersMailArrives()
         {
             game.EnterManor("device-lord", "Lord");
