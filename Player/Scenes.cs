@@ -34,6 +34,7 @@ public static class Scenes
 		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
 		Resources.RegisterPrefab("UIXLOAD/winMail", MailWindow);
 		Resources.RegisterPrefab("UIXLOAD/winChitChat", ChitChatWindow);
+		Resources.RegisterPrefab("UI/Main/winRankingList", RankingListWindow);
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -242,6 +243,18 @@ public static class Scenes
 			UIButtonMessage message = button.AddComponent<UIButtonMessage>();
 			message.target = win;
 			message.functionName = "OnClick_" + name;
+		}
+	}
+
+	/// <summary>
+	/// The ranking window's board checkboxes are one radio group.
+	/// </summary>
+	static void RankingListWindow(GameObject win)
+	{
+		UIRankingListWindow window = win.AddComponent<UIRankingListWindow>();
+		foreach (UICheckbox checkbox in new[] { window.chkMoney, window.chkFood, window.chkCompetition, window.chkComposite, window.chkFighting })
+		{
+			checkbox.radioButtonRoot = win.transform;
 		}
 	}
 

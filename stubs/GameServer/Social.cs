@@ -13,6 +13,10 @@ namespace GameServer
 {
 	public partial class StoredAccount
 	{
+		/// <summary>
+		/// Whether the reward of the account's composite ranking has been taken.
+		/// </summary>
+		public bool rankRewarded;
 		List<Mail> _mails;
 		List<uint> _attentions;
 
@@ -264,6 +268,88 @@ namespace GameServer
 				{
 					other.Key.Send((byte)S2C.ChitChat, line);
 				}
+			}
+		}
+
+		// The boards and the attribute each one ranks by; the composite board ranks by the mean share of the top value
+		// on the others.
+		static readonly KeyValuePair<RankType, Account.SyncKey>[] boards = {
+			new KeyValuePair<RankType, Account.SyncKey>(RankType.Money, Account.SyncKey.money),
+			new KeyValuePair<RankType, Account.SyncKey>(RankType.Food, Account.SyncKey.food),
+			new KeyValuePair<RankType, Account.SyncKey>(RankType.Competition, Account.SyncKey.score),
+			new KeyValuePair<RankType, Account.SyncKey>(RankType.Fighting, Account.SyncKey.fighting),
+			new KeyValuePair<RankType, Account.SyncKey>(RankType.Level, Account.SyncKey.level) };
+
+		static readonly Dictionary<RankType, Account.SyncKey> rankKeys = new Dictionary<RankType, Account.SyncKey> {
+			{ RankType.Money, Account.SyncKey.moneyRank }, { RankType.Food, Account.SyncKey.foodRank },
+			{ RankType.Competition, Account.SyncKey.competitionRank }, { RankType.Fighting, Account.SyncKey.fightingRank },
+			{ RankType.Level, Account.SyncKey.levelRank }, { RankType.Composite, Account.SyncKey.compositeRank } };
+
+		/// <summary>
+		/// rankinglist(30): ranks the stored accounts that have a nickname on each board, stores each one's place in its
+		/// *Rank attributes, sends the asker's attributes and then rankinglist(33) {0:JSON list of RankingList}; the
+		/// composite entry's Reward is 1 once its reward is taken.
+		/// </summary>
+		[Request(C2S.rankinglist)]
+		void RankingRequest(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			List<StoredAccount> ranked = accounts.Values.Where(a => a.nickname != null).ToList();
+			Dictionary<StoredAccount, double> composite = ranked.ToDictionary(a => a, a => 0.0);
+			List<RankingList> list = new List<RankingList>();
+			foreach (KeyValuePair<RankType, Account.SyncKey> board in boards)
+			{
+				double top = ranked.Max(a => Convert.ToDouble(a[board.Value]));
+				foreach (StoredAccount a in ranked)
+				{
+					composite[a] += top > 0 ? Convert.ToDouble(a[board.Value]) / top / boards.Length : 0;
+				}
+				Rank(list, board.Key, ranked.ToDictionary(a => a, a => Convert.ToDouble(a[board.Value])), v => ((long)v).ToString());
+			}
+			Rank(list, RankType.Composite, composite, v => v.ToString("0.0000"));
+			SendAttributes(peer, session.account);
+			peer.Send((byte)S2C.rankinglist, new Dictionary<byte, object> { { 0, LitJson.JsonMapper.ToJson(list) } });
+		}
+
+		void Rank(List<RankingList> list, RankType type, Dictionary<StoredAccount, double> values, Func<double, string> text)
+		{
+			int rank = 0;
+			foreach (KeyValuePair<StoredAccount, double> entry in values.OrderByDescending(v => v.Value).ThenBy(v => v.Key.id))
+			{
+				entry.Key[rankKeys[type]] = ++rank;
+				list.Add(new RankingList {
+					ID = list.Count + 1, AccountID = (int)entry.Key.id, Nickname = entry.Key.nickname, RankValue = text(entry.Value), Rank = rank,
+					Type = type, CreateTime = DateTime.Today, Camp = (Account.CampKey)Convert.ToInt32(entry.Key[Account.SyncKey.camp]),
+					Reward = type == RankType.Composite && entry.Key.rankRewarded ? 1 : 0 });
+			}
+		}
+
+		/// <summary>
+		/// rankReward(47): once, the package of the RankConfig reward tier that holds the account's composite rank: its money,
+		/// food and wood, and its materials (account(2), material(8)).
+		/// </summary>
+		[Request(C2S.rankReward)]
+		void RankReward(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			int rank = (int)account[Account.SyncKey.compositeRank];
+			elnovik.xml.RankConfig.Reward tier = elnovik.xml._XmlSet.Instance.rankConfig.RankReward.FirstOrDefault(r => rank >= r.min && rank <= r.max);
+			if (account.rankRewarded || tier == null)
+			{
+				return;
+			}
+			account.rankRewarded = true;
+			elnovik.excel.MaterialGroup package = elnovik.excel._ExcelSet.Instance.materialGroup.Items[tier.package];
+			account[Account.SyncKey.money] = (int)account[Account.SyncKey.money] + package.money;
+			account[Account.SyncKey.food] = (int)account[Account.SyncKey.food] + package.food;
+			account[Account.SyncKey.wood] = (int)account[Account.SyncKey.wood] + package.wood;
+			SendAttributes(peer, account);
+			foreach (elnovik.excel.MaterialGroup.Item item in package.items)
+			{
+				int num;
+				account.materials.TryGetValue(item.material, out num);
+				account.materials[item.material] = num + item.num;
+				peer.Send((byte)S2C.material, new Dictionary<byte, object> {
+					{ (byte)S2CMaterial.Account, (int)account.id }, { (byte)S2CMaterial.Material, item.material }, { (byte)S2CMaterial.Amount, num + item.num } });
 			}
 		}
 

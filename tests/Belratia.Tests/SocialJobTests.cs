@@ -141,6 +141,29 @@ namespace Belratia.Tests
         }
 
         [Fact]
+        public void TheRankingListsRankTheStoredAccountsAndTheRewardIsTakenOnce()
+        {
+            const string Rank = "UI Root (2D)/winRankingList(Clone)/";
+            game.EnterManor("device-lord", "Lord");
+
+            string screen = game.Type("button openWindow winRankingList", "wait 1", "show");
+            Assert.Contains(Rank + "winComposite/grid/item00000/labAccount  label \"Ally\"", screen);
+            Assert.Contains(Rank + "btGetReward  button (enabled)", screen);
+
+            screen = game.Type("click " + Rank + "chkMoney", "wait 1", "show");
+            Assert.Contains(Rank + "winMoney/grid/item00001/labNum  label \"1000\"", screen);
+            Assert.DoesNotContain(Rank + "winComposite", screen);
+
+            screen = game.Type("click " + Rank + "btGetReward Reward_Click", "wait 1", "show");
+            Assert.Contains(Rank + "btGetReward  button (disabled)", screen);
+            game.Until(() => game.server.FindAccount(1).materials.ContainsKey("Mat_Stone"));
+            Assert.Equal(5, game.server.FindAccount(1).materials["Mat_Stone"]);
+            // Taken: the code asks nothing more.
+            game.Type("click " + Rank + "btGetReward Reward_Click", "wait 1");
+            Assert.Equal(5, game.server.FindAccount(1).materials["Mat_Stone"]);
+        }
+
+        [Fact]
         public void MailIsReadClaimedAndDeletedAndTheOtherPlayersMailArrives()
         {
             game.EnterManor("device-lord", "Lord");
