@@ -173,6 +173,9 @@ namespace Belratia.Tests
 
             string screen = game.Type("button openWindow winMail", "wait 1", "click " + Mail + "tab_friend", "wait 1", "show");
             Assert.Contains(Mail + "page_friend/elementGrid/item00000/labTitle  label \"[0000ff]Ally[000000] follows you\"", screen);
+            game.Type("click " + Mail + "allDelMail OnClick_DeleteGroupcMail", "wait 1", "click Client/UI/winConfirm/btnConfirm OnClick_Confirm", "wait 1");
+            game.Until(() => !game.server.FindAccount(1).mails.Any(m => m.type == elnovik.Mail.Type.friend));
+            Assert.DoesNotContain(game.server.FindAccount(1).mails, m => m.type == elnovik.Mail.Type.friend);
 
             screen = game.Type("click " + Mail + "tab_system", "wait 1", "show");
             Assert.Contains(Mail + "page_system/elementGrid/item00000/labTitle  label \"A gift of 2 stones\"", screen);
