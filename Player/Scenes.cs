@@ -36,6 +36,9 @@ public static class Scenes
 		Resources.RegisterPrefab("UIXLOAD/winStoreage", StorageWindow);
 		Resources.RegisterPrefab("UIXLOAD/winStore", StoreWindow);
 		Resources.RegisterPrefab("UIXLOAD/winActive", ActiveWindow);
+		Resources.RegisterPrefab("UIXLOAD/winMail", MailWindow);
+		Resources.RegisterPrefab("UIXLOAD/winChitChat", ChitChatWindow);
+		Resources.RegisterPrefab("UI/Main/winRankingList", RankingListWindow);
 	}
 
 	/// <summary>
@@ -71,7 +74,7 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The persistent managers on one root named "Client" (the object the platform answers), kept across scene loads by the
+	/// The persistent managers on one root named "Client" (the object the platform answers), with the cost window the scenes share, kept across scene loads by the
 	/// DontDestroyOnLoad of Client, ScenesManager and UIManager; then the cover and its update window, whose settings are the text asset
 	/// Resources "Data/update" and whose main window is the cover's.
 	/// </summary>
@@ -96,6 +99,7 @@ public static class Scenes
 		ui.AddComponent<UIMessage>();
 		Child(ui, "winScrollSystemNotice").AddComponent<UIScrollSystemNoticeWindow>();
 		Child(ui, "winScrollBattleNotice").AddComponent<UIScrollBattleWindow>();
+		Child(ui, "winCost").AddComponent<UICostWindow>();
 
 		GameObject root = new GameObject("UI Root (2D)");
 		GameObject winUpdate = Child(root, "winUpdate");
@@ -127,7 +131,8 @@ public static class Scenes
 
 	/// <summary>
 	/// Scene_Main on "UI Root (2D)" with the dynamic panel root that building HUDs go under; the building plots "0", "1", ...; the main camera.
-	/// The main window is the focus that the HUD's buttons open their windows from.
+	/// The main window is the focus that the HUD's buttons open their windows from. The frames the watch mode chooses: frameVisit holds the
+	/// visit's panel and the bar whose btnBye leaves.
 	/// </summary>
 	static void MainScene()
 	{
@@ -141,6 +146,13 @@ public static class Scenes
 			Child(positions, i.ToString());
 		}
 		new GameObject("Main Camera").AddComponent<Camera>();
+		UIFrameSelector frames = Child(main.gameObject, "frames").AddComponent<UIFrameSelector>();
+		frames.frameVisit.AddComponent<UIVisitInfo>();
+		GameObject watch = Child(frames.frameVisit, "watchAccount");
+		watch.AddComponent<UIWatchAccount>();
+		UIButtonMessage bye = Child(watch, "btnBye").AddComponent<UIButtonMessage>();
+		bye.target = watch;
+		bye.functionName = "OnClick_Bye";
 	}
 
 	/// <summary>
@@ -235,6 +247,74 @@ public static class Scenes
 			UIButtonMessageParam tab = Child(win, "tab_" + tag).AddComponent<UIButtonMessageParam>();
 			tab.functionName = "ChangeStoreType";
 			tab.paramInt = tag;
+		}
+	}
+
+	/// <summary>
+	/// A child of a prefab placeholder, outside the scene as the prefab is: the placeholder of its own path, moved under it.
+	/// </summary>
+	static GameObject PrefabChild(GameObject prefab, string path, string name)
+	{
+		GameObject go = Resources.Load<GameObject>(path + "/" + name);
+		go.transform.parent = prefab.transform;
+		return go;
+	}
+
+	/// <summary>
+	/// The mail window: a radio tab for each of the system, friend and battle types (tab_system, ...), each with its own page
+	/// (page_system, ...) whose row template (elementPrefab, hidden) is that type's mail row.
+	/// </summary>
+	static void MailWindow(GameObject win)
+	{
+		win.AddComponent<UIMailWindow>();
+		foreach (elnovik.Mail.Type type in new[] { elnovik.Mail.Type.system, elnovik.Mail.Type.friend, elnovik.Mail.Type.battle })
+		{
+			GameObject page = PrefabChild(win, "UIXLOAD/winMail", "page_" + type);
+			UIMailPage mailPage = page.AddComponent<UIMailPage>();
+			if (type == elnovik.Mail.Type.system)
+				mailPage.elementPrefab.AddComponent<UIMailElementSystem>();
+			else if (type == elnovik.Mail.Type.friend)
+				mailPage.elementPrefab.AddComponent<UIMailElementFriend>();
+			else
+				mailPage.elementPrefab.AddComponent<UIMailElementBattle>();
+			mailPage.elementPrefab.SetActive(false);
+			page.SetActive(false);
+			GameObject tab = PrefabChild(win, "UIXLOAD/winMail", "tab_" + type);
+			UICheckbox checkbox = tab.AddComponent<UICheckbox>();
+			checkbox.radioButtonRoot = win.transform;
+			checkbox.eventReceiver = tab;
+			UIMailGroupElement group = tab.AddComponent<UIMailGroupElement>();
+			group.mailType = type;
+			group.page = mailPage;
+			Object.DestroyImmediate(tab.transform.Find("page").gameObject);
+		}
+	}
+
+	/// <summary>
+	/// The chat window with its buttons, each sending its OnClick_ function to the window: btnSend, btnWorld, btnWhisper, btnClose.
+	/// </summary>
+	static void ChitChatWindow(GameObject win)
+	{
+		win.AddComponent<UIChitChatWindow>();
+		foreach (string name in new[] { "Send", "World", "Whisper", "Close" })
+		{
+			GameObject button = PrefabChild(win, "UIXLOAD/winChitChat", "btn" + name);
+			button.AddComponent<UIButton>();
+			UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+			message.target = win;
+			message.functionName = "OnClick_" + name;
+		}
+	}
+
+	/// <summary>
+	/// The ranking window's board checkboxes are one radio group.
+	/// </summary>
+	static void RankingListWindow(GameObject win)
+	{
+		UIRankingListWindow window = win.AddComponent<UIRankingListWindow>();
+		foreach (UICheckbox checkbox in new[] { window.chkMoney, window.chkFood, window.chkCompetition, window.chkComposite, window.chkFighting })
+		{
+			checkbox.radioButtonRoot = win.transform;
 		}
 	}
 
