@@ -101,6 +101,13 @@ namespace GameServer
 					handlers[request.code] = (Handler)Delegate.CreateDelegate(typeof(Handler), this, method);
 				}
 			}
+			// The shared model's tables and configs, which the answers are computed with: the client's Resources beside the program, unless a
+			// client in this process loaded them already.
+			if (elnovik.excel._ExcelSet.Instance == null)
+			{
+				new ExcelSet().Setup();
+				new XmlSet().Setup();
+			}
 			LoadSeed();
 			listener = new PhotonListener(IPAddress.Loopback, port);
 			listener.RequestReceived += OnRequest;

@@ -182,7 +182,7 @@ namespace GameServer
 					account.materials.TryGetValue(material, out num);
 					account.materials[material] = num + (int)claimed.content["rtn"];
 					peer.Send((byte)S2C.material, new Dictionary<byte, object> {
-						{ (byte)S2CMaterial.Account, (int)account.id }, { (byte)S2CMaterial.Material, material }, { (byte)S2CMaterial.Amount, account.materials[material] } });
+						{ (byte)Account.ResponseParameterKey.account, (int)account.id }, { (byte)Account.ResponseParameterKey.reason, material }, { (byte)Account.ResponseParameterKey.num, account.materials[material] } });
 				}
 				break;
 			case C2SMail.deleteInType:
@@ -349,7 +349,7 @@ namespace GameServer
 				account.materials.TryGetValue(item.material, out num);
 				account.materials[item.material] = num + item.num;
 				peer.Send((byte)S2C.material, new Dictionary<byte, object> {
-					{ (byte)S2CMaterial.Account, (int)account.id }, { (byte)S2CMaterial.Material, item.material }, { (byte)S2CMaterial.Amount, num + item.num } });
+					{ (byte)Account.ResponseParameterKey.account, (int)account.id }, { (byte)Account.ResponseParameterKey.reason, item.material }, { (byte)Account.ResponseParameterKey.num, num + item.num } });
 			}
 		}
 
