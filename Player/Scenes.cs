@@ -34,6 +34,7 @@ public static class Scenes
 		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
 		Resources.RegisterPrefab("UIXLOAD/winStoreage", StorageWindow);
 		Resources.RegisterPrefab("UIXLOAD/winStore", StoreWindow);
+		Resources.RegisterPrefab("UIXLOAD/winVip", VipWindow);
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -200,6 +201,18 @@ public static class Scenes
 			UIButtonMessageParam tab = Child(win, "tab_" + tag).AddComponent<UIButtonMessageParam>();
 			tab.functionName = "ChangeStoreType";
 			tab.paramInt = tag;
+		}
+	}
+
+	/// <summary>
+	/// The VIP window's three level tabs are one radio group.
+	/// </summary>
+	static void VipWindow(GameObject win)
+	{
+		UIVipWindow vip = win.GetComponent<UIVipWindow>();
+		foreach (UICheckbox tab in new[] { vip.chkVip_01, vip.chkVip_02, vip.chkVip_03 })
+		{
+			tab.radioButtonRoot = win.transform;
 		}
 	}
 

@@ -102,5 +102,20 @@ namespace Belratia.Tests
             Assert.Contains("label \"Wooden chest\"", screen);
             Assert.DoesNotContain("label \"Chest key\"", screen);
         }
+
+        [Fact]
+        public void TheVipWindowShowsTheOwnLevelAndEachLevelsBenefits()
+        {
+            const string Vip = "Client/UI/panelRoot_4th/winVip(Clone)";
+            game.EnterManor("device-patron", "Patron");
+            string screen = game.Type("button openVipWindow", "show");
+            Assert.Contains(Vip + "/icoVipLevel  sprite IcoVip10", screen);
+            screen = game.Type("click " + Vip + "/chkVip_02", "show");
+            Assert.Contains(Vip + "/vipInfo/labVipTitle  label \"VIP 20\"", screen);
+            Assert.Contains(Vip + "/vipInfo/labVipBase_Content  label \"150 action power; 10 tokens.\"", screen);
+            screen = game.Type("click " + Vip + "/chkVip_03", "show");
+            Assert.Contains(Vip + "/vipInfo/labVipTitle  label \"VIP 30\"", screen);
+            Assert.Contains(Vip + "/chkVip_02  checkbox unchecked", screen);
+        }
     }
 }
