@@ -226,5 +226,125 @@ namespace GameServer
 			string material = buy.GetAttribute("material");
 			PutMaterial(peer, account, material, account.Material(material) + num);
 		}
+
+		/// <summary>
+		/// Takes cost from the account's deposit, adds gain to the value under key (up to max when max is above 0) and counts one
+		/// more buy under count (none when count is id); false, with nothing changed, when the deposit is short.
+		/// </summary>
+		bool BuyWithDeposit(ServerPeer peer, StoredAccount account, int cost, Account.SyncKey key, int gain, int max, Account.SyncKey count)
+		{
+			if (account.Value(Account.SyncKey.deposit) < cost)
+			{
+				Log.WriteLine("{0}: deposit {1} short of {2}", key, account[Account.SyncKey.deposit], cost);
+				return false;
+			}
+			account[Account.SyncKey.deposit] = account.Value(Account.SyncKey.deposit) - cost;
+			int value = account.Value(key) + gain;
+			account[key] = max > 0 ? Math.Min(value, max) : value;
+			if (count == Account.SyncKey.id)
+			{
+				SendAccountValues(peer, account, Account.SyncKey.deposit, key);
+				return true;
+			}
+			account[count] = account.Value(count) + 1;
+			SendAccountValues(peer, account, Account.SyncKey.deposit, key, count);
+			return true;
+		}
+
+		static VIP VipRow(StoredAccount account)
+		{
+			return _ExcelSet.Instance.vip.Items[account.Value(Account.SyncKey.vip).ToString()];
+		}
+
+		/// <summary>
+		/// buyAction(63): the deposit pays BuyActionCostDeposit for the action power rate (the config's) of the VIP level's action
+		/// limit, while the buys of the day are below the config's maximum.
+		/// </summary>
+		[Request(C2S.buyAction)]
+		void BuyAction(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			AccountParam config = _XmlSet.Instance.accountParam;
+			if (account == null || account.Value(Account.SyncKey.rmbActionBuyCount) >= config.maxRMBActionBuyCount)
+			{
+				return;
+			}
+			BuyWithDeposit(peer, account, account.Value(Account.SyncKey.BuyActionCostDeposit), Account.SyncKey.actionPower,
+				(int)(VipRow(account).action * config.rmbBuyActionCostDepositRate), 0, Account.SyncKey.rmbActionBuyCount);
+		}
+
+		/// <summary>
+		/// BuyTaoFaLing(68): the deposit pays BuyTaoFaLingCostDeposit for the config's tokens of one buy, while the buys of the day
+		/// are below the config's maximum and the tokens below the VIP level's limit.
+		/// </summary>
+		[Request(C2S.BuyTaoFaLing)]
+		void BuyTaoFaLing(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			AccountParam config = _XmlSet.Instance.accountParam;
+			if (account == null || account.Value(Account.SyncKey.buyTaoFaLingCount) >= config.maxBuyTaoFaLingCount
+				|| account.Value(Account.SyncKey.againstToken) >= VipRow(account).token)
+			{
+				return;
+			}
+			BuyWithDeposit(peer, account, account.Value(Account.SyncKey.BuyTaoFaLingCostDeposit), Account.SyncKey.againstToken,
+				config.numBuyOneTaoFaLing, 0, Account.SyncKey.buyTaoFaLingCount);
+		}
+
+		/// <summary>
+		/// BuyLoyalty(69): the deposit pays the config's cost for its rate of the loyalty limit, up to the limit.
+		/// </summary>
+		[Request(C2S.BuyLoyalty)]
+		void BuyLoyalty(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			AccountParam config = _XmlSet.Instance.accountParam;
+			int max = account == null ? 0 : account.Value(Account.SyncKey.loyaltyMax);
+			if (account != null && account.Value(Account.SyncKey.loyalty) < max)
+			{
+				BuyWithDeposit(peer, account, config.BuyLoyaltyCost, Account.SyncKey.loyalty, (int)(max * config.BuyLoyaltyAddRate), max, Account.SyncKey.id);
+			}
+		}
+
+		/// <summary>
+		/// BuyProsperity(70): the deposit pays the config's cost for its rate of the prosperity limit, up to the limit.
+		/// </summary>
+		[Request(C2S.BuyProsperity)]
+		void BuyProsperity(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			AccountParam config = _XmlSet.Instance.accountParam;
+			int max = account == null ? 0 : account.Value(Account.SyncKey.prosperityMax);
+			if (account != null && account.Value(Account.SyncKey.prosperity) < max)
+			{
+				BuyWithDeposit(peer, account, config.BuyProsperityCost, Account.SyncKey.prosperity, (int)(max * config.BuyProsperityAddRate), max, Account.SyncKey.id);
+			}
+		}
+
+		/// <summary>
+		/// dayAndNightAction(61): inside the day or the night restore hours of the activity config (by time of day), once each: the
+		/// restore's material group (the account config's restoremg) is given and the day's or the night's flag set.
+		/// </summary>
+		[Request(C2S.dayAndNightAction)]
+		void RestoreAction(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			List<ActivityConfig.RestoreTime> times = _XmlSet.Instance.activityConfig.restoreTimes;
+			TimeSpan now = DateTime.Now.TimeOfDay;
+			int index = times.FindIndex(t => now >= t.beginTime.TimeOfDay && now <= t.endTime.TimeOfDay);
+			Account.SyncKey flag = index == 0 ? Account.SyncKey.restoreDay : Account.SyncKey.restoreNight;
+			if (account == null || index < 0 || index > 1 || account.Value(flag) == 1)
+			{
+				Log.WriteLine("dayAndNightAction: outside the restore hours, or restored already");
+				return;
+			}
+			account[flag] = 1;
+			SendAccountValues(peer, account, flag);
+			MaterialGroup group;
+			if (_ExcelSet.Instance.materialGroup.Items.TryGetValue(_XmlSet.Instance.accountParam.restoremg, out group))
+			{
+				GiveMaterialGroup(peer, account, group);
+			}
+		}
 	}
 }

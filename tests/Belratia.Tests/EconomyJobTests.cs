@@ -117,5 +117,59 @@ namespace Belratia.Tests
             Assert.Contains(Vip + "/vipInfo/labVipTitle  label \"VIP 30\"", screen);
             Assert.Contains(Vip + "/chkVip_02  checkbox unchecked", screen);
         }
+
+        [Fact]
+        public void ActionPowerIsBoughtWithGoldAndRestoredInItsHours()
+        {
+            const string Action = "Client/UI/panelRoot_2nd/winActionInfo(Clone)";
+            game.EnterManor("device-lord", "Lord");
+            string screen = game.Type("click UI Root (2D)/winMain/lbActNum OnClick_OpenActionWindow", "show");
+            Assert.Contains(Action + "/lbActionAdd  label \"+25%\"", screen);
+            Assert.Contains(Action + "/lbCost  label \"30\"", screen);
+            game.Type("click " + Action + " OnClick_RMBBuyAction");
+            ShowUntil("UI Root (2D)/winMain/lbActNum  label \"45/100\"");
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.Equal(10, lord.Value(elnovik.Account.SyncKey.deposit));
+            Assert.Equal(1, lord.Value(elnovik.Account.SyncKey.rmbActionBuyCount));
+
+            // The second buy costs more gold than is left: the window says so and the charge window opens instead.
+            screen = game.Type("click UI Root (2D)/winMain/lbActNum OnClick_OpenActionWindow", "click " + Action + " OnClick_RMBBuyAction", "show");
+            Assert.Contains("label \"Not enough gold.\"", screen);
+            Assert.Contains("Client/UI/panelRoot_4th/winCharge(Clone)  window Opened", screen);
+            Assert.Equal(1, lord.Value(elnovik.Account.SyncKey.rmbActionBuyCount));
+
+            // The restore of the day or the night, in its hours only.
+            const string Restore = "Client/UI/panelRoot_2nd/winActive(Clone)/winAction";
+            screen = game.Type("button openWindow winActive", "show");
+            var times = elnovik.xml._XmlSet.Instance.activityConfig.restoreTimes;
+            TimeSpan now = DateTime.Now.TimeOfDay;
+            int open = times.FindIndex(t => now >= t.beginTime.TimeOfDay && now <= t.endTime.TimeOfDay);
+            Assert.Equal(open == 0, screen.Contains(Restore + "/btnDay  button"));
+            Assert.Equal(open == 1, screen.Contains(Restore + "/btnNight  button"));
+            if (open >= 0)
+            {
+                string button = open == 0 ? "btnDay OnClick_Day" : "btnNight OnClick_Night";
+                game.Type("click " + Restore + "/" + button);
+                ShowUntil("UI Root (2D)/winMain/lbActNum  label \"65/100\"");
+                Assert.Equal(1, lord.Value(open == 0 ? elnovik.Account.SyncKey.restoreDay : elnovik.Account.SyncKey.restoreNight));
+                Assert.DoesNotContain(Restore + "/" + button.Split(' ')[0], game.Type("wait 1", "show"));
+            }
+        }
+
+        [Fact]
+        public void TokensLoyaltyAndProsperityAreBoughtWithGold()
+        {
+            game.EnterManor("device-patron", "Patron");
+            game.Type("button openWindow winAgainstTokenInfo", "click Client/UI/panelRoot_2nd/winAgainstTokenInfo(Clone) OnClick_Buy",
+                "button openWindow winLoyaltyInfo", "click Client/UI/panelRoot_2nd/winLoyaltyInfo(Clone) OnClick_Buy",
+                "button openWindow winProsperityInfo", "click Client/UI/panelRoot_2nd/winProsperityInfo(Clone) OnClick_Buy");
+            GameServer.StoredAccount patron = game.server.FindAccount(80);
+            game.Until(() => patron.Value(elnovik.Account.SyncKey.deposit) == 0);
+            Assert.Equal(2, patron.Value(elnovik.Account.SyncKey.againstToken));
+            Assert.Equal(1, patron.Value(elnovik.Account.SyncKey.buyTaoFaLingCount));
+            Assert.Equal(200, patron.Value(elnovik.Account.SyncKey.loyalty));
+            Assert.Equal(200, patron.Value(elnovik.Account.SyncKey.prosperity));
+            Assert.Contains("UI Root (2D)/winMain/labRMB  label \"0\"", ShowUntil("UI Root (2D)/winMain/labRMB  label \"0\""));
+        }
     }
 }
