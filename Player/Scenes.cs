@@ -35,6 +35,7 @@ public static class Scenes
 		Resources.RegisterPrefab("UIXLOAD/winStoreage", StorageWindow);
 		Resources.RegisterPrefab("UIXLOAD/winStore", StoreWindow);
 		Resources.RegisterPrefab("UIXLOAD/winVip", VipWindow);
+		Resources.RegisterPrefab("Building/merchant", Merchant);
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -216,9 +217,31 @@ public static class Scenes
 		}
 	}
 
+	/// <summary>
+	/// The merchant is a button that opens the trade window (MerchantButton finds the manor's).
+	/// </summary>
+	static void Merchant(GameObject merchant)
+	{
+		ButtonEvent button = merchant.AddComponent<ButtonEvent>();
+		button.eventName = ButtonEvent.EventOnClick.openWindow;
+		Object.DestroyImmediate(button.targetWindow.gameObject);
+		merchant.AddComponent<MerchantButton>();
+	}
+
 	static void Domain()
 	{
 		new GameObject("domain_FrameWindow").AddComponent<UIDomainFrame>();
+	}
+}
+
+/// <summary>
+/// Stands in for the merchant prefab's wiring: its button opens the trade window of the manor it stands in.
+/// </summary>
+public class MerchantButton : MonoBehaviour
+{
+	void Awake()
+	{
+		GetComponent<ButtonEvent>().targetWindow = ((Scene_Main)SceneBase.instance).winTrade;
 	}
 }
 

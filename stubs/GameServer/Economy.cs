@@ -346,5 +346,72 @@ namespace GameServer
 				GiveMaterialGroup(peer, account, group);
 			}
 		}
+
+		/// <summary>
+		/// The market's demand for each commodity the merchant trades, by commodity id; from the supplies' desire at first.
+		/// </summary>
+		Dictionary<string, int> tradeDemand;
+
+		Dictionary<string, int> TradeDemand()
+		{
+			if (tradeDemand == null)
+			{
+				tradeDemand = _ExcelSet.Instance.commodity.Items.Values.ToDictionary(c => c.id, c => _XmlSet.Instance.manorParam.supplies[c.material].desire);
+			}
+			return tradeDemand;
+		}
+
+		/// <summary>
+		/// responseTrade(52) {0:ids, 1:demand, 2:prices}: the commodities of no camp or of the account's, each with the market's
+		/// demand and the supplies' price of its material.
+		/// </summary>
+		void SendTradeList(ServerPeer peer, StoredAccount account)
+		{
+			int camp = account.Value(Account.SyncKey.camp);
+			List<Commodity> commodities = _ExcelSet.Instance.commodity.Items.Values
+				.Where(c => c.camp == Account.CampKey.None || (int)c.camp == camp).ToList();
+			peer.Send((byte)S2C.responseTrade, new Dictionary<byte, object> {
+				{ 0, string.Join(",", commodities.Select(c => c.id)) },
+				{ 1, string.Join(",", commodities.Select(c => TradeDemand()[c.id])) },
+				{ 2, string.Join(",", commodities.Select(c => _XmlSet.Instance.manorParam.supplies[c.material].price.ToString(System.Globalization.CultureInfo.InvariantCulture))) } });
+		}
+
+		/// <summary>
+		/// Trade(52) {0:list 0 | buy 1 | sell 2, 1:commodity}: the list; a buy takes one lot (the commodity's num) from the market's
+		/// demand for the price of the lot, a sell gives one lot from the account's stock to it; each trade takes one of the
+		/// account's trade times. The new values, then the list, go back.
+		/// </summary>
+		[Request(C2S.Trade)]
+		void Trade(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			if (account == null)
+			{
+				return;
+			}
+			C2STrade command = (C2STrade)(int)parameters[0];
+			Commodity commodity;
+			if (command != C2STrade.tradeList && parameters.ContainsKey(1) && parameters[1] is string id
+				&& _ExcelSet.Instance.commodity.Items.TryGetValue(id, out commodity) && account.Value(Account.SyncKey.tradeTimes) > 0)
+			{
+				int lot = commodity.num, demand = TradeDemand()[commodity.id];
+				int total = (int)(_XmlSet.Instance.manorParam.supplies[commodity.material].price * lot);
+				int stock = account.Material(commodity.material);
+				bool buy = command == C2STrade.tradeBuy;
+				if (buy ? demand >= lot && account.Value(Account.SyncKey.money) >= total : stock >= lot)
+				{
+					tradeDemand[commodity.id] = demand + (buy ? -lot : lot);
+					account[Account.SyncKey.money] = account.Value(Account.SyncKey.money) + (buy ? -total : total);
+					account[Account.SyncKey.tradeTimes] = account.Value(Account.SyncKey.tradeTimes) - 1;
+					SendAccountValues(peer, account, Account.SyncKey.money, Account.SyncKey.tradeTimes);
+					PutMaterial(peer, account, commodity.material, stock + (buy ? lot : -lot));
+				}
+				else
+				{
+					Log.WriteLine("Trade: {0} of {1} refused", command, commodity.id);
+				}
+			}
+			SendTradeList(peer, account);
+		}
 	}
 }

@@ -171,5 +171,33 @@ namespace Belratia.Tests
             Assert.Equal(200, patron.Value(elnovik.Account.SyncKey.prosperity));
             Assert.Contains("UI Root (2D)/winMain/labRMB  label \"0\"", ShowUntil("UI Root (2D)/winMain/labRMB  label \"0\""));
         }
+
+        [Fact]
+        public void TheMerchantBuysAndSellsGoodsWhileTradesAreLeft()
+        {
+            const string Trade = "UI Root (2D)/winTrade(Clone)";
+            game.EnterManor("device-patron", "Patron");
+            game.Type("click UI Root (2D)/posMerchant/merchant(Clone)");
+            game.Until(() => Host.Find(Trade + "/grid/item00001") != null);
+            string screen = game.Type("show");
+            screen = game.Type("click " + Element(screen, Trade, "Silk"), "show");
+            Assert.Contains(Trade + "/lbMarketRequre  label \"10\"", screen);
+            Assert.Contains(Trade + "/lbTradePrice  label \"100\"", screen);
+            game.Type("click " + Trade + "/btBuy OnClick_TradeBuy");
+            screen = ShowUntil(Trade + "/lbMoney  label \"1900\"");
+            Assert.Contains(Trade + "/lbMarketRequre  label \"5\"", screen);
+            GameServer.StoredAccount patron = game.server.FindAccount(80);
+            Assert.Equal(5, patron.Material("Cloth_Silk"));
+
+            game.Type("click " + Element(screen, Trade, "Iron ore"), "click " + Trade + "/btSell OnClick_TradeSell");
+            screen = ShowUntil(Trade + "/lbMoney  label \"1962\"");
+            Assert.Equal(0, patron.Material("Ore_Iron"));
+            Assert.Equal(0, patron.Value(elnovik.Account.SyncKey.tradeTimes));
+
+            // No trade is left: the window says so and sends nothing.
+            screen = game.Type("click " + Element(screen, Trade, "Silk"), "click " + Trade + "/btSell OnClick_TradeSell", "show");
+            Assert.Contains("label \"No trades left today.\"", screen);
+            Assert.Equal(5, patron.Material("Cloth_Silk"));
+        }
     }
 }
