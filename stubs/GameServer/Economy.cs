@@ -413,5 +413,45 @@ namespace GameServer
 			}
 			SendTradeList(peer, account);
 		}
+
+		/// <summary>
+		/// The charge packs (the shared model's charge table), read from data/Charge.txt beside the seed.
+		/// </summary>
+		cslib.Excel<Charge> chargePacks;
+
+		int chargeOrders;
+
+		/// <summary>
+		/// charge(50) {0:query 0 | buy 1, 1:pack}: a query lists each pack in charge(50) {0:item, Key, Pack, PackPlus, PackFirst,
+		/// Price}; a buy opens an order, pay {1:order, 2:pack}, for the platform to take the payment. The platform stand-in never
+		/// pays, so no order is paid: the deposit stays and no result is sent.
+		/// </summary>
+		[Request(C2S.charge)]
+		void Charge(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			if (chargePacks == null)
+			{
+				chargePacks = new cslib.Excel<Charge>();
+				chargePacks.SetData(File.ReadAllText(Path.Combine(Path.GetDirectoryName(DataFile), "Charge.txt")));
+			}
+			if ((C2SCharge)(int)parameters[0] == C2SCharge.query)
+			{
+				foreach (Charge pack in chargePacks.Items.Values)
+				{
+					peer.Send((byte)S2C.charge, new Dictionary<byte, object> { { 0, (int)S2CCharge.item }, { (byte)S2CCharge.Key, pack.id },
+						{ (byte)S2CCharge.Pack, pack.pack }, { (byte)S2CCharge.PackPlus, pack.packPlus }, { (byte)S2CCharge.PackFirst, pack.packFirst },
+						{ (byte)S2CCharge.Price, pack.price } });
+				}
+				return;
+			}
+			string key = parameters[1] as string;
+			if (session.account == null || key == null || !chargePacks.Items.ContainsKey(key))
+			{
+				return;
+			}
+			int order = ++chargeOrders;
+			Log.WriteLine("charge: order {0} of {1} for account {2}, waiting for the platform's payment", order, key, session.account.id);
+			peer.Send((byte)S2C.charge, new Dictionary<byte, object> { { 0, (int)S2CCharge.pay }, { 1, order }, { 2, key } });
+		}
 	}
 }

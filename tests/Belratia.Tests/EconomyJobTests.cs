@@ -199,5 +199,36 @@ namespace Belratia.Tests
             Assert.Contains("label \"No trades left today.\"", screen);
             Assert.Equal(5, patron.Material("Cloth_Silk"));
         }
+
+        [Fact]
+        public void AChargeGoesToThePlatformWhichLeavesItUnpaid()
+        {
+            const string Charge = "Client/UI/panelRoot_4th/winCharge(Clone)";
+            var calls = new System.Collections.Generic.List<string>();
+            // Records the platform's payment calls and, as the platform stand-in does, pays nothing.
+            UnityEngine.AndroidPlatform.onPayment = (method, args) => calls.Add(method + " " + string.Join(" ", args));
+            try
+            {
+                game.EnterManor("device-lord", "Lord");
+                game.Type("button openStoreWindow", "click Client/UI/panelRoot_4th/winStore(Clone) OnClick_Charge");
+                string screen = ShowUntil(Charge + "/grid/item00001/labRebate");
+                Assert.Contains(Charge + "/grid/item00001/labDeposit  label \"550\"", screen);
+                Assert.Contains(Charge + "/grid/item00001/labRebate  label \"10%\"", screen);
+                Assert.Contains(Charge + "/grid/item00001/labFirstCharge  label \"+500\"", screen);
+                Assert.Contains(Charge + "/grid/item00001/labPrice  label \"50 yuan\"", screen);
+
+                game.Type("click " + Charge + "/grid/item00001 OnClick_Buy");
+                game.Until(() => calls.Count > 0);
+                Assert.Equal(new[] { "GcConsume 50 500Gold 1" }, calls);
+                screen = game.Type("wait 1", "show");
+                Assert.Equal(40, game.server.FindAccount(1).Value(elnovik.Account.SyncKey.deposit));
+                Assert.Contains(Charge + "/labDeposit  label \"40\"", screen);
+                Assert.DoesNotContain("winChargeResult", screen);
+            }
+            finally
+            {
+                UnityEngine.AndroidPlatform.onPayment = null;
+            }
+        }
     }
 }
