@@ -44,6 +44,22 @@ namespace GameServer
 		readonly Random economyRandom = new Random();
 
 		/// <summary>
+		/// The tables and configs the economy's requests read: when the server runs on its own, the client's own loaders fill them
+		/// from the Resources beside the program (in a process with the client, the client has loaded them).
+		/// </summary>
+		static void EconomyTables()
+		{
+			if (_ExcelSet.Instance == null)
+			{
+				new ExcelSet().Setup();
+			}
+			if (_XmlSet.Instance == null)
+			{
+				new XmlSet().Setup();
+			}
+		}
+
+		/// <summary>
 		/// The account's values under those keys in account(2).
 		/// </summary>
 		void SendAccountValues(ServerPeer peer, StoredAccount account, params Account.SyncKey[] keys)
@@ -102,6 +118,7 @@ namespace GameServer
 		[Request(C2S.material)]
 		void UseMaterial(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
+			EconomyTables();
 			StoredAccount account = session.account;
 			string id = parameters[1] as string;
 			if (account == null || id == null || account.Material(id) <= 0 || !_ExcelSet.Instance.material.Items.ContainsKey(id))
@@ -184,6 +201,7 @@ namespace GameServer
 		[Request(C2S.store)]
 		void Store(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
+			EconomyTables();
 			StoredAccount account = session.account;
 			if (account == null)
 			{
@@ -263,6 +281,7 @@ namespace GameServer
 		[Request(C2S.buyAction)]
 		void BuyAction(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
+			EconomyTables();
 			StoredAccount account = session.account;
 			AccountParam config = _XmlSet.Instance.accountParam;
 			if (account == null || account.Value(Account.SyncKey.rmbActionBuyCount) >= config.maxRMBActionBuyCount)
@@ -280,6 +299,7 @@ namespace GameServer
 		[Request(C2S.BuyTaoFaLing)]
 		void BuyTaoFaLing(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
+			EconomyTables();
 			StoredAccount account = session.account;
 			AccountParam config = _XmlSet.Instance.accountParam;
 			if (account == null || account.Value(Account.SyncKey.buyTaoFaLingCount) >= config.maxBuyTaoFaLingCount
@@ -297,6 +317,7 @@ namespace GameServer
 		[Request(C2S.BuyLoyalty)]
 		void BuyLoyalty(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
+			EconomyTables();
 			StoredAccount account = session.account;
 			AccountParam config = _XmlSet.Instance.accountParam;
 			int max = account == null ? 0 : account.Value(Account.SyncKey.loyaltyMax);
@@ -312,6 +333,7 @@ namespace GameServer
 		[Request(C2S.BuyProsperity)]
 		void BuyProsperity(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
+			EconomyTables();
 			StoredAccount account = session.account;
 			AccountParam config = _XmlSet.Instance.accountParam;
 			int max = account == null ? 0 : account.Value(Account.SyncKey.prosperityMax);
@@ -328,6 +350,7 @@ namespace GameServer
 		[Request(C2S.dayAndNightAction)]
 		void RestoreAction(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
+			EconomyTables();
 			StoredAccount account = session.account;
 			List<ActivityConfig.RestoreTime> times = _XmlSet.Instance.activityConfig.restoreTimes;
 			TimeSpan now = DateTime.Now.TimeOfDay;
@@ -384,6 +407,7 @@ namespace GameServer
 		[Request(C2S.Trade)]
 		void Trade(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
+			EconomyTables();
 			StoredAccount account = session.account;
 			if (account == null)
 			{
@@ -429,6 +453,7 @@ namespace GameServer
 		[Request(C2S.charge)]
 		void Charge(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
+			EconomyTables();
 			if (chargePacks == null)
 			{
 				chargePacks = new cslib.Excel<Charge>();
