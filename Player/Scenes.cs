@@ -35,6 +35,8 @@ public static class Scenes
 		Resources.RegisterPrefab("UIXLOAD/winNotice", NoticeWindow);
 		Resources.RegisterPrefab("UIXLOAD/winStoreage", StorageWindow);
 		Resources.RegisterPrefab("UIXLOAD/winStore", StoreWindow);
+		Resources.RegisterPrefab("UIXLOAD/winVip", VipWindow);
+		Resources.RegisterPrefab("Building/merchant", Merchant);
 		Resources.RegisterPrefab("UIXLOAD/winActive", ActiveWindow);
 		Resources.RegisterPrefab("UIXLOAD/winMail", MailWindow);
 		Resources.RegisterPrefab("UIXLOAD/winChitChat", ChitChatWindow);
@@ -318,6 +320,29 @@ public static class Scenes
 		}
 	}
 
+	/// <summary>
+	/// The VIP window's three level tabs are one radio group.
+	/// </summary>
+	static void VipWindow(GameObject win)
+	{
+		UIVipWindow vip = win.GetComponent<UIVipWindow>();
+		foreach (UICheckbox tab in new[] { vip.chkVip_01, vip.chkVip_02, vip.chkVip_03 })
+		{
+			tab.radioButtonRoot = win.transform;
+		}
+	}
+
+	/// <summary>
+	/// The merchant is a button that opens the trade window (MerchantButton finds the manor's).
+	/// </summary>
+	static void Merchant(GameObject merchant)
+	{
+		ButtonEvent button = merchant.AddComponent<ButtonEvent>();
+		button.eventName = ButtonEvent.EventOnClick.openWindow;
+		Object.DestroyImmediate(button.targetWindow.gameObject);
+		merchant.AddComponent<MerchantButton>();
+	}
+
 	static void Domain()
 	{
 		new GameObject("domain_FrameWindow").AddComponent<UIDomainFrame>();
@@ -356,6 +381,17 @@ public static class Scenes
 		ButtonEvent button = PrefabPart(parent, "UIXLOAD/winActive/" + name).AddComponent<ButtonEvent>();
 		button.eventName = ButtonEvent.EventOnClick.openWindow;
 		button.targetWindow = window;
+	}
+}
+
+/// <summary>
+/// Stands in for the merchant prefab's wiring: its button opens the trade window of the manor it stands in.
+/// </summary>
+public class MerchantButton : MonoBehaviour
+{
+	void Awake()
+	{
+		GetComponent<ButtonEvent>().targetWindow = ((Scene_Main)SceneBase.instance).winTrade;
 	}
 }
 

@@ -44,6 +44,22 @@ namespace GameServer
 		readonly Random economyRandom = new Random();
 
 		/// <summary>
+		/// The tables and configs the economy's requests read: when the server runs on its own, the client's own loaders fill them
+		/// from the Resources beside the program (in a process with the client, the client has loaded them).
+		/// </summary>
+		static void EconomyTables()
+		{
+			if (_ExcelSet.Instance == null)
+			{
+				new ExcelSet().Setup();
+			}
+			if (_XmlSet.Instance == null)
+			{
+				new XmlSet().Setup();
+			}
+		}
+
+		/// <summary>
 		/// The account's values under those keys in account(2).
 		/// </summary>
 		void SendAccountValues(ServerPeer peer, StoredAccount account, params Account.SyncKey[] keys)
@@ -102,6 +118,7 @@ namespace GameServer
 		[Request(C2S.material)]
 		void UseMaterial(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
+			EconomyTables();
 			StoredAccount account = session.account;
 			string id = parameters[1] as string;
 			if (account == null || id == null || account.Material(id) <= 0 || !_ExcelSet.Instance.material.Items.ContainsKey(id))
@@ -184,6 +201,7 @@ namespace GameServer
 		[Request(C2S.store)]
 		void Store(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
+			EconomyTables();
 			StoredAccount account = session.account;
 			if (account == null)
 			{
@@ -225,6 +243,240 @@ namespace GameServer
 			SendAccountValues(peer, account, spendKeys[spendType]);
 			string material = buy.GetAttribute("material");
 			PutMaterial(peer, account, material, account.Material(material) + num);
+		}
+
+		/// <summary>
+		/// Takes cost from the account's deposit, adds gain to the value under key (up to max when max is above 0) and counts one
+		/// more buy under count (none when count is id); false, with nothing changed, when the deposit is short.
+		/// </summary>
+		bool BuyWithDeposit(ServerPeer peer, StoredAccount account, int cost, Account.SyncKey key, int gain, int max, Account.SyncKey count)
+		{
+			if (account.Value(Account.SyncKey.deposit) < cost)
+			{
+				Log.WriteLine("{0}: deposit {1} short of {2}", key, account[Account.SyncKey.deposit], cost);
+				return false;
+			}
+			account[Account.SyncKey.deposit] = account.Value(Account.SyncKey.deposit) - cost;
+			int value = account.Value(key) + gain;
+			account[key] = max > 0 ? Math.Min(value, max) : value;
+			if (count == Account.SyncKey.id)
+			{
+				SendAccountValues(peer, account, Account.SyncKey.deposit, key);
+				return true;
+			}
+			account[count] = account.Value(count) + 1;
+			SendAccountValues(peer, account, Account.SyncKey.deposit, key, count);
+			return true;
+		}
+
+		static VIP VipRow(StoredAccount account)
+		{
+			return _ExcelSet.Instance.vip.Items[account.Value(Account.SyncKey.vip).ToString()];
+		}
+
+		/// <summary>
+		/// buyAction(63): the deposit pays BuyActionCostDeposit for the action power rate (the config's) of the VIP level's action
+		/// limit, while the buys of the day are below the config's maximum.
+		/// </summary>
+		[Request(C2S.buyAction)]
+		void BuyAction(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			EconomyTables();
+			StoredAccount account = session.account;
+			AccountParam config = _XmlSet.Instance.accountParam;
+			if (account == null || account.Value(Account.SyncKey.rmbActionBuyCount) >= config.maxRMBActionBuyCount)
+			{
+				return;
+			}
+			BuyWithDeposit(peer, account, account.Value(Account.SyncKey.BuyActionCostDeposit), Account.SyncKey.actionPower,
+				(int)(VipRow(account).action * config.rmbBuyActionCostDepositRate), 0, Account.SyncKey.rmbActionBuyCount);
+		}
+
+		/// <summary>
+		/// BuyTaoFaLing(68): the deposit pays BuyTaoFaLingCostDeposit for the config's tokens of one buy, while the buys of the day
+		/// are below the config's maximum and the tokens below the VIP level's limit.
+		/// </summary>
+		[Request(C2S.BuyTaoFaLing)]
+		void BuyTaoFaLing(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			EconomyTables();
+			StoredAccount account = session.account;
+			AccountParam config = _XmlSet.Instance.accountParam;
+			if (account == null || account.Value(Account.SyncKey.buyTaoFaLingCount) >= config.maxBuyTaoFaLingCount
+				|| account.Value(Account.SyncKey.againstToken) >= VipRow(account).token)
+			{
+				return;
+			}
+			BuyWithDeposit(peer, account, account.Value(Account.SyncKey.BuyTaoFaLingCostDeposit), Account.SyncKey.againstToken,
+				config.numBuyOneTaoFaLing, 0, Account.SyncKey.buyTaoFaLingCount);
+		}
+
+		/// <summary>
+		/// BuyLoyalty(69): the deposit pays the config's cost for its rate of the loyalty limit, up to the limit.
+		/// </summary>
+		[Request(C2S.BuyLoyalty)]
+		void BuyLoyalty(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			EconomyTables();
+			StoredAccount account = session.account;
+			AccountParam config = _XmlSet.Instance.accountParam;
+			int max = account == null ? 0 : account.Value(Account.SyncKey.loyaltyMax);
+			if (account != null && account.Value(Account.SyncKey.loyalty) < max)
+			{
+				BuyWithDeposit(peer, account, config.BuyLoyaltyCost, Account.SyncKey.loyalty, (int)(max * config.BuyLoyaltyAddRate), max, Account.SyncKey.id);
+			}
+		}
+
+		/// <summary>
+		/// BuyProsperity(70): the deposit pays the config's cost for its rate of the prosperity limit, up to the limit.
+		/// </summary>
+		[Request(C2S.BuyProsperity)]
+		void BuyProsperity(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			EconomyTables();
+			StoredAccount account = session.account;
+			AccountParam config = _XmlSet.Instance.accountParam;
+			int max = account == null ? 0 : account.Value(Account.SyncKey.prosperityMax);
+			if (account != null && account.Value(Account.SyncKey.prosperity) < max)
+			{
+				BuyWithDeposit(peer, account, config.BuyProsperityCost, Account.SyncKey.prosperity, (int)(max * config.BuyProsperityAddRate), max, Account.SyncKey.id);
+			}
+		}
+
+		/// <summary>
+		/// dayAndNightAction(61): inside the day or the night restore hours of the activity config (by time of day), once each: the
+		/// restore's material group (the account config's restoremg) is given and the day's or the night's flag set.
+		/// </summary>
+		[Request(C2S.dayAndNightAction)]
+		void RestoreAction(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			EconomyTables();
+			StoredAccount account = session.account;
+			List<ActivityConfig.RestoreTime> times = _XmlSet.Instance.activityConfig.restoreTimes;
+			TimeSpan now = DateTime.Now.TimeOfDay;
+			int index = times.FindIndex(t => now >= t.beginTime.TimeOfDay && now <= t.endTime.TimeOfDay);
+			Account.SyncKey flag = index == 0 ? Account.SyncKey.restoreDay : Account.SyncKey.restoreNight;
+			if (account == null || index < 0 || index > 1 || account.Value(flag) == 1)
+			{
+				Log.WriteLine("dayAndNightAction: outside the restore hours, or restored already");
+				return;
+			}
+			account[flag] = 1;
+			SendAccountValues(peer, account, flag);
+			MaterialGroup group;
+			if (_ExcelSet.Instance.materialGroup.Items.TryGetValue(_XmlSet.Instance.accountParam.restoremg, out group))
+			{
+				GiveMaterialGroup(peer, account, group);
+			}
+		}
+
+		/// <summary>
+		/// The market's demand for each commodity the merchant trades, by commodity id; from the supplies' desire at first.
+		/// </summary>
+		Dictionary<string, int> tradeDemand;
+
+		Dictionary<string, int> TradeDemand()
+		{
+			if (tradeDemand == null)
+			{
+				tradeDemand = _ExcelSet.Instance.commodity.Items.Values.ToDictionary(c => c.id, c => _XmlSet.Instance.manorParam.supplies[c.material].desire);
+			}
+			return tradeDemand;
+		}
+
+		/// <summary>
+		/// responseTrade(52) {0:ids, 1:demand, 2:prices}: the commodities of no camp or of the account's, each with the market's
+		/// demand and the supplies' price of its material.
+		/// </summary>
+		void SendTradeList(ServerPeer peer, StoredAccount account)
+		{
+			int camp = account.Value(Account.SyncKey.camp);
+			List<Commodity> commodities = _ExcelSet.Instance.commodity.Items.Values
+				.Where(c => c.camp == Account.CampKey.None || (int)c.camp == camp).ToList();
+			peer.Send((byte)S2C.responseTrade, new Dictionary<byte, object> {
+				{ 0, string.Join(",", commodities.Select(c => c.id)) },
+				{ 1, string.Join(",", commodities.Select(c => TradeDemand()[c.id])) },
+				{ 2, string.Join(",", commodities.Select(c => _XmlSet.Instance.manorParam.supplies[c.material].price.ToString(System.Globalization.CultureInfo.InvariantCulture))) } });
+		}
+
+		/// <summary>
+		/// Trade(52) {0:list 0 | buy 1 | sell 2, 1:commodity}: the list; a buy takes one lot (the commodity's num) from the market's
+		/// demand for the price of the lot, a sell gives one lot from the account's stock to it; each trade takes one of the
+		/// account's trade times. The new values, then the list, go back.
+		/// </summary>
+		[Request(C2S.Trade)]
+		void Trade(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			EconomyTables();
+			StoredAccount account = session.account;
+			if (account == null)
+			{
+				return;
+			}
+			C2STrade command = (C2STrade)(int)parameters[0];
+			Commodity commodity;
+			if (command != C2STrade.tradeList && parameters.ContainsKey(1) && parameters[1] is string id
+				&& _ExcelSet.Instance.commodity.Items.TryGetValue(id, out commodity) && account.Value(Account.SyncKey.tradeTimes) > 0)
+			{
+				int lot = commodity.num, demand = TradeDemand()[commodity.id];
+				int total = (int)(_XmlSet.Instance.manorParam.supplies[commodity.material].price * lot);
+				int stock = account.Material(commodity.material);
+				bool buy = command == C2STrade.tradeBuy;
+				if (buy ? demand >= lot && account.Value(Account.SyncKey.money) >= total : stock >= lot)
+				{
+					tradeDemand[commodity.id] = demand + (buy ? -lot : lot);
+					account[Account.SyncKey.money] = account.Value(Account.SyncKey.money) + (buy ? -total : total);
+					account[Account.SyncKey.tradeTimes] = account.Value(Account.SyncKey.tradeTimes) - 1;
+					SendAccountValues(peer, account, Account.SyncKey.money, Account.SyncKey.tradeTimes);
+					PutMaterial(peer, account, commodity.material, stock + (buy ? lot : -lot));
+				}
+				else
+				{
+					Log.WriteLine("Trade: {0} of {1} refused", command, commodity.id);
+				}
+			}
+			SendTradeList(peer, account);
+		}
+
+		/// <summary>
+		/// The charge packs (the shared model's charge table), read from data/Charge.txt beside the seed.
+		/// </summary>
+		cslib.Excel<Charge> chargePacks;
+
+		int chargeOrders;
+
+		/// <summary>
+		/// charge(50) {0:query 0 | buy 1, 1:pack}: a query lists each pack in charge(50) {0:item, Key, Pack, PackPlus, PackFirst,
+		/// Price}; a buy opens an order, pay {1:order, 2:pack}, for the platform to take the payment. The platform stand-in never
+		/// pays, so no order is paid: the deposit stays and no result is sent.
+		/// </summary>
+		[Request(C2S.charge)]
+		void Charge(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			EconomyTables();
+			if (chargePacks == null)
+			{
+				chargePacks = new cslib.Excel<Charge>();
+				chargePacks.SetData(File.ReadAllText(Path.Combine(Path.GetDirectoryName(DataFile), "Charge.txt")));
+			}
+			if ((C2SCharge)(int)parameters[0] == C2SCharge.query)
+			{
+				foreach (Charge pack in chargePacks.Items.Values)
+				{
+					peer.Send((byte)S2C.charge, new Dictionary<byte, object> { { 0, (int)S2CCharge.item }, { (byte)S2CCharge.Key, pack.id },
+						{ (byte)S2CCharge.Pack, pack.pack }, { (byte)S2CCharge.PackPlus, pack.packPlus }, { (byte)S2CCharge.PackFirst, pack.packFirst },
+						{ (byte)S2CCharge.Price, pack.price } });
+				}
+				return;
+			}
+			string key = parameters[1] as string;
+			if (session.account == null || key == null || !chargePacks.Items.ContainsKey(key))
+			{
+				return;
+			}
+			int order = ++chargeOrders;
+			Log.WriteLine("charge: order {0} of {1} for account {2}, waiting for the platform's payment", order, key, session.account.id);
+			peer.Send((byte)S2C.charge, new Dictionary<byte, object> { { 0, (int)S2CCharge.pay }, { 1, order }, { 2, key } });
 		}
 	}
 }

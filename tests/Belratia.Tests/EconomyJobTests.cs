@@ -102,5 +102,133 @@ namespace Belratia.Tests
             Assert.Contains("label \"Wooden chest\"", screen);
             Assert.DoesNotContain("label \"Chest key\"", screen);
         }
+
+        [Fact]
+        public void TheVipWindowShowsTheOwnLevelAndEachLevelsBenefits()
+        {
+            const string Vip = "Client/UI/panelRoot_4th/winVip(Clone)";
+            game.EnterManor("device-patron", "Patron");
+            string screen = game.Type("button openVipWindow", "show");
+            Assert.Contains(Vip + "/icoVipLevel  sprite IcoVip10", screen);
+            screen = game.Type("click " + Vip + "/chkVip_02", "show");
+            Assert.Contains(Vip + "/vipInfo/labVipTitle  label \"VIP 20\"", screen);
+            Assert.Contains(Vip + "/vipInfo/labVipBase_Content  label \"150 action power; 10 tokens.\"", screen);
+            screen = game.Type("click " + Vip + "/chkVip_03", "show");
+            Assert.Contains(Vip + "/vipInfo/labVipTitle  label \"VIP 30\"", screen);
+            Assert.Contains(Vip + "/chkVip_02  checkbox unchecked", screen);
+        }
+
+        [Fact]
+        public void ActionPowerIsBoughtWithGoldAndRestoredInItsHours()
+        {
+            const string Action = "Client/UI/panelRoot_2nd/winActionInfo(Clone)";
+            game.EnterManor("device-lord", "Lord");
+            string screen = game.Type("click UI Root (2D)/winMain/lbActNum OnClick_OpenActionWindow", "show");
+            Assert.Contains(Action + "/lbActionAdd  label \"+25%\"", screen);
+            Assert.Contains(Action + "/lbCost  label \"30\"", screen);
+            game.Type("click " + Action + " OnClick_RMBBuyAction");
+            ShowUntil("UI Root (2D)/winMain/lbActNum  label \"45/100\"");
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.Equal(10, lord.Value(elnovik.Account.SyncKey.deposit));
+            Assert.Equal(1, lord.Value(elnovik.Account.SyncKey.rmbActionBuyCount));
+
+            // The second buy costs more gold than is left: the window says so and the charge window opens instead.
+            screen = game.Type("click UI Root (2D)/winMain/lbActNum OnClick_OpenActionWindow", "click " + Action + " OnClick_RMBBuyAction", "show");
+            Assert.Contains("label \"Not enough gold.\"", screen);
+            Assert.Contains("Client/UI/panelRoot_4th/winCharge(Clone)  window Opened", screen);
+            Assert.Equal(1, lord.Value(elnovik.Account.SyncKey.rmbActionBuyCount));
+
+            // The restore of the day or the night, in its hours only.
+            const string Restore = "Client/UI/panelRoot_2nd/winActive(Clone)/winAction";
+            screen = game.Type("button openWindow winActive", "show");
+            var times = elnovik.xml._XmlSet.Instance.activityConfig.restoreTimes;
+            TimeSpan now = DateTime.Now.TimeOfDay;
+            int open = times.FindIndex(t => now >= t.beginTime.TimeOfDay && now <= t.endTime.TimeOfDay);
+            Assert.Equal(open == 0, screen.Contains(Restore + "/btnDay  button"));
+            Assert.Equal(open == 1, screen.Contains(Restore + "/btnNight  button"));
+            if (open >= 0)
+            {
+                string button = open == 0 ? "btnDay OnClick_Day" : "btnNight OnClick_Night";
+                game.Type("click " + Restore + "/" + button);
+                ShowUntil("UI Root (2D)/winMain/lbActNum  label \"65/100\"");
+                Assert.Equal(1, lord.Value(open == 0 ? elnovik.Account.SyncKey.restoreDay : elnovik.Account.SyncKey.restoreNight));
+                Assert.DoesNotContain(Restore + "/" + button.Split(' ')[0], game.Type("wait 1", "show"));
+            }
+        }
+
+        [Fact]
+        public void TokensLoyaltyAndProsperityAreBoughtWithGold()
+        {
+            game.EnterManor("device-patron", "Patron");
+            game.Type("button openWindow winAgainstTokenInfo", "click Client/UI/panelRoot_2nd/winAgainstTokenInfo(Clone) OnClick_Buy",
+                "button openWindow winLoyaltyInfo", "click Client/UI/panelRoot_2nd/winLoyaltyInfo(Clone) OnClick_Buy",
+                "button openWindow winProsperityInfo", "click Client/UI/panelRoot_2nd/winProsperityInfo(Clone) OnClick_Buy");
+            GameServer.StoredAccount patron = game.server.FindAccount(80);
+            game.Until(() => patron.Value(elnovik.Account.SyncKey.deposit) == 0);
+            Assert.Equal(2, patron.Value(elnovik.Account.SyncKey.againstToken));
+            Assert.Equal(1, patron.Value(elnovik.Account.SyncKey.buyTaoFaLingCount));
+            Assert.Equal(200, patron.Value(elnovik.Account.SyncKey.loyalty));
+            Assert.Equal(200, patron.Value(elnovik.Account.SyncKey.prosperity));
+            Assert.Contains("UI Root (2D)/winMain/labRMB  label \"0\"", ShowUntil("UI Root (2D)/winMain/labRMB  label \"0\""));
+        }
+
+        [Fact]
+        public void TheMerchantBuysAndSellsGoodsWhileTradesAreLeft()
+        {
+            const string Trade = "UI Root (2D)/winTrade(Clone)";
+            game.EnterManor("device-patron", "Patron");
+            game.Type("click UI Root (2D)/posMerchant/merchant(Clone)");
+            game.Until(() => Host.Find(Trade + "/grid/item00001") != null);
+            string screen = game.Type("show");
+            screen = game.Type("click " + Element(screen, Trade, "Silk"), "show");
+            Assert.Contains(Trade + "/lbMarketRequre  label \"10\"", screen);
+            Assert.Contains(Trade + "/lbTradePrice  label \"100\"", screen);
+            game.Type("click " + Trade + "/btBuy OnClick_TradeBuy");
+            screen = ShowUntil(Trade + "/lbMoney  label \"1900\"");
+            Assert.Contains(Trade + "/lbMarketRequre  label \"5\"", screen);
+            GameServer.StoredAccount patron = game.server.FindAccount(80);
+            Assert.Equal(5, patron.Material("Cloth_Silk"));
+
+            game.Type("click " + Element(screen, Trade, "Iron ore"), "click " + Trade + "/btSell OnClick_TradeSell");
+            screen = ShowUntil(Trade + "/lbMoney  label \"1962\"");
+            Assert.Equal(0, patron.Material("Ore_Iron"));
+            Assert.Equal(0, patron.Value(elnovik.Account.SyncKey.tradeTimes));
+
+            // No trade is left: the window says so and sends nothing.
+            screen = game.Type("click " + Element(screen, Trade, "Silk"), "click " + Trade + "/btSell OnClick_TradeSell", "show");
+            Assert.Contains("label \"No trades left today.\"", screen);
+            Assert.Equal(5, patron.Material("Cloth_Silk"));
+        }
+
+        [Fact]
+        public void AChargeGoesToThePlatformWhichLeavesItUnpaid()
+        {
+            const string Charge = "Client/UI/panelRoot_4th/winCharge(Clone)";
+            var calls = new System.Collections.Generic.List<string>();
+            // Records the platform's payment calls and, as the platform stand-in does, pays nothing.
+            UnityEngine.AndroidPlatform.onPayment = (method, args) => calls.Add(method + " " + string.Join(" ", args));
+            try
+            {
+                game.EnterManor("device-lord", "Lord");
+                game.Type("button openStoreWindow", "click Client/UI/panelRoot_4th/winStore(Clone) OnClick_Charge");
+                string screen = ShowUntil(Charge + "/grid/item00001/labRebate");
+                Assert.Contains(Charge + "/grid/item00001/labDeposit  label \"550\"", screen);
+                Assert.Contains(Charge + "/grid/item00001/labRebate  label \"10%\"", screen);
+                Assert.Contains(Charge + "/grid/item00001/labFirstCharge  label \"+500\"", screen);
+                Assert.Contains(Charge + "/grid/item00001/labPrice  label \"50 yuan\"", screen);
+
+                game.Type("click " + Charge + "/grid/item00001 OnClick_Buy");
+                game.Until(() => calls.Count > 0);
+                Assert.Equal(new[] { "GcConsume 50 500Gold 1" }, calls);
+                screen = game.Type("wait 1", "show");
+                Assert.Equal(40, game.server.FindAccount(1).Value(elnovik.Account.SyncKey.deposit));
+                Assert.Contains(Charge + "/labDeposit  label \"40\"", screen);
+                Assert.DoesNotContain("winChargeResult", screen);
+            }
+            finally
+            {
+                UnityEngine.AndroidPlatform.onPayment = null;
+            }
+        }
     }
 }

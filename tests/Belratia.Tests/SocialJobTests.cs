@@ -147,11 +147,11 @@ namespace Belratia.Tests
             game.EnterManor("device-lord", "Lord");
 
             string screen = game.Type("button openWindow winRankingList", "wait 1", "show");
-            Assert.Contains(Rank + "winComposite/grid/item00000/labAccount  label \"Ally\"", screen);
+            Assert.Contains(Rank + "winComposite/grid/item00001/labAccount  label \"Ally\"", screen);
             Assert.Contains(Rank + "btGetReward  button (enabled)", screen);
 
             screen = game.Type("click " + Rank + "chkMoney", "wait 1", "show");
-            Assert.Contains(Rank + "winMoney/grid/item00001/labNum  label \"1000\"", screen);
+            Assert.Contains(Rank + "winMoney/grid/item00002/labNum  label \"1000\"", screen);
             Assert.DoesNotContain(Rank + "winComposite", screen);
 
             screen = game.Type("click " + Rank + "btGetReward Reward_Click", "wait 1", "show");
