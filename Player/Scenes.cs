@@ -21,7 +21,7 @@ public static class Scenes
 		Application.RegisterScene(First, Start);
 		Application.RegisterScene("Cover", Cover);
 		Application.RegisterScene("Login", Login);
-		Application.RegisterScene("RoleSelect", () => SceneRoot<Scene_RoleSelect>());
+		Application.RegisterScene("RoleSelect", RoleSelect);
 		Application.RegisterScene("Newbie", () => SceneRoot<Scene_Newbie>());
 		Application.RegisterScene("Main", MainScene);
 		Application.RegisterScene("Level", () => SceneRoot<Scene_Level>());
@@ -108,6 +108,21 @@ public static class Scenes
 		Scene_Login login = SceneRoot<Scene_Login>();
 		login.mesBtnStart.target = login.gameObject;
 		Child(login.gameObject, "backdrop").AddComponent<UILoginBackdrop>();
+	}
+
+	/// <summary>
+	/// The scene's leading hero (its inspector value heroID: the male leading role of the hero table) and, in its resources, the start button
+	/// wired to OnClick_Start.
+	/// </summary>
+	static void RoleSelect()
+	{
+		Scene_RoleSelect roleSelect = SceneRoot<Scene_RoleSelect>();
+		roleSelect.heroID = "Hero_LvZiLing";
+		GameObject start = Child(roleSelect.objSceneResouce, "btnStart");
+		start.AddComponent<BoxCollider>();
+		UIButtonMessage message = start.AddComponent<UIButtonMessage>();
+		message.target = roleSelect.gameObject;
+		message.functionName = "OnClick_Start";
 	}
 
 	/// <summary>

@@ -267,7 +267,7 @@ public class Scene_Main : SceneBase {
 	/// </summary>
 	public override void BackUI(){
 		if (_quit) {
-			Client.instance.ChangeState(GameState.Type.none);
+			Application.Quit();
 			return;
 		}
 		if (currentFocus == winMain && currentFocus.state == UIWindow.State.Opened) {

@@ -59,7 +59,7 @@ public class Scene_RoleSelect : SceneBase {
 		if (Input.GetKeyUp(KeyCode.Escape))
 		{
 			// The back key here quits the game outright.
-			Client.instance.ChangeState(GameState.Type.none); return;
+			Application.Quit(); return;
 		}
 	}
 
