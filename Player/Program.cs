@@ -1,8 +1,9 @@
 // The start (the host's part of Unity): registers the scenes, loads the first one and runs the game on typed lines from standard input (see Host).
-//	dotnet run --project Player [-- --resources DIR] [--data DIR] [--device ID]
+//	dotnet run --project Player [-- --resources DIR] [--data DIR] [--device ID] [--platform logoff,member]
 // --resources: the folder that stands for the game's Resources (default: Resources beside the program);
 // --data: Application.persistentDataPath, where PlayerPrefs and the local data live;
-// --device: SystemInfo.deviceUniqueIdentifier, the device the server knows the accounts by.
+// --device: SystemInfo.deviceUniqueIdentifier, the device the server knows the accounts by;
+// --platform: the platform's account features GcEnter reports on, of "logoff,member" (off unless named).
 using System;
 using System.IO;
 using UnityEngine;
@@ -26,9 +27,14 @@ static class Program
 			{
 				Application.persistentDataPath = value;
 			}
+			else if (args[i] == "--platform" && value != null)
+			{
+				AndroidPlatform.hasLogoff = args[i + 1].Contains("logoff");
+				AndroidPlatform.hasMember = args[i + 1].Contains("member");
+			}
 			else
 			{
-				Console.Error.WriteLine("usage: Player [--resources DIR] [--data DIR] [--device ID]");
+				Console.Error.WriteLine("usage: Player [--resources DIR] [--data DIR] [--device ID] [--platform logoff,member]");
 				return 2;
 			}
 		}

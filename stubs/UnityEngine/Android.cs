@@ -17,6 +17,8 @@ namespace UnityEngine
 		public static string userId = "10001";
 		public static int versionCode = 1;
 		public static string versionName = "1.0";
+		// The platform's account features GcEnter reports (its logoff and member buttons); off unless set.
+		public static bool hasLogoff, hasMember;
 
 		// Every payment call (GcShowCharge, GcUseCard, GcPay, GcGetPayway, GcConsume) stays unpaid: nothing is bought.
 		// Only a test may set this hook; it then gets the call (method, arguments) instead and may answer with SendMessage.
@@ -46,8 +48,8 @@ namespace UnityEngine
 			{
 				case "GcEnter":
 					SendMessage(receiver, "JavaResponse_GcEnter", Json(new Dictionary<string, object> {
-						{ "hasHome", false }, { "hasBBS", false }, { "hasLogoff", false },
-						{ "hasQuitConfirm", false }, { "hasMember", false }, { "hasCharge", false } }));
+						{ "hasHome", false }, { "hasBBS", false }, { "hasLogoff", hasLogoff },
+						{ "hasQuitConfirm", false }, { "hasMember", hasMember }, { "hasCharge", false } }));
 					return null;
 				case "GcLogin":
 					SendMessage(receiver, "JavaResponse_GcLogin", Json(new Dictionary<string, object> { { "name", userName }, { "id", userId } }));

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -15,7 +17,28 @@ namespace Belratia.Tests
         public void Dispose()
         {
             Application.hasQuit = false;
+            AndroidPlatform.hasLogoff = AndroidPlatform.hasMember = false;
             game.Dispose();
+        }
+
+        [Fact]
+        public void Job2_ADeactivatedAccountCannotStartAndThePlatformLogoffGoesBackToTheLogin()
+        {
+            StringWriter log = new StringWriter();
+            game.server.Log = TextWriter.Synchronized(log);
+            AndroidPlatform.hasLogoff = AndroidPlatform.hasMember = true;
+            game.Launch("device-closed", "DeActivate");
+            string screen = game.Type("click UI Root (2D)/mesBtnStart", "show");
+            Assert.Contains("winMes_Top/labMes  label \"DeActivate\"", screen);
+            Assert.Contains("UI Root (2D)/btnLogoff  object", screen);
+            Assert.Contains("UI Root (2D)/btnMember  object", screen);
+            Assert.DoesNotContain("login(1)", log.ToString());
+
+            SceneBase login = SceneBase.instance;
+            game.Type("click UI Root (2D)/btnLogoff OnClick_Logoff");
+            game.WaitFor("Login", "UI Root (2D)/labBtnStart", "DeActivate");
+            Assert.NotSame(login, SceneBase.instance);
+            Assert.Equal(2, Regex.Matches(log.ToString(), @"join\(0\) handled").Count);
         }
 
         [Fact]
@@ -28,11 +51,13 @@ namespace Belratia.Tests
             Assert.True(Application.hasQuit);
             Application.hasQuit = false;
 
+            game.host.settleFrames = 0;     // the screen right after the click, before hero(5) arrives
             string screen = game.Type("click UI Root (2D)/objSceneResouce/btnStart", "show");
             Assert.Contains("btnStart  button OnClick_Start (disabled)", screen);
+            game.host.settleFrames = 10;
             game.Until(() => Application.loadedLevelName == "Newbie");
             Assert.Equal("Newbie", Application.loadedLevelName);
-            GameServer.StoredAccount account = game.server.FindAccount(2);
+            GameServer.StoredAccount account = game.server.Accounts.Find(a => a.device == "device-new");
             Assert.Equal("Hero_LvZiLing", account[elnovik.Account.SyncKey.leadingRole]);
             Assert.Equal(1, account[elnovik.Account.SyncKey.heroNum]);
             Assert.Equal("Hero_LvZiLing", AccountSet.Instance.self.leadingRole);

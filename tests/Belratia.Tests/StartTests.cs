@@ -33,7 +33,7 @@ namespace Belratia.Tests
             game.Type("click UI Root (2D)/mesBtnStart");
             game.Until(() => Application.loadedLevelName == "RoleSelect");
             Assert.Equal("RoleSelect", Application.loadedLevelName);
-            Assert.Equal(2, game.server.Accounts.Count);
+            Assert.Single(game.server.Accounts, a => a.device == "device-new");
         }
     }
 }
