@@ -63,5 +63,28 @@ namespace Belratia.Tests
             Assert.Equal("Hero_LvZiLing", AccountSet.Instance.self.leadingRole);
             Assert.NotNull(AccountSet.Instance.self.FindHero("Hero_LvZiLing"));
         }
+
+        [Fact]
+        public void Job5_TheClientRejoinsWhenTheServerIsBackAndCanReturnToTheLogin()
+        {
+            game.EnterManor("device-lord", "Lord");
+            int port = game.server.Port, httpPort = game.server.HttpPort;
+            game.server.Stop();
+            string screen = game.Type("wait 1", "show");
+            Assert.Contains("winNetNotify(Clone)/label  label \"Connection lost: reconnecting in 5 s\"", screen);
+
+            // A request made while offline waits in the queue and reaches the server on the rejoined session.
+            game.Type("button GoToDomain");
+            game.server.Start(port, httpPort);
+            game.Until(() => Application.loadedLevelName == "Domain");
+            Assert.Equal((int)elnovik.GameState.Type.domain, game.server.FindAccount(1).gameState);
+            Assert.DoesNotContain("winNetNotify(Clone)  window Opened", game.Type("show"));
+
+            game.server.Stop();
+            game.Type("wait 1", "click Client/UI/panelRoot_2nd/winNetNotify(Clone) OnClick_ReturnLoad");
+            game.Until(() => Application.loadedLevelName == "Login");
+            Assert.Equal("Login", Application.loadedLevelName);
+            game.server.Start(port, httpPort);
+        }
     }
 }
