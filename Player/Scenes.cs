@@ -22,7 +22,7 @@ public static class Scenes
 		Application.RegisterScene("Cover", Cover);
 		Application.RegisterScene("Login", Login);
 		Application.RegisterScene("RoleSelect", RoleSelect);
-		Application.RegisterScene("Newbie", () => SceneRoot<Scene_Newbie>());
+		Application.RegisterScene("Newbie", Newbie);
 		Application.RegisterScene("Main", MainScene);
 		Application.RegisterScene("Level", () => SceneRoot<Scene_Level>());
 		Application.RegisterScene("BattleUI", BattleUI);
@@ -123,6 +123,25 @@ public static class Scenes
 		UIButtonMessage message = start.AddComponent<UIButtonMessage>();
 		message.target = roleSelect.gameObject;
 		message.functionName = "OnClick_Start";
+	}
+
+	/// <summary>
+	/// The sign-in window's inputs (the nickname and the invite code, each an input showing its text in that label) and its camp
+	/// checkboxes, a radio group under the window whose changes go to the window's OnCheckCamp_* functions.
+	/// </summary>
+	static void Newbie()
+	{
+		UISignInWindow signIn = SceneRoot<Scene_Newbie>().winSignIn;
+		foreach (UILabel label in new[] { signIn.libNickName, signIn.lbInviteCode })
+		{
+			label.gameObject.AddComponent<UIInput>().label = label;
+		}
+		foreach (UICheckbox camp in new[] { signIn.chkCamp_Wei, signIn.chkCamp_Shu, signIn.chkCamp_Wu })
+		{
+			camp.radioButtonRoot = signIn.transform;
+			camp.eventReceiver = signIn.gameObject;
+			camp.functionName = "OnCheckCamp_" + camp.name.Substring("chkCamp_".Length);
+		}
 	}
 
 	/// <summary>

@@ -179,7 +179,8 @@ public class UIMissionChat : UIWindow {
         }
         else
         {
-            SceneBase.instance.DealTutorial(missionID, TutorialLib.DealType.EndChat);
+            // A chat of no mission (a scene's own guide) hands the tutorial on at once.
+            SceneBase.instance.DealTutorial(missionID, missionID == "default" ? TutorialLib.DealType.Instant : TutorialLib.DealType.EndChat);
         }
     }
 

@@ -1,5 +1,8 @@
 // Stand-in game server (see Server.cs): the requests of getting in (role select, newbie school and sign-up).
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
 using ExitGames.Client.Photon;
 using elnovik;
 using elnovik.excel;
@@ -7,8 +10,28 @@ using static elnovik.OperationCode;
 
 namespace GameServer
 {
+	public partial class StoredAccount
+	{
+		/// <summary>
+		/// The account's own invite code: the seed's &lt;invite code="..."/&gt;, else none.
+		/// </summary>
+		public string inviteCode
+		{
+			get
+			{
+				XmlElement invite = seed.FirstOrDefault(e => e.Name == "invite");
+				return invite != null ? invite.GetAttribute("code") : null;
+			}
+		}
+	}
+
 	public partial class Server
 	{
+		/// <summary>
+		/// The devices that have used an invite code, and the account whose code each used.
+		/// </summary>
+		readonly Dictionary<string, uint> inviteUses = new Dictionary<string, uint>();
+
 		/// <summary>
 		/// heroSelect(3) {0:heroID}: an account with no leading role takes that hero of the hero table as its leading role;
 		/// account(2) carries the role, hero(5) the new hero (its values as the shared model's Hero starts them).
@@ -59,6 +82,97 @@ namespace GameServer
 				values[(byte)key] = account[key];
 			}
 			peer.Send((byte)S2C.account, values);
+		}
+
+		/// <summary>
+		/// tutorial(12) {ID, Value}: the account's tutorial record is now at that step; tutorial(18) gives the record back.
+		/// </summary>
+		[Request(C2S.tutorial)]
+		void Tutorial(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			string id = (string)parameters[(byte)ParameterCode.Tutorial.Key.ID];
+			int step = (int)parameters[(byte)ParameterCode.Tutorial.Key.Value];
+			session.account.tutorials[id] = step;
+			peer.Send((byte)S2C.tutorial, new Dictionary<byte, object> {
+				{ (byte)S2CTutorial.Account, (int)session.account.id }, { (byte)S2CTutorial.TutorialID, id }, { (byte)S2CTutorial.Step, step } });
+		}
+
+		bool NicknameTaken(string nickname)
+		{
+			return accounts.Values.Any(a => string.Equals(a.nickname, nickname, StringComparison.OrdinalIgnoreCase));
+		}
+
+		/// <summary>
+		/// checkAccAndNick(21) {0:nickname}: checkAccAndNick(26) {0:true} when an account has that nickname.
+		/// </summary>
+		[Request(C2S.checkAccAndNick)]
+		void CheckAccAndNick(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			peer.Send((byte)S2C.checkAccAndNick, new Dictionary<byte, object> { { 0, NicknameTaken((string)parameters[0]) } });
+		}
+
+		/// <summary>
+		/// UseInviteCode(80) {Type:code, Num:device}: UseInviteCode(64) {0:"1"} when no account has that code, "2" when it is the
+		/// code of an account of this device, "3" when this device has used a code; else "0", and the device has used that code.
+		/// </summary>
+		[Request(C2S.UseInviteCode)]
+		void UseInviteCode(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			string code = (string)parameters[(byte)ParameterCode.C2ACInvite.Key.Type];
+			string device = (string)parameters[(byte)ParameterCode.C2ACInvite.Key.Num];
+			StoredAccount owner = accounts.Values.FirstOrDefault(a => a.inviteCode == code);
+			string result = "0";
+			if (owner == null)
+			{
+				result = "1";
+			}
+			else if (owner.device == device)
+			{
+				result = "2";
+			}
+			else if (inviteUses.ContainsKey(device))
+			{
+				result = "3";
+			}
+			else
+			{
+				inviteUses[device] = owner.id;
+			}
+			peer.Send((byte)S2C.UseInviteCode, new Dictionary<byte, object> { { 0, result } });
+		}
+
+		/// <summary>
+		/// register(20) {0:nickname}: an account with no nickname takes that one, when no account has it; account(2) tells the client.
+		/// </summary>
+		[Request(C2S.register)]
+		void Register(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			string nickname = (string)parameters[0];
+			if (!string.IsNullOrEmpty(session.account.nickname) || NicknameTaken(nickname))
+			{
+				Log.WriteLine("register {0}: the account has a nickname, or the name is taken", nickname);
+				return;
+			}
+			session.account[Account.SyncKey.nickname] = nickname;
+			SendAttributes(peer, session.account, Account.SyncKey.nickname);
+		}
+
+		/// <summary>
+		/// selectCamp(26) {Type:camp}: an account of no camp joins that one; account(2) tells the client, and selectCamp(31) {HeroID}
+		/// names the leading role that introduces itself.
+		/// </summary>
+		[Request(C2S.selectCamp)]
+		void SelectCamp(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			int camp = Convert.ToInt32(parameters[(byte)ParameterCode.C2SAccount.Key.Type]);
+			if (Convert.ToInt32(session.account[Account.SyncKey.camp]) != (int)Account.CampKey.None || !Enum.IsDefined(typeof(Account.CampKey), camp) || camp == (int)Account.CampKey.None)
+			{
+				Log.WriteLine("selectCamp {0}: the account has a camp, or there is no such camp", camp);
+				return;
+			}
+			session.account[Account.SyncKey.camp] = camp;
+			SendAttributes(peer, session.account, Account.SyncKey.camp);
+			peer.Send((byte)S2C.selectCamp, new Dictionary<byte, object> { { (byte)S2CSelectCamp.HeroID, session.account[Account.SyncKey.leadingRole] } });
 		}
 	}
 }

@@ -104,10 +104,18 @@ public class UIInput : MonoBehaviour
 {
 	string mText = "";
 
+	// The label that shows the text, as NGUI's input has; set where a prefab wired it ([HideInInspector]: no placeholder is made for it).
+	[HideInInspector] public UILabel label;
+
 	public string text
 	{
 		get { return mText; }
-		set { mText = value ?? ""; }
+		set
+		{
+			mText = value ?? "";
+			if (label != null)
+				label.text = mText;
+		}
 	}
 }
 

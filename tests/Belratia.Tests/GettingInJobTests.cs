@@ -86,5 +86,40 @@ namespace Belratia.Tests
             Assert.Equal("Login", Application.loadedLevelName);
             game.server.Start(port, httpPort);
         }
+
+        [Fact]
+        public void Job4_AfterTheNewbieBattleThePlayerSignsUpAndEntersTheManor()
+        {
+            // device-school has won the newbie battle (its fight tutorial is at step 1): the guide chat, then the sign-in window.
+            game.Launch("device-school", "Continue");
+            game.Type("click UI Root (2D)/mesBtnStart");
+            game.Until(() => Host.Find("Client/UI/panelRoot_2nd/winMissionChat(Clone)") != null);
+            for (int i = 0; i < 6 && Host.Find("UI Root (2D)/winSignIn") == null; i++)
+                game.Type("click Client/UI/panelRoot_2nd/winMissionChat(Clone)");
+            Assert.Contains("winSignIn/chkCamp_Wu  checkbox checked", game.Type("show"));
+
+            const string signIn = "click UI Root (2D)/winSignIn OnClick_SignIn", message = "Client/UI/winMes_Top/labMes";
+            foreach (string[] mistake in new[] {
+                new[] { "", "The name cannot be empty" }, new[] { "Ann Lee", "The name is too long" },
+                new[] { "An Lee", "The name cannot hold spaces" }, new[] { "rotten", "The name holds a word that is not allowed" },
+                new[] { "Lord", "That name is taken" } })
+            {
+                game.Type("type UI Root (2D)/winSignIn/libNickName " + mistake[0], signIn);
+                game.Until(() => game.Label(message) == mistake[1], 5);
+                Assert.Equal(mistake[1], game.Label(message));
+            }
+            game.Type("type UI Root (2D)/winSignIn/libNickName Ann", "type UI Root (2D)/winSignIn/lbInviteCode nope", signIn);
+            game.Until(() => game.Label(message) == "No such invite code", 5);
+            Assert.Equal("No such invite code", game.Label(message));
+
+            game.Type("click UI Root (2D)/winSignIn/chkCamp_Shu", "type UI Root (2D)/winSignIn/lbInviteCode lord01", signIn);
+            game.WaitFor("Main", "UI Root (2D)/winMain/labPlayerName", "Ann");
+            Assert.Contains("winMain/icoLordIco  sprite Ico_CampShu", game.Type("show"));
+            GameServer.StoredAccount account = game.server.FindAccount(11);
+            Assert.Equal("Ann", account.nickname);
+            Assert.Equal((int)elnovik.Account.CampKey.Shu, account[elnovik.Account.SyncKey.camp]);
+            Assert.Equal(elnovik.Account.tutorialFinishValue, account.tutorials["tutorial_fight"]);
+            Assert.Equal((int)elnovik.GameState.Type.manor, account.gameState);
+        }
     }
 }
