@@ -90,11 +90,15 @@ namespace UnityEngine
 					return new DriveInfo(Path.GetPathRoot(dir)).AvailableFreeSpace;
 				case "FindApkPath":
 					return "";		// no APK is installed on this machine
+				case "InstallApk":
+					string apk = (string)args[0];
+					Debug.Log("InstallApk: the platform would install " + apk + (File.Exists(apk) ? " (" + new FileInfo(apk).Length + " bytes)" : " (no such file)"));
+					return null;
 				case "Toast":
 					Debug.Log("Toast: " + (args.Length > 0 ? args[0] : ""));
 					return null;
 				default:
-					// GcServerLogin, GcHome, GcBBS, GcMember, GcReady, Init, InstallApk: nothing to do off the device.
+					// GcServerLogin, GcHome, GcBBS, GcMember, GcReady, Init: nothing to do off the device.
 					return null;
 			}
 		}

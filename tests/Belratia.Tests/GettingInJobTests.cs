@@ -22,6 +22,26 @@ namespace Belratia.Tests
         }
 
         [Fact]
+        public void Job1_AHigherVersionIsDownloadedAndHandedToTheInstaller()
+        {
+            File.WriteAllText(Path.Combine(game.server.WwwRoot, "update.xml"), "<update rurl=\"http://127.0.0.1:" + game.server.HttpPort +
+                "/\"><version><code>2</code><rcode>1</rcode><name>belratia.apk</name><app_url>belratia.apk</app_url></version><patchs/></update>");
+            SystemInfo.deviceUniqueIdentifier = "device-lord";
+            game.host.Start();
+            const string box = "UI Root (2D)/StandardMessageBox(Clone)";
+            game.Until(() => game.Label(box + "/labMessage") != null);
+            Assert.Equal("Download the new version (31B)?", game.Label(box + "/labMessage"));
+
+            game.Type("click " + box + "/btnConfirm OnClick_Confirm");
+            game.Until(() => PlayerPrefs.GetString("update_file") != "");
+            string apk = PlayerPrefs.GetString("update_file");
+            Assert.Equal(Path.Combine(Application.persistentDataPath, "download", "belratia.apk"), Path.GetFullPath(apk));
+            Assert.Equal(File.ReadAllText(Path.Combine(game.server.WwwRoot, "belratia.apk")), File.ReadAllText(apk));
+            Assert.Equal("Installing...", game.Label("UI Root (2D)/winUpdate/uiLog"));
+            Assert.Equal("Cover", Application.loadedLevelName);
+        }
+
+        [Fact]
         public void Job2_ADeactivatedAccountCannotStartAndThePlatformLogoffGoesBackToTheLogin()
         {
             StringWriter log = new StringWriter();
