@@ -39,6 +39,7 @@ namespace GameServer
 		[Request(C2S.heroSelect)]
 		void HeroSelect(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
+			GettingInTables();
 			string heroID = parameters[0] as string;
 			StoredAccount account = session.account;
 			if (account == null || account[Account.SyncKey.leadingRole] != null || heroID == null || !_ExcelSet.Instance.hero.Items.ContainsKey(heroID))
@@ -50,6 +51,21 @@ namespace GameServer
 			Dictionary<byte, object> hero = StoreHero(account, heroID);
 			SendAttributes(peer, account, Account.SyncKey.leadingRole, Account.SyncKey.heroNum);
 			peer.Send((byte)S2C.hero, hero);
+		}
+
+		/// <summary>
+		/// The tables and configs: the client's, when it runs in this process, else loaded from Resources beside the program.
+		/// </summary>
+		static void GettingInTables()
+		{
+			if (_ExcelSet.Instance == null)
+			{
+				new ExcelSet().Setup();
+			}
+			if (elnovik.xml._XmlSet.Instance == null)
+			{
+				new XmlSet().Setup();
+			}
 		}
 
 		/// <summary>
