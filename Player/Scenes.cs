@@ -21,8 +21,8 @@ public static class Scenes
 		Application.RegisterScene(First, Start);
 		Application.RegisterScene("Cover", Cover);
 		Application.RegisterScene("Login", Login);
-		Application.RegisterScene("RoleSelect", () => SceneRoot<Scene_RoleSelect>());
-		Application.RegisterScene("Newbie", () => SceneRoot<Scene_Newbie>());
+		Application.RegisterScene("RoleSelect", RoleSelect);
+		Application.RegisterScene("Newbie", Newbie);
 		Application.RegisterScene("Main", MainScene);
 		Application.RegisterScene("Level", () => SceneRoot<Scene_Level>());
 		Application.RegisterScene("BattleUI", BattleUI);
@@ -129,6 +129,40 @@ public static class Scenes
 		Scene_Login login = SceneRoot<Scene_Login>();
 		login.mesBtnStart.target = login.gameObject;
 		Child(login.gameObject, "backdrop").AddComponent<UILoginBackdrop>();
+	}
+
+	/// <summary>
+	/// The scene's leading hero (its inspector value heroID: the male leading role of the hero table) and, in its resources, the start button
+	/// wired to OnClick_Start.
+	/// </summary>
+	static void RoleSelect()
+	{
+		Scene_RoleSelect roleSelect = SceneRoot<Scene_RoleSelect>();
+		roleSelect.heroID = "Hero_LvZiLing";
+		GameObject start = Child(roleSelect.objSceneResouce, "btnStart");
+		start.AddComponent<BoxCollider>();
+		UIButtonMessage message = start.AddComponent<UIButtonMessage>();
+		message.target = roleSelect.gameObject;
+		message.functionName = "OnClick_Start";
+	}
+
+	/// <summary>
+	/// The sign-in window's inputs (the nickname and the invite code, each an input showing its text in that label) and its camp
+	/// checkboxes, a radio group under the window whose changes go to the window's OnCheckCamp_* functions.
+	/// </summary>
+	static void Newbie()
+	{
+		UISignInWindow signIn = SceneRoot<Scene_Newbie>().winSignIn;
+		foreach (UILabel label in new[] { signIn.libNickName, signIn.lbInviteCode })
+		{
+			label.gameObject.AddComponent<UIInput>().label = label;
+		}
+		foreach (UICheckbox camp in new[] { signIn.chkCamp_Wei, signIn.chkCamp_Shu, signIn.chkCamp_Wu })
+		{
+			camp.radioButtonRoot = signIn.transform;
+			camp.eventReceiver = signIn.gameObject;
+			camp.functionName = "OnCheckCamp_" + camp.name.Substring("chkCamp_".Length);
+		}
 	}
 
 	/// <summary>

@@ -17,6 +17,8 @@ namespace UnityEngine
 		public static string userId = "10001";
 		public static int versionCode = 1;
 		public static string versionName = "1.0";
+		// The platform's account features GcEnter reports (its logoff and member buttons); off unless set.
+		public static bool hasLogoff, hasMember;
 
 		// Every payment call (GcShowCharge, GcUseCard, GcPay, GcGetPayway, GcConsume) stays unpaid: nothing is bought.
 		// Only a test may set this hook; it then gets the call (method, arguments) instead and may answer with SendMessage.
@@ -46,8 +48,8 @@ namespace UnityEngine
 			{
 				case "GcEnter":
 					SendMessage(receiver, "JavaResponse_GcEnter", Json(new Dictionary<string, object> {
-						{ "hasHome", false }, { "hasBBS", false }, { "hasLogoff", false },
-						{ "hasQuitConfirm", false }, { "hasMember", false }, { "hasCharge", false } }));
+						{ "hasHome", false }, { "hasBBS", false }, { "hasLogoff", hasLogoff },
+						{ "hasQuitConfirm", false }, { "hasMember", hasMember }, { "hasCharge", false } }));
 					return null;
 				case "GcLogin":
 					SendMessage(receiver, "JavaResponse_GcLogin", Json(new Dictionary<string, object> { { "name", userName }, { "id", userId } }));
@@ -88,11 +90,15 @@ namespace UnityEngine
 					return new DriveInfo(Path.GetPathRoot(dir)).AvailableFreeSpace;
 				case "FindApkPath":
 					return "";		// no APK is installed on this machine
+				case "InstallApk":
+					string apk = (string)args[0];
+					Debug.Log("InstallApk: the platform would install " + apk + (File.Exists(apk) ? " (" + new FileInfo(apk).Length + " bytes)" : " (no such file)"));
+					return null;
 				case "Toast":
 					Debug.Log("Toast: " + (args.Length > 0 ? args[0] : ""));
 					return null;
 				default:
-					// GcServerLogin, GcHome, GcBBS, GcMember, GcReady, Init, InstallApk: nothing to do off the device.
+					// GcServerLogin, GcHome, GcBBS, GcMember, GcReady, Init: nothing to do off the device.
 					return null;
 			}
 		}
