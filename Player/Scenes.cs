@@ -36,6 +36,7 @@ public static class Scenes
 		Resources.RegisterPrefab("UIXLOAD/winStore", StoreWindow);
 		Resources.RegisterPrefab("UIXLOAD/winVip", VipWindow);
 		Resources.RegisterPrefab("Building/merchant", Merchant);
+		Resources.RegisterPrefab("UI/Main/winTrade", win => win.AddComponent<TweenScale>().duration = 0.3f);
 	}
 
 	static GameObject Child(GameObject parent, string name)
