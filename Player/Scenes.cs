@@ -41,15 +41,7 @@ public static class Scenes
 		Resources.RegisterPrefab("UIXLOAD/winMail", MailWindow);
 		Resources.RegisterPrefab("UIXLOAD/winChitChat", ChitChatWindow);
 		Resources.RegisterPrefab("UI/Main/winRankingList", RankingListWindow);
-	}
-
-	/// <summary>
-	/// The notice window's element: its checkbox reports to the element.
-	/// </summary>
-	static void NoticeWindow(GameObject go)
-	{
-		UINoticeLeftElment element = go.AddComponent<UINoticeWindow>().prebNotice.AddComponent<UINoticeLeftElment>();
-		element.uiCheck.eventReceiver = element.gameObject;
+		Resources.RegisterPrefab("UI/Main/winTrade", win => win.AddComponent<TweenScale>().duration = 0.3f);
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -375,6 +367,15 @@ public static class Scenes
 		button.eventName = ButtonEvent.EventOnClick.openWindow;
 		Object.DestroyImmediate(button.targetWindow.gameObject);
 		merchant.AddComponent<MerchantButton>();
+	}
+
+	/// <summary>
+	/// The notice window's element: its checkbox reports to the element.
+	/// </summary>
+	static void NoticeWindow(GameObject go)
+	{
+		UINoticeLeftElment element = go.AddComponent<UINoticeWindow>().prebNotice.AddComponent<UINoticeLeftElment>();
+		element.uiCheck.eventReceiver = element.gameObject;
 	}
 
 	static void Domain()
