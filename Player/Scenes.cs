@@ -186,7 +186,8 @@ public static class Scenes
 
 	/// <summary>
 	/// The events window's prefab: its tabs are one radio group. The first-charge tab's window shows two gift items and holds the
-	/// buttons that open the top-up and level reward windows.
+	/// buttons that open the top-up and level reward windows; the treasure hunt has its
+	/// three views and shows three required items.
 	/// </summary>
 	static void ActiveWindow(GameObject prefab)
 	{
@@ -196,6 +197,15 @@ public static class Scenes
 		OpenButton(first.gameObject, "btnChargeGo", PrefabPart(prefab, "UIXLOAD/winActive/winChargeGo").AddComponent<UIActive_ChargeGo>());
 		OpenButton(first.gameObject, "btnLevelGo", PrefabPart(prefab, "UIXLOAD/winActive/winLevelGo").AddComponent<UIActive_LevelGo>());
 		UIActiveteMain main = prefab.GetComponent<UIActiveteMain>();
+		UIActive_TreasureHunt hunt = main.winTreasureHunt;
+		hunt.win_NoStart = PrefabPart(hunt.gameObject, "UIXLOAD/winActive/win_NoStart").AddComponent<UIWindow>();
+		hunt.win_Start = PrefabPart(hunt.gameObject, "UIXLOAD/winActive/win_Start").AddComponent<UIWindow>();
+		hunt.win_End = PrefabPart(hunt.gameObject, "UIXLOAD/winActive/win_End").AddComponent<UIWindow>();
+		hunt.requiredItems = new System.Collections.Generic.List<UITips_ItemInfo>();
+		for (int i = 1; i <= 3; i++)
+		{
+			hunt.requiredItems.Add(PrefabPart(hunt.gameObject, "UIXLOAD/winActive/requiredItem" + i).AddComponent<UITips_ItemInfo>());
+		}
 		foreach (UICheckbox tab in new[] { main.chkSingIn, main.chkTreasureHunt, main.chkFirstCharge, main.chkGiveHero, main.chkAction,
 			main.chkActivationKey, main.chkMoreDeposit, main.chkLuckStar, main.chkInviteCode })
 		{

@@ -261,6 +261,46 @@ namespace GameServer
 			return count;
 		}
 
+		/// <summary>
+		/// DailyMission(53) {ID:query}: the day's treasure hunt (dailyMissionID, dailyMissionState) in account(2); {ID:beginMission}
+		/// begins it; {ID:reward, Num:id}: with the first item of each required group held, they are handed in and the base and
+		/// mission rewards given, once.
+		/// </summary>
+		[Request(C2S.DailyMission)]
+		void DailyMission(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			int id = (int)account[Account.SyncKey.dailyMissionID];
+			switch ((C2SDailyMission)Convert.ToInt32(parameters[(byte)ParameterCode.C2SDailyMission.Key.ID]))
+			{
+			case C2SDailyMission.beginMission:
+				account[Account.SyncKey.dailyMissionState] = (int)elnovik.DailyMission.MissionState.Begining;
+				break;
+			case C2SDailyMission.reward:
+				elnovik.excel.DailyMission mission = _ExcelSet.Instance.dailyMission.Items[id.ToString()];
+				List<MaterialGroup.Item> required = mission.requiredItems.Select(r => _ExcelSet.Instance.materialGroup.Items[r].items[0]).ToList();
+				int held;
+				if (Convert.ToInt32(parameters[(byte)ParameterCode.C2SDailyMission.Key.Num]) != id
+					|| (int)account[Account.SyncKey.dailyMissionState] == (int)elnovik.DailyMission.MissionState.Reward
+					|| required.GroupBy(r => r.material).Any(g => !account.materials.TryGetValue(g.Key, out held) || held < g.Sum(r => r.num)))
+				{
+					Log.WriteLine("Account {0} cannot complete the treasure hunt {1}", account.id, id);
+					return;
+				}
+				foreach (IGrouping<string, MaterialGroup.Item> item in required.GroupBy(r => r.material))
+				{
+					account.materials[item.Key] -= item.Sum(r => r.num);
+					peer.Send((byte)S2C.material, new Dictionary<byte, object> {
+						{ (byte)S2CMaterial.Account, (int)account.id }, { (byte)S2CMaterial.Material, item.Key }, { (byte)S2CMaterial.Amount, account.materials[item.Key] } });
+				}
+				account[Account.SyncKey.dailyMissionState] = (int)elnovik.DailyMission.MissionState.Reward;
+				GiveEventPack(peer, account, mission.rewardBase);
+				GiveEventPack(peer, account, mission.rewardMission);
+				break;
+			}
+			SendEventAttributes(peer, account, Account.SyncKey.dailyMissionID, Account.SyncKey.dailyMissionState);
+		}
+
 		static string SignDaysJson(List<DailySignIn> days)
 		{
 			return JsonMapper.ToJson(days.Select(d => new Dictionary<string, int> { { "id", d.id }, { "reward", d.reward } }).ToList());

@@ -89,5 +89,26 @@ namespace Belratia.Tests
             screen = game.Type("click " + behavior + "/grid/item00001/btDoit Get", "wait 1", "click Client/UI/winHelp/btGo Goto", "wait 0.2", "show");
             Assert.Contains("labMes  label \"Reach level 10 first\"", screen);
         }
+
+        [Fact]
+        public void Job49_TheTreasureHuntCompletesOnceTheRequiredItemsAreHeld()
+        {
+            string hunt = Active + "/winTreasureHunt";
+            string screen = OpenTab("chkTreasureHunt", "click " + hunt + "/btStart OnClick_StartHunt", "wait 1", "show");
+            Assert.Contains("winTreasureHunt/requiredItem2/lbNum  label \"0/1\"", screen);
+            Assert.Equal(Color.red, Host.Find(hunt + "/requiredItem2/lbNum").GetComponent<UILabel>().color);
+            Assert.DoesNotContain("btComplete", screen);
+            // The activation key's reward holds the missing compass.
+            game.Type("click " + Active + "/chkActivationKey", "wait 1", "type " + Active + "/winActivationKey/keyInput KEY0LORD00000001",
+                "click " + Active + "/winActivationKey OnClick_Submit", "wait 1", "click " + Active + "/chkTreasureHunt", "wait 1",
+                "click " + hunt + "/btStart OnClick_StartHunt", "wait 1");
+            screen = game.Type("click " + hunt + "/btComplete OnClick_CompleteHunt", "wait 1", "show");
+            Assert.Contains("winTreasureHunt/lbChat  label \"The treasure is yours; come back tomorrow\"", screen);
+            Assert.Contains("winTreasureHunt/lbCount  label \"1\"", screen);
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.Equal(0, lord.materials["Ev_Map"]);
+            Assert.Equal(1, lord.materials["Ev_Chest"]);
+            Assert.Equal((int)elnovik.DailyMission.MissionState.Reward, lord[elnovik.Account.SyncKey.dailyMissionState]);
+        }
     }
 }
