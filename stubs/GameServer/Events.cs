@@ -301,6 +301,46 @@ namespace GameServer
 			SendEventAttributes(peer, account, Account.SyncKey.dailyMissionID, Account.SyncKey.dailyMissionState);
 		}
 
+		/// <summary>
+		/// moreDepositBuy(73) {}: while the offer lasts and the account holds its spend in deposit, it pays the spend and gets the
+		/// offer's days (moreDeposit), today's claim among them.
+		/// </summary>
+		[Request(C2S.moreDepositBuy)]
+		void MoreDepositBuy(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			elnovik.xml.ActivityConfig.DepositMore offer = elnovik.xml._XmlSet.Instance.activityConfig.depositMore;
+			if (DateTime.Now < offer.beginTime || DateTime.Now > offer.endTime || (int)account[Account.SyncKey.deposit] < offer.spend
+				|| (int)account[Account.SyncKey.moreDeposit] > 0)
+			{
+				Log.WriteLine("Account {0} cannot buy the extra deposit offer", account.id);
+				return;
+			}
+			account[Account.SyncKey.deposit] = (int)account[Account.SyncKey.deposit] - offer.spend;
+			account[Account.SyncKey.moreDeposit] = offer.times;
+			account[Account.SyncKey.moreDepositToday] = 1;
+			SendEventAttributes(peer, account, Account.SyncKey.deposit, Account.SyncKey.moreDeposit, Account.SyncKey.moreDepositToday);
+		}
+
+		/// <summary>
+		/// moreDepositGet(74) {}: today's claim of a bought offer: spend times percent in deposit, one day less to come.
+		/// </summary>
+		[Request(C2S.moreDepositGet)]
+		void MoreDepositGet(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			elnovik.xml.ActivityConfig.DepositMore offer = elnovik.xml._XmlSet.Instance.activityConfig.depositMore;
+			if ((int)account[Account.SyncKey.moreDeposit] <= 0 || (int)account[Account.SyncKey.moreDepositToday] <= 0)
+			{
+				Log.WriteLine("Account {0} has no extra deposit to claim today", account.id);
+				return;
+			}
+			account[Account.SyncKey.deposit] = (int)account[Account.SyncKey.deposit] + (int)(offer.spend * offer.percent);
+			account[Account.SyncKey.moreDeposit] = (int)account[Account.SyncKey.moreDeposit] - 1;
+			account[Account.SyncKey.moreDepositToday] = 0;
+			SendEventAttributes(peer, account, Account.SyncKey.deposit, Account.SyncKey.moreDeposit, Account.SyncKey.moreDepositToday);
+		}
+
 		static string SignDaysJson(List<DailySignIn> days)
 		{
 			return JsonMapper.ToJson(days.Select(d => new Dictionary<string, int> { { "id", d.id }, { "reward", d.reward } }).ToList());

@@ -110,5 +110,23 @@ namespace Belratia.Tests
             Assert.Equal(1, lord.materials["Ev_Chest"]);
             Assert.Equal((int)elnovik.DailyMission.MissionState.Reward, lord[elnovik.Account.SyncKey.dailyMissionState]);
         }
+
+        [Fact]
+        public void Job53_TheExtraDepositOfferNeedsItsSpendThenPaysTodaysPart()
+        {
+            string more = Active + "/winMoreDeposit";
+            string screen = OpenTab("chkMoreDeposit", "click " + more + "/btnBuy btnBuy_Click", "wait 0.3", "show");
+            Assert.Contains("labMes  label \"Not enough ingots\"", screen);
+            // The activation key's reward holds the offer's 20 ingots.
+            game.Type("click " + Active + "/chkActivationKey", "wait 1", "type " + Active + "/winActivationKey/keyInput KEY0LORD00000001",
+                "click " + Active + "/winActivationKey OnClick_Submit", "wait 1", "click " + Active + "/chkMoreDeposit", "wait 1");
+            screen = game.Type("click " + more + "/btnBuy btnBuy_Click", "wait 1", "show");
+            Assert.Contains("winMoreDeposit/labDepositThis  label \"Today: 10\"", screen);
+            Assert.Contains("winMoreDeposit/labDeposit  label \"Still to come: 30\"", screen);
+            screen = game.Type("click " + more + "/btnGet btnGet_Click", "wait 1", "show");
+            Assert.DoesNotContain("winMoreDeposit/btnGet", screen);
+            Assert.Contains("labRMB  label \"10\"", screen);
+            Assert.Equal(2, game.server.FindAccount(1)[elnovik.Account.SyncKey.moreDeposit]);
+        }
     }
 }
