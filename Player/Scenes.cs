@@ -187,7 +187,7 @@ public static class Scenes
 	/// <summary>
 	/// The events window's prefab: its tabs are one radio group. The first-charge tab's window shows two gift items and holds the
 	/// buttons that open the top-up and level reward windows; the treasure hunt has its
-	/// three views and shows three required items.
+	/// three views and shows three required items; the luck star shows three login conditions and twelve slots on its wheel.
 	/// </summary>
 	static void ActiveWindow(GameObject prefab)
 	{
@@ -197,6 +197,18 @@ public static class Scenes
 		OpenButton(first.gameObject, "btnChargeGo", PrefabPart(prefab, "UIXLOAD/winActive/winChargeGo").AddComponent<UIActive_ChargeGo>());
 		OpenButton(first.gameObject, "btnLevelGo", PrefabPart(prefab, "UIXLOAD/winActive/winLevelGo").AddComponent<UIActive_LevelGo>());
 		UIActiveteMain main = prefab.GetComponent<UIActiveteMain>();
+		UIActive_LuckStar star = main.winLuckStar;
+		star.ContinueLoginConditionPlayNum = new System.Collections.Generic.List<UILabel>();
+		for (int i = 1; i <= 3; i++)
+		{
+			star.ContinueLoginConditionPlayNum.Add(PrefabPart(star.gameObject, "UIXLOAD/winActive/condition" + i).AddComponent<UILabel>());
+		}
+		star.lsitPanElement = new System.Collections.Generic.List<UIActive_LuckStar_PanElement>();
+		for (int i = 1; i <= 12; i++)
+		{
+			star.lsitPanElement.Add(PrefabPart(star.gameObject, "UIXLOAD/winActive/slot" + i).AddComponent<UIActive_LuckStar_PanElement>());
+		}
+		star.Pan.gameObject.AddComponent<PanRotateClip>();
 		UIActive_TreasureHunt hunt = main.winTreasureHunt;
 		hunt.win_NoStart = PrefabPart(hunt.gameObject, "UIXLOAD/winActive/win_NoStart").AddComponent<UIWindow>();
 		hunt.win_Start = PrefabPart(hunt.gameObject, "UIXLOAD/winActive/win_Start").AddComponent<UIWindow>();
@@ -240,5 +252,36 @@ public class CameraInPlace : MonoBehaviour
 	{
 		enabled = false;
 		SendMessage("OnCameraInPlace", SendMessageOptions.DontRequireReceiver);
+	}
+}
+
+/// <summary>
+/// Stands in for the luck star wheel's turning clips: once the wheel is told where to stop (SlotMachineEnd) and has turned, the
+/// selection clip's events name each slot it passes, RotatePoint(1) to RotatePoint(12).
+/// </summary>
+public class PanRotateClip : MonoBehaviour
+{
+	void OnEnable()
+	{
+		Client.instance.response[elnovik.OperationCode.S2C.SlotMachineEnd].Event += Turn;
+	}
+
+	void OnDisable()
+	{
+		Client.instance.response[elnovik.OperationCode.S2C.SlotMachineEnd].Event -= Turn;
+	}
+
+	void Turn(System.Collections.Generic.Dictionary<byte, object> parameters)
+	{
+		StartCoroutine(Turning());
+	}
+
+	System.Collections.IEnumerator Turning()
+	{
+		yield return new WaitForSeconds(2f);
+		for (int i = 1; i <= 12; i++)
+		{
+			SendMessage("RotatePoint", i);
+		}
 	}
 }

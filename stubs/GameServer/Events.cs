@@ -30,6 +30,10 @@ namespace GameServer
 		public Dictionary<int, int> behaviors;
 		public readonly List<int> behaviorStars = new List<int>();
 		public readonly List<int> behaviorRewarded = new List<int>();
+		/// <summary>
+		/// The luck star slot a spin stopped at, paid when the wheel has stopped; 0 when none.
+		/// </summary>
+		public int slotPending;
 	}
 
 	public partial class Server
@@ -339,6 +343,85 @@ namespace GameServer
 			account[Account.SyncKey.moreDeposit] = (int)account[Account.SyncKey.moreDeposit] - 1;
 			account[Account.SyncKey.moreDepositToday] = 0;
 			SendEventAttributes(peer, account, Account.SyncKey.deposit, Account.SyncKey.moreDeposit, Account.SyncKey.moreDepositToday);
+		}
+
+		/// <summary>
+		/// ContinusLoginDayNum(78) {}: ContinusLoginDayNum(62) {0:the days logged in a row (seed: loginDays count)}.
+		/// </summary>
+		[Request(C2S.ContinusLoginDayNum)]
+		void ContinusLoginDayNum(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			peer.Send((byte)S2C.ContinusLoginDayNum, new Dictionary<byte, object> { { 0, LoginDays(session.account) } });
+		}
+
+		/// <summary>
+		/// BuySlotMachineCount(75) {}: one more spin for its cost in deposit, up to the buy limit.
+		/// </summary>
+		[Request(C2S.BuySlotMachineCount)]
+		void BuySlotMachineCount(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			elnovik.xml.AccountParam param = elnovik.xml._XmlSet.Instance.accountParam;
+			if ((int)account[Account.SyncKey.deposit] < param.SlotMachineBuyOneCountCost || (int)account[Account.SyncKey.slotMachineBuyCount] >= param.SlotMachineBuyMaxCount)
+			{
+				Log.WriteLine("Account {0} cannot buy a spin", account.id);
+				return;
+			}
+			account[Account.SyncKey.deposit] = (int)account[Account.SyncKey.deposit] - param.SlotMachineBuyOneCountCost;
+			account[Account.SyncKey.slotMachineBuyCount] = (int)account[Account.SyncKey.slotMachineBuyCount] + 1;
+			SendEventAttributes(peer, account, Account.SyncKey.deposit, Account.SyncKey.slotMachineBuyCount);
+		}
+
+		/// <summary>
+		/// SlotMachineStart(76) {}: with a spin left (the free spins of the login days, plus those bought, less those played),
+		/// one is played and a slot of the slot machine table picked: SlotMachineEnd(61) {0:slot}.
+		/// </summary>
+		[Request(C2S.SlotMachineStart)]
+		void SlotMachineStart(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			int played = (int)account[Account.SyncKey.slotMachineCount];
+			if (new Rules(account.id).SlotMachineCount(LoginDays(account)) + (int)account[Account.SyncKey.slotMachineBuyCount] - played <= 0 || account.slotPending != 0)
+			{
+				Log.WriteLine("Account {0} has no spin left", account.id);
+				return;
+			}
+			List<string> slots = _ExcelSet.Instance.slotMachine.Items.Keys.ToList();
+			account.slotPending = Convert.ToInt32(slots[random.Next(slots.Count)]);
+			account[Account.SyncKey.slotMachineCount] = played + 1;
+			SendEventAttributes(peer, account, Account.SyncKey.slotMachineCount);
+			peer.Send((byte)S2C.SlotMachineEnd, new Dictionary<byte, object> { { 0, account.slotPending } });
+		}
+
+		/// <summary>
+		/// SlotMachineEnd(77) {}: the wheel has stopped; the slot's material group is given.
+		/// </summary>
+		[Request(C2S.SlotMachineEnd)]
+		void SlotMachineEnd(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			if (account.slotPending != 0)
+			{
+				string pack = _ExcelSet.Instance.slotMachine.Items[account.slotPending.ToString()].MaterialGroupID;
+				account.slotPending = 0;
+				GiveEventPack(peer, account, pack);
+			}
+		}
+
+		readonly Random random = new Random();
+
+		static int LoginDays(StoredAccount account)
+		{
+			XmlElement days = account.seed.FirstOrDefault(e => e.Name == "loginDays");
+			return days == null ? 1 : Convert.ToInt32(days.GetAttribute("count"));
+		}
+
+		// The shared model's account rules that need no stored state.
+		class Rules : Account
+		{
+			public Rules(uint id) : base(id) { }
+
+			protected override void Query(Dictionary<int, List<object>> dict) { }
 		}
 
 		static string SignDaysJson(List<DailySignIn> days)

@@ -128,5 +128,23 @@ namespace Belratia.Tests
             Assert.Contains("labRMB  label \"10\"", screen);
             Assert.Equal(2, game.server.FindAccount(1)[elnovik.Account.SyncKey.moreDeposit]);
         }
+
+        [Fact]
+        public void Job54_TheLuckStarSpinsOnceForEachSpinLeftAndPaysTheSlotItStopsAt()
+        {
+            string star = Active + "/winLuckStar";
+            string screen = OpenTab("chkLuckStar", "click " + star + " OnClick_Buy", "wait 0.3", "show");
+            Assert.Contains("labMes  label \"Not enough ingots\"", screen);
+            Assert.Contains("winLuckStar/lbContinueLoginDays  label \"Days logged in a row: 3\"", screen);
+            Assert.Contains("winLuckStar/lbCanPlayCount  label \"Spins left: 2\"", screen);
+            screen = game.Type("click " + star + "/Pan/btStar StartRotate", "wait 3", "show");
+            Assert.Contains("winLuckStar/lbCanPlayCount  label \"Spins left: 1\"", screen);
+            Assert.Contains("winLuckStar/Pan/btStar  button (enabled)", screen);
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.Equal(1, lord[elnovik.Account.SyncKey.slotMachineCount]);
+            Assert.Equal(0, lord.slotPending);
+            Assert.True((int)lord[elnovik.Account.SyncKey.money] > 1000 || (int)lord[elnovik.Account.SyncKey.food] > 500
+                || (int)lord[elnovik.Account.SyncKey.deposit] > 0 || lord.materials.ContainsKey("Ev_Chest"));
+        }
     }
 }
