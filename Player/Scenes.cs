@@ -187,7 +187,8 @@ public static class Scenes
 	/// <summary>
 	/// The events window's prefab: its tabs are one radio group. The first-charge tab's window shows two gift items and holds the
 	/// buttons that open the top-up and level reward windows; the treasure hunt has its
-	/// three views and shows three required items; the luck star shows three login conditions and twelve slots on its wheel.
+	/// three views and shows three required items; the luck star shows three login conditions and twelve slots on its
+	/// wheel; the invite code page shows the rewards of positions 1 and 2.
 	/// </summary>
 	static void ActiveWindow(GameObject prefab)
 	{
@@ -209,6 +210,14 @@ public static class Scenes
 			star.lsitPanElement.Add(PrefabPart(star.gameObject, "UIXLOAD/winActive/slot" + i).AddComponent<UIActive_LuckStar_PanElement>());
 		}
 		star.Pan.gameObject.AddComponent<PanRotateClip>();
+		UIActive_InviteCode invite = main.winInviteCode;
+		invite.listRewardElement = new System.Collections.Generic.List<UIActive_InviteCode_RewardElement>();
+		for (int i = 1; i <= 2; i++)
+		{
+			UIActive_InviteCode_RewardElement reward = PrefabPart(invite.gameObject, "UIXLOAD/winActive/reward" + i).AddComponent<UIActive_InviteCode_RewardElement>();
+			reward.Position = i;
+			invite.listRewardElement.Add(reward);
+		}
 		UIActive_TreasureHunt hunt = main.winTreasureHunt;
 		hunt.win_NoStart = PrefabPart(hunt.gameObject, "UIXLOAD/winActive/win_NoStart").AddComponent<UIWindow>();
 		hunt.win_Start = PrefabPart(hunt.gameObject, "UIXLOAD/winActive/win_Start").AddComponent<UIWindow>();

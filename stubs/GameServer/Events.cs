@@ -34,6 +34,13 @@ namespace GameServer
 		/// The luck star slot a spin stopped at, paid when the wheel has stopped; 0 when none.
 		/// </summary>
 		public int slotPending;
+		/// <summary>
+		/// The accounts that signed up with this account's invite code (seed: invitee account, level), the invite rewards claimed (one
+		/// decimal digit per position, 1 when claimed), and whether this account used a code at sign-up.
+		/// </summary>
+		public List<uint> invitees;
+		public int inviteRewarded;
+		public bool usedInviteCode;
 	}
 
 	public partial class Server
@@ -422,6 +429,91 @@ namespace GameServer
 			public Rules(uint id) : base(id) { }
 
 			protected override void Query(Dictionary<int, List<object>> dict) { }
+		}
+
+		/// <summary>
+		/// GetAccountInviteCode(79) {0:device}: GetAccountInviteCode(63) {0:the account's invite code, 1:the rewards claimed,
+		/// 2:the invitees at the config's level, 3:the invitees}.
+		/// </summary>
+		[Request(C2S.GetAccountInviteCode)]
+		void GetAccountInviteCode(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			peer.Send((byte)S2C.GetAccountInviteCode, new Dictionary<byte, object> {
+				{ 0, InviteCode(account) }, { 1, account.inviteRewarded }, { 2, InviteesAtLevel(account) }, { 3, Invitees(account).Count } });
+		}
+
+		/// <summary>
+		/// GetInviteReword(81) {Num:position}: the position's reward, once as many invitees as it requires are at the config's
+		/// level, is given once.
+		/// </summary>
+		[Request(C2S.GetInviteReword)]
+		void GetInviteReword(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			elnovik.xml.AccountParam.InviteCodeReward config = elnovik.xml._XmlSet.Instance.accountParam.invitecodeconfig;
+			int position = (int)parameters[(byte)ParameterCode.C2ACInvite.Key.Num];
+			int digit = (int)Math.Pow(10, position - 1);
+			elnovik.xml.AccountParam.InviteCodeReward.Position reward;
+			if (config.dicPosition.TryGetValue(position, out reward) && InviteesAtLevel(account) >= reward.requirecount && account.inviteRewarded / digit % 10 == 0)
+			{
+				account.inviteRewarded += digit;
+				GiveEventPack(peer, account, reward.materialgroupid);
+			}
+			GetAccountInviteCode(peer, session, parameters);
+		}
+
+		/// <summary>
+		/// UseInviteCode(80) {Type:code, Num:device}: at sign-up, the new account names the code of the account that invited it;
+		/// UseInviteCode(64) {0:"1" no such code, "2" the inviter's own device, "3" a code already used, else "0"}. A code
+		/// accepted counts the new account for the inviter and gives it the config's use reward.
+		/// </summary>
+		[Request(C2S.UseInviteCode)]
+		void UseInviteCode(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			string device = (string)parameters[(byte)ParameterCode.C2ACInvite.Key.Num];
+			StoredAccount inviter = accounts.Values.FirstOrDefault(a => InviteCode(a) == (string)parameters[(byte)ParameterCode.C2ACInvite.Key.Type]);
+			string result = inviter == null ? "1" : inviter.device == device ? "2"
+				: accounts.Values.Any(a => a.device == device && a.usedInviteCode) ? "3" : "0";
+			if (result == "0")
+			{
+				account.usedInviteCode = true;
+				Invitees(inviter).Add(account.id);
+				string use = elnovik.xml._XmlSet.Instance.accountParam.invitecodeconfig.usematerialgroupid;
+				if (!string.IsNullOrEmpty(use))
+				{
+					GiveEventPack(peer, account, use);
+				}
+			}
+			peer.Send((byte)S2C.UseInviteCode, new Dictionary<byte, object> { { 0, result } });
+		}
+
+		// The account's invite code: its id in letters and digits.
+		static string InviteCode(StoredAccount account)
+		{
+			return "INV" + account.id.ToString("D5");
+		}
+
+		static List<uint> Invitees(StoredAccount account)
+		{
+			if (account.invitees == null)
+			{
+				account.invitees = account.seed.Where(e => e.Name == "invitee").Select(e => Convert.ToUInt32(e.GetAttribute("account"))).ToList();
+			}
+			return account.invitees;
+		}
+
+		// The invitees at the config's level: by their stored level, or for one this server does not hold, the level the seed gives.
+		int InviteesAtLevel(StoredAccount account)
+		{
+			return Invitees(account).Count(id =>
+			{
+				StoredAccount invitee = FindAccount(id);
+				XmlElement seen = account.seed.FirstOrDefault(e => e.Name == "invitee" && e.GetAttribute("account") == id.ToString());
+				int level = invitee != null ? (int)invitee[Account.SyncKey.level] : seen != null ? Convert.ToInt32(seen.GetAttribute("level")) : 0;
+				return level >= elnovik.xml._XmlSet.Instance.accountParam.invitecodeconfig.level;
+			});
 		}
 
 		static string SignDaysJson(List<DailySignIn> days)

@@ -146,5 +146,21 @@ namespace Belratia.Tests
             Assert.True((int)lord[elnovik.Account.SyncKey.money] > 1000 || (int)lord[elnovik.Account.SyncKey.food] > 500
                 || (int)lord[elnovik.Account.SyncKey.deposit] > 0 || lord.materials.ContainsKey("Ev_Chest"));
         }
+
+        [Fact]
+        public void Job56_TheInvitePageShowsTheCodeAndItsCountsAndClaimsAReachedPosition()
+        {
+            string invite = Active + "/winInviteCode";
+            string screen = OpenTab("chkInviteCode", "show");
+            Assert.Contains("winInviteCode/lbInviteCode  label \"INV00001\"", screen);
+            Assert.Contains("winInviteCode/lbInviteCount  label \"Friends who used your code: 1\"", screen);
+            Assert.Contains("winInviteCode/reward2/lbNeedCount  label \"2 more friends at level 10\"", screen);
+            Assert.Contains("winInviteCode/reward2/btGet  button (disabled)", screen);
+            screen = game.Type("click " + invite + "/reward1", "wait 1", "show");
+            Assert.Contains("winInviteCode/reward1/lbNeedCount  label \"Claimed\"", screen);
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.Equal(1, lord.inviteRewarded);
+            Assert.Equal(3, lord.materials["Ev_Map"]);
+        }
     }
 }
