@@ -186,7 +186,7 @@ public static class Scenes
 
 	/// <summary>
 	/// The events window's prefab: its tabs are one radio group. The first-charge tab's window shows two gift items and holds the
-	/// buttons that open the top-up and level reward windows; the treasure hunt has its
+	/// buttons that open the top-up and level reward windows; the top-up hero's two choose buttons send ChooseHero with the hero's index; the treasure hunt has its
 	/// three views and shows three required items; the luck star shows three login conditions and twelve slots on its
 	/// wheel; the invite code page shows the rewards of positions 1 and 2.
 	/// </summary>
@@ -198,6 +198,14 @@ public static class Scenes
 		OpenButton(first.gameObject, "btnChargeGo", PrefabPart(prefab, "UIXLOAD/winActive/winChargeGo").AddComponent<UIActive_ChargeGo>());
 		OpenButton(first.gameObject, "btnLevelGo", PrefabPart(prefab, "UIXLOAD/winActive/winLevelGo").AddComponent<UIActive_LevelGo>());
 		UIActiveteMain main = prefab.GetComponent<UIActiveteMain>();
+		UIActive_GiveHero give = main.winGiveHero;
+		foreach (UIButton choose in new[] { give.btnChoose1, give.btnChoose2 })
+		{
+			UIButtonMessageParam message = choose.gameObject.AddComponent<UIButtonMessageParam>();
+			message.target = give.gameObject;
+			message.functionName = "ChooseHero";
+			message.paramInt = choose == give.btnChoose1 ? 0 : 1;
+		}
 		UIActive_LuckStar star = main.winLuckStar;
 		star.ContinueLoginConditionPlayNum = new System.Collections.Generic.List<UILabel>();
 		for (int i = 1; i <= 3; i++)

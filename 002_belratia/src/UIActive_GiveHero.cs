@@ -70,6 +70,7 @@ public class UIActive_GiveHero : UIWindow
     public override void Open()
     {
         Client.instance.response[(elnovik.OperationCode.S2C)(elnovik.OperationCode.S2C.rmbRewardComplete)].Event += RmbRewardComplete;
+        Client.instance.response[elnovik.OperationCode.S2C.account].Event += Response_Account;
 
         base.Open();
     }
@@ -77,6 +78,7 @@ public class UIActive_GiveHero : UIWindow
     public override void Close()
     {
         Client.instance.response[(elnovik.OperationCode.S2C)(elnovik.OperationCode.S2C.rmbRewardComplete)].Event -= RmbRewardComplete;
+        Client.instance.response[elnovik.OperationCode.S2C.account].Event -= Response_Account;
         base.Close();
     }
 

@@ -24,6 +24,10 @@ namespace GameServer
 		/// </summary>
 		public readonly List<int> levelRewarded = new List<int>();
 		/// <summary>
+		/// The top-up amounts whose top-up reward the account has claimed.
+		/// </summary>
+		public readonly List<int> payRewarded = new List<int>();
+		/// <summary>
 		/// Today's count of each daily behaviour type (seed: behavior type, count), the types whose free hero star is
 		/// taken, and the activeness rewards (by id) claimed.
 		/// </summary>
@@ -154,13 +158,13 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// GetPayRewardShow(83) {}: GetPayRewardShow(66) {0:the claimed top-up tiers (payrewarded, their amounts as csv), 1:paid}.
+		/// GetPayRewardShow(83) {}: GetPayRewardShow(66) {0:the claimed top-up tiers (their amounts) as csv, 1:paid}.
 		/// </summary>
 		[Request(C2S.GetPayRewardShow)]
 		void GetPayRewardShow(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
 			peer.Send((byte)S2C.GetPayRewardShow, new Dictionary<byte, object> {
-				{ 0, (string)session.account[Account.SyncKey.payrewarded] ?? "" }, { 1, session.account[Account.SyncKey.paid] } });
+				{ 0, string.Join(",", session.account.payRewarded) }, { 1, session.account[Account.SyncKey.paid] } });
 		}
 
 		/// <summary>
@@ -171,13 +175,11 @@ namespace GameServer
 		{
 			StoredAccount account = session.account;
 			int amount = (int)parameters[0];
-			List<string> claimed = ((string)account[Account.SyncKey.payrewarded] ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
 			PayReward row = _ExcelSet.Instance.payReward.Items.Values.FirstOrDefault(r => r.paymoney == amount);
-			if (row != null && (int)account[Account.SyncKey.paid] >= amount && !claimed.Contains(amount.ToString()))
+			if (row != null && (int)account[Account.SyncKey.paid] >= amount && !account.payRewarded.Contains(amount))
 			{
-				claimed.Add(amount.ToString());
-				account[Account.SyncKey.payrewarded] = string.Join(",", claimed);
-				GiveEventPack(peer, account, row.materialGroup, Account.SyncKey.payrewarded);
+				account.payRewarded.Add(amount);
+				GiveEventPack(peer, account, row.materialGroup);
 			}
 			GetPayRewardShow(peer, session, parameters);
 		}
@@ -514,6 +516,45 @@ namespace GameServer
 				int level = invitee != null ? (int)invitee[Account.SyncKey.level] : seen != null ? Convert.ToInt32(seen.GetAttribute("level")) : 0;
 				return level >= elnovik.xml._XmlSet.Instance.accountParam.invitecodeconfig.level;
 			});
+		}
+
+		/// <summary>
+		/// queryRmbReward(49) {Num:reward id, Last:choice}: a top-up hero tier of the running event, once the paid total of the
+		/// event reaches it, gives the chosen one of its heroes, once (payrewarded lists the tiers claimed); rmbRewardComplete(48)
+		/// {0:hero}.
+		/// </summary>
+		[Request(C2S.queryRmbReward)]
+		void QueryRmbReward(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			int id = (int)parameters[(byte)ParameterCode.C2SAccount.Key.Num];
+			List<string> claimed = ((string)account[Account.SyncKey.payrewarded] ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+			IList<elnovik.xml.RmbReward.Reward> rewards = elnovik.xml._XmlSet.Instance.rmbReward.rewards;
+			elnovik.xml.RmbReward.Reward reward = rewards == null ? null : rewards.FirstOrDefault(r => r.id == id);
+			if (reward == null || (int)account[Account.SyncKey.paidActive] < reward.min || claimed.Contains(id.ToString()))
+			{
+				Log.WriteLine("Account {0} cannot claim the top-up hero {1}", account.id, id);
+				return;
+			}
+			string heroID = reward.heros[(int)parameters[(byte)ParameterCode.C2SAccount.Key.Last]];
+			claimed.Add(id.ToString());
+			account[Account.SyncKey.payrewarded] = string.Join(",", claimed);
+			if (!account.heroes.ContainsKey(heroID))
+			{
+				Dictionary<byte, object> hero = new Dictionary<byte, object>();
+				for (elnovik.Hero.SyncKey key = elnovik.Hero.SyncKey.Start; key < elnovik.Hero.SyncKey.Count; key++)
+				{
+					hero[(byte)key] = 0;
+				}
+				hero[(byte)elnovik.Hero.SyncKey.level] = 1;
+				account.heroes[heroID] = hero;
+				Dictionary<byte, object> message = new Dictionary<byte, object>(hero);
+				message[(byte)elnovik.Hero.SyncKey.account] = (int)account.id;
+				message[(byte)elnovik.Hero.SyncKey.id] = heroID;
+				peer.Send((byte)S2C.hero, message);
+			}
+			SendEventAttributes(peer, account, Account.SyncKey.payrewarded, Account.SyncKey.paidActive);
+			peer.Send((byte)S2C.rmbRewardComplete, new Dictionary<byte, object> { { 0, heroID } });
 		}
 
 		static string SignDaysJson(List<DailySignIn> days)

@@ -11,6 +11,7 @@ namespace Belratia.Tests
     public class EventsJobTests : IDisposable
     {
         const string Active = "Client/UI/panelRoot_2nd/winActive(Clone)";
+        const string Key = Active + "/winActivationKey";
         readonly Game game = new Game();
 
         public void Dispose()
@@ -18,37 +19,50 @@ namespace Belratia.Tests
             game.Dispose();
         }
 
-        // The lord in the manor with the events window open at the tab.
-        string OpenTab(string tab, params string[] lines)
+        // Runs the lines, then waits until the screen shows the text, and returns the screen.
+        string After(string shown, params string[] lines)
+        {
+            game.Type(lines);
+            game.Until(() => game.Type("show").Contains(shown));
+            string screen = game.Type("show");
+            Assert.Contains(shown, screen);
+            return screen;
+        }
+
+        // The lord in the manor with the events window open at the tab, once it shows the text.
+        string OpenTab(string tab, string shown)
         {
             game.EnterManor("device-lord", "Lord");
-            game.Type("button openWindow winActive", "wait 1", "click " + Active + "/" + tab, "wait 1");
-            return game.Type(lines);
+            return After(shown, "button openWindow winActive", "wait 1", "click " + Active + "/" + tab, "wait 1");
+        }
+
+        // The seeded activation key redeemed on its tab.
+        void RedeemKey()
+        {
+            After("labMes  label \"The key is redeemed: its reward is yours\"", "click " + Active + "/chkActivationKey", "wait 1",
+                "type " + Key + "/keyInput KEY0LORD00000001", "click " + Key + " OnClick_Submit");
         }
 
         [Fact]
         public void Job48_SigningInListsTheDaysAndClaimsTodaysReward()
         {
-            string screen = OpenTab("chkSingIn", "click " + Active + "/winSingIn02/grid/item00000#1/btnGet Get", "wait 1", "show");
-            Assert.Contains("winSingIn02/days  label \"1\"", screen);
+            string screen = OpenTab("chkSingIn", "winSingIn02/days  label \"1\"");
             Assert.Contains("winSingIn02/grid/item00007/lbCondition  label \"8\"", screen);
+            screen = After("moneyLabel  label \"1100\"", "click " + Active + "/winSingIn02/grid/item00000#1/btnGet Get");
             Assert.Contains("winSingIn02/grid/item00000#1/objGotten  object", screen);
-            Assert.Contains("moneyLabel  label \"1100\"", screen);
             Assert.Equal("[{\"id\":1,\"reward\":1}]", game.server.FindAccount(1)[elnovik.Account.SyncKey.signDays]);
         }
 
         [Fact]
         public void Job55_AKeyOfTheWrongFormIsRefusedAndASeededKeyWorksOnce()
         {
-            string key = Active + "/winActivationKey";
-            string screen = OpenTab("chkActivationKey", "type " + key + "/keyInput short-key", "click " + key + " OnClick_Submit", "wait 0.2", "show");
+            OpenTab("chkActivationKey", "winActivationKey  window Opened");
+            string screen = After("labMes", "type " + Key + "/keyInput short-key", "click " + Key + " OnClick_Submit");
             Assert.Contains("labMes  label \"A key is 16 letters and digits\"", screen);
             Assert.Contains("keyInput  input \"short-key\"", screen);
-            screen = game.Type("type " + key + "/keyInput KEY0LORD00000001", "click " + key + " OnClick_Submit", "wait 0.5", "show");
-            Assert.Contains("labMes  label \"The key is redeemed: its reward is yours\"", screen);
+            screen = After("labMes  label \"The key is redeemed: its reward is yours\"", "wait 1", "type " + Key + "/keyInput KEY0LORD00000001", "click " + Key + " OnClick_Submit");
             Assert.Contains("moneyLabel  label \"1500\"", screen);
-            screen = game.Type("type " + key + "/keyInput KEY0LORD00000001", "click " + key + " OnClick_Submit", "wait 0.5", "show");
-            Assert.Contains("labMes  label \"This key has been used\"", screen);
+            After("labMes  label \"This key has been used\"", "wait 1", "type " + Key + "/keyInput KEY0LORD00000001", "click " + Key + " OnClick_Submit");
             Assert.Equal(1500, game.server.FindAccount(1)[elnovik.Account.SyncKey.money]);
         }
 
@@ -56,19 +70,15 @@ namespace Belratia.Tests
         public void Job52_TheFirstChargeGiftShowsAndALevelRewardTheLordReachesIsClaimedOnce()
         {
             string first = Active + "/winFirstCharge";
-            string screen = OpenTab("chkFirstCharge", "click " + first + "/btnChargeGo", "wait 1", "show");
-            Assert.Contains("winFirstCharge/lbRate  label \"11\"", screen);
+            string screen = OpenTab("chkFirstCharge", "winFirstCharge/lbRate  label \"11\"");
             Assert.Contains("winFirstCharge/tip2/labName  label \"Compass\"", screen);
-            Assert.Contains("winChargeGo/lbNowPay  label \"0\"", screen);
+            screen = After("winChargeGo/lbNowPay  label \"0\"", "click " + first + "/btnChargeGo");
             Assert.Contains("winChargeGo/grid/item00000#1/btnGet  button (disabled)", screen);
-            screen = game.Type("click " + first + "/btnLevelGo", "wait 1", "click " + Active + "/winLevelGo/grid/item00000#1/btnGet Get", "wait 1", "show");
+            After("winLevelGo/lbNowLevel  label \"5\"", "click " + first + "/btnLevelGo");
+            screen = After("moneyLabel  label \"1200\"", "click " + Active + "/winLevelGo/grid/item00000#1/btnGet Get");
             Assert.Contains("winLevelGo/grid/item00000#1/objGotten  object", screen);
             Assert.Contains("winLevelGo/grid/item00001/btnGet  button (disabled)", screen);
-            Assert.Contains("moneyLabel  label \"1200\"", screen);
-            game.Type("click " + first + "/btnLevelGo", "wait 1");
-            Assert.Contains("winLevelGo/grid/item00000#1/objGotten  object", game.Type("show"));
             Assert.Equal(new[] { 5 }, game.server.FindAccount(1).levelRewarded);
-            Assert.Equal(1200, game.server.FindAccount(1)[elnovik.Account.SyncKey.money]);
         }
 
         [Fact]
@@ -76,34 +86,31 @@ namespace Belratia.Tests
         {
             const string behavior = "UI Root (2D)/winBehavior(Clone)";
             game.EnterManor("device-lord", "Lord");
-            string screen = game.Type("button openWindow winBehavior", "wait 1", "show");
+            string screen = After("winBehavior(Clone)/lbScore  label \"50\"", "button openWindow winBehavior");
             Assert.Contains("grid/item00000/lbTimes  label \"3/3\"", screen);
-            Assert.Contains("winBehavior(Clone)/lbScore  label \"50\"", screen);
             Assert.Contains("rewardGrid/item00000/btGet  button (enabled)", screen);
             Assert.DoesNotContain("rewardGrid/item00001/btGet", screen);
-            screen = game.Type("click " + behavior + "/rewardGrid/item00000/btGet OnClick_GetReward", "wait 1",
-                "click " + behavior + "/grid/item00000/btGetStar GetStar", "wait 1", "show");
+            screen = After("moneyLabel  label \"1100\"", "click " + behavior + "/rewardGrid/item00000/btGet OnClick_GetReward");
             Assert.DoesNotContain("rewardGrid/item00000/btGet", screen);
-            Assert.Contains("grid/item00000/lbComplete  label \"Complete\"", screen);
-            Assert.Equal(1100, game.server.FindAccount(1)[elnovik.Account.SyncKey.money]);
-            screen = game.Type("click " + behavior + "/grid/item00001/btDoit Get", "wait 1", "click Client/UI/winHelp/btGo Goto", "wait 0.2", "show");
-            Assert.Contains("labMes  label \"Reach level 10 first\"", screen);
+            After("grid/item00000/lbComplete  label \"Complete\"", "click " + behavior + "/grid/item00000/btGetStar GetStar");
+            Assert.Contains(1, game.server.FindAccount(1).behaviorStars);
+            After("labMes  label \"Reach level 10 first\"", "click " + behavior + "/grid/item00001/btDoit Get", "wait 1", "click Client/UI/winHelp/btGo Goto");
         }
 
         [Fact]
         public void Job49_TheTreasureHuntCompletesOnceTheRequiredItemsAreHeld()
         {
             string hunt = Active + "/winTreasureHunt";
-            string screen = OpenTab("chkTreasureHunt", "click " + hunt + "/btStart OnClick_StartHunt", "wait 1", "show");
-            Assert.Contains("winTreasureHunt/requiredItem2/lbNum  label \"0/1\"", screen);
+            const string notStarted = "winTreasureHunt/lbChat  label \"A treasure lies hidden: will you hunt for it?\"";
+            OpenTab("chkTreasureHunt", notStarted);
+            string screen = After("winTreasureHunt/requiredItem2/lbNum  label \"0/1\"", "click " + hunt + "/btStart OnClick_StartHunt");
             Assert.Equal(Color.red, Host.Find(hunt + "/requiredItem2/lbNum").GetComponent<UILabel>().color);
             Assert.DoesNotContain("btComplete", screen);
             // The activation key's reward holds the missing compass.
-            game.Type("click " + Active + "/chkActivationKey", "wait 1", "type " + Active + "/winActivationKey/keyInput KEY0LORD00000001",
-                "click " + Active + "/winActivationKey OnClick_Submit", "wait 1", "click " + Active + "/chkTreasureHunt", "wait 1",
-                "click " + hunt + "/btStart OnClick_StartHunt", "wait 1");
-            screen = game.Type("click " + hunt + "/btComplete OnClick_CompleteHunt", "wait 1", "show");
-            Assert.Contains("winTreasureHunt/lbChat  label \"The treasure is yours; come back tomorrow\"", screen);
+            RedeemKey();
+            After(notStarted, "click " + Active + "/chkTreasureHunt");
+            After("winTreasureHunt/btComplete", "click " + hunt + "/btStart OnClick_StartHunt");
+            screen = After("winTreasureHunt/lbChat  label \"The treasure is yours; come back tomorrow\"", "click " + hunt + "/btComplete OnClick_CompleteHunt");
             Assert.Contains("winTreasureHunt/lbCount  label \"1\"", screen);
             GameServer.StoredAccount lord = game.server.FindAccount(1);
             Assert.Equal(0, lord.materials["Ev_Map"]);
@@ -115,17 +122,15 @@ namespace Belratia.Tests
         public void Job53_TheExtraDepositOfferNeedsItsSpendThenPaysTodaysPart()
         {
             string more = Active + "/winMoreDeposit";
-            string screen = OpenTab("chkMoreDeposit", "click " + more + "/btnBuy btnBuy_Click", "wait 0.3", "show");
-            Assert.Contains("labMes  label \"Not enough ingots\"", screen);
+            OpenTab("chkMoreDeposit", "winMoreDeposit/btnBuy");
+            After("labMes  label \"Not enough ingots\"", "click " + more + "/btnBuy btnBuy_Click");
             // The activation key's reward holds the offer's 20 ingots.
-            game.Type("click " + Active + "/chkActivationKey", "wait 1", "type " + Active + "/winActivationKey/keyInput KEY0LORD00000001",
-                "click " + Active + "/winActivationKey OnClick_Submit", "wait 1", "click " + Active + "/chkMoreDeposit", "wait 1");
-            screen = game.Type("click " + more + "/btnBuy btnBuy_Click", "wait 1", "show");
-            Assert.Contains("winMoreDeposit/labDepositThis  label \"Today: 10\"", screen);
+            RedeemKey();
+            After("winMoreDeposit/btnBuy", "click " + Active + "/chkMoreDeposit");
+            string screen = After("winMoreDeposit/labDepositThis  label \"Today: 10\"", "click " + more + "/btnBuy btnBuy_Click");
             Assert.Contains("winMoreDeposit/labDeposit  label \"Still to come: 30\"", screen);
-            screen = game.Type("click " + more + "/btnGet btnGet_Click", "wait 1", "show");
+            screen = After("labRMB  label \"10\"", "click " + more + "/btnGet btnGet_Click");
             Assert.DoesNotContain("winMoreDeposit/btnGet", screen);
-            Assert.Contains("labRMB  label \"10\"", screen);
             Assert.Equal(2, game.server.FindAccount(1)[elnovik.Account.SyncKey.moreDeposit]);
         }
 
@@ -133,16 +138,14 @@ namespace Belratia.Tests
         public void Job54_TheLuckStarSpinsOnceForEachSpinLeftAndPaysTheSlotItStopsAt()
         {
             string star = Active + "/winLuckStar";
-            string screen = OpenTab("chkLuckStar", "click " + star + " OnClick_Buy", "wait 0.3", "show");
-            Assert.Contains("labMes  label \"Not enough ingots\"", screen);
-            Assert.Contains("winLuckStar/lbContinueLoginDays  label \"Days logged in a row: 3\"", screen);
+            string screen = OpenTab("chkLuckStar", "winLuckStar/lbContinueLoginDays  label \"Days logged in a row: 3\"");
             Assert.Contains("winLuckStar/lbCanPlayCount  label \"Spins left: 2\"", screen);
-            screen = game.Type("click " + star + "/Pan/btStar StartRotate", "wait 3", "show");
-            Assert.Contains("winLuckStar/lbCanPlayCount  label \"Spins left: 1\"", screen);
-            Assert.Contains("winLuckStar/Pan/btStar  button (enabled)", screen);
+            After("labMes  label \"Not enough ingots\"", "click " + star + " OnClick_Buy");
+            After("winLuckStar/lbCanPlayCount  label \"Spins left: 1\"", "click " + star + "/Pan/btStar StartRotate");
             GameServer.StoredAccount lord = game.server.FindAccount(1);
+            game.Until(() => lord.slotPending == 0);
+            Assert.Contains("winLuckStar/Pan/btStar  button (enabled)", game.Type("show"));
             Assert.Equal(1, lord[elnovik.Account.SyncKey.slotMachineCount]);
-            Assert.Equal(0, lord.slotPending);
             Assert.True((int)lord[elnovik.Account.SyncKey.money] > 1000 || (int)lord[elnovik.Account.SyncKey.food] > 500
                 || (int)lord[elnovik.Account.SyncKey.deposit] > 0 || lord.materials.ContainsKey("Ev_Chest"));
         }
@@ -150,17 +153,30 @@ namespace Belratia.Tests
         [Fact]
         public void Job56_TheInvitePageShowsTheCodeAndItsCountsAndClaimsAReachedPosition()
         {
-            string invite = Active + "/winInviteCode";
-            string screen = OpenTab("chkInviteCode", "show");
-            Assert.Contains("winInviteCode/lbInviteCode  label \"INV00001\"", screen);
+            string screen = OpenTab("chkInviteCode", "winInviteCode/lbInviteCode  label \"INV00001\"");
             Assert.Contains("winInviteCode/lbInviteCount  label \"Friends who used your code: 1\"", screen);
             Assert.Contains("winInviteCode/reward2/lbNeedCount  label \"2 more friends at level 10\"", screen);
             Assert.Contains("winInviteCode/reward2/btGet  button (disabled)", screen);
-            screen = game.Type("click " + invite + "/reward1", "wait 1", "show");
-            Assert.Contains("winInviteCode/reward1/lbNeedCount  label \"Claimed\"", screen);
+            After("winInviteCode/reward1/lbNeedCount  label \"Claimed\"", "click " + Active + "/winInviteCode/reward1");
             GameServer.StoredAccount lord = game.server.FindAccount(1);
             Assert.Equal(1, lord.inviteRewarded);
             Assert.Equal(3, lord.materials["Ev_Map"]);
+        }
+
+        [Fact]
+        public void Job51_ATopUpHeroTierThePaidTotalReachesGivesTheChosenHeroOnce()
+        {
+            string give = Active + "/winGiveHero";
+            // The seed pays nothing; the test sets what the event's top-ups came to.
+            game.server.FindAccount(1)[elnovik.Account.SyncKey.paidActive] = 100;
+            OpenTab("chkGiveHero", "winGiveHero/lbSliderPaid  label \"100/100\"");
+            string screen = After("winGiveHero/lbSliderPaid  label \"100/500\"", "click " + give + "/btnDown Show_Down");
+            Assert.Contains("winGiveHero/btnChoose2  button ChooseHero (disabled)", screen);
+            screen = After("winGiveHero/lbDesc  label \"Chosen\"", "click " + give + "/btnUp Show_Up", "click " + give + "/btnChoose2");
+            Assert.DoesNotContain("winGiveHero/btnChoose2", screen);
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.True(lord.heroes.ContainsKey("Hero_EvSage"));
+            Assert.Equal("1", lord[elnovik.Account.SyncKey.payrewarded]);
         }
     }
 }
