@@ -185,10 +185,10 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The events window's prefab: its tabs are one radio group. The first-charge tab's window shows two gift items and holds the
-	/// buttons that open the top-up and level reward windows; the top-up hero's two choose buttons send ChooseHero with the hero's index; the treasure hunt has its
-	/// three views and shows three required items; the luck star shows three login conditions and twelve slots on its
-	/// wheel; the invite code page shows the rewards of positions 1 and 2.
+	/// The events window's prefab: its tabs are one radio group. The first-charge tab's window shows two gift items and holds
+	/// the buttons that open the top-up and level reward windows; the top-up hero's two choose buttons send ChooseHero with the
+	/// hero's index; the treasure hunt has its three views and shows three required items; the luck star shows three login
+	/// conditions and twelve slots on its wheel; the invite code page shows the rewards of positions 1 and 2.
 	/// </summary>
 	static void ActiveWindow(GameObject prefab)
 	{
