@@ -384,8 +384,10 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The events window's prefab: its tabs are one radio group. The first-charge tab's window shows two gift items and holds the
-	/// buttons that open the top-up and level reward windows.
+	/// The events window's prefab: its tabs are one radio group. The first-charge tab's window shows two gift items and holds
+	/// the buttons that open the top-up and level reward windows; the top-up hero's two choose buttons send ChooseHero with the
+	/// hero's index; the treasure hunt has its three views and shows three required items; the luck star shows three login
+	/// conditions and twelve slots on its wheel; the invite code page shows the rewards of positions 1 and 2.
 	/// </summary>
 	static void ActiveWindow(GameObject prefab)
 	{
@@ -395,6 +397,43 @@ public static class Scenes
 		OpenButton(first.gameObject, "btnChargeGo", PrefabPart(prefab, "UIXLOAD/winActive/winChargeGo").AddComponent<UIActive_ChargeGo>());
 		OpenButton(first.gameObject, "btnLevelGo", PrefabPart(prefab, "UIXLOAD/winActive/winLevelGo").AddComponent<UIActive_LevelGo>());
 		UIActiveteMain main = prefab.GetComponent<UIActiveteMain>();
+		UIActive_GiveHero give = main.winGiveHero;
+		foreach (UIButton choose in new[] { give.btnChoose1, give.btnChoose2 })
+		{
+			UIButtonMessageParam message = choose.gameObject.AddComponent<UIButtonMessageParam>();
+			message.target = give.gameObject;
+			message.functionName = "ChooseHero";
+			message.paramInt = choose == give.btnChoose1 ? 0 : 1;
+		}
+		UIActive_LuckStar star = main.winLuckStar;
+		star.ContinueLoginConditionPlayNum = new System.Collections.Generic.List<UILabel>();
+		for (int i = 1; i <= 3; i++)
+		{
+			star.ContinueLoginConditionPlayNum.Add(PrefabPart(star.gameObject, "UIXLOAD/winActive/condition" + i).AddComponent<UILabel>());
+		}
+		star.lsitPanElement = new System.Collections.Generic.List<UIActive_LuckStar_PanElement>();
+		for (int i = 1; i <= 12; i++)
+		{
+			star.lsitPanElement.Add(PrefabPart(star.gameObject, "UIXLOAD/winActive/slot" + i).AddComponent<UIActive_LuckStar_PanElement>());
+		}
+		star.Pan.gameObject.AddComponent<PanRotateClip>();
+		UIActive_InviteCode invite = main.winInviteCode;
+		invite.listRewardElement = new System.Collections.Generic.List<UIActive_InviteCode_RewardElement>();
+		for (int i = 1; i <= 2; i++)
+		{
+			UIActive_InviteCode_RewardElement reward = PrefabPart(invite.gameObject, "UIXLOAD/winActive/reward" + i).AddComponent<UIActive_InviteCode_RewardElement>();
+			reward.Position = i;
+			invite.listRewardElement.Add(reward);
+		}
+		UIActive_TreasureHunt hunt = main.winTreasureHunt;
+		hunt.win_NoStart = PrefabPart(hunt.gameObject, "UIXLOAD/winActive/win_NoStart").AddComponent<UIWindow>();
+		hunt.win_Start = PrefabPart(hunt.gameObject, "UIXLOAD/winActive/win_Start").AddComponent<UIWindow>();
+		hunt.win_End = PrefabPart(hunt.gameObject, "UIXLOAD/winActive/win_End").AddComponent<UIWindow>();
+		hunt.requiredItems = new System.Collections.Generic.List<UITips_ItemInfo>();
+		for (int i = 1; i <= 3; i++)
+		{
+			hunt.requiredItems.Add(PrefabPart(hunt.gameObject, "UIXLOAD/winActive/requiredItem" + i).AddComponent<UITips_ItemInfo>());
+		}
 		foreach (UICheckbox tab in new[] { main.chkSingIn, main.chkTreasureHunt, main.chkFirstCharge, main.chkGiveHero, main.chkAction,
 			main.chkActivationKey, main.chkMoreDeposit, main.chkLuckStar, main.chkInviteCode })
 		{
@@ -440,5 +479,36 @@ public class CameraInPlace : MonoBehaviour
 	{
 		enabled = false;
 		SendMessage("OnCameraInPlace", SendMessageOptions.DontRequireReceiver);
+	}
+}
+
+/// <summary>
+/// Stands in for the luck star wheel's turning clips: once the wheel is told where to stop (SlotMachineEnd) and has turned, the
+/// selection clip's events name each slot it passes, RotatePoint(1) to RotatePoint(12).
+/// </summary>
+public class PanRotateClip : MonoBehaviour
+{
+	void OnEnable()
+	{
+		Client.instance.response[elnovik.OperationCode.S2C.SlotMachineEnd].Event += Turn;
+	}
+
+	void OnDisable()
+	{
+		Client.instance.response[elnovik.OperationCode.S2C.SlotMachineEnd].Event -= Turn;
+	}
+
+	void Turn(System.Collections.Generic.Dictionary<byte, object> parameters)
+	{
+		StartCoroutine(Turning());
+	}
+
+	System.Collections.IEnumerator Turning()
+	{
+		yield return new WaitForSeconds(2f);
+		for (int i = 1; i <= 12; i++)
+		{
+			SendMessage("RotatePoint", i);
+		}
 	}
 }

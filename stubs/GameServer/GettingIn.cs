@@ -10,28 +10,8 @@ using static elnovik.OperationCode;
 
 namespace GameServer
 {
-	public partial class StoredAccount
-	{
-		/// <summary>
-		/// The account's own invite code: the seed's &lt;invite code="..."/&gt;, else none.
-		/// </summary>
-		public string inviteCode
-		{
-			get
-			{
-				XmlElement invite = seed.FirstOrDefault(e => e.Name == "invite");
-				return invite != null ? invite.GetAttribute("code") : null;
-			}
-		}
-	}
-
 	public partial class Server
 	{
-		/// <summary>
-		/// The devices that have used an invite code, and the account whose code each used.
-		/// </summary>
-		readonly Dictionary<string, uint> inviteUses = new Dictionary<string, uint>();
-
 		/// <summary>
 		/// heroSelect(3) {0:heroID}: an account with no leading role takes that hero of the hero table as its leading role;
 		/// account(2) carries the role, hero(5) the new hero (its values as the shared model's Hero starts them).
@@ -125,36 +105,6 @@ namespace GameServer
 		void CheckAccAndNick(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
 			peer.Send((byte)S2C.checkAccAndNick, new Dictionary<byte, object> { { 0, NicknameTaken((string)parameters[0]) } });
-		}
-
-		/// <summary>
-		/// UseInviteCode(80) {Type:code, Num:device}: UseInviteCode(64) {0:"1"} when no account has that code, "2" when it is the
-		/// code of an account of this device, "3" when this device has used a code; else "0", and the device has used that code.
-		/// </summary>
-		[Request(C2S.UseInviteCode)]
-		void UseInviteCode(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
-		{
-			string code = (string)parameters[(byte)ParameterCode.C2ACInvite.Key.Type];
-			string device = (string)parameters[(byte)ParameterCode.C2ACInvite.Key.Num];
-			StoredAccount owner = accounts.Values.FirstOrDefault(a => a.inviteCode == code);
-			string result = "0";
-			if (owner == null)
-			{
-				result = "1";
-			}
-			else if (owner.device == device)
-			{
-				result = "2";
-			}
-			else if (inviteUses.ContainsKey(device))
-			{
-				result = "3";
-			}
-			else
-			{
-				inviteUses[device] = owner.id;
-			}
-			peer.Send((byte)S2C.UseInviteCode, new Dictionary<byte, object> { { 0, result } });
 		}
 
 		/// <summary>

@@ -132,7 +132,7 @@ namespace Belratia.Tests
             game.Until(() => game.Label(message) == "No such invite code", 5);
             Assert.Equal("No such invite code", game.Label(message));
 
-            game.Type("click UI Root (2D)/winSignIn/chkCamp_Shu", "type UI Root (2D)/winSignIn/lbInviteCode lord01", signIn);
+            game.Type("click UI Root (2D)/winSignIn/chkCamp_Shu", "type UI Root (2D)/winSignIn/lbInviteCode inv00001", signIn);
             game.WaitFor("Main", "UI Root (2D)/winMain/labPlayerName", "Ann");
             Assert.Contains("winMain/icoLordIco  sprite Ico_CampShu", game.Type("show"));
             GameServer.StoredAccount account = game.server.FindAccount(11);
