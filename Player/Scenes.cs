@@ -32,6 +32,7 @@ public static class Scenes
 		Application.RegisterScene("Domain", Domain);
 		Application.RegisterScene("HeroPlatform", () => SceneRoot<Scene_HeroPlatform>().gameObject.AddComponent<CameraInPlace>());
 		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
+		Resources.RegisterPrefab("UI/Main/winCenter", CenterWindow);
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -176,6 +177,28 @@ public static class Scenes
 			war.heroPos_Self[i] = Child(war.gameObject, "heroPos_Self" + i);
 			war.heroPos_Opponent[i] = Child(war.gameObject, "heroPos_Opponent" + i);
 		}
+	}
+
+	/// <summary>
+	/// A part of a missing prefab: a placeholder child holding T, outside the scene as the prefab is.
+	/// </summary>
+	static T Part<T>(GameObject prefab, string path, string name) where T : Component
+	{
+		GameObject part = (GameObject)Resources.Load(path + "/" + name);
+		part.transform.parent = prefab.transform;
+		return part.AddComponent<T>();
+	}
+
+	/// <summary>
+	/// The city hall's tabs (info with its levy choice and rank-up notice, affairs, research) are windows of their own, made before
+	/// the window's script so that no tab is wired to the city hall window itself.
+	/// </summary>
+	static void CenterWindow(GameObject prefab)
+	{
+		Part<UICenterInfo>(prefab, "UI/Main/winCenter", "winCenterInfo");
+		Part<UICenterAffair>(prefab, "UI/Main/winCenter", "winCenterAffairs");
+		Part<UICenterResearch>(prefab, "UI/Main/winCenter", "winCenterResearch");
+		prefab.AddComponent<UICenterWindow>();
 	}
 
 	static void Domain()

@@ -1,0 +1,63 @@
+using System;
+using Xunit;
+using elnovik;
+
+namespace Belratia.Tests
+{
+    /// <summary>
+    /// The city hall's jobs (13 to 18) as the Player joins them (see Game): the hall opens with a click on the CENTER building.
+    /// </summary>
+    [Collection("Tables")]
+    public class CityHallJobTests : IDisposable
+    {
+        const string Info = "UI Root (2D)/winCenter(Clone)/winCenterInfo/";
+        readonly Game game = new Game();
+
+        public void Dispose()
+        {
+            game.Dispose();
+        }
+
+        int Stored(uint account, Account.SyncKey key)
+        {
+            return Convert.ToInt32(game.server.FindAccount(account)[key]);
+        }
+
+        [Fact]
+        public void Job13_TheLordRaisesTheHallRankUntilHisLevelIsTooLow()
+        {
+            game.EnterManor("device-lord", "Lord");
+            string screen = game.Type("wait 1", "click Center_1(Clone)", "wait 1", "click " + Info + "btnUp RankUp", "wait 1", "show",
+                "click " + Info + "btnUp RankUp");
+            Assert.Contains(Info + "nowName  label \"Town halllv.2\"", screen);
+            Assert.Contains(Info + "winUpMes/lbUpInfo  label \"The hall is now rank 2: 7 heroes, 5 more plots, 40000 money stored, 3000 soldiers\"", screen);
+            Assert.Contains(Info + "upRqur_Level  label \"10\"", screen);
+            Assert.Contains(Info + "btnUp  button (disabled)", screen);
+            Assert.EndsWith(Info + "btnUp is disabled" + Environment.NewLine, screen);
+            // Rank 0's money, food and wood (10000 each) × UpRankParam 0.05 are paid; rank 1's row gives 6 plots.
+            Assert.Equal(new[] { 1, 500, 0, 0, 6 }, new[] { Stored(1, Account.SyncKey.rank), Stored(1, Account.SyncKey.money),
+                Stored(1, Account.SyncKey.food), Stored(1, Account.SyncKey.wood), Stored(1, Account.SyncKey.landNum) });
+        }
+
+        [Fact]
+        public void Job14_TheLordLeviesMoneyClearsTheCoolDownAndForcesALevyOfFood()
+        {
+            game.EnterManor("device-lord", "Lord");
+            string screen = game.Type("wait 1", "click Center_1(Clone)", "wait 1",
+                "click " + Info + "btLevyNormal btnLevyNormal_Click", "click " + Info + "winChoose btnLevyMoney_Click", "wait 1", "show");
+            // Rank 0 × LevyParam 100 + 2 × prosperity 100.
+            Assert.Contains("UI Root (2D)/winMain/moneyLabel  label \"1200\"", screen);
+            Assert.Contains(Info + "labLevyCd  label \"00:59:59\"", screen);
+            Assert.Contains(Info + "btnLevyCd  button (enabled)", screen);
+            Assert.DoesNotContain(Info + "btLevyNormal ", screen);
+            screen = game.Type("click " + Info + "btnLevyCd OnClick_ClearCd", "wait 1",
+                "click " + Info + "btLevyForce btnLevyForce_Click", "click " + Info + "winChoose btnLevyFood_Click", "wait 1",
+                "click " + Info + "btLevyForce btnLevyForce_Click", "show");
+            Assert.Contains(Info + "btLevyNormal  button (enabled)", screen);
+            Assert.Contains("UI Root (2D)/winMain/foodLabel  label \"700\"", screen);
+            Assert.Contains("Client/UI/winMes_Top/labMes  label \"No forced levies left today\"", screen);
+            Assert.Equal(new[] { 2, 0 }, new[] { Stored(1, Account.SyncKey.levy), Stored(1, Account.SyncKey.levyForce) });
+            Assert.Equal(0f, game.server.FindAccount(1).timers[TimerType.SummonClear]);
+        }
+    }
+}
