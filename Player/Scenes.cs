@@ -33,6 +33,7 @@ public static class Scenes
 		Application.RegisterScene("HeroPlatform", () => SceneRoot<Scene_HeroPlatform>().gameObject.AddComponent<CameraInPlace>());
 		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
 		Resources.RegisterPrefab("UI/Main/winCenter", CenterWindow);
+		Resources.RegisterPrefab("UI/Main/winLord", LordWindow);
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -199,6 +200,15 @@ public static class Scenes
 		Part<UICenterAffair>(prefab, "UI/Main/winCenter", "winCenterAffairs");
 		Part<UICenterResearch>(prefab, "UI/Main/winCenter", "winCenterResearch");
 		prefab.AddComponent<UICenterWindow>();
+	}
+
+	/// <summary>
+	/// The lord's profile tab (with its prestige level-up window and the prestige level it stops at) made before the window's script.
+	/// </summary>
+	static void LordWindow(GameObject prefab)
+	{
+		Part<UILordInfo>(prefab, "UI/Main/winLord", "winLordInfo").limitLv = 2;
+		prefab.AddComponent<UILordMainWindow>();
 	}
 
 	static void Domain()

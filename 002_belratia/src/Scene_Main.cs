@@ -35,6 +35,7 @@ public class Scene_Main : SceneBase {
 	public UITroopWindow winTroop { get { return QueryWindow<UITroopWindow>("winTroop"); } }
 	public UIRankingListWindow winRankingList { get { return QueryWindow<UIRankingListWindow>("winRankingList"); } }
 	public UIActive_Behavior winBehavior{ get { return QueryWindow<UIActive_Behavior>("winBehavior");}}
+	public UILordMainWindow winLord { get { return QueryWindow<UILordMainWindow>("winLord"); } }
 	public GameObject objMainSceneRoot;
 	public CamCtrl mainCamCtrl;
 	public GameObject sceneRes_main;

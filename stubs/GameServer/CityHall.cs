@@ -149,6 +149,28 @@ namespace GameServer
 			SendHallAttributes(peer, account, resource, Account.SyncKey.levy, Account.SyncKey.levyForce, Account.SyncKey.deposit);
 		}
 
+		/// <summary>
+		/// upPrestige(27): the next prestige level, when the account exp table has a row for it and the prestige exp reaches the current
+		/// level's row, which is paid.
+		/// </summary>
+		[Request(C2S.upPrestige)]
+		void UpPrestige(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			HallTables();
+			StoredAccount account = session.account;
+			int level = HallInt(account, Account.SyncKey.prestigeLevel), exp = HallInt(account, Account.SyncKey.prestigeExp);
+			AccountExp row;
+			if (!_ExcelSet.Instance.accountExp.Items.TryGetValue(level.ToString(), out row) || !_ExcelSet.Instance.accountExp.Items.ContainsKey((level + 1).ToString())
+				|| exp < row.prestigeExp)
+			{
+				Log.WriteLine("upPrestige: prestige level {0} is the last or its exp is not reached", level);
+				return;
+			}
+			account[Account.SyncKey.prestigeExp] = exp - row.prestigeExp;
+			account[Account.SyncKey.prestigeLevel] = level + 1;
+			SendHallAttributes(peer, account, Account.SyncKey.prestigeExp, Account.SyncKey.prestigeLevel);
+		}
+
 		void SetLevyCoolDown(ServerPeer peer, StoredAccount account, float seconds)
 		{
 			account.levyCoolDownEnd = DateTime.Now.AddSeconds(seconds);

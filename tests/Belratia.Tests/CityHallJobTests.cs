@@ -59,5 +59,20 @@ namespace Belratia.Tests
             Assert.Equal(new[] { 2, 0 }, new[] { Stored(1, Account.SyncKey.levy), Stored(1, Account.SyncKey.levyForce) });
             Assert.Equal(0f, game.server.FindAccount(1).timers[TimerType.SummonClear]);
         }
+
+        [Fact]
+        public void Job17_TheLordRaisesHisPrestigeUpToTheLimit()
+        {
+            const string Lord = "UI Root (2D)/winLord(Clone)/winLordInfo/";
+            game.EnterManor("device-lord", "Lord");
+            string screen = game.Type("wait 1", "button openWindow winLord", "wait 1", "show");
+            Assert.Contains(Lord + "labPrestigeName_Cur  label \"Lv0.Commoner\"", screen);
+            screen = game.Type("click " + Lord + "btnLevelUp OnClick_OpenLvUpWindow", "click " + Lord + "winPrestigeLvUp OnClick_PrestigeLvUp", "wait 1",
+                "click " + Lord + "btnLevelUp OnClick_OpenLvUpWindow", "click " + Lord + "winPrestigeLvUp OnClick_PrestigeLvUp", "wait 1", "show");
+            Assert.Contains(Lord + "labPrestigeName_Cur  label \"Lv2.Knight\"", screen);
+            Assert.Contains(Lord + "labPrestigeName_Next  label \"Highest reached\"", screen);
+            Assert.DoesNotContain(Lord + "btnLevelUp", screen);
+            Assert.Equal(2, Stored(1, Account.SyncKey.prestigeLevel));
+        }
     }
 }
