@@ -34,6 +34,7 @@ public static class Scenes
 		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
 		Resources.RegisterPrefab("UI/Main/winCenter", CenterWindow);
 		Resources.RegisterPrefab("UI/Main/winLord", LordWindow);
+		Resources.RegisterPrefab("UIXLOAD/winCamp", CampWindow);
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -209,6 +210,20 @@ public static class Scenes
 	{
 		Part<UILordInfo>(prefab, "UI/Main/winLord", "winLordInfo").limitLv = 2;
 		prefab.AddComponent<UILordMainWindow>();
+	}
+
+	/// <summary>
+	/// One choice (a button) for each camp, made before the window's script.
+	/// </summary>
+	static void CampWindow(GameObject prefab)
+	{
+		foreach (elnovik.Account.CampKey camp in new[] { elnovik.Account.CampKey.Wei, elnovik.Account.CampKey.Shu, elnovik.Account.CampKey.Wu })
+		{
+			UICampSelect choice = Part<UICampSelect>(prefab, "UIXLOAD/winCamp", camp.ToString());
+			choice.Camp = camp;
+			choice.gameObject.AddComponent<UIButton>();
+		}
+		prefab.AddComponent<UICampWindow>().focusWindow = true;
 	}
 
 	static void Domain()

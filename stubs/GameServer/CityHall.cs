@@ -171,6 +171,25 @@ namespace GameServer
 			SendHallAttributes(peer, account, Account.SyncKey.prestigeExp, Account.SyncKey.prestigeLevel);
 		}
 
+		/// <summary>
+		/// selectCamp(26) {Type:camp}: the camp, only while the account has none; selectCamp(31) {HeroID} has the leading hero introduce
+		/// itself.
+		/// </summary>
+		[Request(C2S.selectCamp)]
+		void SelectCamp(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			int camp = (int)parameters[(byte)ParameterCode.C2SAccount.Key.Type];
+			if (HallInt(account, Account.SyncKey.camp) != (int)Account.CampKey.None || camp == (int)Account.CampKey.None)
+			{
+				Log.WriteLine("selectCamp: the camp is chosen already or none is chosen");
+				return;
+			}
+			account[Account.SyncKey.camp] = camp;
+			SendHallAttributes(peer, account, Account.SyncKey.camp);
+			peer.Send((byte)S2C.selectCamp, new Dictionary<byte, object> { { (byte)S2CSelectCamp.HeroID, account[Account.SyncKey.leadingRole] } });
+		}
+
 		void SetLevyCoolDown(ServerPeer peer, StoredAccount account, float seconds)
 		{
 			account.levyCoolDownEnd = DateTime.Now.AddSeconds(seconds);

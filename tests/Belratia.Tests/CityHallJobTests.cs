@@ -74,5 +74,18 @@ namespace Belratia.Tests
             Assert.DoesNotContain(Lord + "btnLevelUp", screen);
             Assert.Equal(2, Stored(1, Account.SyncKey.prestigeLevel));
         }
+
+        [Fact]
+        public void Job18_ALordWithoutACampChoosesShuAndItsHeroIntroducesItself()
+        {
+            game.server.FindAccount(1)[Account.SyncKey.camp] = (int)Account.CampKey.None;
+            game.EnterManor("device-lord", "Lord");
+            string screen = game.Type("wait 1", "button openWindow winCamp", "wait 1", "show",
+                "click Client/UI/panelRoot_2nd/winCamp(Clone)/Shu OnClick_SelectCamp", "wait 3", "show");
+            Assert.Contains("Client/UI/panelRoot_2nd/winCamp(Clone)/Wei  button (enabled)", screen);
+            Assert.Contains("Client/UI/panelRoot_2nd/winMissionChat(Clone)/labChat  label \"I am The Lord, at your side for our new camp.\"", screen);
+            Assert.Contains("UI Root (2D)/winMain/icoLordIco  sprite Ico_CampShu", screen);
+            Assert.Equal((int)Account.CampKey.Shu, Stored(1, Account.SyncKey.camp));
+        }
     }
 }
