@@ -182,34 +182,44 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// A part of a missing prefab: a placeholder child holding T, outside the scene as the prefab is.
+	/// A part of a missing prefab: a placeholder child, outside the scene as the prefab is.
 	/// </summary>
-	static T Part<T>(GameObject prefab, string path, string name) where T : Component
+	static GameObject Part(GameObject prefab, string path, string name)
 	{
 		GameObject part = (GameObject)Resources.Load(path + "/" + name);
 		part.transform.parent = prefab.transform;
-		return part.AddComponent<T>();
+		return part;
 	}
 
 	/// <summary>
 	/// The city hall's tabs (info with its levy choice and rank-up notice, affairs, research) are windows of their own, made before
-	/// the window's script so that no tab is wired to the city hall window itself.
+	/// the window's script so that no tab is wired to the city hall window itself; their checkboxes are one radio group.
 	/// </summary>
 	static void CenterWindow(GameObject prefab)
 	{
-		Part<UICenterInfo>(prefab, "UI/Main/winCenter", "winCenterInfo");
-		Part<UICenterAffair>(prefab, "UI/Main/winCenter", "winCenterAffairs");
-		Part<UICenterResearch>(prefab, "UI/Main/winCenter", "winCenterResearch");
-		prefab.AddComponent<UICenterWindow>();
+		Part(prefab, "UI/Main/winCenter", "winCenterInfo").AddComponent<UICenterInfo>();
+		Part(prefab, "UI/Main/winCenter", "winCenterAffairs").AddComponent<UICenterAffair>();
+		Part(prefab, "UI/Main/winCenter", "winCenterResearch").AddComponent<UICenterResearch>();
+		UICenterWindow center = prefab.AddComponent<UICenterWindow>();
+		foreach (UICheckbox tab in new[] { center.chkCenterInfo, center.chkCenterAffairs, center.chkCenterResearch })
+		{
+			tab.radioButtonRoot = prefab.transform;
+		}
 	}
 
 	/// <summary>
-	/// The lord's profile tab (with its prestige level-up window and the prestige level it stops at) made before the window's script.
+	/// The lord's profile tab (with its prestige level-up window and the prestige level it stops at) and soldier research tab, made
+	/// before the window's script; the tabs' checkboxes are one radio group.
 	/// </summary>
 	static void LordWindow(GameObject prefab)
 	{
-		Part<UILordInfo>(prefab, "UI/Main/winLord", "winLordInfo").limitLv = 2;
-		prefab.AddComponent<UILordMainWindow>();
+		Part(prefab, "UI/Main/winLord", "winLordInfo").AddComponent<UILordInfo>().limitLv = 2;
+		Part(prefab, "UI/Main/winLord", "winLordReserch").AddComponent("UILoadResearch");
+		UILordMainWindow lord = prefab.AddComponent<UILordMainWindow>();
+		foreach (UICheckbox tab in new[] { lord.uiChkInfo, lord.uiChkSkill, lord.uiChkReserch })
+		{
+			tab.radioButtonRoot = prefab.transform;
+		}
 	}
 
 	/// <summary>
@@ -219,7 +229,7 @@ public static class Scenes
 	{
 		foreach (elnovik.Account.CampKey camp in new[] { elnovik.Account.CampKey.Wei, elnovik.Account.CampKey.Shu, elnovik.Account.CampKey.Wu })
 		{
-			UICampSelect choice = Part<UICampSelect>(prefab, "UIXLOAD/winCamp", camp.ToString());
+			UICampSelect choice = Part(prefab, "UIXLOAD/winCamp", camp.ToString()).AddComponent<UICampSelect>();
 			choice.Camp = camp;
 			choice.gameObject.AddComponent<UIButton>();
 		}

@@ -14,7 +14,7 @@ using Account = elnovik.Account;
 public class ClientAccount : elnovik.Account
 {
 	//-> 引出神兵收集界面用
-	public Dictionary<string, elnovik.Science> ClientSciences = new Dictionary<string, elnovik.Science>();
+	public Dictionary<string, elnovik.Science> ClientSciences { get { return sciences; } }
 
 	public ClientAccount(uint _id)
 		: base(_id)

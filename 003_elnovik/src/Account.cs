@@ -353,7 +353,7 @@ namespace elnovik
         private Dictionary<string, Hero> heroes = new Dictionary<string, Hero>();
         private Dictionary<int, Building> buildings = new Dictionary<int, Building>();
         private Dictionary<int, Garrison> garrisons = new Dictionary<int, Garrison>();
-        private Dictionary<string, Science> sciences = new Dictionary<string, Science>();
+        protected Dictionary<string, Science> sciences = new Dictionary<string, Science>();
         private Dictionary<string, Material> materials = new Dictionary<string, Material>();
         private Dictionary<int, March> marches = new Dictionary<int, March>();
         private Dictionary<int, Timer> timers = new Dictionary<int, Timer>();

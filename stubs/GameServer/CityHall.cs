@@ -17,6 +17,34 @@ namespace GameServer
 		/// When the levy's cool-down (timer SummonClear) ends.
 		/// </summary>
 		public DateTime levyCoolDownEnd;
+		/// <summary>
+		/// The level of each science researched, by science id.
+		/// </summary>
+		public readonly SortedDictionary<string, int> sciences = new SortedDictionary<string, int>(StringComparer.Ordinal);
+	}
+
+	/// <summary>
+	/// The shared model's account over a stored account's attributes and materials, for the rules it holds (CheckPack).
+	/// </summary>
+	class HallAccount : Account
+	{
+		public HallAccount(StoredAccount stored)
+			: base(stored.id)
+		{
+			attributes.Fill(stored.attributes);
+			foreach (KeyValuePair<string, int> material in stored.materials)
+			{
+				_SetMaterial(material.Key, material.Value);
+			}
+		}
+
+		protected override void Query(Dictionary<int, List<object>> dict)
+		{
+		}
+
+		protected override void QueryFull()
+		{
+		}
 	}
 
 	public partial class Server
@@ -188,6 +216,89 @@ namespace GameServer
 			account[Account.SyncKey.camp] = camp;
 			SendHallAttributes(peer, account, Account.SyncKey.camp);
 			peer.Send((byte)S2C.selectCamp, new Dictionary<byte, object> { { (byte)S2CSelectCamp.HeroID, account[Account.SyncKey.leadingRole] } });
+		}
+
+		/// <summary>
+		/// upgradeSoldierLevel(48) {} raises the soldier level below 4 with the science config's spend UpgradeSoldierLevelN (its material
+		/// group and rank); {Type:science, Num:level} researches the science's next level, up to the table's level, when the rank, the
+		/// required science and the material group are there. The material group is paid; a science is told with science(51).
+		/// </summary>
+		[Request(C2S.upgradeSoldierLevel)]
+		void UpgradeSoldierLevel(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			HallTables();
+			StoredAccount account = session.account;
+			HallAccount model = new HallAccount(account);
+			object id;
+			if (!parameters.TryGetValue((byte)ParameterCode.C2SAccount.Key.Type, out id))
+			{
+				elnovik.xml.Science.Param spend;
+				if (model.soldierLevel >= 4 || !elnovik.xml._XmlSet.Instance.science.Spends.TryGetValue("UpgradeSoldierLevel" + (model.soldierLevel + 1), out spend)
+					|| !model.CheckPack(spend.material) || model.rank < spend.rankLevel)
+				{
+					Log.WriteLine("upgradeSoldierLevel: soldier level {0} cannot go up", model.soldierLevel);
+					return;
+				}
+				PayHallPack(peer, account, spend.material);
+				account[Account.SyncKey.soldierLevel] = model.soldierLevel + 1;
+				SendHallAttributes(peer, account, Account.SyncKey.soldierLevel);
+				return;
+			}
+			elnovik.excel.Science science = _ExcelSet.Instance.science.Items[(string)id];
+			int level;
+			account.sciences.TryGetValue(science.id, out level);
+			string required = cslib.ExcelItem.NullOrData(science.requiredScience);
+			if (!model.CheckPack(science.requiredMaterialGroup) || model.rank < science.requiredRankLevel || level + 1 > science.level
+				|| (required != null && !account.sciences.ContainsKey(required)))
+			{
+				Log.WriteLine("upgradeSoldierLevel: science {0} cannot go past level {1}", science.id, level);
+				return;
+			}
+			PayHallPack(peer, account, science.requiredMaterialGroup);
+			account.sciences[science.id] = level + 1;
+			SendHallScience(peer, account, science.id);
+		}
+
+		/// <summary>
+		/// Every science the account has researched, as science(51) messages.
+		/// </summary>
+		static void SendSciences(ServerPeer peer, StoredAccount account)
+		{
+			foreach (string id in account.sciences.Keys)
+			{
+				SendHallScience(peer, account, id);
+			}
+		}
+
+		static void SendHallScience(ServerPeer peer, StoredAccount account, string id)
+		{
+			peer.Send((byte)S2C.science, new Dictionary<byte, object> {
+				{ (byte)S2CScience.Account, (int)account.id }, { (byte)S2CScience.ScienceID, _ExcelSet.Instance.science.Items.Keys.ToList().IndexOf(id) + 1 },
+				{ (byte)S2CScience.SHString, id }, { (byte)S2CScience.IntLevel, account.sciences[id] } });
+		}
+
+		/// <summary>
+		/// Takes a material group's resources and its first maxItems materials (the leading hero's for the default hero material), as
+		/// CheckPack counts them.
+		/// </summary>
+		static void PayHallPack(ServerPeer peer, StoredAccount account, string packID)
+		{
+			MaterialGroup group = _ExcelSet.Instance.materialGroup.Items[packID];
+			account[Account.SyncKey.money] = HallInt(account, Account.SyncKey.money) - group.money;
+			account[Account.SyncKey.food] = HallInt(account, Account.SyncKey.food) - group.food;
+			account[Account.SyncKey.wood] = HallInt(account, Account.SyncKey.wood) - group.wood;
+			account[Account.SyncKey.deposit] = HallInt(account, Account.SyncKey.deposit) - group.deposit;
+			account[Account.SyncKey.prestigeExp] = HallInt(account, Account.SyncKey.prestigeExp) - group.prestigeExp;
+			SendHallAttributes(peer, account, Account.SyncKey.money, Account.SyncKey.food, Account.SyncKey.wood, Account.SyncKey.deposit, Account.SyncKey.prestigeExp);
+			foreach (MaterialGroup.Item item in group.items.Take(group.maxItems))
+			{
+				string material = item.material == Account.defaultHeroMaterial ? (string)account[Account.SyncKey.leadingRole] : item.material;
+				int left;
+				account.materials.TryGetValue(material, out left);
+				account.materials[material] = left - item.num;
+				peer.Send((byte)S2C.material, new Dictionary<byte, object> {
+					{ (byte)S2CMaterial.Account, (int)account.id }, { (byte)S2CMaterial.Material, material }, { (byte)S2CMaterial.Amount, left - item.num } });
+			}
 		}
 
 		void SetLevyCoolDown(ServerPeer peer, StoredAccount account, float seconds)

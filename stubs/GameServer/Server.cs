@@ -238,7 +238,7 @@ namespace GameServer
 
 		/// <summary>
 		/// Everything the client keeps of an account: account(2) first (the client's self), then its buildings,
-		/// heroes, materials, tutorials and timers.
+		/// heroes, materials, tutorials, timers and sciences.
 		/// </summary>
 		void SendAccount(ServerPeer peer, StoredAccount account)
 		{
@@ -275,6 +275,7 @@ namespace GameServer
 				peer.Send((byte)S2C.timer, new Dictionary<byte, object> {
 					{ (byte)S2CTimer.Account, id }, { (byte)S2CTimer.SystemId, timer.Key }, { (byte)S2CTimer.Time, timer.Value } });
 			}
+			SendSciences(peer, account);
 		}
 
 		/// <summary>

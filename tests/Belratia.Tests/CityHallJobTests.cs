@@ -61,6 +61,28 @@ namespace Belratia.Tests
         }
 
         [Fact]
+        public void Job16_TheLordResearchesFarmingToItsTopAndRaisesTheSoldierLevelUntilTheRankIsTooLow()
+        {
+            const string Research = "UI Root (2D)/winCenter(Clone)/winCenterResearch/grid/";
+            game.EnterManor("device-lord", "Lord");
+            string screen = game.Type("wait 1", "click Center_1(Clone)", "wait 1", "click UI Root (2D)/winCenter(Clone)/chkCenterResearch", "wait 1",
+                "click " + Research + "item00000/btnResearch Upgrade", "wait 1", "click " + Research + "item00000/btnResearch Upgrade", "wait 1", "show");
+            Assert.Contains(Research + "item00000/labPbLv  label \"2/2\"", screen);
+            Assert.Contains(Research + "item00000/lbResearch  label \"Done\"", screen);
+            Assert.Contains(Research + "item00001/labRequreScience  label \"Needs Farming\"", screen);
+            Assert.Contains("UI Root (2D)/winMain/moneyLabel  label \"600\"", screen);
+            // What science(51) filled is what the heroes' soldier template reads.
+            Assert.Equal(2, AccountSet.Instance.self.sciencesClone["Farming"].level);
+            screen = game.Type("button openWindow winLord", "wait 1", "click UI Root (2D)/winLord(Clone)/uiChkReserch", "wait 1",
+                "click UI Root (2D)/winLord(Clone)/winLordReserch/spUpgrade Upgrade_SoldierLevel", "wait 1", "show",
+                "click UI Root (2D)/winLord(Clone)/winLordReserch/spUpgrade Upgrade_SoldierLevel", "show");
+            Assert.Contains("UI Root (2D)/winLord(Clone)/winLordReserch/labSoldierLevel  label \"2\"", screen);
+            Assert.Contains("Client/UI/winMes_Top/labMes  label \"no\"", screen);
+            Assert.Equal(new[] { 2, 400 }, new[] { Stored(1, Account.SyncKey.soldierLevel), Stored(1, Account.SyncKey.food) });
+            Assert.Equal(0, game.server.FindAccount(1).materials["Mat_Scroll"]);
+        }
+
+        [Fact]
         public void Job17_TheLordRaisesHisPrestigeUpToTheLimit()
         {
             const string Lord = "UI Root (2D)/winLord(Clone)/winLordInfo/";
