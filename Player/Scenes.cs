@@ -193,12 +193,20 @@ public static class Scenes
 
 	/// <summary>
 	/// The city hall's tabs (info with its levy choice and rank-up notice, affairs, research) are windows of their own, made before
-	/// the window's script so that no tab is wired to the city hall window itself; their checkboxes are one radio group.
+	/// the window's script so that no tab is wired to the city hall window itself; their checkboxes are one radio group. The affair
+	/// info shows the three slots of the day's affairs.
 	/// </summary>
 	static void CenterWindow(GameObject prefab)
 	{
 		Part(prefab, "UI/Main/winCenter", "winCenterInfo").AddComponent<UICenterInfo>();
-		Part(prefab, "UI/Main/winCenter", "winCenterAffairs").AddComponent<UICenterAffair>();
+		GameObject affairs = Part(prefab, "UI/Main/winCenter", "winCenterAffairs");
+		UIAffairInfo info = Part(affairs, "UI/Main/winCenter/winCenterAffairs", "winAffairInfo").AddComponent<UIAffairInfo>();
+		info.affairs = new UILabel[3];
+		for (int i = 0; i < info.affairs.Length; i++)
+		{
+			info.affairs[i] = Part(info.gameObject, "UI/Main/winCenter/winCenterAffairs/winAffairInfo", "affair" + i).AddComponent<UILabel>();
+		}
+		affairs.AddComponent<UICenterAffair>();
 		Part(prefab, "UI/Main/winCenter", "winCenterResearch").AddComponent<UICenterResearch>();
 		UICenterWindow center = prefab.AddComponent<UICenterWindow>();
 		foreach (UICheckbox tab in new[] { center.chkCenterInfo, center.chkCenterAffairs, center.chkCenterResearch })

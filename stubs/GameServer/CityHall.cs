@@ -21,6 +21,11 @@ namespace GameServer
 		/// The level of each science researched, by science id.
 		/// </summary>
 		public readonly SortedDictionary<string, int> sciences = new SortedDictionary<string, int>(StringComparer.Ordinal);
+		/// <summary>
+		/// Today's affairs, by the slot (hero index) each was taken for, and the affair last offered and not yet taken.
+		/// </summary>
+		public readonly SortedDictionary<int, DayAffair> dayAffairs = new SortedDictionary<int, DayAffair>();
+		public DayAffair offeredAffair;
 	}
 
 	/// <summary>
@@ -299,6 +304,154 @@ namespace GameServer
 				peer.Send((byte)S2C.material, new Dictionary<byte, object> {
 					{ (byte)S2CMaterial.Account, (int)account.id }, { (byte)S2CMaterial.Material, material }, { (byte)S2CMaterial.Amount, left - item.num } });
 			}
+		}
+
+		/// <summary>
+		/// queryAffair(38) {0:slot, 1:hero}: while affairs are left today and the slot is free, the hero is sent (affaired) and brings the
+		/// affair of its strongest trait in the affair hero table (by the hero's id), with that row's lowest star; queryAffair(41)
+		/// {0:success, 1:hero, 2:type, 3:slot, 4:star}, else {0:herobusy or timesout}.
+		/// </summary>
+		[Request(C2S.queryAffair)]
+		void QueryAffair(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			HallTables();
+			StoredAccount account = session.account;
+			int slot = (int)parameters[0];
+			string heroID = (string)parameters[1];
+			Dictionary<byte, object> hero;
+			if (HallInt(account, Account.SyncKey.affairTimes) <= 0 || slot > 2 || account.dayAffairs.ContainsKey(slot))
+			{
+				peer.Send((byte)S2C.queryAffair, new Dictionary<byte, object> { { 0, (int)S2CAffair.timesout } });
+				return;
+			}
+			if (!account.heroes.TryGetValue(heroID, out hero) || (int)hero[(byte)elnovik.Hero.SyncKey.affaired] == 1)
+			{
+				peer.Send((byte)S2C.queryAffair, new Dictionary<byte, object> { { 0, (int)S2CAffair.herobusy } });
+				return;
+			}
+			AffairHero traits;
+			if (!_ExcelSet.Instance.affairHero.Items.TryGetValue(heroID, out traits))
+			{
+				traits = _ExcelSet.Instance.affairHero.Items.Values.First();
+			}
+			string trait = ((AttributeType)traits.affairRandom.OrderByDescending(t => t.Value).First().Key).ToString();
+			Affair affair = _ExcelSet.Instance.affair.Items.Values.Where(a => a.star == traits.minRandom)
+				.OrderBy(a => a.heroProperty == trait ? 0 : 1).First();
+			account.offeredAffair = new DayAffair { Account = (int)account.id, AffairDay = DateTime.Now.Date, HeroIndex = slot, HeroExcelID = heroID,
+				AffairType = affair.type, Star = affair.star, CreateTime = DateTime.Now };
+			SetHeroAffaired(peer, account, heroID, 1);
+			peer.Send((byte)S2C.queryAffair, new Dictionary<byte, object> {
+				{ 0, (int)S2CAffair.success }, { 1, heroID }, { 2, affair.type }, { 3, slot }, { 4, affair.star } });
+		}
+
+		/// <summary>
+		/// queryAffairConfirm(44) {PLAYER_STRING:hero, PLAYER_INT1:type, PLAYER_INT2:slot, PLAYER_INT3:star}: the affair offered is taken
+		/// for today; affair(43) tells it.
+		/// </summary>
+		[Request(C2S.queryAffairConfirm)]
+		void QueryAffairConfirm(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			DayAffair offered = account.offeredAffair;
+			if (offered == null || offered.HeroExcelID != (string)parameters[(byte)P.PLAYER_STRING] || offered.AffairType != (int)parameters[(byte)P.PLAYER_INT1]
+				|| offered.HeroIndex != (int)parameters[(byte)P.PLAYER_INT2] || offered.Star != (int)parameters[(byte)P.PLAYER_INT3])
+			{
+				Log.WriteLine("queryAffairConfirm: no such affair was offered");
+				return;
+			}
+			account.offeredAffair = null;
+			offered.ID = account.dayAffairs.Count + 1;
+			account.dayAffairs[offered.HeroIndex] = offered;
+			peer.Send((byte)S2C.affair, new Dictionary<byte, object> {
+				{ (byte)S2CAffair.AccountId, (int)account.id }, { (byte)S2CAffair.id, offered.ID }, { (byte)S2CAffair.account, offered.Account },
+				{ (byte)S2CAffair.affairday, offered.AffairDay }, { (byte)S2CAffair.heroIndex, offered.HeroIndex },
+				{ (byte)S2CAffair.heroExcelID, offered.HeroExcelID }, { (byte)S2CAffair.affairType, offered.AffairType },
+				{ (byte)S2CAffair.star, offered.Star }, { (byte)S2CAffair.createtime, offered.CreateTime } });
+		}
+
+		/// <summary>
+		/// freeHeroAffair(40) {PLAYER_STRING:heroes of today's affairs, by commas}: for busy heroes × calcParam RefreshHero[0] gold, every
+		/// busy hero that is on none of those affairs is free again; freeHeroAffair(42).
+		/// </summary>
+		[Request(C2S.freeHeroAffair)]
+		void FreeHeroAffair(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			HallTables();
+			StoredAccount account = session.account;
+			List<string> busy = account.heroes.Where(h => (int)h.Value[(byte)elnovik.Hero.SyncKey.affaired] == 1).Select(h => h.Key).ToList();
+			int cost = (int)(busy.Count * _ExcelSet.Instance.calcParam.Items["RefreshHero"][0]);
+			if (HallInt(account, Account.SyncKey.deposit) < cost)
+			{
+				Log.WriteLine("freeHeroAffair: not enough gold");
+				return;
+			}
+			account[Account.SyncKey.deposit] = HallInt(account, Account.SyncKey.deposit) - cost;
+			SendHallAttributes(peer, account, Account.SyncKey.deposit);
+			string[] kept = ((string)parameters[(byte)P.PLAYER_STRING]).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+			foreach (string heroID in busy.Except(kept))
+			{
+				SetHeroAffaired(peer, account, heroID, 0);
+			}
+			peer.Send((byte)S2C.freeHeroAffair, new Dictionary<byte, object>());
+		}
+
+		/// <summary>
+		/// executeAffair(39) {0:affair}: the affair's materialGroupUse is paid and its materialGroupBase given, one of today's affairs is
+		/// used, and the heroes of today's affairs come back; affairClear(45).
+		/// </summary>
+		[Request(C2S.executeAffair)]
+		void ExecuteAffair(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			HallTables();
+			StoredAccount account = session.account;
+			Affair affair;
+			if (account.dayAffairs.Count == 0 || HallInt(account, Account.SyncKey.affairTimes) <= 0
+				|| !_ExcelSet.Instance.affair.Items.TryGetValue((string)parameters[0], out affair) || !new HallAccount(account).CheckPack(affair.materialGroupUse))
+			{
+				Log.WriteLine("executeAffair: no affair to execute or not enough to pay it");
+				return;
+			}
+			PayHallPack(peer, account, affair.materialGroupUse);
+			MaterialGroup gain = _ExcelSet.Instance.materialGroup.Items[affair.materialGroupBase];
+			Dictionary<Account.SyncKey, int> gains = new Dictionary<Account.SyncKey, int> {
+				{ Account.SyncKey.money, gain.money }, { Account.SyncKey.food, gain.food }, { Account.SyncKey.wood, gain.wood },
+				{ Account.SyncKey.deposit, gain.deposit }, { Account.SyncKey.exp, gain.accountExp }, { Account.SyncKey.prestigeExp, gain.prestigeExp },
+				{ Account.SyncKey.actionPower, gain.action }, { Account.SyncKey.loyalty, gain.loyalty }, { Account.SyncKey.prosperity, gain.prosperity },
+				{ Account.SyncKey.affairTimes, -1 } };
+			foreach (KeyValuePair<Account.SyncKey, int> g in gains)
+			{
+				account[g.Key] = HallInt(account, g.Key) + g.Value;
+			}
+			SendHallAttributes(peer, account, gains.Keys.ToArray());
+			foreach (DayAffair done in account.dayAffairs.Values)
+			{
+				SetHeroAffaired(peer, account, done.HeroExcelID, 0);
+			}
+			account.dayAffairs.Clear();
+			peer.Send((byte)S2C.affairClear, new Dictionary<byte, object> { { (byte)S2CAffair.AccountId, (int)account.id } });
+		}
+
+		/// <summary>
+		/// executeFullAffair(43): once today's affairs are all used (affairTimes 0), the day's affairs are complete (affairTimes −1).
+		/// </summary>
+		[Request(C2S.executeFullAffair)]
+		void ExecuteFullAffair(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			if (HallInt(account, Account.SyncKey.affairTimes) != 0)
+			{
+				Log.WriteLine("executeFullAffair: affairs are left today");
+				return;
+			}
+			account[Account.SyncKey.affairTimes] = -1;
+			SendHallAttributes(peer, account, Account.SyncKey.affairTimes);
+		}
+
+		void SetHeroAffaired(ServerPeer peer, StoredAccount account, string heroID, int affaired)
+		{
+			account.heroes[heroID][(byte)elnovik.Hero.SyncKey.affaired] = affaired;
+			peer.Send((byte)S2C.hero, new Dictionary<byte, object> {
+				{ (byte)elnovik.Hero.SyncKey.account, (int)account.id }, { (byte)elnovik.Hero.SyncKey.id, heroID }, { (byte)elnovik.Hero.SyncKey.affaired, affaired } });
 		}
 
 		void SetLevyCoolDown(ServerPeer peer, StoredAccount account, float seconds)
