@@ -308,8 +308,8 @@ namespace GameServer
 
 		/// <summary>
 		/// queryAffair(38) {0:slot, 1:hero}: while affairs are left today and the slot is free, the hero is sent (affaired) and brings the
-		/// affair of its strongest trait in the affair hero table (by the hero's id), with that row's lowest star; queryAffair(41)
-		/// {0:success, 1:hero, 2:type, 3:slot, 4:star}, else {0:herobusy or timesout}.
+		/// affair of its strongest trait in the affair hero table (by the hero's id, else its first row), with that row's lowest star;
+		/// queryAffair(41) {0:success, 1:hero, 2:type, 3:slot, 4:star}, else {0:herobusy or timesout}.
 		/// </summary>
 		[Request(C2S.queryAffair)]
 		void QueryAffair(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
@@ -335,8 +335,8 @@ namespace GameServer
 				traits = _ExcelSet.Instance.affairHero.Items.Values.First();
 			}
 			string trait = ((AttributeType)traits.affairRandom.OrderByDescending(t => t.Value).First().Key).ToString();
-			Affair affair = _ExcelSet.Instance.affair.Items.Values.Where(a => a.star == traits.minRandom)
-				.OrderBy(a => a.heroProperty == trait ? 0 : 1).First();
+			Affair affair = _ExcelSet.Instance.affair.Items.Values.OrderBy(a => a.star == traits.minRandom ? 0 : 1)
+				.ThenBy(a => a.heroProperty == trait ? 0 : 1).First();
 			account.offeredAffair = new DayAffair { Account = (int)account.id, AffairDay = DateTime.Now.Date, HeroIndex = slot, HeroExcelID = heroID,
 				AffairType = affair.type, Star = affair.star, CreateTime = DateTime.Now };
 			SetHeroAffaired(peer, account, heroID, 1);
