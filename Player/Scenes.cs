@@ -32,6 +32,9 @@ public static class Scenes
 		Application.RegisterScene("Domain", Domain);
 		Application.RegisterScene("HeroPlatform", () => SceneRoot<Scene_HeroPlatform>().gameObject.AddComponent<CameraInPlace>());
 		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
+		Resources.RegisterPrefab("UI/Main/winCenter", CenterWindow);
+		Resources.RegisterPrefab("UI/Main/winLord", LordWindow);
+		Resources.RegisterPrefab("UIXLOAD/winCamp", CampWindow);
 		Resources.RegisterPrefab("UIXLOAD/winNotice", NoticeWindow);
 		Resources.RegisterPrefab("UIXLOAD/winStoreage", StorageWindow);
 		Resources.RegisterPrefab("UIXLOAD/winStore", StoreWindow);
@@ -279,16 +282,6 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// A child of a prefab placeholder, outside the scene as the prefab is: the placeholder of its own path, moved under it.
-	/// </summary>
-	static GameObject PrefabChild(GameObject prefab, string path, string name)
-	{
-		GameObject go = Resources.Load<GameObject>(path + "/" + name);
-		go.transform.parent = prefab.transform;
-		return go;
-	}
-
-	/// <summary>
 	/// The mail window: a radio tab for each of the system, friend and battle types (tab_system, ...), each with its own page
 	/// (page_system, ...) whose row template (elementPrefab, hidden) is that type's mail row.
 	/// </summary>
@@ -297,7 +290,7 @@ public static class Scenes
 		win.AddComponent<UIMailWindow>();
 		foreach (elnovik.Mail.Type type in new[] { elnovik.Mail.Type.system, elnovik.Mail.Type.friend, elnovik.Mail.Type.battle })
 		{
-			GameObject page = PrefabChild(win, "UIXLOAD/winMail", "page_" + type);
+			GameObject page = Part(win, "UIXLOAD/winMail", "page_" + type);
 			UIMailPage mailPage = page.AddComponent<UIMailPage>();
 			if (type == elnovik.Mail.Type.system)
 				mailPage.elementPrefab.AddComponent<UIMailElementSystem>();
@@ -307,7 +300,7 @@ public static class Scenes
 				mailPage.elementPrefab.AddComponent<UIMailElementBattle>();
 			mailPage.elementPrefab.SetActive(false);
 			page.SetActive(false);
-			GameObject tab = PrefabChild(win, "UIXLOAD/winMail", "tab_" + type);
+			GameObject tab = Part(win, "UIXLOAD/winMail", "tab_" + type);
 			UICheckbox checkbox = tab.AddComponent<UICheckbox>();
 			checkbox.radioButtonRoot = win.transform;
 			checkbox.eventReceiver = tab;
@@ -326,7 +319,7 @@ public static class Scenes
 		win.AddComponent<UIChitChatWindow>();
 		foreach (string name in new[] { "Send", "World", "Whisper", "Close" })
 		{
-			GameObject button = PrefabChild(win, "UIXLOAD/winChitChat", "btn" + name);
+			GameObject button = Part(win, "UIXLOAD/winChitChat", "btn" + name);
 			button.AddComponent<UIButton>();
 			UIButtonMessage message = button.AddComponent<UIButtonMessage>();
 			message.target = win;
@@ -378,6 +371,69 @@ public static class Scenes
 		element.uiCheck.eventReceiver = element.gameObject;
 	}
 
+	/// <summary>
+	/// A part of a missing prefab: a placeholder child, outside the scene as the prefab is.
+	/// </summary>
+	static GameObject Part(GameObject prefab, string path, string name)
+	{
+		GameObject part = (GameObject)Resources.Load(path + "/" + name);
+		part.transform.parent = prefab.transform;
+		return part;
+	}
+
+	/// <summary>
+	/// The city hall's tabs (info with its levy choice and rank-up notice, affairs, research) are windows of their own, made before
+	/// the window's script so that no tab is wired to the city hall window itself; their checkboxes are one radio group. The affair
+	/// info shows the three slots of the day's affairs.
+	/// </summary>
+	static void CenterWindow(GameObject prefab)
+	{
+		Part(prefab, "UI/Main/winCenter", "winCenterInfo").AddComponent<UICenterInfo>();
+		GameObject affairs = Part(prefab, "UI/Main/winCenter", "winCenterAffairs");
+		UIAffairInfo info = Part(affairs, "UI/Main/winCenter/winCenterAffairs", "winAffairInfo").AddComponent<UIAffairInfo>();
+		info.affairs = new UILabel[3];
+		for (int i = 0; i < info.affairs.Length; i++)
+		{
+			info.affairs[i] = Part(info.gameObject, "UI/Main/winCenter/winCenterAffairs/winAffairInfo", "affair" + i).AddComponent<UILabel>();
+		}
+		affairs.AddComponent<UICenterAffair>();
+		Part(prefab, "UI/Main/winCenter", "winCenterResearch").AddComponent<UICenterResearch>();
+		UICenterWindow center = prefab.AddComponent<UICenterWindow>();
+		foreach (UICheckbox tab in new[] { center.chkCenterInfo, center.chkCenterAffairs, center.chkCenterResearch })
+		{
+			tab.radioButtonRoot = prefab.transform;
+		}
+	}
+
+	/// <summary>
+	/// The lord's profile tab (with its prestige level-up window and the prestige level it stops at) and soldier research tab, made
+	/// before the window's script; the tabs' checkboxes are one radio group.
+	/// </summary>
+	static void LordWindow(GameObject prefab)
+	{
+		Part(prefab, "UI/Main/winLord", "winLordInfo").AddComponent<UILordInfo>().limitLv = 2;
+		Part(prefab, "UI/Main/winLord", "winLordReserch").AddComponent("UILoadResearch");
+		UILordMainWindow lord = prefab.AddComponent<UILordMainWindow>();
+		foreach (UICheckbox tab in new[] { lord.uiChkInfo, lord.uiChkSkill, lord.uiChkReserch })
+		{
+			tab.radioButtonRoot = prefab.transform;
+		}
+	}
+
+	/// <summary>
+	/// One choice (a button) for each camp, made before the window's script.
+	/// </summary>
+	static void CampWindow(GameObject prefab)
+	{
+		foreach (elnovik.Account.CampKey camp in new[] { elnovik.Account.CampKey.Wei, elnovik.Account.CampKey.Shu, elnovik.Account.CampKey.Wu })
+		{
+			UICampSelect choice = Part(prefab, "UIXLOAD/winCamp", camp.ToString()).AddComponent<UICampSelect>();
+			choice.Camp = camp;
+			choice.gameObject.AddComponent<UIButton>();
+		}
+		prefab.AddComponent<UICampWindow>().focusWindow = true;
+	}
+
 	static void Domain()
 	{
 		new GameObject("domain_FrameWindow").AddComponent<UIDomainFrame>();
@@ -391,11 +447,11 @@ public static class Scenes
 	/// </summary>
 	static void ActiveWindow(GameObject prefab)
 	{
-		UIActive_FirstCharge first = PrefabPart(prefab, "UIXLOAD/winActive/winFirstCharge").AddComponent<UIActive_FirstCharge>();
-		first.uiItemTips = new[] { PrefabPart(first.gameObject, "UIXLOAD/winActive/tip1").AddComponent<UITips_ItemInfo>(),
-			PrefabPart(first.gameObject, "UIXLOAD/winActive/tip2").AddComponent<UITips_ItemInfo>() };
-		OpenButton(first.gameObject, "btnChargeGo", PrefabPart(prefab, "UIXLOAD/winActive/winChargeGo").AddComponent<UIActive_ChargeGo>());
-		OpenButton(first.gameObject, "btnLevelGo", PrefabPart(prefab, "UIXLOAD/winActive/winLevelGo").AddComponent<UIActive_LevelGo>());
+		UIActive_FirstCharge first = Part(prefab, "UIXLOAD/winActive", "winFirstCharge").AddComponent<UIActive_FirstCharge>();
+		first.uiItemTips = new[] { Part(first.gameObject, "UIXLOAD/winActive", "tip1").AddComponent<UITips_ItemInfo>(),
+			Part(first.gameObject, "UIXLOAD/winActive", "tip2").AddComponent<UITips_ItemInfo>() };
+		OpenButton(first.gameObject, "btnChargeGo", Part(prefab, "UIXLOAD/winActive", "winChargeGo").AddComponent<UIActive_ChargeGo>());
+		OpenButton(first.gameObject, "btnLevelGo", Part(prefab, "UIXLOAD/winActive", "winLevelGo").AddComponent<UIActive_LevelGo>());
 		UIActiveteMain main = prefab.GetComponent<UIActiveteMain>();
 		UIActive_GiveHero give = main.winGiveHero;
 		foreach (UIButton choose in new[] { give.btnChoose1, give.btnChoose2 })
@@ -409,30 +465,30 @@ public static class Scenes
 		star.ContinueLoginConditionPlayNum = new System.Collections.Generic.List<UILabel>();
 		for (int i = 1; i <= 3; i++)
 		{
-			star.ContinueLoginConditionPlayNum.Add(PrefabPart(star.gameObject, "UIXLOAD/winActive/condition" + i).AddComponent<UILabel>());
+			star.ContinueLoginConditionPlayNum.Add(Part(star.gameObject, "UIXLOAD/winActive", "condition" + i).AddComponent<UILabel>());
 		}
 		star.lsitPanElement = new System.Collections.Generic.List<UIActive_LuckStar_PanElement>();
 		for (int i = 1; i <= 12; i++)
 		{
-			star.lsitPanElement.Add(PrefabPart(star.gameObject, "UIXLOAD/winActive/slot" + i).AddComponent<UIActive_LuckStar_PanElement>());
+			star.lsitPanElement.Add(Part(star.gameObject, "UIXLOAD/winActive", "slot" + i).AddComponent<UIActive_LuckStar_PanElement>());
 		}
 		star.Pan.gameObject.AddComponent<PanRotateClip>();
 		UIActive_InviteCode invite = main.winInviteCode;
 		invite.listRewardElement = new System.Collections.Generic.List<UIActive_InviteCode_RewardElement>();
 		for (int i = 1; i <= 2; i++)
 		{
-			UIActive_InviteCode_RewardElement reward = PrefabPart(invite.gameObject, "UIXLOAD/winActive/reward" + i).AddComponent<UIActive_InviteCode_RewardElement>();
+			UIActive_InviteCode_RewardElement reward = Part(invite.gameObject, "UIXLOAD/winActive", "reward" + i).AddComponent<UIActive_InviteCode_RewardElement>();
 			reward.Position = i;
 			invite.listRewardElement.Add(reward);
 		}
 		UIActive_TreasureHunt hunt = main.winTreasureHunt;
-		hunt.win_NoStart = PrefabPart(hunt.gameObject, "UIXLOAD/winActive/win_NoStart").AddComponent<UIWindow>();
-		hunt.win_Start = PrefabPart(hunt.gameObject, "UIXLOAD/winActive/win_Start").AddComponent<UIWindow>();
-		hunt.win_End = PrefabPart(hunt.gameObject, "UIXLOAD/winActive/win_End").AddComponent<UIWindow>();
+		hunt.win_NoStart = Part(hunt.gameObject, "UIXLOAD/winActive", "win_NoStart").AddComponent<UIWindow>();
+		hunt.win_Start = Part(hunt.gameObject, "UIXLOAD/winActive", "win_Start").AddComponent<UIWindow>();
+		hunt.win_End = Part(hunt.gameObject, "UIXLOAD/winActive", "win_End").AddComponent<UIWindow>();
 		hunt.requiredItems = new System.Collections.Generic.List<UITips_ItemInfo>();
 		for (int i = 1; i <= 3; i++)
 		{
-			hunt.requiredItems.Add(PrefabPart(hunt.gameObject, "UIXLOAD/winActive/requiredItem" + i).AddComponent<UITips_ItemInfo>());
+			hunt.requiredItems.Add(Part(hunt.gameObject, "UIXLOAD/winActive", "requiredItem" + i).AddComponent<UITips_ItemInfo>());
 		}
 		foreach (UICheckbox tab in new[] { main.chkSingIn, main.chkTreasureHunt, main.chkFirstCharge, main.chkGiveHero, main.chkAction,
 			main.chkActivationKey, main.chkMoreDeposit, main.chkLuckStar, main.chkInviteCode })
@@ -441,18 +497,10 @@ public static class Scenes
 		}
 	}
 
-	// A part of a prefab: a blank placeholder under the given part.
-	static GameObject PrefabPart(GameObject parent, string path)
-	{
-		GameObject part = (GameObject)Resources.Load(path);
-		part.transform.parent = parent.transform;
-		return part;
-	}
-
 	// A button of a prefab that opens the window.
 	static void OpenButton(GameObject parent, string name, UIWindow window)
 	{
-		ButtonEvent button = PrefabPart(parent, "UIXLOAD/winActive/" + name).AddComponent<ButtonEvent>();
+		ButtonEvent button = Part(parent, "UIXLOAD/winActive", name).AddComponent<ButtonEvent>();
 		button.eventName = ButtonEvent.EventOnClick.openWindow;
 		button.targetWindow = window;
 	}
