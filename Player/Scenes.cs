@@ -125,6 +125,28 @@ public static class Scenes
 			Child(positions, i.ToString());
 		}
 		new GameObject("Main Camera").AddComponent<Camera>();
+		main.winBuild = Window<UIBuildWindow>(main.winBuild);
+		main.winBuild.focusWindow = true;
+		UIBuildingWindow building = main.winBuilding;
+		building.focusWindow = true;
+		building.winUp = Window<UIBuildingUpWindow>(building.winUp);
+		building.winCombin = Window<UIBuildingCombineWindow>(building.winCombin);
+		building.winMove = Window<UIBuildingMove>(building.winMove);
+		building.winSell = Window<UISellWindow>(building.winSell);
+		building.winSpeedUp = Window<UISpeedUpWindow>(building.winSpeedUp);
+		building.winProduce = Window<UIProduceWindow>(building.winProduce);
+		building.winRecruit = Window<UIRecruitWindow>(building.winRecruit);
+	}
+
+	/// <summary>
+	/// A window field typed UIWindow whose prefab held a subclass: the placeholder the rule made is replaced by one of that subclass.
+	/// </summary>
+	static T Window<T>(UIWindow placeholder) where T : UIWindow
+	{
+		GameObject parent = placeholder.transform.parent.gameObject;
+		string name = placeholder.name;
+		Object.DestroyImmediate(placeholder.gameObject);
+		return Child(parent, name).AddComponent<T>();
 	}
 
 	/// <summary>
