@@ -32,6 +32,7 @@ public static class Scenes
 		Application.RegisterScene("Domain", Domain);
 		Application.RegisterScene("HeroPlatform", () => SceneRoot<Scene_HeroPlatform>().gameObject.AddComponent<CameraInPlace>());
 		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
+		Resources.RegisterPrefab("UI/uiBuildingState", BuildingState);
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -136,6 +137,15 @@ public static class Scenes
 		building.winSpeedUp = Window<UISpeedUpWindow>(building.winSpeedUp);
 		building.winProduce = Window<UIProduceWindow>(building.winProduce);
 		building.winRecruit = Window<UIRecruitWindow>(building.winRecruit);
+	}
+
+	/// <summary>
+	/// A building's HUD: its time label is drawn on its timer slider, and hidden with it.
+	/// </summary>
+	static void BuildingState(GameObject prefab)
+	{
+		UIBuildingStateWindow hud = prefab.AddComponent<UIBuildingStateWindow>();
+		hud.labTime.transform.parent = hud.timerSlider.transform;
 	}
 
 	/// <summary>

@@ -35,19 +35,63 @@ namespace Belratia.Tests
         }
 
         [Fact]
+        public void Job6_ViewTheManorAndCollectOutput()
+        {
+            game.Until(() => (game.Label("UI Root (2D)/dynamicRoot/uiBuildingState(Clone)#5/timerSlider/labTime") ?? "").StartsWith("0:"));
+            string screen = game.Type("show");
+            Assert.Contains("uiBuildingState(Clone)#5/timerSlider/labTime  label \"0:", screen);
+
+            game.Type("click Kitchen_1(Clone)");
+            game.Until(() => game.Label("UI Root (2D)/winMain/foodLabel") == "580");
+            screen = game.Type("wait 2", "show");
+            Assert.Contains("winMissionChat(Clone)/labChat  label \"We gathered 80 food\"", screen);
+            Assert.Contains("winMain/foodLabel  label \"580\"", screen);
+            Assert.Equal((int)Building.State.READY, Stored(2)[3]);
+
+            screen = game.Type("click Farm_1(Clone)", "show");
+            Assert.Contains("UI Root (2D)/winBuilding  window Opened", screen);
+            Assert.Contains("winBuilding/command_Farm  window Opened", screen);
+        }
+
+        [Fact]
         public void Job7_BuildOnAnEmptyPlot()
         {
             string screen = game.Type("click space(Clone)#1", "click UI Root (2D)/winBuild/rootBuildButton/item00002", "show");
             Assert.Contains("winBuild/labPrompt  label \"Not enough money\"", screen);
             Assert.DoesNotContain("winBuild/btBuild", screen);
 
-            screen = game.Type("click UI Root (2D)/winBuild/rootBuildButton/item00000", "click UI Root (2D)/winBuild/btBuild OnClick_Build", "wait 1", "show");
+            game.Type("click UI Root (2D)/winBuild/rootBuildButton/item00000", "click UI Root (2D)/winBuild/btBuild OnClick_Build");
+            game.Until(() => game.Label("UI Root (2D)/winMain/moneyLabel") == "900");
+            screen = game.Type("show");
             Assert.Equal("Farm_1", Stored(6)[2]);
             Assert.Equal((int)Building.State.BUILD, Stored(6)[3]);
             Assert.Contains("winMain/moneyLabel  label \"900\"", screen);
             Assert.Contains("winMain/woodLabel  label \"450\"", screen);
-            Assert.Contains("uiBuildingState(Clone)#7/labTime  label \"0:0:5", screen);
+            Assert.Contains("uiBuildingState(Clone)#7/timerSlider/labTime  label \"0:0:5", screen);
             Assert.Contains("Farm_1(Clone)#2", screen);
+        }
+    
+        [Fact]
+        public void Job8_UpgradeOrCombine()
+        {
+            string screen = game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/command_Upgrade OpenUpWindow", "show");
+            Assert.Contains("winBuilding/winUp/labReqMoney  label \"200\"", screen);
+            game.Type("click UI Root (2D)/winBuilding/winUp");
+            game.Until(() => game.Label("UI Root (2D)/winMain/moneyLabel") == "800");
+            screen = game.Type("show");
+            Assert.Equal("Farm_2", Stored(1)[2]);
+            Assert.Contains("winMain/moneyLabel  label \"800\"", screen);
+            Assert.Contains("Farm_2(Clone)", screen);
+
+            screen = game.Type("click Orchard_1(Clone)#2", "click UI Root (2D)/winBuilding/command_Combine OpenCombineWindow", "show");
+            Assert.Contains("winBuilding/winCombin/labName_Combine  label \"Orchard\"", screen);
+            game.Type("click UI Root (2D)/winBuilding/winCombin");
+            game.Until(() => game.Label("UI Root (2D)/winMain/moneyLabel") == "500");
+            screen = game.Type("show");
+            Assert.Equal("Orchard_2", Stored(5)[2]);
+            Assert.Equal("space", Stored(4)[2]);
+            Assert.Contains("winMain/moneyLabel  label \"500\"", screen);
+            Assert.Contains("Orchard_2(Clone)", screen);
         }
     }
 }
