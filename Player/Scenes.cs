@@ -135,8 +135,22 @@ public static class Scenes
 		building.winMove = Window<UIBuildingMove>(building.winMove);
 		building.winSell = Window<UISellWindow>(building.winSell);
 		building.winSpeedUp = Window<UISpeedUpWindow>(building.winSpeedUp);
-		building.winProduce = Window<UIProduceWindow>(building.winProduce);
-		building.winRecruit = Window<UIRecruitWindow>(building.winRecruit);
+		UIProduceWindow produce = Window<UIProduceWindow>(building.winProduce);
+		building.winProduce = produce;
+		HeroItem(produce.winBdHero);
+		UIRecruitWindow recruit = Window<UIRecruitWindow>(building.winRecruit);
+		building.winRecruit = recruit;
+		HeroItem(recruit.winBdHero);
+	}
+
+	/// <summary>
+	/// The hero list's item: its checkbox reports a pick to the item (OnSelect).
+	/// </summary>
+	static void HeroItem(UIBuildHero list)
+	{
+		UIBuildHeroListItem item = list.prefabItem.AddComponent<UIBuildHeroListItem>();
+		item.uiCheck.eventReceiver = item.gameObject;
+		item.uiCheck.functionName = "OnSelect";
 	}
 
 	/// <summary>

@@ -93,5 +93,25 @@ namespace Belratia.Tests
             Assert.Contains("winMain/moneyLabel  label \"500\"", screen);
             Assert.Contains("Orchard_2(Clone)", screen);
         }
+    
+        [Fact]
+        public void Job11_ProduceGoods()
+        {
+            game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/command_Farm OpenProduceWindow");
+            string screen = game.Type("click UI Root (2D)/winBuilding/winProduce/gridRoot/item00000 OnClick_Produce", "show");
+            Assert.Contains("winMes_Top/labMes  label \"Choose a hero first\"", screen);
+            Assert.Contains("winProduce/gridRoot/item00001/nameLab  label \"Wheat\"", screen);
+
+            screen = game.Type("click UI Root (2D)/winBuilding/winProduce/icoSelectedHero OnClick_SelectHero",
+                "click UI Root (2D)/winBuilding/winProduce/winBdHero/grid/prefabItem(Clone)#1/uiCheck", "show");
+            Assert.Contains("winProduce/labHeroName  label \"[00a0ff]The Farmer[ffffff]\"", screen);
+            game.Type("click UI Root (2D)/winBuilding/winProduce/gridRoot/item00000 OnClick_Produce");
+            game.Until(() => game.Label("UI Root (2D)/winMain/moneyLabel") == "990");
+            screen = game.Type("show");
+            Assert.Equal((int)Building.State.WORK, Stored(1)[3]);
+            Assert.Equal("Crop_Rice", Stored(1)[5]);
+            Assert.Equal("Hero_Farmer", Stored(1)[7]);
+            Assert.Contains("uiBuildingState(Clone)#2/timerSlider/labTime  label \"0:0:5", screen);
+        }
     }
 }
