@@ -126,6 +126,7 @@ namespace GameServer
 			case C2SBuilding.DraftSolider:
 				Product draft = _ExcelSet.Instance.product.Items[(string)parameters[2]];
 				account.Add(Account.SyncKey.money, -draft.price);
+				SendAttributes(peer, account, Account.SyncKey.money);
 				Gain(peer, account, template.type, draft, (string)parameters[3], (string)parameters[2]);
 				break;
 			case C2SBuilding.Harvest:

@@ -113,5 +113,24 @@ namespace Belratia.Tests
             Assert.Equal("Hero_Farmer", Stored(1)[7]);
             Assert.Contains("uiBuildingState(Clone)#2/timerSlider/labTime  label \"0:0:5", screen);
         }
+    
+        [Fact]
+        public void Job12_RecruitSoldiers()
+        {
+            game.Type("click Castle_1(Clone)", "click UI Root (2D)/winBuilding/command_Recruit OpenRecruitWindow");
+            string screen = game.Type("click UI Root (2D)/winBuilding/winRecruit/btGoldDraft OnClick_GoldDraft", "show");
+            Assert.Contains("winMes_Top/labMes  label \"Choose a hero first\"", screen);
+            Assert.DoesNotContain("winRecruit/btFoodRecruit", screen);
+
+            screen = game.Type("click UI Root (2D)/winBuilding/winRecruit/icoSelectedHero OnClick_SelectHero",
+                "click UI Root (2D)/winBuilding/winRecruit/winBdHero/grid/prefabItem(Clone)#2/uiCheck", "show");
+            Assert.Contains("winRecruit/labDraftOutput  label \"[ffffff]30[00ff00]+15\"", screen);
+            game.Type("click UI Root (2D)/winBuilding/winRecruit/btGoldDraft OnClick_GoldDraft");
+            game.Until(() => game.Label("UI Root (2D)/winMain/labSolder") == "95");
+            screen = game.Type("wait 2", "show");
+            Assert.Contains("winMain/moneyLabel  label \"800\"", screen);
+            Assert.Contains("winMissionChat(Clone)/labChat  label \"45 soldiers joined us\"", screen);
+            Assert.Equal(95, Stored(Account.SyncKey.soldier));
+        }
     }
 }
