@@ -63,6 +63,7 @@ namespace GameServer
 			{
 				manorClock = new System.Threading.Timer(_ => ManorClock(), null, 250, 250);
 			}
+			EndStates(peer, account);
 			int position = (int)parameters[0];
 			Dictionary<byte, object> building = account.Building(position);
 			Template template = _ExcelSet.Instance.building.Items[(string)building[excelKey]];
@@ -304,9 +305,8 @@ namespace GameServer
 				DateTime end;
 				if (!account.stateEnds.TryGetValue(building.Key, out end))
 				{
-					// A seeded state: its time left counts from now.
-					account.stateEnds[building.Key] = DateTime.Now.AddSeconds((float)building.Value[timeKey]);
-					continue;
+					// A seeded state: its time left counts from the account's first building request.
+					account.stateEnds[building.Key] = end = DateTime.Now.AddSeconds((float)building.Value[timeKey]);
 				}
 				if (end > DateTime.Now)
 				{

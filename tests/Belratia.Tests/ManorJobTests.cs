@@ -132,5 +132,30 @@ namespace Belratia.Tests
             Assert.Contains("winMissionChat(Clone)/labChat  label \"45 soldiers joined us\"", screen);
             Assert.Equal(95, Stored(Account.SyncKey.soldier));
         }
+    
+        [Fact]
+        public void Job10_SpeedUp()
+        {
+            game.Type("click Orchard_1(Clone)#1", "click UI Root (2D)/winBuilding/command_SpeedUpable OpenSpeedupWindow", "wait 0.5");
+            string screen = game.Type("show");
+            Assert.Contains("winSpeedUp/btComplete  button (disabled)", screen);
+            Assert.Contains("winSpeedUp/labTime  label \"0:49:5", screen);
+            game.Type("click UI Root (2D)/winBuilding/winSpeedUp/btSpeedUpLv1 Click_SpeedUpByItemLv1");
+            game.Until(() => (game.Label("UI Root (2D)/dynamicRoot/uiBuildingState(Clone)#5/timerSlider/labTime") ?? "").StartsWith("0:39:"));
+            Assert.StartsWith("0:39:", game.Label("UI Root (2D)/dynamicRoot/uiBuildingState(Clone)#5/timerSlider/labTime"));
+            Assert.Equal(1, game.server.FindAccount(1).materials["Item_Speed1"]);
+
+            game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/command_Farm OpenProduceWindow",
+                "click UI Root (2D)/winBuilding/winProduce/icoSelectedHero OnClick_SelectHero",
+                "click UI Root (2D)/winBuilding/winProduce/winBdHero/grid/prefabItem(Clone)#1/uiCheck",
+                "click UI Root (2D)/winBuilding/winProduce/gridRoot/item00000 OnClick_Produce");
+            game.Until(() => game.Label("UI Root (2D)/winMain/moneyLabel") == "990");
+            game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/command_SpeedUpable OpenSpeedupWindow",
+                "click UI Root (2D)/winBuilding/winSpeedUp/btSpeedUpLv1 Click_SpeedUpByItemLv1");
+            game.Until(() => game.Label("UI Root (2D)/winMain/foodLabel") == "600");
+            screen = game.Type("wait 2", "show");
+            Assert.Contains("winMissionChat(Clone)/labChat  label \"We gathered 100 food\"", screen);
+            Assert.Equal((int)Building.State.READY, Stored(1)[3]);
+        }
     }
 }
