@@ -157,5 +157,34 @@ namespace Belratia.Tests
             Assert.Contains("winMissionChat(Clone)/labChat  label \"We gathered 100 food\"", screen);
             Assert.Equal((int)Building.State.READY, Stored(1)[3]);
         }
+    
+        [Fact]
+        public void Job9_MoveOrSell()
+        {
+            string screen = game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/command_Move OpenMoveWindow", "show");
+            Assert.Contains("winMove/btRight  button (enabled)", screen);
+            Assert.DoesNotContain("winMove/btUp", screen);
+            game.Type("click UI Root (2D)/winBuilding/winMove/btRight OnClick_right");
+            game.Until(() => (string)Stored(2)[2] == "Farm_1" && game.Label("UI Root (2D)/dynamicRoot/uiBuildingState(Clone)#2/labName") == "Kitchen");
+            Assert.Equal("Kitchen_1", Stored(1)[2]);
+            Assert.Equal("Kitchen", game.Label("UI Root (2D)/dynamicRoot/uiBuildingState(Clone)#2/labName"));
+
+            screen = game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/winBg OpenSellWindow", "show");
+            Assert.Contains("winSell/labGetMoney  label \"50\"", screen);
+            game.Type("click UI Root (2D)/winBuilding/winSell");
+            game.Until(() => game.Label("UI Root (2D)/winMain/moneyLabel") == "1050");
+            Assert.Equal("525", game.Label("UI Root (2D)/winMain/woodLabel"));
+            Assert.Equal("space", Stored(2)[2]);
+        }
+
+        [Fact]
+        public void ABuildCircleDirectionWithoutNeighbourIsNone()
+        {
+            var circle = HeroTables.Load(new cslib.Excel<elnovik.excel.BuildCirclePosition>(), "1\t0,2,5\t0\tnull\t2\t").Items["1"];
+            Assert.Equal(new[] { 0, 2, 5 }, circle.circlePosition);
+            Assert.Equal(0, circle.LeftPosition);
+            Assert.Equal(-1, circle.UpPosition);
+            Assert.Equal(-1, circle.DownPosition);
+        }
     }
 }

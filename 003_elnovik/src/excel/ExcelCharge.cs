@@ -102,15 +102,15 @@ namespace elnovik.excel
                 }
             }
             tmp = NullOrData(data.Dequeue());
-            // The direction cells compare against the literal text "null" and map it to -1; any
-            // other non-numeric text makes Convert.ToInt32 throw.
-            this.LeftPosition = (tmp == "null") ? -1 : Convert.ToInt32(tmp);
+            // An empty or "null" direction cell (null after NullOrData) maps to -1; any other
+            // non-numeric text makes Convert.ToInt32 throw.
+            this.LeftPosition = (tmp == null) ? -1 : Convert.ToInt32(tmp);
             tmp = NullOrData(data.Dequeue());
-            this.UpPosition = (tmp == "null") ? -1 : Convert.ToInt32(tmp);
+            this.UpPosition = (tmp == null) ? -1 : Convert.ToInt32(tmp);
             tmp = NullOrData(data.Dequeue());
-            this.RightPosition = (tmp == "null") ? -1 : Convert.ToInt32(tmp);
+            this.RightPosition = (tmp == null) ? -1 : Convert.ToInt32(tmp);
             tmp = NullOrData(data.Dequeue());
-            this.DownPosition = (tmp == "null") ? -1 : Convert.ToInt32(tmp);
+            this.DownPosition = (tmp == null) ? -1 : Convert.ToInt32(tmp);
 
             return true;
         }
