@@ -125,6 +125,11 @@ namespace GameServer
 				{
 					Collect(peer, account, position);
 				}
+				// A building at work or under construction goes on with it.
+				if ((elnovik.Building.State)(int)building[stateKey] != elnovik.Building.State.READY)
+				{
+					break;
+				}
 				Work(peer, account, position, elnovik.Building.State.WORK, (string)parameters[2], (string)parameters[3], Account.SyncKey.money);
 				break;
 			case C2SBuilding.ChangeState:
