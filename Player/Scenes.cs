@@ -32,6 +32,7 @@ public static class Scenes
 		Application.RegisterScene("Domain", Domain);
 		Application.RegisterScene("HeroPlatform", () => SceneRoot<Scene_HeroPlatform>().gameObject.AddComponent<CameraInPlace>());
 		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
+		Resources.RegisterPrefab("UI/uiBuildingState", BuildingState);
 		Resources.RegisterPrefab("UI/Main/winCenter", CenterWindow);
 		Resources.RegisterPrefab("UI/Main/winLord", LordWindow);
 		Resources.RegisterPrefab("UIXLOAD/winCamp", CampWindow);
@@ -184,6 +185,51 @@ public static class Scenes
 		UIButtonMessage bye = Child(watch, "btnBye").AddComponent<UIButtonMessage>();
 		bye.target = watch;
 		bye.functionName = "OnClick_Bye";
+		main.winBuild = Window<UIBuildWindow>(main.winBuild);
+		main.winBuild.focusWindow = true;
+		UIBuildingWindow building = main.winBuilding;
+		building.focusWindow = true;
+		building.winUp = Window<UIBuildingUpWindow>(building.winUp);
+		building.winCombin = Window<UIBuildingCombineWindow>(building.winCombin);
+		building.winMove = Window<UIBuildingMove>(building.winMove);
+		building.winSell = Window<UISellWindow>(building.winSell);
+		building.winSpeedUp = Window<UISpeedUpWindow>(building.winSpeedUp);
+		UIProduceWindow produce = Window<UIProduceWindow>(building.winProduce);
+		building.winProduce = produce;
+		HeroItem(produce.winBdHero);
+		UIRecruitWindow recruit = Window<UIRecruitWindow>(building.winRecruit);
+		building.winRecruit = recruit;
+		HeroItem(recruit.winBdHero);
+	}
+
+	/// <summary>
+	/// The hero list's item: its checkbox reports a pick to the item (OnSelect).
+	/// </summary>
+	static void HeroItem(UIBuildHero list)
+	{
+		UIBuildHeroListItem item = list.prefabItem.AddComponent<UIBuildHeroListItem>();
+		item.uiCheck.eventReceiver = item.gameObject;
+		item.uiCheck.functionName = "OnSelect";
+	}
+
+	/// <summary>
+	/// A building's HUD: its time label is drawn on its timer slider, and hidden with it.
+	/// </summary>
+	static void BuildingState(GameObject prefab)
+	{
+		UIBuildingStateWindow hud = prefab.AddComponent<UIBuildingStateWindow>();
+		hud.labTime.transform.parent = hud.timerSlider.transform;
+	}
+
+	/// <summary>
+	/// A window field typed UIWindow whose prefab held a subclass: the placeholder the rule made is replaced by one of that subclass.
+	/// </summary>
+	static T Window<T>(UIWindow placeholder) where T : UIWindow
+	{
+		GameObject parent = placeholder.transform.parent.gameObject;
+		string name = placeholder.name;
+		Object.DestroyImmediate(placeholder.gameObject);
+		return Child(parent, name).AddComponent<T>();
 	}
 
 	/// <summary>

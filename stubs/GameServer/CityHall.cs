@@ -54,31 +54,6 @@ namespace GameServer
 
 	public partial class Server
 	{
-		/// <summary>
-		/// The changed attributes of the account, in an account(2) message.
-		/// </summary>
-		static void SendHallAttributes(ServerPeer peer, StoredAccount account, params Account.SyncKey[] keys)
-		{
-			Dictionary<byte, object> values = new Dictionary<byte, object> { { (byte)Account.SyncKey.id, (int)account.id } };
-			foreach (Account.SyncKey key in keys)
-			{
-				values[(byte)key] = account[key];
-			}
-			peer.Send((byte)S2C.account, values);
-		}
-
-		/// <summary>
-		/// The tables and configs these requests read, loaded by the client's own loaders unless a client in this process has loaded them.
-		/// </summary>
-		static void HallTables()
-		{
-			if (_ExcelSet.Instance == null)
-			{
-				new ExcelSet().Setup();
-				new XmlSet().Setup();
-			}
-		}
-
 		static int HallInt(StoredAccount account, Account.SyncKey key)
 		{
 			return Convert.ToInt32(account[key]);
@@ -92,7 +67,6 @@ namespace GameServer
 		[Request(C2S.upRank)]
 		void UpRank(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
-			HallTables();
 			StoredAccount account = session.account;
 			int rank = HallInt(account, Account.SyncKey.rank);
 			CenterData row = _ExcelSet.Instance.centerData.Items[rank.ToString()];
@@ -117,7 +91,7 @@ namespace GameServer
 			account[Account.SyncKey.wood] = HallInt(account, Account.SyncKey.wood) - wood;
 			account[Account.SyncKey.landNum] = Math.Max(HallInt(account, Account.SyncKey.landNum), next.landNum);
 			account[Account.SyncKey.rank] = rank + 1;
-			SendHallAttributes(peer, account, Account.SyncKey.money, Account.SyncKey.food, Account.SyncKey.wood, Account.SyncKey.landNum, Account.SyncKey.rank);
+			SendAttributes(peer, account, Account.SyncKey.money, Account.SyncKey.food, Account.SyncKey.wood, Account.SyncKey.landNum, Account.SyncKey.rank);
 		}
 
 		/// <summary>
@@ -129,7 +103,6 @@ namespace GameServer
 		[Request(C2S.levy)]
 		void Levy(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
-			HallTables();
 			StoredAccount account = session.account;
 			int force = (int)parameters[(byte)ParameterCode.C2SAccount.Key.Force];
 			int type = (int)parameters[(byte)ParameterCode.C2SAccount.Key.ResType];
@@ -145,7 +118,7 @@ namespace GameServer
 				}
 				account[Account.SyncKey.deposit] = deposit - config.levyTimesDeposit;
 				SetLevyCoolDown(peer, account, 0);
-				SendHallAttributes(peer, account, Account.SyncKey.deposit);
+				SendAttributes(peer, account, Account.SyncKey.deposit);
 				return;
 			}
 			if (rank < _ExcelSet.Instance.tutorKey.Items["levyRank"].level)
@@ -179,7 +152,7 @@ namespace GameServer
 			Account.SyncKey resource = type == 0 ? Account.SyncKey.money : Account.SyncKey.food;
 			int basis = HallInt(account, type == 0 ? Account.SyncKey.prosperity : Account.SyncKey.loyalty);
 			account[resource] = HallInt(account, resource) + (int)(rank * calc[0] + calc[1] * basis);
-			SendHallAttributes(peer, account, resource, Account.SyncKey.levy, Account.SyncKey.levyForce, Account.SyncKey.deposit);
+			SendAttributes(peer, account, resource, Account.SyncKey.levy, Account.SyncKey.levyForce, Account.SyncKey.deposit);
 		}
 
 		/// <summary>
@@ -189,7 +162,6 @@ namespace GameServer
 		[Request(C2S.upPrestige)]
 		void UpPrestige(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
-			HallTables();
 			StoredAccount account = session.account;
 			int level = HallInt(account, Account.SyncKey.prestigeLevel), exp = HallInt(account, Account.SyncKey.prestigeExp);
 			AccountExp row;
@@ -201,7 +173,7 @@ namespace GameServer
 			}
 			account[Account.SyncKey.prestigeExp] = exp - row.prestigeExp;
 			account[Account.SyncKey.prestigeLevel] = level + 1;
-			SendHallAttributes(peer, account, Account.SyncKey.prestigeExp, Account.SyncKey.prestigeLevel);
+			SendAttributes(peer, account, Account.SyncKey.prestigeExp, Account.SyncKey.prestigeLevel);
 		}
 
 		/// <summary>
@@ -212,7 +184,6 @@ namespace GameServer
 		[Request(C2S.upgradeSoldierLevel)]
 		void UpgradeSoldierLevel(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
-			HallTables();
 			StoredAccount account = session.account;
 			HallAccount model = new HallAccount(account);
 			object id;
@@ -227,7 +198,7 @@ namespace GameServer
 				}
 				PayHallPack(peer, account, spend.material);
 				account[Account.SyncKey.soldierLevel] = model.soldierLevel + 1;
-				SendHallAttributes(peer, account, Account.SyncKey.soldierLevel);
+				SendAttributes(peer, account, Account.SyncKey.soldierLevel);
 				return;
 			}
 			elnovik.excel.Science science = _ExcelSet.Instance.science.Items[(string)id];
@@ -267,7 +238,7 @@ namespace GameServer
 		/// Takes a material group's resources and its first maxItems materials (the leading hero's for the default hero material), as
 		/// CheckPack counts them.
 		/// </summary>
-		static void PayHallPack(ServerPeer peer, StoredAccount account, string packID)
+		void PayHallPack(ServerPeer peer, StoredAccount account, string packID)
 		{
 			MaterialGroup group = _ExcelSet.Instance.materialGroup.Items[packID];
 			account[Account.SyncKey.money] = HallInt(account, Account.SyncKey.money) - group.money;
@@ -275,7 +246,7 @@ namespace GameServer
 			account[Account.SyncKey.wood] = HallInt(account, Account.SyncKey.wood) - group.wood;
 			account[Account.SyncKey.deposit] = HallInt(account, Account.SyncKey.deposit) - group.deposit;
 			account[Account.SyncKey.prestigeExp] = HallInt(account, Account.SyncKey.prestigeExp) - group.prestigeExp;
-			SendHallAttributes(peer, account, Account.SyncKey.money, Account.SyncKey.food, Account.SyncKey.wood, Account.SyncKey.deposit, Account.SyncKey.prestigeExp);
+			SendAttributes(peer, account, Account.SyncKey.money, Account.SyncKey.food, Account.SyncKey.wood, Account.SyncKey.deposit, Account.SyncKey.prestigeExp);
 			foreach (MaterialGroup.Item item in group.items.Take(group.maxItems))
 			{
 				string material = item.material == Account.defaultHeroMaterial ? (string)account[Account.SyncKey.leadingRole] : item.material;
@@ -295,7 +266,6 @@ namespace GameServer
 		[Request(C2S.queryAffair)]
 		void QueryAffair(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
-			HallTables();
 			StoredAccount account = session.account;
 			int slot = (int)parameters[0];
 			string heroID = (string)parameters[1];
@@ -357,7 +327,6 @@ namespace GameServer
 		[Request(C2S.freeHeroAffair)]
 		void FreeHeroAffair(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
-			HallTables();
 			StoredAccount account = session.account;
 			List<string> busy = account.heroes.Where(h => (int)h.Value[(byte)elnovik.Hero.SyncKey.affaired] == 1).Select(h => h.Key).ToList();
 			int cost = (int)(busy.Count * _ExcelSet.Instance.calcParam.Items["RefreshHero"][0]);
@@ -367,7 +336,7 @@ namespace GameServer
 				return;
 			}
 			account[Account.SyncKey.deposit] = HallInt(account, Account.SyncKey.deposit) - cost;
-			SendHallAttributes(peer, account, Account.SyncKey.deposit);
+			SendAttributes(peer, account, Account.SyncKey.deposit);
 			string[] kept = ((string)parameters[(byte)P.PLAYER_STRING]).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 			foreach (string heroID in busy.Except(kept))
 			{
@@ -383,7 +352,6 @@ namespace GameServer
 		[Request(C2S.executeAffair)]
 		void ExecuteAffair(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
-			HallTables();
 			StoredAccount account = session.account;
 			Affair affair;
 			if (account.dayAffairs.Count == 0 || HallInt(account, Account.SyncKey.affairTimes) <= 0
@@ -403,7 +371,7 @@ namespace GameServer
 			{
 				account[g.Key] = HallInt(account, g.Key) + g.Value;
 			}
-			SendHallAttributes(peer, account, gains.Keys.ToArray());
+			SendAttributes(peer, account, gains.Keys.ToArray());
 			foreach (DayAffair done in account.dayAffairs.Values)
 			{
 				SetHeroAffaired(peer, account, done.HeroExcelID, 0);
@@ -425,7 +393,7 @@ namespace GameServer
 				return;
 			}
 			account[Account.SyncKey.affairTimes] = -1;
-			SendHallAttributes(peer, account, Account.SyncKey.affairTimes);
+			SendAttributes(peer, account, Account.SyncKey.affairTimes);
 		}
 
 		void SetHeroAffaired(ServerPeer peer, StoredAccount account, string heroID, int affaired)

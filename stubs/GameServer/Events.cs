@@ -50,19 +50,6 @@ namespace GameServer
 	public partial class Server
 	{
 		/// <summary>
-		/// account(2) with only the given attributes of the account.
-		/// </summary>
-		void SendEventAttributes(ServerPeer peer, StoredAccount account, params Account.SyncKey[] keys)
-		{
-			Dictionary<byte, object> values = new Dictionary<byte, object> { { (byte)Account.SyncKey.id, (int)account.id } };
-			foreach (Account.SyncKey key in keys)
-			{
-				values[(byte)key] = account[key];
-			}
-			peer.Send((byte)S2C.account, values);
-		}
-
-		/// <summary>
 		/// Adds what the material group gives to the account (resources, lord exp, prestige, action, token, items) and
 		/// sends the changed attributes and materials.
 		/// </summary>
@@ -80,7 +67,7 @@ namespace GameServer
 				account[add.Key] = (int)account[add.Key] + add.Value;
 				changed.Add(add.Key);
 			}
-			SendEventAttributes(peer, account, changed.ToArray());
+			SendAttributes(peer, account, changed.ToArray());
 			foreach (MaterialGroup.Item item in group.items)
 			{
 				int num;
@@ -107,7 +94,7 @@ namespace GameServer
 				days.Add(new DailySignIn { id = days.Count + 1 });
 				account[Account.SyncKey.signDays] = SignDaysJson(days);
 			}
-			SendEventAttributes(peer, account, Account.SyncKey.signDays);
+			SendAttributes(peer, account, Account.SyncKey.signDays);
 			peer.Send((byte)S2C.dailysignin, new Dictionary<byte, object> { { 0, account[Account.SyncKey.signDays] } });
 		}
 
@@ -311,7 +298,7 @@ namespace GameServer
 				GiveEventPack(peer, account, mission.rewardMission);
 				break;
 			}
-			SendEventAttributes(peer, account, Account.SyncKey.dailyMissionID, Account.SyncKey.dailyMissionState);
+			SendAttributes(peer, account, Account.SyncKey.dailyMissionID, Account.SyncKey.dailyMissionState);
 		}
 
 		/// <summary>
@@ -332,7 +319,7 @@ namespace GameServer
 			account[Account.SyncKey.deposit] = (int)account[Account.SyncKey.deposit] - offer.spend;
 			account[Account.SyncKey.moreDeposit] = offer.times;
 			account[Account.SyncKey.moreDepositToday] = 1;
-			SendEventAttributes(peer, account, Account.SyncKey.deposit, Account.SyncKey.moreDeposit, Account.SyncKey.moreDepositToday);
+			SendAttributes(peer, account, Account.SyncKey.deposit, Account.SyncKey.moreDeposit, Account.SyncKey.moreDepositToday);
 		}
 
 		/// <summary>
@@ -351,7 +338,7 @@ namespace GameServer
 			account[Account.SyncKey.deposit] = (int)account[Account.SyncKey.deposit] + (int)(offer.spend * offer.percent);
 			account[Account.SyncKey.moreDeposit] = (int)account[Account.SyncKey.moreDeposit] - 1;
 			account[Account.SyncKey.moreDepositToday] = 0;
-			SendEventAttributes(peer, account, Account.SyncKey.deposit, Account.SyncKey.moreDeposit, Account.SyncKey.moreDepositToday);
+			SendAttributes(peer, account, Account.SyncKey.deposit, Account.SyncKey.moreDeposit, Account.SyncKey.moreDepositToday);
 		}
 
 		/// <summary>
@@ -378,7 +365,7 @@ namespace GameServer
 			}
 			account[Account.SyncKey.deposit] = (int)account[Account.SyncKey.deposit] - param.SlotMachineBuyOneCountCost;
 			account[Account.SyncKey.slotMachineBuyCount] = (int)account[Account.SyncKey.slotMachineBuyCount] + 1;
-			SendEventAttributes(peer, account, Account.SyncKey.deposit, Account.SyncKey.slotMachineBuyCount);
+			SendAttributes(peer, account, Account.SyncKey.deposit, Account.SyncKey.slotMachineBuyCount);
 		}
 
 		/// <summary>
@@ -398,7 +385,7 @@ namespace GameServer
 			List<string> slots = _ExcelSet.Instance.slotMachine.Items.Keys.ToList();
 			account.slotPending = Convert.ToInt32(slots[random.Next(slots.Count)]);
 			account[Account.SyncKey.slotMachineCount] = played + 1;
-			SendEventAttributes(peer, account, Account.SyncKey.slotMachineCount);
+			SendAttributes(peer, account, Account.SyncKey.slotMachineCount);
 			peer.Send((byte)S2C.SlotMachineEnd, new Dictionary<byte, object> { { 0, account.slotPending } });
 		}
 
@@ -553,7 +540,7 @@ namespace GameServer
 				message[(byte)elnovik.Hero.SyncKey.id] = heroID;
 				peer.Send((byte)S2C.hero, message);
 			}
-			SendEventAttributes(peer, account, Account.SyncKey.payrewarded, Account.SyncKey.paidActive);
+			SendAttributes(peer, account, Account.SyncKey.payrewarded, Account.SyncKey.paidActive);
 			peer.Send((byte)S2C.rmbRewardComplete, new Dictionary<byte, object> { { 0, heroID } });
 		}
 

@@ -1,0 +1,190 @@
+using System;
+using System.Collections.Generic;
+using elnovik;
+using Xunit;
+
+namespace Belratia.Tests
+{
+    /// <summary>
+    /// The manor's jobs (6 to 12) as the Player joins them, on the seeded lord's manor: a Center, a Farm, a
+    /// Kitchen with bread to collect, a Castle, a Farm under construction, an Orchard beside the first Farm, two empty plots.
+    /// </summary>
+    [Collection("Tables")]
+    public class ManorJobTests : IDisposable
+    {
+        readonly Game game = new Game();
+
+        public ManorJobTests()
+        {
+            game.EnterManor("device-lord", "Lord");
+        }
+
+        public void Dispose()
+        {
+            game.Dispose();
+        }
+
+        Dictionary<byte, object> Stored(int position)
+        {
+            return game.server.FindAccount(1).buildings[position];
+        }
+
+        object Stored(Account.SyncKey key)
+        {
+            return game.server.FindAccount(1)[key];
+        }
+
+        [Fact]
+        public void Job6_ViewTheManorAndCollectOutput()
+        {
+            game.Until(() => (game.Label("UI Root (2D)/dynamicRoot/uiBuildingState(Clone)#5/timerSlider/labTime") ?? "").StartsWith("0:"));
+            string screen = game.Type("show");
+            Assert.Contains("uiBuildingState(Clone)#5/timerSlider/labTime  label \"0:", screen);
+
+            game.Type("click Kitchen_1(Clone)");
+            game.Until(() => game.Label("UI Root (2D)/winMain/foodLabel") == "580");
+            screen = game.Type("wait 2", "show");
+            Assert.Contains("winMissionChat(Clone)/labChat  label \"We gathered 80 food\"", screen);
+            Assert.Contains("winMain/foodLabel  label \"580\"", screen);
+            Assert.Equal((int)Building.State.READY, Stored(2)[3]);
+
+            screen = game.Type("click Farm_1(Clone)", "show");
+            Assert.Contains("UI Root (2D)/winBuilding  window Opened", screen);
+            Assert.Contains("winBuilding/command_Farm  window Opened", screen);
+        }
+
+        [Fact]
+        public void Job7_BuildOnAnEmptyPlot()
+        {
+            string screen = game.Type("click space(Clone)#1", "click UI Root (2D)/winBuild/rootBuildButton/item00002", "show");
+            Assert.Contains("winBuild/labPrompt  label \"Not enough money\"", screen);
+            Assert.DoesNotContain("winBuild/btBuild", screen);
+
+            game.Type("click UI Root (2D)/winBuild/rootBuildButton/item00000", "click UI Root (2D)/winBuild/btBuild OnClick_Build");
+            game.Until(() => game.Label("UI Root (2D)/winMain/moneyLabel") == "900");
+            screen = game.Type("show");
+            Assert.Equal("Farm_1", Stored(6)[2]);
+            Assert.Equal((int)Building.State.BUILD, Stored(6)[3]);
+            Assert.Contains("winMain/moneyLabel  label \"900\"", screen);
+            Assert.Contains("winMain/woodLabel  label \"450\"", screen);
+            Assert.Contains("uiBuildingState(Clone)#7/timerSlider/labTime  label \"0:0:5", screen);
+            Assert.Contains("Farm_1(Clone)#2", screen);
+        }
+    
+        [Fact]
+        public void Job8_UpgradeOrCombine()
+        {
+            string screen = game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/command_Upgrade OpenUpWindow", "show");
+            Assert.Contains("winBuilding/winUp/labReqMoney  label \"200\"", screen);
+            game.Type("click UI Root (2D)/winBuilding/winUp");
+            game.Until(() => game.Label("UI Root (2D)/winMain/moneyLabel") == "800");
+            screen = game.Type("show");
+            Assert.Equal("Farm_2", Stored(1)[2]);
+            Assert.Contains("winMain/moneyLabel  label \"800\"", screen);
+            Assert.Contains("Farm_2(Clone)", screen);
+
+            screen = game.Type("click Orchard_1(Clone)#2", "click UI Root (2D)/winBuilding/command_Combine OpenCombineWindow", "show");
+            Assert.Contains("winBuilding/winCombin/labName_Combine  label \"Orchard\"", screen);
+            game.Type("click UI Root (2D)/winBuilding/winCombin");
+            game.Until(() => game.Label("UI Root (2D)/winMain/moneyLabel") == "500");
+            screen = game.Type("show");
+            Assert.Equal("Orchard_2", Stored(5)[2]);
+            Assert.Equal("space", Stored(4)[2]);
+            Assert.Contains("winMain/moneyLabel  label \"500\"", screen);
+            Assert.Contains("Orchard_2(Clone)", screen);
+        }
+    
+        [Fact]
+        public void Job11_ProduceGoods()
+        {
+            game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/command_Farm OpenProduceWindow");
+            string screen = game.Type("click UI Root (2D)/winBuilding/winProduce/gridRoot/item00000 OnClick_Produce", "show");
+            Assert.Contains("winMes_Top/labMes  label \"Choose a hero first\"", screen);
+            Assert.Contains("winProduce/gridRoot/item00001/nameLab  label \"Wheat\"", screen);
+
+            screen = game.Type("click UI Root (2D)/winBuilding/winProduce/icoSelectedHero OnClick_SelectHero",
+                "click UI Root (2D)/winBuilding/winProduce/winBdHero/grid/prefabItem(Clone)#1/uiCheck", "show");
+            Assert.Contains("winProduce/labHeroName  label \"[00a0ff]The Farmer[ffffff]\"", screen);
+            game.Type("click UI Root (2D)/winBuilding/winProduce/gridRoot/item00000 OnClick_Produce");
+            game.Until(() => game.Label("UI Root (2D)/winMain/moneyLabel") == "990");
+            screen = game.Type("show");
+            Assert.Equal((int)Building.State.WORK, Stored(1)[3]);
+            Assert.Equal("Crop_Rice", Stored(1)[5]);
+            Assert.Equal("Hero_Farmer", Stored(1)[7]);
+            Assert.Contains("uiBuildingState(Clone)#2/timerSlider/labTime  label \"0:0:5", screen);
+        }
+    
+        [Fact]
+        public void Job12_RecruitSoldiers()
+        {
+            game.Type("click Castle_1(Clone)", "click UI Root (2D)/winBuilding/command_Recruit OpenRecruitWindow");
+            string screen = game.Type("click UI Root (2D)/winBuilding/winRecruit/btGoldDraft OnClick_GoldDraft", "show");
+            Assert.Contains("winMes_Top/labMes  label \"Choose a hero first\"", screen);
+            Assert.DoesNotContain("winRecruit/btFoodRecruit", screen);
+
+            screen = game.Type("click UI Root (2D)/winBuilding/winRecruit/icoSelectedHero OnClick_SelectHero",
+                "click UI Root (2D)/winBuilding/winRecruit/winBdHero/grid/prefabItem(Clone)#2/uiCheck", "show");
+            Assert.Contains("winRecruit/labDraftOutput  label \"[ffffff]30[00ff00]+15\"", screen);
+            game.Type("click UI Root (2D)/winBuilding/winRecruit/btGoldDraft OnClick_GoldDraft");
+            game.Until(() => game.Label("UI Root (2D)/winMain/labSolder") == "95");
+            screen = game.Type("wait 2", "show");
+            Assert.Contains("winMain/moneyLabel  label \"800\"", screen);
+            Assert.Contains("winMissionChat(Clone)/labChat  label \"45 soldiers joined us\"", screen);
+            Assert.Equal(95, Stored(Account.SyncKey.soldier));
+        }
+    
+        [Fact]
+        public void Job10_SpeedUp()
+        {
+            game.Type("click Orchard_1(Clone)#1", "click UI Root (2D)/winBuilding/command_SpeedUpable OpenSpeedupWindow", "wait 0.5");
+            string screen = game.Type("show");
+            Assert.Contains("winSpeedUp/btComplete  button (disabled)", screen);
+            Assert.Contains("winSpeedUp/labTime  label \"0:49:5", screen);
+            game.Type("click UI Root (2D)/winBuilding/winSpeedUp/btSpeedUpLv1 Click_SpeedUpByItemLv1");
+            game.Until(() => (game.Label("UI Root (2D)/dynamicRoot/uiBuildingState(Clone)#5/timerSlider/labTime") ?? "").StartsWith("0:39:"));
+            Assert.StartsWith("0:39:", game.Label("UI Root (2D)/dynamicRoot/uiBuildingState(Clone)#5/timerSlider/labTime"));
+            Assert.Equal(1, game.server.FindAccount(1).materials["Item_Speed1"]);
+
+            game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/command_Farm OpenProduceWindow",
+                "click UI Root (2D)/winBuilding/winProduce/icoSelectedHero OnClick_SelectHero",
+                "click UI Root (2D)/winBuilding/winProduce/winBdHero/grid/prefabItem(Clone)#1/uiCheck",
+                "click UI Root (2D)/winBuilding/winProduce/gridRoot/item00000 OnClick_Produce");
+            game.Until(() => game.Label("UI Root (2D)/winMain/moneyLabel") == "990");
+            game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/command_SpeedUpable OpenSpeedupWindow",
+                "click UI Root (2D)/winBuilding/winSpeedUp/btSpeedUpLv1 Click_SpeedUpByItemLv1");
+            game.Until(() => game.Label("UI Root (2D)/winMain/foodLabel") == "600");
+            screen = game.Type("wait 2", "show");
+            Assert.Contains("winMissionChat(Clone)/labChat  label \"We gathered 100 food\"", screen);
+            Assert.Equal((int)Building.State.READY, Stored(1)[3]);
+        }
+    
+        [Fact]
+        public void Job9_MoveOrSell()
+        {
+            string screen = game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/command_Move OpenMoveWindow", "show");
+            Assert.Contains("winMove/btRight  button (enabled)", screen);
+            Assert.DoesNotContain("winMove/btUp", screen);
+            game.Type("click UI Root (2D)/winBuilding/winMove/btRight OnClick_right");
+            game.Until(() => (string)Stored(2)[2] == "Farm_1" && game.Label("UI Root (2D)/dynamicRoot/uiBuildingState(Clone)#2/labName") == "Kitchen");
+            Assert.Equal("Kitchen_1", Stored(1)[2]);
+            Assert.Equal("Kitchen", game.Label("UI Root (2D)/dynamicRoot/uiBuildingState(Clone)#2/labName"));
+
+            screen = game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/winBg OpenSellWindow", "show");
+            Assert.Contains("winSell/labGetMoney  label \"50\"", screen);
+            game.Type("click UI Root (2D)/winBuilding/winSell");
+            game.Until(() => game.Label("UI Root (2D)/winMain/moneyLabel") == "1050");
+            Assert.Equal("525", game.Label("UI Root (2D)/winMain/woodLabel"));
+            Assert.Equal("space", Stored(2)[2]);
+        }
+
+        [Fact]
+        public void ABuildCircleDirectionWithoutNeighbourIsNone()
+        {
+            var circle = HeroTables.Load(new cslib.Excel<elnovik.excel.BuildCirclePosition>(), "1\t0,2,5\t0\tnull\t2\t").Items["1"];
+            Assert.Equal(new[] { 0, 2, 5 }, circle.circlePosition);
+            Assert.Equal(0, circle.LeftPosition);
+            Assert.Equal(-1, circle.UpPosition);
+            Assert.Equal(-1, circle.DownPosition);
+        }
+    }
+}
