@@ -213,12 +213,14 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// A building's HUD: its time label is drawn on its timer slider, and hidden with it.
+	/// A building's HUD: its time label is drawn on its timer slider, and its name and level on its base, each hidden with its part.
 	/// </summary>
 	static void BuildingState(GameObject prefab)
 	{
 		UIBuildingStateWindow hud = prefab.AddComponent<UIBuildingStateWindow>();
 		hud.labTime.transform.parent = hud.timerSlider.transform;
+		hud.labName.transform.parent = hud.objBase.transform;
+		hud.labLv.transform.parent = hud.objBase.transform;
 	}
 
 	/// <summary>

@@ -70,7 +70,7 @@ namespace Belratia.Tests
             Assert.Contains("uiBuildingState(Clone)#7/timerSlider/labTime  label \"0:0:5", screen);
             Assert.Contains("Farm_1(Clone)#2", screen);
         }
-    
+
         [Fact]
         public void Job8_UpgradeOrCombine()
         {
@@ -93,7 +93,7 @@ namespace Belratia.Tests
             Assert.Contains("winMain/moneyLabel  label \"500\"", screen);
             Assert.Contains("Orchard_2(Clone)", screen);
         }
-    
+
         [Fact]
         public void Job11_ProduceGoods()
         {
@@ -113,7 +113,7 @@ namespace Belratia.Tests
             Assert.Equal("Hero_Farmer", Stored(1)[7]);
             Assert.Contains("uiBuildingState(Clone)#2/timerSlider/labTime  label \"0:0:5", screen);
         }
-    
+
         [Fact]
         public void Job12_RecruitSoldiers()
         {
@@ -132,7 +132,7 @@ namespace Belratia.Tests
             Assert.Contains("winMissionChat(Clone)/labChat  label \"45 soldiers joined us\"", screen);
             Assert.Equal(95, Stored(Account.SyncKey.soldier));
         }
-    
+
         [Fact]
         public void Job10_SpeedUp()
         {
@@ -157,7 +157,7 @@ namespace Belratia.Tests
             Assert.Contains("winMissionChat(Clone)/labChat  label \"We gathered 100 food\"", screen);
             Assert.Equal((int)Building.State.READY, Stored(1)[3]);
         }
-    
+
         [Fact]
         public void Job9_MoveOrSell()
         {
@@ -165,9 +165,9 @@ namespace Belratia.Tests
             Assert.Contains("winMove/btRight  button (enabled)", screen);
             Assert.DoesNotContain("winMove/btUp", screen);
             game.Type("click UI Root (2D)/winBuilding/winMove/btRight OnClick_right");
-            game.Until(() => (string)Stored(2)[2] == "Farm_1" && game.Label("UI Root (2D)/dynamicRoot/uiBuildingState(Clone)#2/labName") == "Kitchen");
+            game.Until(() => (string)Stored(2)[2] == "Farm_1" && game.Label("UI Root (2D)/dynamicRoot/uiBuildingState(Clone)#2/objBase/labName") == "Kitchen");
             Assert.Equal("Kitchen_1", Stored(1)[2]);
-            Assert.Equal("Kitchen", game.Label("UI Root (2D)/dynamicRoot/uiBuildingState(Clone)#2/labName"));
+            Assert.Equal("Kitchen", game.Label("UI Root (2D)/dynamicRoot/uiBuildingState(Clone)#2/objBase/labName"));
 
             screen = game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/winBg OpenSellWindow", "show");
             Assert.Contains("winSell/labGetMoney  label \"50\"", screen);

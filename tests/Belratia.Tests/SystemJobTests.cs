@@ -33,10 +33,13 @@ namespace Belratia.Tests
         public void Job58_OptionsKeepTheMuteAndHideTheBuildingHuds()
         {
             game.EnterManor("device-lord", "Lord");
-            string screen = game.Type("click UI Root (2D)/winMain/winOption/winGcRoot/btnMute", "show");
+            Assert.Contains("objBase/labName  label \"City hall\"", game.Type("show"));
+            string screen = game.Type("click UI Root (2D)/winMain/winOption/winGcRoot/btnMute",
+                "click UI Root (2D)/winMain/winOption/winGcRoot/chkBuildingState", "show");
 
             Assert.Contains("winGcRoot/btnMute  checkbox checked", screen);
             Assert.Equal(1, PlayerPrefs.GetInt("mute"));
+            Assert.DoesNotContain("objBase/labName", screen);
         }
 
         [Fact]
