@@ -118,6 +118,17 @@ public static class Scenes
 	{
 		Scene_Main main = SceneRoot<Scene_Main>();
 		main.winMain.focusWindow = true;
+		GameObject heroes = main.winHeroList.gameObject;
+		Object.DestroyImmediate(main.winHeroList);
+		UIHeroWindow heroWindow = heroes.AddComponent<UIHeroWindow>();
+		main.winHeroList = heroWindow;
+		heroWindow.winHeroList.winHeroMain = main.winHeroMain;
+		UIHeroInfo info = main.winHeroMain.winHeroInfo;
+		info.winBase = ChildWindow<UIWindow>(info, "winBase");
+		info.winTips = ChildWindow<UIHeroTips>(info, "winTips");
+		info.winTrans = ChildWindow<UIWindow>(info, "winTrans");
+		info.winLevelUp = ChildWindow<UILevelUpWindow>(info, "winLevelUp");
+		info.winEquip = ChildWindow<UIWindow>(info, "winEquip");
 		Child(main.gameObject, "dynamicRoot").AddComponent<UIPanelRoot>().isDynamicRoot = true;
 		GameObject positions = new GameObject("buildingPosisions");
 		for (int i = 0; i < BuildingPositions; i++)
@@ -125,6 +136,14 @@ public static class Scenes
 			Child(positions, i.ToString());
 		}
 		new GameObject("Main Camera").AddComponent<Camera>();
+	}
+
+	/// <summary>
+	/// A child window of a window: the rule that fills a field of type UIWindow would give the window it sits in.
+	/// </summary>
+	static T ChildWindow<T>(Component window, string name) where T : UIWindow
+	{
+		return Child(window.gameObject, name).AddComponent<T>();
 	}
 
 	/// <summary>
