@@ -8,6 +8,7 @@
 //	                      UIManager.instance or the current scene controller holds under the name WINDOW, clicked
 //	key NAME              one frame in which that key (a KeyCode name, e.g. Escape) goes up
 //	pause, resume         the app going to the background and back (OnApplicationPause)
+//	shake                 the device shaken: a few frames of strong acceleration
 //	quit
 // A PATH starts at a root object ("UI Root (2D)/winMain/btnStart"); names may hold spaces, the longest path that names an active object wins.
 // Where several active siblings share a name, show prints "#n" after it (from 1, in their order) and a PATH takes "name#n".
@@ -107,12 +108,19 @@ public class Host
 				}
 				Input.keysUp.Add(key);
 				break;
+			case "shake":
+				for (int i = 0; i < 6; i++)
+				{
+					Input.acceleration = i % 2 == 0 ? new Vector3(3f, 0f, 0f) : Vector3.zero;
+					RunFrames(1);
+				}
+				break;
 			case "pause":
 			case "resume":
 				Engine.ApplicationPause(command == "pause");
 				break;
 			default:
-				output.WriteLine("unknown command: " + command + " (show, click PATH [FUNCTION], type PATH TEXT, wait SECONDS, button EVENT [WINDOW], key NAME, pause, resume, quit)");
+				output.WriteLine("unknown command: " + command + " (show, click PATH [FUNCTION], type PATH TEXT, wait SECONDS, button EVENT [WINDOW], key NAME, pause, resume, shake, quit)");
 				return true;
 		}
 		RunFrames(settleFrames);

@@ -30,7 +30,7 @@ public static class Scenes
 		Application.RegisterScene("HeroPractice", () => SceneRoot<Scene_HeroPractice>().gameObject.AddComponent<CameraInPlace>());
 		Application.RegisterScene("PVP", () => SceneRoot<Scene_PVP>());
 		Application.RegisterScene("Domain", Domain);
-		Application.RegisterScene("HeroPlatform", () => SceneRoot<Scene_HeroPlatform>().gameObject.AddComponent<CameraInPlace>());
+		Application.RegisterScene("HeroPlatform", HeroPlatform);
 		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
 	}
 
@@ -147,6 +147,28 @@ public static class Scenes
 	}
 
 	/// <summary>
+	/// The summon window's manor scene (the field the rule fills with a new Scene_Main) is kept inactive, with its camera tween; the item list
+	/// holds one item for each summon item of the summonHero config.
+	/// </summary>
+	static void HeroPlatform()
+	{
+		Scene_HeroPlatform platform = SceneRoot<Scene_HeroPlatform>();
+		platform.gameObject.AddComponent<CameraInPlace>();
+		UISummonHero summon = platform.winHeroPlatForm.winSumonHero;
+		summon.sceneRoot.gameObject.SetActive(false);
+		summon.sceneRoot.tw_heroPlatform = summon.sceneRoot.gameObject.AddComponent<TweenPosition>();
+		summon.winUseItem = ChildWindow<UIWindow>(summon, "winUseItem");
+		summon.winSummon = ChildWindow<UIWindow>(summon, "winSummon");
+		summon.winCoolDown = ChildWindow<UIWindow>(summon, "winCoolDown");
+		summon.winDelHero = platform.winHeroPlatForm.winDelHero;
+		summon.winHeroMax = ChildWindow<UIWindow>(summon, "winHeroMax");
+		foreach (string item in elnovik.xml._XmlSet.Instance.summonHero.listSummonCost.Keys)
+		{
+			Child(summon.winUseItem.gameObject, item).AddComponent<SummonItem>().materialID = item;
+		}
+	}
+
+	/// <summary>
 	/// The battle's UI scene; the stage scenes of the stage table are added to it by their names.
 	/// </summary>
 	static void BattleUI()
@@ -213,5 +235,18 @@ public class CameraInPlace : MonoBehaviour
 	{
 		enabled = false;
 		SendMessage("OnCameraInPlace", SendMessageOptions.DontRequireReceiver);
+	}
+}
+
+/// <summary>
+/// Stands in for an item of the summon window's item list in the missing prefab: a click picks that summon item.
+/// </summary>
+public class SummonItem : MonoBehaviour
+{
+	public string materialID;
+
+	void OnClick()
+	{
+		SendMessageUpwards("OnMaterialSelected", materialID);
 	}
 }

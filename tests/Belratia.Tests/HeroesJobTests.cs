@@ -18,6 +18,21 @@ namespace Belratia.Tests
         }
 
         [Fact]
+        public void SummonHeroesOnTheHeroPlatform()
+        {
+            game.EnterManor("device-lord", "Lord");
+            game.Type("click HeroPlatform_1(Clone)", "click UI Root (2D)/winBuilding/command_SummonHero GotoHeroPlatform", "wait 1",
+                "click UI Root (2D)/winHeroPlatForm/winBase OpenWindow_SummonHero", "click UI Root (2D)/winHeroPlatForm/winSumonHero/winUseItem/Item_SummonScroll", "wait 3");
+            Assert.Equal("[00ffa0]Rider[ffffff]", game.Label("UI Root (2D)/winHeroPlatForm/winSumonHero/winHeroTips/labName"));
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.True(lord.heroes.ContainsKey("Hero_Rider"));
+            string screen = game.Type("shake", "wait 3", "show");
+            Assert.Contains("labMes  label \"[00ffa0]Rider[ffffff] is already yours: a star instead\"", screen);
+            Assert.Equal(1, lord.Material("Hero_Rider"));
+            Assert.Equal(0, lord.Material("Item_SummonScroll"));
+        }
+
+        [Fact]
         public void BrowseHeroes()
         {
             game.EnterManor("device-lord", "Lord");

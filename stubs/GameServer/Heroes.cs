@@ -1,0 +1,294 @@
+// Plain stand-in for the game server's hero requests (not a rebuilt server): each request's direct effect on the stored
+// account (a hero added, raised or removed, items taken), answered with hero(5), material(8) and account(2); the rules'
+// values come from the shared model and its tables.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ExitGames.Client.Photon;
+using elnovik;
+using elnovik.excel;
+using elnovik.xml;
+using static elnovik.OperationCode;
+using Hero = elnovik.Hero;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		static readonly Random random = new Random();
+
+		/// <summary>
+		/// The shared model's tables and configs, read from Resources beside the program when this process has none yet.
+		/// </summary>
+		static _ExcelSet Tables
+		{
+			get
+			{
+				if (_ExcelSet.Instance == null)
+				{
+					new ExcelSet().Setup();
+					new XmlSet().Setup();
+				}
+				return _ExcelSet.Instance;
+			}
+		}
+
+		/// <summary>
+		/// hero(8) {0:C2SHero, 1:id}: Upgrade raises the star grade, Summon uses a summon item, Delete dismisses a hero.
+		/// </summary>
+		[Request(C2S.hero)]
+		void HeroRequest(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			string id = (string)parameters[(byte)ParameterCode.C2SHero.Key.ID];
+			switch ((C2SHero)(int)parameters[(byte)ParameterCode.C2SHero.Key.SubFunction])
+			{
+			case C2SHero.Summon:
+				if (account.Material(id) > 0 && account.heroes.Count < Model(account).HeroNumLimit)
+				{
+					Take(peer, account, id, 1);
+					Summon(peer, account, id);
+				}
+				break;
+			case C2SHero.Upgrade:
+				Upgrade(peer, account, id);
+				break;
+			case C2SHero.Delete:
+				if (account.heroes.ContainsKey(id) && id != (string)account[Account.SyncKey.leadingRole])
+				{
+					RemoveHero(peer, account, id);
+				}
+				break;
+			default:
+				Log.WriteLine("hero(8) {0} not handled", parameters[0]);
+				break;
+			}
+		}
+
+		/// <summary>
+		/// depositSummonHero(66) {0:item}: the summon paid with the item's deposit cost (summonHero.listSummonCost).
+		/// </summary>
+		[Request(C2S.depositSummonHero)]
+		void DepositSummonHero(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			string item = (string)parameters[0];
+			SummonHero.SummonCost cost;
+			if (!Configs().summonHero.listSummonCost.TryGetValue(item, out cost) || (int)account[Account.SyncKey.deposit] < cost.cost
+				|| account.heroes.Count >= Model(account).HeroNumLimit)
+			{
+				return;
+			}
+			account[Account.SyncKey.deposit] = (int)account[Account.SyncKey.deposit] - cost.cost;
+			SendAttributes(peer, account, Account.SyncKey.deposit);
+			Summon(peer, account, item);
+		}
+
+		/// <summary>
+		/// addHeroExp(60) {Num:hero, ID:star items, comma separated}: every unit of each star item is absorbed
+		/// (summonHero.starExp by the item hero's quality) and the hero gains that exp (Hero.AddExp).
+		/// </summary>
+		[Request(C2S.addHeroExp)]
+		void AddHeroExp(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			string heroId = (string)parameters[(byte)ParameterCode.C2SHero.Key.Num];
+			if (!account.heroes.ContainsKey(heroId))
+			{
+				return;
+			}
+			Hero hero = Model(account).FindHero(heroId);
+			int exp = 0;
+			foreach (string item in ((string)parameters[(byte)ParameterCode.C2SHero.Key.ID]).Split(','))
+			{
+				int num = account.Material(item);
+				int starExp = Configs().summonHero.starExp[Tables.hero.Items[item].quality];
+				exp += (starExp >= 1 ? starExp : hero.exp * starExp) * num;
+				Take(peer, account, item, num);
+			}
+			hero.AddExp(exp);
+			account.heroes[heroId][(byte)Hero.SyncKey.level] = hero.level;
+			account.heroes[heroId][(byte)Hero.SyncKey.exp] = hero.exp;
+			SendHero(peer, account, heroId);
+		}
+
+		/// <summary>
+		/// Upgrade: the next star effect row's level, the hero's parts (heroStar collectNum) and the row's pack are needed;
+		/// parts and pack are taken.
+		/// </summary>
+		void Upgrade(ServerPeer peer, StoredAccount account, string heroId)
+		{
+			Account model = Model(account);
+			Hero hero = model.FindHero(heroId);
+			HeroStarEffect effect;
+			if (hero == null || hero.starGrade >= Configs().heroParam.global.maxStarGrade
+				|| !Tables.heroStarEffect.Items.TryGetValue((hero.starGrade + 1).ToString(), out effect) || hero.level < effect.requireLevel)
+			{
+				return;
+			}
+			int parts = Tables.heroStar.Items[(hero.template.star + hero.starGrade + 1).ToString()].collectNum;
+			if (account.Material(heroId) < parts || (effect.needMaterial != null && !model.CheckPack(effect.needMaterial)))
+			{
+				return;
+			}
+			Take(peer, account, heroId, parts);
+			if (effect.needMaterial != null)
+			{
+				TakePack(peer, account, effect.needMaterial);
+			}
+			account.heroes[heroId][(byte)Hero.SyncKey.starGrade] = hero.starGrade + 1;
+			SendHero(peer, account, heroId);
+		}
+
+		/// <summary>
+		/// A summon item's pack (its usedMaterialGroup) names the heroes it may bring, by chance: one is drawn; a hero the
+		/// account has already comes as one of its stars (the material of its id).
+		/// </summary>
+		void Summon(ServerPeer peer, StoredAccount account, string item)
+		{
+			MaterialGroup pack = Tables.materialGroup.Items[Tables.material.Items[item].usedMaterialGroup];
+			double draw = random.NextDouble() * pack.items.Sum(i => i.chance);
+			MaterialGroup.Item drawn = pack.items.Last();
+			foreach (MaterialGroup.Item i in pack.items)
+			{
+				if ((draw -= i.chance) < 0)
+				{
+					drawn = i;
+					break;
+				}
+			}
+			if (account.heroes.ContainsKey(drawn.material))
+			{
+				Give(peer, account, drawn.material, drawn.num);
+			}
+			else
+			{
+				AddHero(peer, account, drawn.material);
+			}
+		}
+
+		void AddHero(ServerPeer peer, StoredAccount account, string heroId)
+		{
+			Dictionary<byte, object> hero = new Dictionary<byte, object>();
+			for (Hero.SyncKey key = Hero.SyncKey.Start; key < Hero.SyncKey.Count; key++)
+			{
+				hero[(byte)key] = 0;
+			}
+			hero[(byte)Hero.SyncKey.level] = Tables.hero.Items[heroId].level;
+			account.heroes[heroId] = hero;
+			SendHero(peer, account, heroId);
+			account[Account.SyncKey.heroNum] = account.heroes.Count;
+			SendAttributes(peer, account, Account.SyncKey.heroNum);
+		}
+
+		void RemoveHero(ServerPeer peer, StoredAccount account, string heroId)
+		{
+			account.heroes.Remove(heroId);
+			peer.Send((byte)S2C.hero, new Dictionary<byte, object> {
+				{ (byte)Hero.SyncKey.account, (int)account.id }, { (byte)Hero.SyncKey.id, heroId }, { (byte)Hero.SyncKey.del, true } });
+			account[Account.SyncKey.heroNum] = account.heroes.Count;
+			SendAttributes(peer, account, Account.SyncKey.heroNum);
+		}
+
+		/// <summary>
+		/// The stored account as the shared model's Account: attributes, heroes and materials, for its rules.
+		/// </summary>
+		static Account Model(StoredAccount account)
+		{
+			_ExcelSet tables = Tables;
+			ModelAccount model = new ModelAccount(account.id);
+			Dictionary<byte, object> values = new Dictionary<byte, object>(account.attributes.Where(a => a.Value != null).ToDictionary(a => a.Key, a => a.Value));
+			values[(byte)Account.SyncKey.id] = (int)account.id;
+			model.attributes.Fill(values);
+			foreach (KeyValuePair<string, int> material in account.materials)
+			{
+				model.SetMaterial(material.Key, material.Value);
+			}
+			foreach (KeyValuePair<string, Dictionary<byte, object>> stored in account.heroes)
+			{
+				Hero hero = new Hero(model, stored.Key);
+				hero.attributes.Fill(stored.Value);
+				model.AddHero(hero);
+			}
+			return model;
+		}
+
+		static _XmlSet Configs()
+		{
+			return Tables != null ? _XmlSet.Instance : null;
+		}
+
+		void SendHero(ServerPeer peer, StoredAccount account, string heroId)
+		{
+			Dictionary<byte, object> message = new Dictionary<byte, object>(account.heroes[heroId]);
+			message[(byte)Hero.SyncKey.account] = (int)account.id;
+			message[(byte)Hero.SyncKey.id] = heroId;
+			peer.Send((byte)S2C.hero, message);
+		}
+
+		void SendAttributes(ServerPeer peer, StoredAccount account, params Account.SyncKey[] keys)
+		{
+			Dictionary<byte, object> values = new Dictionary<byte, object> { { (byte)Account.SyncKey.id, (int)account.id } };
+			foreach (Account.SyncKey key in keys)
+			{
+				values[(byte)key] = account[key];
+			}
+			peer.Send((byte)S2C.account, values);
+		}
+
+		void Give(ServerPeer peer, StoredAccount account, string material, int num)
+		{
+			account.materials[material] = account.Material(material) + num;
+			peer.Send((byte)S2C.material, new Dictionary<byte, object> {
+				{ (byte)S2CMaterial.Account, (int)account.id }, { (byte)S2CMaterial.Material, material }, { (byte)S2CMaterial.Amount, account.materials[material] } });
+		}
+
+		void Take(ServerPeer peer, StoredAccount account, string material, int num)
+		{
+			Give(peer, account, material, -num);
+		}
+
+		/// <summary>
+		/// Takes what a pack (material group) costs: its money, food, wood, deposit and items.
+		/// </summary>
+		void TakePack(ServerPeer peer, StoredAccount account, string packId)
+		{
+			MaterialGroup pack = Tables.materialGroup.Items[packId];
+			account[Account.SyncKey.money] = (int)account[Account.SyncKey.money] - pack.money;
+			account[Account.SyncKey.food] = (int)account[Account.SyncKey.food] - pack.food;
+			account[Account.SyncKey.wood] = (int)account[Account.SyncKey.wood] - pack.wood;
+			account[Account.SyncKey.deposit] = (int)account[Account.SyncKey.deposit] - pack.deposit;
+			SendAttributes(peer, account, Account.SyncKey.money, Account.SyncKey.food, Account.SyncKey.wood, Account.SyncKey.deposit);
+			foreach (MaterialGroup.Item item in pack.items.Take(pack.maxItems))
+			{
+				Take(peer, account, item.material == Account.defaultHeroMaterial ? (string)account[Account.SyncKey.leadingRole] : item.material, item.num);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The shared model's account, filled from a stored one; the server asks it no queries.
+	/// </summary>
+	class ModelAccount : Account
+	{
+		public ModelAccount(uint id) : base(id) { }
+
+		protected override void Query(Dictionary<int, List<object>> dict) { }
+
+		public void AddHero(Hero hero) { _AddHero(hero); }
+
+		public void SetMaterial(string materialID, int num) { _SetMaterial(materialID, num); }
+	}
+
+	public partial class StoredAccount
+	{
+		/// <summary>
+		/// How many of the material the account holds (0 when none).
+		/// </summary>
+		public int Material(string id)
+		{
+			int num;
+			return materials.TryGetValue(id, out num) ? num : 0;
+		}
+	}
+}
