@@ -129,6 +129,11 @@ public static class Scenes
 		info.winTrans = ChildWindow<UIWindow>(info, "winTrans");
 		info.winLevelUp = ChildWindow<UILevelUpWindow>(info, "winLevelUp");
 		info.winEquip = ChildWindow<UIWindow>(info, "winEquip");
+		info.uiStarLevel.starsList = new UISprite[elnovik.xml._XmlSet.Instance.heroParam.global.maxStarGrade];
+		for (int i = 0; i < info.uiStarLevel.starsList.Length; i++)
+		{
+			info.uiStarLevel.starsList[i] = Child(info.uiStarLevel.gameObject, "star" + i).AddComponent<UISprite>();
+		}
 		Child(main.gameObject, "dynamicRoot").AddComponent<UIPanelRoot>().isDynamicRoot = true;
 		GameObject positions = new GameObject("buildingPosisions");
 		for (int i = 0; i < BuildingPositions; i++)

@@ -33,6 +33,26 @@ namespace Belratia.Tests
         }
 
         [Fact]
+        public void RaiseAStarGrade()
+        {
+            game.EnterManor("device-lord", "Lord");
+            string screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00000",
+                "click UI Root (2D)/winHeroMain/winHeroInfo/btTransmit OnClick_OpenAdvanceWin", "show");
+            Assert.Contains("winAdvance/lbHeroPartNum  label \"12/10\"", screen);
+            Assert.Contains("winAdvance/btnCall  button (enabled)", screen);
+            game.Type("click UI Root (2D)/winHeroMain/winHeroInfo/winAdvance/btnCall OnClick_Advance");
+            game.Until(() => game.Label("Client/UI/winMes_Top/labMes") == "[00a0ff]Bowman[ffffff] is now Ranger II");
+            Assert.Equal("[00a0ff]Bowman[ffffff] is now Ranger II", game.Label("Client/UI/winMes_Top/labMes"));
+            screen = game.Type("show");
+            Assert.Contains("winAdvance/lbHeroPartNum  label \"2/15\"", screen);
+            Assert.Contains("winAdvance/btnCall  button (disabled)", screen);
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.Equal(1, lord.heroes["Hero_Bowman"][(byte)elnovik.Hero.SyncKey.starGrade]);
+            Assert.Equal(2, lord.Material("Item_StarStone"));
+            Assert.Equal(900, lord[elnovik.Account.SyncKey.money]);
+        }
+
+        [Fact]
         public void BrowseHeroes()
         {
             game.EnterManor("device-lord", "Lord");
