@@ -127,7 +127,9 @@ public static class Scenes
 		info.winBase = ChildWindow<UIWindow>(info, "winBase");
 		info.winTips = ChildWindow<UIHeroTips>(info, "winTips");
 		info.winTrans = ChildWindow<UIWindow>(info, "winTrans");
-		info.winLevelUp = ChildWindow<UILevelUpWindow>(info, "winLevelUp");
+		UILevelUpWindow levelUp = ChildWindow<UILevelUpWindow>(info, "winLevelUp");
+		info.winLevelUp = levelUp;
+		levelUp.prefabItem.AddComponent<UICheckbox>().eventReceiver = levelUp.prefabItem;
 		info.winEquip = ChildWindow<UIWindow>(info, "winEquip");
 		info.uiStarLevel.starsList = new UISprite[elnovik.xml._XmlSet.Instance.heroParam.global.maxStarGrade];
 		for (int i = 0; i < info.uiStarLevel.starsList.Length; i++)

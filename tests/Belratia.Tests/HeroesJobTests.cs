@@ -53,6 +53,27 @@ namespace Belratia.Tests
         }
 
         [Fact]
+        public void LevelAHeroWithStarItems()
+        {
+            game.EnterManor("device-lord", "Lord");
+            string screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00002",
+                "click UI Root (2D)/winHeroMain/winHeroInfo/btTransmit OnClick_OpenLevelUpWin", "click UI Root (2D)/winHeroMain/winHeroInfo/winLevelUp/grid/item00000", "show");
+            Assert.Contains("winLevelUp/grid/item00000/labName  label \"Bowman\"", screen);
+            Assert.Contains("winLevelUp/labExp  label \"1200\"", screen);
+            game.Type("click UI Root (2D)/winHeroMain/winHeroInfo/winLevelUp/btnOk OnClick_Ok", "wait 3");
+            Assert.Equal("6", game.Label("UI Root (2D)/winHeroMain/winHeroInfo/labHeroLv"));
+            Assert.Equal("310", game.Label("UI Root (2D)/winHeroMain/winHeroInfo/labCurExp"));
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.Equal(6, lord.heroes["Hero_Scholar"][(byte)elnovik.Hero.SyncKey.level]);
+            Assert.Equal(0, lord.Material("Hero_Bowman"));
+
+            // The Bowman, level 12, is at the cap of the lord's level 5 and expExceed 5.
+            screen = game.Type("key Escape", "button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00000",
+                "click UI Root (2D)/winHeroMain/winHeroInfo/btTransmit OnClick_OpenLevelUpWin", "click UI Root (2D)/winHeroMain/winHeroInfo/winLevelUp/btnOk OnClick_Ok", "show");
+            Assert.Contains("labMes  label \"The hero is at the level cap\"", screen);
+        }
+
+        [Fact]
         public void BrowseHeroes()
         {
             game.EnterManor("device-lord", "Lord");
