@@ -154,13 +154,14 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The summon window's manor scene (the field the rule fills with a new Scene_Main) is kept inactive, with its camera tween; the item list
+	/// The platform's main window is the scene's focus. The summon window's manor scene (the field the rule fills with a new Scene_Main) is kept inactive, with its camera tween; the item list
 	/// holds one item for each summon item of the summonHero config.
 	/// </summary>
 	static void HeroPlatform()
 	{
 		Scene_HeroPlatform platform = SceneRoot<Scene_HeroPlatform>();
 		platform.gameObject.AddComponent<CameraInPlace>();
+		platform.winHeroPlatForm.focusWindow = true;
 		UISummonHero summon = platform.winHeroPlatForm.winSumonHero;
 		summon.sceneRoot.gameObject.SetActive(false);
 		summon.sceneRoot.tw_heroPlatform = summon.sceneRoot.gameObject.AddComponent<TweenPosition>();
@@ -169,6 +170,20 @@ public static class Scenes
 		summon.winCoolDown = ChildWindow<UIWindow>(summon, "winCoolDown");
 		summon.winDelHero = platform.winHeroPlatForm.winDelHero;
 		summon.winHeroMax = ChildWindow<UIWindow>(summon, "winHeroMax");
+		UIDelHeroWindow dismiss = platform.winHeroPlatForm.winDelHero;
+		dismiss.winBase = ChildWindow<UIWindow>(dismiss, "winBase");
+		UIDelHeroList list = dismiss.winDelHeroList;
+		list.winHeroList = ChildWindow<UIWindow>(list, "winHeroList");
+		list.heroListRoot.transform.parent = list.winHeroList.transform;
+		list.lbPromptNoHero.transform.parent = list.winHeroList.transform;
+		list.winHeroSelected = ChildWindow<UIWindow>(list, "winHeroSelected");
+		list.selectedHeroTips = new UITips_HeroInfo[2];
+		for (int i = 0; i < list.selectedHeroTips.Length; i++)
+		{
+			list.selectedHeroTips[i] = Child(list.winHeroSelected.gameObject, "selectedHero" + i).AddComponent<UITips_HeroInfo>();
+		}
+		list.winRewardItem = ChildWindow<UIWindow>(list, "winRewardItem");
+		list.tips_Item.transform.parent = list.winRewardItem.transform;
 		foreach (string item in elnovik.xml._XmlSet.Instance.summonHero.listSummonCost.Keys)
 		{
 			Child(summon.winUseItem.gameObject, item).AddComponent<SummonItem>().materialID = item;

@@ -10,6 +10,7 @@ using elnovik.excel;
 using elnovik.xml;
 using static elnovik.OperationCode;
 using Hero = elnovik.Hero;
+using Building = elnovik.Building;
 
 namespace GameServer
 {
@@ -40,7 +41,7 @@ namespace GameServer
 		void HeroRequest(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
 			StoredAccount account = session.account;
-			string id = (string)parameters[(byte)ParameterCode.C2SHero.Key.ID];
+			string id = parameters[(byte)ParameterCode.C2SHero.Key.ID] as string;
 			switch ((C2SHero)(int)parameters[(byte)ParameterCode.C2SHero.Key.SubFunction])
 			{
 			case C2SHero.Summon:
@@ -54,15 +55,76 @@ namespace GameServer
 				Upgrade(peer, account, id);
 				break;
 			case C2SHero.Delete:
-				if (account.heroes.ContainsKey(id) && id != (string)account[Account.SyncKey.leadingRole])
+				if (id != null)
 				{
-					RemoveHero(peer, account, id);
+					Delete(peer, account, id);
+				}
+				else
+				{
+					ExchangeHeroes(peer, account, (int)parameters[1], new[] { (string)parameters[2], (string)parameters[3] });
 				}
 				break;
 			default:
 				Log.WriteLine("hero(8) {0} not handled", parameters[0]);
 				break;
 			}
+		}
+
+		/// <summary>
+		/// Delete {1:hero}: a deletable hero (Hero.IsDeleteable) leaves and gives back summonHero.backStar by its star limit of
+		/// its stars.
+		/// </summary>
+		void Delete(ServerPeer peer, StoredAccount account, string heroId)
+		{
+			Hero hero = Model(account).FindHero(heroId);
+			if (hero == null || !hero.IsDeleteable())
+			{
+				return;
+			}
+			RemoveHero(peer, account, heroId);
+			int back;
+			if (Configs().summonHero.backStar.TryGetValue(hero.template.starLimit, out back) && back > 0)
+			{
+				Give(peer, account, heroId, back);
+			}
+		}
+
+		/// <summary>
+		/// Delete {1:quality, 2, 3:heroes}: two deletable heroes of that quality leave for the quality's exchange item
+		/// (summonHero.itemExchange).
+		/// </summary>
+		void ExchangeHeroes(ServerPeer peer, StoredAccount account, int quality, string[] heroIds)
+		{
+			Account model = Model(account);
+			List<SummonHero.ExchangeParam> exchanges = Configs().summonHero.itemExchange;
+			if (quality < 0 || quality >= exchanges.Count || heroIds[0] == heroIds[1]
+				|| heroIds.Any(id => model.FindHero(id) == null || !model.FindHero(id).IsDeleteable() || model.FindHero(id).template.quality != quality))
+			{
+				return;
+			}
+			foreach (string id in heroIds)
+			{
+				RemoveHero(peer, account, id);
+			}
+			Give(peer, account, exchanges[quality].ToId, exchanges[quality].Num);
+		}
+
+		/// <summary>
+		/// depositBuyHeroLimit(67): manorParam's step more heroes for BuyHeroLimitCostDeposit, up to its total.
+		/// </summary>
+		[Request(C2S.depositBuyHeroLimit)]
+		void DepositBuyHeroLimit(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			ManorParam.Global manor = Configs().manorParam.global;
+			int bought = (int)account[Account.SyncKey.buyHeroLimitNum], cost = (int)account[Account.SyncKey.BuyHeroLimitCostDeposit];
+			if (bought + manor.buyHeroUpperLimitNum > manor.buyHeroUpperLimitTotalNum || (int)account[Account.SyncKey.deposit] < cost)
+			{
+				return;
+			}
+			account[Account.SyncKey.deposit] = (int)account[Account.SyncKey.deposit] - cost;
+			account[Account.SyncKey.buyHeroLimitNum] = bought + manor.buyHeroUpperLimitNum;
+			SendAttributes(peer, account, Account.SyncKey.deposit, Account.SyncKey.buyHeroLimitNum);
 		}
 
 		/// <summary>
@@ -204,6 +266,12 @@ namespace GameServer
 			{
 				model.SetMaterial(material.Key, material.Value);
 			}
+			foreach (KeyValuePair<int, Dictionary<byte, object>> stored in account.buildings)
+			{
+				Building building = new Building(model, stored.Key);
+				building.attributes.Fill(stored.Value);
+				model.AddBuilding(building);
+			}
 			foreach (KeyValuePair<string, Dictionary<byte, object>> stored in account.heroes)
 			{
 				Hero hero = new Hero(model, stored.Key);
@@ -278,6 +346,8 @@ namespace GameServer
 		public void AddHero(Hero hero) { _AddHero(hero); }
 
 		public void SetMaterial(string materialID, int num) { _SetMaterial(materialID, num); }
+
+		public void AddBuilding(Building building) { _AddBuilding(building); }
 	}
 
 	public partial class StoredAccount

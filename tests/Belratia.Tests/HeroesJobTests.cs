@@ -74,6 +74,32 @@ namespace Belratia.Tests
         }
 
         [Fact]
+        public void ExchangeTwoHeroesAndBuyHeroPlaces()
+        {
+            game.EnterManor("device-heroes", "Keeper");
+            const string list = "UI Root (2D)/winHeroPlatForm/winDelHero/winDelHeroList";
+            string screen = game.Type("click HeroPlatform_1(Clone)", "click UI Root (2D)/winBuilding/command_SummonHero GotoHeroPlatform", "wait 1",
+                "click UI Root (2D)/winHeroPlatForm/winBase OpenWindow_DelHero", "click UI Root (2D)/winHeroPlatForm/winDelHero/winBase OpenDelHeroList_Green", "show");
+            // The leading role is not listed.
+            Assert.DoesNotContain("The Lord", screen);
+            screen = game.Type("click " + list + "/winHeroList/heroListRoot/item00000", "click " + list + "/winHeroList/heroListRoot/item00000", "show");
+            Assert.Contains("winHeroSelected/selectedHero1/labHero  label \"[00ffa0]Scholar[ffffff]\"", screen);
+            Assert.Contains("winRewardItem/tips_Item/labName  label \"Summon scroll\"", screen);
+            game.Type("click " + list + "/btDelHero OnClick_Exchange", "wait 2");
+            GameServer.StoredAccount keeper = game.server.FindAccount(40);
+            Assert.Equal(new[] { "Hero_Lord" }, keeper.heroes.Keys);
+            Assert.Equal(1, keeper.Material("Item_SummonScroll"));
+
+            game.Type("key Escape", "key Escape");
+            game.WaitFor("Main", "UI Root (2D)/winMain/labPlayerName", "Keeper");
+            screen = game.Type("button openWindow winHeroList", "button openWindow winAddHeroNum", "click Client/UI/panelRoot_2nd/winAddHeroNum(Clone) OnClick_Add", "show");
+            Assert.Contains("winHeroList/labHeroNum  label \"1/10\"", screen);
+            Assert.Equal(10, keeper[elnovik.Account.SyncKey.deposit]);
+            screen = game.Type("button openWindow winAddHeroNum", "click Client/UI/panelRoot_2nd/winAddHeroNum(Clone) OnClick_Add", "show");
+            Assert.Contains("labMes  label \"No more hero places to buy\"", screen);
+        }
+
+        [Fact]
         public void BrowseHeroes()
         {
             game.EnterManor("device-lord", "Lord");
