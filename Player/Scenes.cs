@@ -170,6 +170,7 @@ public static class Scenes
 		summon.winCoolDown = ChildWindow<UIWindow>(summon, "winCoolDown");
 		summon.winDelHero = platform.winHeroPlatForm.winDelHero;
 		summon.winHeroMax = ChildWindow<UIWindow>(summon, "winHeroMax");
+		summon.labHeroMax.transform.parent = summon.winHeroMax.transform;
 		UIDelHeroWindow dismiss = platform.winHeroPlatForm.winDelHero;
 		dismiss.winBase = ChildWindow<UIWindow>(dismiss, "winBase");
 		UIDelHeroList list = dismiss.winDelHeroList;

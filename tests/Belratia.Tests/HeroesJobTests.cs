@@ -26,10 +26,10 @@ namespace Belratia.Tests
             Assert.Equal("[00ffa0]Rider[ffffff]", game.Label("UI Root (2D)/winHeroPlatForm/winSumonHero/winHeroTips/labName"));
             GameServer.StoredAccount lord = game.server.FindAccount(1);
             Assert.True(lord.heroes.ContainsKey("Hero_Rider"));
-            string screen = game.Type("shake", "wait 3", "show");
-            Assert.Contains("labMes  label \"[00ffa0]Rider[ffffff] is already yours: a star instead\"", screen);
-            Assert.Equal(1, lord.Material("Hero_Rider"));
-            Assert.Equal(0, lord.Material("Item_SummonScroll"));
+            // Shaken to summon again, now at the hero limit.
+            string screen = game.Type("shake", "wait 1", "show");
+            Assert.Contains("winSumonHero/winHeroMax/labHeroMax  label \"Hero limit 5 reached\"", screen);
+            Assert.Equal(1, lord.Material("Item_SummonScroll"));
         }
 
         [Fact]
@@ -56,7 +56,7 @@ namespace Belratia.Tests
         public void LevelAHeroWithStarItems()
         {
             game.EnterManor("device-lord", "Lord");
-            string screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00002",
+            string screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00003",
                 "click UI Root (2D)/winHeroMain/winHeroInfo/btTransmit OnClick_OpenLevelUpWin", "click UI Root (2D)/winHeroMain/winHeroInfo/winLevelUp/grid/item00000", "show");
             Assert.Contains("winLevelUp/grid/item00000/labName  label \"Bowman\"", screen);
             Assert.Contains("winLevelUp/labExp  label \"1200\"", screen);
@@ -76,27 +76,28 @@ namespace Belratia.Tests
         [Fact]
         public void ExchangeTwoHeroesAndBuyHeroPlaces()
         {
-            game.EnterManor("device-heroes", "Keeper");
+            game.EnterManor("device-lord", "Lord");
             const string list = "UI Root (2D)/winHeroPlatForm/winDelHero/winDelHeroList";
             string screen = game.Type("click HeroPlatform_1(Clone)", "click UI Root (2D)/winBuilding/command_SummonHero GotoHeroPlatform", "wait 1",
-                "click UI Root (2D)/winHeroPlatForm/winBase OpenWindow_DelHero", "click UI Root (2D)/winHeroPlatForm/winDelHero/winBase OpenDelHeroList_Green", "show");
+                "click UI Root (2D)/winHeroPlatForm/winBase OpenWindow_DelHero", "show");
+            Assert.Contains("labMes  label \"Needs level 10\"", screen);
+            screen = game.Type("click UI Root (2D)/winHeroPlatForm/winBase OpenWindow_SummonHero", "click UI Root (2D)/winHeroPlatForm/winSumonHero OpenWindow_DelHero",
+                "click UI Root (2D)/winHeroPlatForm/winDelHero/winBase OpenDelHeroList_Green", "show");
             // The leading role is not listed.
             Assert.DoesNotContain("The Lord", screen);
             screen = game.Type("click " + list + "/winHeroList/heroListRoot/item00000", "click " + list + "/winHeroList/heroListRoot/item00000", "show");
             Assert.Contains("winHeroSelected/selectedHero1/labHero  label \"[00ffa0]Scholar[ffffff]\"", screen);
             Assert.Contains("winRewardItem/tips_Item/labName  label \"Summon scroll\"", screen);
             game.Type("click " + list + "/btDelHero OnClick_Exchange", "wait 2");
-            GameServer.StoredAccount keeper = game.server.FindAccount(40);
-            Assert.Equal(new[] { "Hero_Lord" }, keeper.heroes.Keys);
-            Assert.Equal(1, keeper.Material("Item_SummonScroll"));
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.Equal(new[] { "Hero_Bowman", "Hero_Lord" }, lord.heroes.Keys);
+            Assert.Equal(3, lord.Material("Item_SummonScroll"));
 
             game.Type("key Escape", "key Escape");
-            game.WaitFor("Main", "UI Root (2D)/winMain/labPlayerName", "Keeper");
+            game.WaitFor("Main", "UI Root (2D)/winMain/labPlayerName", "Lord");
             screen = game.Type("button openWindow winHeroList", "button openWindow winAddHeroNum", "click Client/UI/panelRoot_2nd/winAddHeroNum(Clone) OnClick_Add", "show");
-            Assert.Contains("winHeroList/labHeroNum  label \"1/10\"", screen);
-            Assert.Equal(10, keeper[elnovik.Account.SyncKey.deposit]);
-            screen = game.Type("button openWindow winAddHeroNum", "click Client/UI/panelRoot_2nd/winAddHeroNum(Clone) OnClick_Add", "show");
-            Assert.Contains("labMes  label \"No more hero places to buy\"", screen);
+            Assert.Contains("winHeroList/labHeroNum  label \"2/10\"", screen);
+            Assert.Equal(50, lord[elnovik.Account.SyncKey.deposit]);
         }
 
         [Fact]
@@ -105,8 +106,12 @@ namespace Belratia.Tests
             game.EnterManor("device-lord", "Lord");
             string screen = game.Type("button openWindow winHeroList", "show");
             Assert.Contains("winHeroList/rootHeroList/item00000/labHeroName  label \"[00a0ff]Bowman[ffffff]\"", screen);
-            Assert.Contains("winHeroList/rootHeroList/item00002/labHeroName  label \"[00ffa0]Scholar[ffffff]\"", screen);
-            Assert.Contains("winHeroList/labHeroNum  label \"3/5\"", screen);
+            Assert.Contains("winHeroList/rootHeroList/item00001/labHeroName  label \"[00ffa0]Guard[ffffff]\"", screen);
+            Assert.Contains("winHeroList/rootHeroList/item00003/labHeroName  label \"[00ffa0]Scholar[ffffff]\"", screen);
+            Assert.Contains("winHeroList/labHeroNum  label \"4/5\"", screen);
+            // Sorted by quality and level: the Bowman first, the Guard (level 3) after the Scholar (level 4).
+            float[] x = Array.ConvertAll(new[] { "00000", "00003", "00001" }, n => Host.Find("UI Root (2D)/winHeroList/winHeroList/rootHeroList/item" + n).transform.localPosition.x);
+            Assert.True(x[0] < x[1] && x[1] < x[2]);
             screen = game.Type("click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00000", "click UI Root (2D)/winHeroMain/chkHeroEquip", "show");
             Assert.Contains("winHeroMain/winHeroInfo/labHeroLv  label \"12\"", screen);
             Assert.Contains("winHeroMain/winRelation/objEmpty  object", screen);
