@@ -118,10 +118,17 @@ public static class Scenes
 	{
 		Scene_Main main = SceneRoot<Scene_Main>();
 		main.winMain.focusWindow = true;
-		GameObject heroes = main.winHeroList.gameObject;
-		Object.DestroyImmediate(main.winHeroList);
-		UIHeroWindow heroWindow = heroes.AddComponent<UIHeroWindow>();
+		UIHeroWindow heroWindow = Replace<UIHeroWindow>(main.winHeroList);
 		main.winHeroList = heroWindow;
+		heroWindow.winHeroBook = Replace<UIHeroCallWindow>(heroWindow.winHeroBook);
+		foreach (UICheckbox tab in new[] { heroWindow.chkHeroList, heroWindow.chkHeroBook, heroWindow.chkHeroCallon })
+		{
+			tab.radioButtonRoot = heroWindow.transform;
+		}
+		foreach (UICheckbox tab in new[] { main.winHeroMain.chkHeroInfo, main.winHeroMain.chkHeroEquip, main.winHeroMain.chkHeroSkill })
+		{
+			tab.radioButtonRoot = main.winHeroMain.transform;
+		}
 		heroWindow.winHeroList.winHeroMain = main.winHeroMain;
 		UIHeroInfo info = main.winHeroMain.winHeroInfo;
 		info.winBase = ChildWindow<UIWindow>(info, "winBase");
@@ -143,6 +150,16 @@ public static class Scenes
 			Child(positions, i.ToString());
 		}
 		new GameObject("Main Camera").AddComponent<Camera>();
+	}
+
+	/// <summary>
+	/// The window of that subclass in place of the plain one the rule made on a placeholder.
+	/// </summary>
+	static T Replace<T>(UIWindow placeholder) where T : UIWindow
+	{
+		GameObject go = placeholder.gameObject;
+		Object.DestroyImmediate(placeholder);
+		return go.AddComponent<T>();
 	}
 
 	/// <summary>

@@ -51,6 +51,15 @@ namespace GameServer
 					Summon(peer, account, id);
 				}
 				break;
+			case C2SHero.Handbook:
+				if (account.Material(id) >= Tables.hero.Items[id].starNum)
+				{
+					peer.Send((byte)S2C.handBook, new Dictionary<byte, object> { { 0, id } });
+				}
+				break;
+			case C2SHero.Exchange:
+				Recruit(peer, account, id);
+				break;
 			case C2SHero.Upgrade:
 				Upgrade(peer, account, id);
 				break;
@@ -68,6 +77,50 @@ namespace GameServer
 				Log.WriteLine("hero(8) {0} not handled", parameters[0]);
 				break;
 			}
+		}
+
+		/// <summary>
+		/// Exchange {1:hero}: a hero the account has not is recruited for exchangeNum of its stars and exchangeItemNum of its
+		/// exchange item (the hero first, so that a window that follows the stars sees it).
+		/// </summary>
+		void Recruit(ServerPeer peer, StoredAccount account, string heroId)
+		{
+			elnovik.excel.Hero row = Tables.hero.Items[heroId];
+			bool item = !string.IsNullOrEmpty(row.exchnageItem) && row.exchangeItemNum > 0;
+			if (account.heroes.ContainsKey(heroId) || account.Material(heroId) < row.exchangeNum || (item && account.Material(row.exchnageItem) < row.exchangeItemNum)
+				|| account.heroes.Count >= Model(account).HeroNumLimit)
+			{
+				return;
+			}
+			AddHero(peer, account, heroId);
+			Take(peer, account, heroId, row.exchangeNum);
+			if (item)
+			{
+				Take(peer, account, row.exchnageItem, row.exchangeItemNum);
+			}
+		}
+
+		/// <summary>
+		/// combinHeroStar(62) {Num:hero, ID, HeroID, Exp:three stars of other heroes of its quality}: one of each makes one
+		/// star of the hero.
+		/// </summary>
+		[Request(C2S.combinHeroStar)]
+		void CombinHeroStar(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			string heroId = (string)parameters[(byte)ParameterCode.C2SHero.Key.Num];
+			string[] stars = { (string)parameters[(byte)ParameterCode.C2SHero.Key.ID], (string)parameters[(byte)ParameterCode.C2SHero.Key.HeroID],
+				(string)parameters[(byte)ParameterCode.C2SHero.Key.Exp] };
+			int quality = Tables.hero.Items[heroId].quality;
+			if (stars.Any(s => s == heroId || !Tables.hero.Items.ContainsKey(s) || Tables.hero.Items[s].quality != quality || account.Material(s) < stars.Count(t => t == s)))
+			{
+				return;
+			}
+			foreach (string star in stars)
+			{
+				Take(peer, account, star, 1);
+			}
+			Give(peer, account, heroId, 1);
 		}
 
 		/// <summary>

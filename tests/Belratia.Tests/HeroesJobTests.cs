@@ -33,6 +33,23 @@ namespace Belratia.Tests
         }
 
         [Fact]
+        public void RecruitAHeroFromTheHandbook()
+        {
+            game.EnterManor("device-lord", "Lord");
+            string screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/chkHeroBook", "show");
+            Assert.Contains("winHeroBook/grid/item00001/lbState  label \"Recruited\"", screen);
+            Assert.Contains("winHeroBook/grid/item00002/btSummon  button (enabled)", screen);
+            screen = game.Type("click UI Root (2D)/winHeroList/winHeroBook/grid/item00002", "show");
+            Assert.Contains("winHeroBook(Clone)/lbHeroName  label \"[00ffa0]Rider[ffffff]\"", screen);
+            screen = game.Type("click Client/UI/panelRoot_2nd/winHeroBook(Clone)/btnSummon OnClick_Summon", "wait 1", "show");
+            Assert.Contains("winHeroBook/grid/item00002/lbState  label \"Recruited\"", screen);
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.True(lord.heroes.ContainsKey("Hero_Rider"));
+            Assert.Equal(0, lord.Material("Hero_Rider"));
+            Assert.Equal(0, lord.Material("Item_CallSeal"));
+        }
+
+        [Fact]
         public void RaiseAStarGrade()
         {
             game.EnterManor("device-lord", "Lord");
@@ -112,9 +129,11 @@ namespace Belratia.Tests
             // Sorted by quality and level: the Bowman first, the Guard (level 3) after the Scholar (level 4).
             float[] x = Array.ConvertAll(new[] { "00000", "00003", "00001" }, n => Host.Find("UI Root (2D)/winHeroList/winHeroList/rootHeroList/item" + n).transform.localPosition.x);
             Assert.True(x[0] < x[1] && x[1] < x[2]);
-            screen = game.Type("click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00000", "click UI Root (2D)/winHeroMain/chkHeroEquip", "show");
+            screen = game.Type("click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00000", "show");
             Assert.Contains("winHeroMain/winHeroInfo/labHeroLv  label \"12\"", screen);
+            screen = game.Type("click UI Root (2D)/winHeroMain/chkHeroEquip", "show");
             Assert.Contains("winHeroMain/winRelation/objEmpty  object", screen);
+            Assert.DoesNotContain("winHeroInfo", screen);
         }
     }
 }
