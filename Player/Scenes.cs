@@ -31,6 +31,8 @@ public static class Scenes
 		Application.RegisterScene("PVP", () => SceneRoot<Scene_PVP>());
 		Application.RegisterScene("Domain", Domain);
 		Application.RegisterScene("HeroPlatform", HeroPlatform);
+		Resources.RegisterPrefab("UIXLOAD/winHeroCallon", HeroCallon);
+		Resources.RegisterPrefab("UIXLOAD/winFirstHero", FirstHero);
 		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
 	}
 
@@ -205,6 +207,46 @@ public static class Scenes
 		foreach (string item in elnovik.xml._XmlSet.Instance.summonHero.listSummonCost.Keys)
 		{
 			Child(summon.winUseItem.gameObject, item).AddComponent<SummonItem>().materialID = item;
+		}
+	}
+
+	/// <summary>
+	/// A part of a missing prefab: a blank placeholder (outside the scene, wired like the prefab) under it.
+	/// </summary>
+	static GameObject PrefabChild(GameObject prefab, string name)
+	{
+		GameObject child = (GameObject)Resources.Load(prefab.name + "/" + name);
+		child.transform.parent = prefab.transform;
+		return child;
+	}
+
+	/// <summary>
+	/// The daily catch window: a mark for each catch of activityConfig.catchHero, done and not done.
+	/// </summary>
+	static void HeroCallon(GameObject go)
+	{
+		UIHeroCallon callon = go.AddComponent<UIHeroCallon>();
+		int catches = elnovik.xml._XmlSet.Instance.activityConfig.catchHero;
+		callon.activeUi = new GameObject[catches];
+		callon.disActiveUi = new GameObject[catches];
+		for (int i = 0; i < catches; i++)
+		{
+			callon.activeUi[i] = PrefabChild(go, "active" + i);
+			callon.disActiveUi[i] = PrefabChild(go, "disActive" + i);
+		}
+	}
+
+	/// <summary>
+	/// The first hero window: its choice window with two heroes to choose from.
+	/// </summary>
+	static void FirstHero(GameObject go)
+	{
+		UIHeroFirstWindow first = go.AddComponent<UIHeroFirstWindow>();
+		first.winSelectHero = PrefabChild(go, "winSelectHero").AddComponent<UIWindow>();
+		first.heroList = new UIHeroFirstElement[2];
+		for (int i = 0; i < first.heroList.Length; i++)
+		{
+			first.heroList[i] = PrefabChild(first.winSelectHero.gameObject, "hero" + i).AddComponent<UIHeroFirstElement>();
 		}
 	}
 

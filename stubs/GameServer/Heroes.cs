@@ -57,6 +57,13 @@ namespace GameServer
 					peer.Send((byte)S2C.handBook, new Dictionary<byte, object> { { 0, id } });
 				}
 				break;
+			case C2SHero.HandbookFirst:
+				if ((int)account[Account.SyncKey.prestigeLevel] < 4 && !string.IsNullOrEmpty(Tables.hero.Items[id].handbookItem))
+				{
+					Give(peer, account, Tables.hero.Items[id].handbookItem, 1);
+					peer.Send((byte)S2C.handBook, new Dictionary<byte, object> { { 0, id } });
+				}
+				break;
 			case C2SHero.Exchange:
 				Recruit(peer, account, id);
 				break;
@@ -77,6 +84,70 @@ namespace GameServer
 				Log.WriteLine("hero(8) {0} not handled", parameters[0]);
 				break;
 			}
+		}
+
+		/// <summary>
+		/// queryCatchHero(58): the account's catches, done and left today.
+		/// </summary>
+		[Request(C2S.queryCatchHero)]
+		void QueryCatchHero(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			SendAttributes(peer, session.account, Account.SyncKey.catchHero, Account.SyncKey.catchHeroToday);
+		}
+
+		/// <summary>
+		/// requestHeroStar(56) {SubFunction, ID:hero}: a catch of the hero's stars (calcParam RequestHeroStar: costs in 0 and 1,
+		/// stars in 2 to 3 and 4 to 5). 0: one of today's catches, or prestige when none is left; 1: deposit; 2: a catch more
+		/// for activityConfig.moreCatchDeposit.
+		/// </summary>
+		[Request(C2S.requestHeroStar)]
+		void RequestHeroStar(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			string heroId = (string)parameters[(byte)ParameterCode.C2SHero.Key.ID];
+			CalcParam cost = Tables.calcParam.Items["RequestHeroStar"];
+			int stars;
+			switch ((int)parameters[(byte)ParameterCode.C2SHero.Key.SubFunction])
+			{
+			case 0:
+				if ((int)account[Account.SyncKey.catchHeroToday] > 0)
+				{
+					account[Account.SyncKey.catchHeroToday] = (int)account[Account.SyncKey.catchHeroToday] - 1;
+				}
+				else if (!Pay(account, Account.SyncKey.prestigeExp, (int)cost[0]))
+				{
+					return;
+				}
+				stars = random.Next((int)cost[2], (int)cost[3] + 1);
+				break;
+			case 1:
+				if (!Pay(account, Account.SyncKey.deposit, (int)cost[1]))
+				{
+					return;
+				}
+				stars = random.Next((int)cost[4], (int)cost[5] + 1);
+				break;
+			default:
+				if (Pay(account, Account.SyncKey.deposit, Configs().activityConfig.moreCatchDeposit))
+				{
+					account[Account.SyncKey.catchHeroToday] = (int)account[Account.SyncKey.catchHeroToday] + 1;
+					SendAttributes(peer, account, Account.SyncKey.deposit, Account.SyncKey.catchHeroToday);
+				}
+				return;
+			}
+			account[Account.SyncKey.catchHero] = (int)account[Account.SyncKey.catchHero] + 1;
+			Give(peer, account, heroId, stars);
+			SendAttributes(peer, account, Account.SyncKey.prestigeExp, Account.SyncKey.deposit, Account.SyncKey.catchHero, Account.SyncKey.catchHeroToday);
+		}
+
+		static bool Pay(StoredAccount account, Account.SyncKey key, int cost)
+		{
+			if ((int)account[key] < cost)
+			{
+				return false;
+			}
+			account[key] = (int)account[key] - cost;
+			return true;
 		}
 
 		/// <summary>

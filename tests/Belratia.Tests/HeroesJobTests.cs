@@ -50,6 +50,29 @@ namespace Belratia.Tests
         }
 
         [Fact]
+        public void ChooseTheFirstHeroAndCatchItsStars()
+        {
+            game.EnterManor("device-lord", "Lord");
+            const string first = "Client/UI/panelRoot_2nd/winFirstHero(Clone)/winSelectHero", callon = "Client/UI/panelRoot_2nd/winHeroCallon(Clone)";
+            string screen = game.Type("button openWindow winFirstHero", "show");
+            Assert.Contains(first + "/hero1/labHeroName  label \"[00a0ff]Bowman[ffffff]\"", screen);
+            screen = game.Type("click " + first + "/hero0/btnOk btnOk_Click", "show");
+            Assert.Contains("winHeroBook(Clone)/lbHeroName  label \"[00ffa0]Rider[ffffff]\"", screen);
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.Equal(1, lord.Material("Item_BookRider"));
+
+            screen = game.Type("button openWindow winHeroCallon", "show");
+            Assert.Contains(callon + "/lbHeroName  label \"[00ffa0]Rider[ffffff]\"", screen);
+            Assert.Contains(callon + "/labTimes  label \"Catches today: 1/3\"", screen);
+            screen = game.Type("click " + callon + "/btActive Request_Star_Prestige", "show");
+            Assert.Contains(callon + "/labTimes  label \"Catches today: 0/3\"", screen);
+            Assert.InRange(lord.Material("Hero_Rider"), 22, 23);
+            Assert.Equal(1, lord[elnovik.Account.SyncKey.catchHero]);
+            screen = game.Type("click " + callon + "/btDisActive Request_Star_Prestige", "show");
+            Assert.Contains("labMes  label \"No catches left today\"", screen);
+        }
+
+        [Fact]
         public void RaiseAStarGrade()
         {
             game.EnterManor("device-lord", "Lord");
