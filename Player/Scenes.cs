@@ -33,6 +33,7 @@ public static class Scenes
 		Application.RegisterScene("HeroPlatform", HeroPlatform);
 		Resources.RegisterPrefab("UIXLOAD/winHeroCallon", HeroCallon);
 		Resources.RegisterPrefab("UIXLOAD/winFirstHero", FirstHero);
+		Resources.RegisterPrefab("UI/Main/winEquip", Equipment);
 		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
 	}
 
@@ -247,6 +248,33 @@ public static class Scenes
 		for (int i = 0; i < first.heroList.Length; i++)
 		{
 			first.heroList[i] = PrefabChild(first.winSelectHero.gameObject, "hero" + i).AddComponent<UIHeroFirstElement>();
+		}
+	}
+
+	/// <summary>
+	/// The equipment window (no node selected yet): a node for each of the tree's items, and the info window's tutorial key, attribute and
+	/// requirement lines.
+	/// </summary>
+	static void Equipment(GameObject go)
+	{
+		UIEquipWindow equip = go.AddComponent<UIEquipWindow>();
+		Object.DestroyImmediate(equip.curSelectedNode.gameObject);
+		equip.curSelectedNode = null;
+		equip.uiEquipNodes = new UIEquipNode[elnovik.EquipTree.nodeNum];
+		for (int i = 0; i < equip.uiEquipNodes.Length; i++)
+		{
+			equip.uiEquipNodes[i] = PrefabChild(go, "node" + i).AddComponent<UIEquipNode>();
+		}
+		UIEquipInfo info = equip.winEquipInfo;
+		info.objTutor.tutorID = "equipUpgrade";
+		info.labAttributes = new System.Collections.Generic.List<UILabel>();
+		info.labUpAttrs = new System.Collections.Generic.List<UILabel>();
+		info.labMaterials = new System.Collections.Generic.List<UILabel>();
+		for (int i = 0; i < 3; i++)
+		{
+			info.labAttributes.Add(PrefabChild(info.gameObject, "attribute" + i).AddComponent<UILabel>());
+			info.labUpAttrs.Add(PrefabChild(info.uiUpAttr, "upAttribute" + i).AddComponent<UILabel>());
+			info.labMaterials.Add(PrefabChild(info.rootRequre, "material" + i).AddComponent<UILabel>());
 		}
 	}
 

@@ -11,6 +11,7 @@ using elnovik.xml;
 using static elnovik.OperationCode;
 using Hero = elnovik.Hero;
 using Building = elnovik.Building;
+using EquipTree = elnovik.EquipTree;
 
 namespace GameServer
 {
@@ -84,6 +85,85 @@ namespace GameServer
 				Log.WriteLine("hero(8) {0} not handled", parameters[0]);
 				break;
 			}
+		}
+
+		/// <summary>
+		/// equip(9) {OperationCode, HeroID, EquipType, EquipIndex}: Upgrade makes or raises the node's item when the tree allows
+		/// it and the next item's pack is paid, by the chance of the node's item (equipUpgradeFail(44) when it fails); Use wears
+		/// it; Break and DepositBreak (for calcParam BreakEquipParam of its Item_TianDiJingHua in deposit) take it back to
+		/// level 0. The tree is answered with equip(9).
+		/// </summary>
+		[Request(C2S.equip)]
+		void EquipRequest(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			string heroId = (string)parameters[(byte)DataKey.HeroID];
+			Equip.Type type = (Equip.Type)(int)parameters[(byte)DataKey.EquipType];
+			int index = (int)parameters[(byte)DataKey.EquipIndex];
+			Account model = Model(account);
+			Hero hero = model.FindHero(heroId);
+			EquipTree tree;
+			if (hero == null || !hero.equips.TryGetValue(type, out tree) || index < 0 || index >= EquipTree.nodeNum)
+			{
+				return;
+			}
+			Dictionary<byte, object> stored = account.Equips(heroId, type);
+			EquipNode node = tree.nodes[index];
+			switch ((C2SEquip)(int)parameters[(byte)DataKey.OperationCode])
+			{
+			case C2SEquip.Upgrade:
+				EquipData next = node.level > 0 ? (node.equip.advance != null ? Tables.equipData.Items[node.equip.advance] : null) : node.equip;
+				if (!node.active || next == null || next.levelNeed > hero.level || (next.requireBuilding != null && model.CountBuilding(next.requireBuilding) <= 0)
+					|| !model.CheckPack(next.material))
+				{
+					return;
+				}
+				TakePack(peer, account, next.material);
+				if (node.level > 0 && random.NextDouble() >= node.equip.randomParam)
+				{
+					peer.Send((byte)S2C.equipUpgradeFail, new Dictionary<byte, object> { { 0, heroId } });
+					return;
+				}
+				stored[(byte)((byte)Equip.SyncKey.level_0 + index)] = node.level + 1;
+				break;
+			case C2SEquip.Use:
+				if (node.level <= 0)
+				{
+					return;
+				}
+				stored[(byte)Equip.SyncKey.selected] = index;
+				break;
+			case C2SEquip.Break:
+			case C2SEquip.DepositBreak:
+				if (node.level <= 0 || node.nextNodes.Any(n => n.active && n.level > 0))
+				{
+					return;
+				}
+				if ((C2SEquip)(int)parameters[(byte)DataKey.OperationCode] == C2SEquip.DepositBreak)
+				{
+					int essence = 0;
+					for (EquipData data = Tables.equipData.Items[node.equip.id]; data != null; data = Tables.equipData.Items.Values.SingleOrDefault(e => e.advance == data.id))
+					{
+						essence += Tables.materialGroup.Items[data.material].items.Where(i => i.material == "Item_TianDiJingHua").Sum(i => i.num);
+					}
+					if (!Pay(account, Account.SyncKey.deposit, (int)(essence * Tables.calcParam.Items["BreakEquipParam"][1])))
+					{
+						return;
+					}
+					SendAttributes(peer, account, Account.SyncKey.deposit);
+				}
+				stored[(byte)((byte)Equip.SyncKey.level_0 + index)] = 0;
+				if ((int)stored[(byte)Equip.SyncKey.selected] == index)
+				{
+					stored[(byte)Equip.SyncKey.selected] = -1;
+				}
+				break;
+			}
+			Dictionary<byte, object> message = new Dictionary<byte, object>(stored);
+			message[(byte)Equip.SyncKey.account] = (int)account.id;
+			message[(byte)Equip.SyncKey.hero] = heroId;
+			message[(byte)Equip.SyncKey.type] = (int)type;
+			peer.Send((byte)S2C.equip, message);
 		}
 
 		/// <summary>
@@ -401,6 +481,15 @@ namespace GameServer
 				Hero hero = new Hero(model, stored.Key);
 				hero.attributes.Fill(stored.Value);
 				model.AddHero(hero);
+				foreach (KeyValuePair<Equip.Type, EquipTree> tree in hero.equips)
+				{
+					Dictionary<byte, object> equips = account.Equips(stored.Key, tree.Key);
+					for (int i = 0; i < EquipTree.nodeNum; i++)
+					{
+						tree.Value.nodes[i].level = (int)equips[(byte)((byte)Equip.SyncKey.level_0 + i)];
+					}
+					tree.Value.selected = (int)equips[(byte)Equip.SyncKey.selected];
+				}
 			}
 			return model;
 		}
@@ -476,6 +565,30 @@ namespace GameServer
 
 	public partial class StoredAccount
 	{
+		/// <summary>
+		/// Each hero's equipment trees, by type: the selected node and each node's level, by Equip.SyncKey.
+		/// </summary>
+		readonly Dictionary<string, Dictionary<Equip.Type, Dictionary<byte, object>>> equips = new Dictionary<string, Dictionary<Equip.Type, Dictionary<byte, object>>>();
+
+		public Dictionary<byte, object> Equips(string heroId, Equip.Type type)
+		{
+			Dictionary<Equip.Type, Dictionary<byte, object>> trees;
+			if (!equips.TryGetValue(heroId, out trees))
+			{
+				equips[heroId] = trees = new Dictionary<Equip.Type, Dictionary<byte, object>>();
+			}
+			Dictionary<byte, object> tree;
+			if (!trees.TryGetValue(type, out tree))
+			{
+				trees[type] = tree = new Dictionary<byte, object> { { (byte)Equip.SyncKey.selected, -1 } };
+				for (int i = 0; i < EquipTree.nodeNum; i++)
+				{
+					tree[(byte)((byte)Equip.SyncKey.level_0 + i)] = 0;
+				}
+			}
+			return tree;
+		}
+
 		/// <summary>
 		/// How many of the material the account holds (0 when none).
 		/// </summary>

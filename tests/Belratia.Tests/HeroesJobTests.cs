@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -138,6 +139,30 @@ namespace Belratia.Tests
             screen = game.Type("button openWindow winHeroList", "button openWindow winAddHeroNum", "click Client/UI/panelRoot_2nd/winAddHeroNum(Clone) OnClick_Add", "show");
             Assert.Contains("winHeroList/labHeroNum  label \"2/10\"", screen);
             Assert.Equal(50, lord[elnovik.Account.SyncKey.deposit]);
+        }
+
+        [Fact]
+        public void MakeWearAndUpgradeEquipment()
+        {
+            game.EnterManor("device-lord", "Lord");
+            const string info = "UI Root (2D)/winEquip(Clone)/winEquipInfo";
+            string screen = game.Type("button openWindow winEquip", "click UI Root (2D)/winEquip(Clone)/grid/item00000", "show");
+            Assert.Contains(info + "/labUpgrade  label \"Make\"", screen);
+            Assert.Contains(info + "/rootRequre/material2  label \"Iron : 5/1\"", screen);
+            screen = game.Type("click " + info + "/btnUpgrade OnClickUp", "wait 0.5", "click " + info + "/btnUse OnClickUse", "wait 0.5",
+                "click " + info + "/btnUpgrade OnClickUp", "wait 0.5", "show");
+            Assert.Contains(info + "/labEquipName  label \"Fine sword\"", screen);
+            Assert.Contains("UI Root (2D)/winEquip(Clone)/node0/labEquipLv  label \"2\"", screen);
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Dictionary<byte, object> sword = lord.Equips("Hero_Bowman", elnovik.Equip.Type.weapon);
+            Assert.Equal(0, sword[(byte)elnovik.Equip.SyncKey.selected]);
+            Assert.Equal(3, lord.Material("Item_Iron"));
+
+            // The fine sword's chance is 0: the upgrade is paid and fails.
+            screen = game.Type("click " + info + "/btnUpgrade OnClickUp", "wait 0.5", "show");
+            Assert.Contains("labMes  label \"升级失败\"", screen);
+            Assert.Equal(2, sword[(byte)elnovik.Equip.SyncKey.level_0]);
+            Assert.Equal(2, lord.Material("Item_Iron"));
         }
 
         [Fact]
