@@ -2,6 +2,7 @@
 // objects, names and components the code looks for; the engine stand-in's placeholder rule fills their serialised fields, and a builder sets only
 // the fields that rule cannot (a subclass, an array, a flag, a wired target).
 using UnityEngine;
+using elnovik;
 using elnovik.excel;
 
 public static class Scenes
@@ -132,6 +133,20 @@ public static class Scenes
 		{
 			tab.radioButtonRoot = main.winHeroMain.transform;
 		}
+		UIHeroSkillWindow skills = main.winHeroMain.winHeroSkill;
+		skills.slotRoot.placelElements = new UISkillPlaceElement[SkillTree.mainPos + 1];
+		for (int i = 0; i < skills.slotRoot.placelElements.Length; i++)
+		{
+			UISkillPlaceElement place = Child(skills.slotRoot.gameObject, "slot" + i).AddComponent<UISkillPlaceElement>();
+			place.index = i;
+			place.functionName = "OnSlotSelected";
+			place.checkBox.eventReceiver = place.gameObject;
+			place.checkBox.radioButtonRoot = skills.slotRoot.transform;
+			skills.slotRoot.placelElements[i] = place;
+		}
+		UISkillBookElement book = skills.bookRoot.bookPrefab.AddComponent<UISkillBookElement>();
+		book.checkBox.eventReceiver = book.gameObject;
+		Child(main.gameObject, "winCost").AddComponent<UICostWindow>();
 		heroWindow.winHeroList.winHeroMain = main.winHeroMain;
 		UIHeroInfo info = main.winHeroMain.winHeroInfo;
 		info.winBase = ChildWindow<UIWindow>(info, "winBase");

@@ -167,6 +167,77 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// skill(29) {Param0: learn 0, forget 1, forget with VIP 2, unlock 3; Param1: hero; Param2: slot; Param3: book}: learning
+		/// puts the book's skill in an open empty slot for the book and skillParam's learn pack; forgetting empties the slot for
+		/// its pack (with VIP the book comes back); unlocking opens the slot at skillParam's level for its pack, by its chance,
+		/// answered with skill(32) operateResult. Each answers the tree with skill(32) sync.
+		/// </summary>
+		[Request(C2S.skill)]
+		void SkillRequest(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			string heroId = (string)parameters[1];
+			int slot = (int)parameters[2];
+			Account model = Model(account);
+			Hero hero = model.FindHero(heroId);
+			if (hero == null || slot < 0 || slot >= SkillTree.MaxSlotCount)
+			{
+				return;
+			}
+			Dictionary<byte, object> tree = account.Skills(hero);
+			byte flagKey = (byte)((byte)SkillTree.SyncKey.Slot + slot), branchKey = (byte)((byte)SkillTree.SyncKey.Branch + slot);
+			bool opened = (int)tree[flagKey] == (int)SkillTree.Slot.Flag.opened;
+			SkillParam skills = Configs().skillParam;
+			switch ((C2SSkill)(int)parameters[0])
+			{
+			case C2SSkill.learn:
+				string book = (string)parameters[3];
+				if (!opened || tree[branchKey] != null || account.Material(book) < 1 || !Tables.skill.Items.ContainsKey(book) || !model.CheckPack(skills.cost.learn))
+				{
+					return;
+				}
+				Take(peer, account, book, 1);
+				TakePack(peer, account, skills.cost.learn);
+				tree[branchKey] = book;
+				break;
+			case C2SSkill.forget:
+			case C2SSkill.forgetVIP:
+				bool vip = (C2SSkill)(int)parameters[0] == C2SSkill.forgetVIP;
+				string learnt = (string)tree[branchKey];
+				if (learnt == null || !model.CheckPack(vip ? skills.cost.forgetVip : skills.cost.forget))
+				{
+					return;
+				}
+				TakePack(peer, account, vip ? skills.cost.forgetVip : skills.cost.forget);
+				if (vip)
+				{
+					Give(peer, account, learnt, 1);
+				}
+				tree[branchKey] = null;
+				break;
+			case C2SSkill.unlock:
+				if (opened || hero.level < skills.slots[slot].level || !model.CheckPack(skills.slots[slot].pack))
+				{
+					return;
+				}
+				TakePack(peer, account, skills.slots[slot].pack);
+				bool success = random.NextDouble() < skills.slots[slot].chance;
+				if (success)
+				{
+					tree[flagKey] = (int)SkillTree.Slot.Flag.opened;
+				}
+				peer.Send((byte)S2C.skill, new Dictionary<byte, object> {
+					{ (byte)S2CSkill.Code, (int)S2CSkill.operateResult }, { (byte)S2CSkill.SkillSlot, (int)(success ? SkillResult.slotSuccess : SkillResult.slotFailed) } });
+				break;
+			}
+			Dictionary<byte, object> message = new Dictionary<byte, object>(tree);
+			message[(byte)S2CSkill.Code] = (int)S2CSkill.sync;
+			message[(byte)S2CSkill.AccountID] = (int)account.id;
+			message[(byte)S2CSkill.HeroID] = heroId;
+			peer.Send((byte)S2C.skill, message);
+		}
+
+		/// <summary>
 		/// queryCatchHero(58): the account's catches, done and left today.
 		/// </summary>
 		[Request(C2S.queryCatchHero)]
@@ -584,6 +655,26 @@ namespace GameServer
 				for (int i = 0; i < EquipTree.nodeNum; i++)
 				{
 					tree[(byte)((byte)Equip.SyncKey.level_0 + i)] = 0;
+				}
+			}
+			return tree;
+		}
+
+		/// <summary>
+		/// Each hero's skill slots and the skills learnt in them, by SkillTree.SyncKey; at first as the hero's own tree has them.
+		/// </summary>
+		readonly Dictionary<string, Dictionary<byte, object>> skills = new Dictionary<string, Dictionary<byte, object>>();
+
+		public Dictionary<byte, object> Skills(Hero hero)
+		{
+			Dictionary<byte, object> tree;
+			if (!skills.TryGetValue(hero.id, out tree))
+			{
+				skills[hero.id] = tree = new Dictionary<byte, object>();
+				for (int i = 0; i < SkillTree.MaxSlotCount; i++)
+				{
+					tree[(byte)((byte)SkillTree.SyncKey.Slot + i)] = (int)hero.skillTree.slot[i];
+					tree[(byte)((byte)SkillTree.SyncKey.Branch + i)] = hero.skillTree.branch[i] == null ? null : hero.skillTree.branch[i].ID;
 				}
 			}
 			return tree;

@@ -166,6 +166,32 @@ namespace Belratia.Tests
         }
 
         [Fact]
+        public void UnlockASlotLearnAndForgetASkill()
+        {
+            game.EnterManor("device-lord", "Lord");
+            const string skill = "UI Root (2D)/winHeroMain/winHeroSkill";
+            string screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00000",
+                "click UI Root (2D)/winHeroMain/chkHeroSkill", "click " + skill + "/slotRoot/slot0/checkBox", "show");
+            Assert.Contains(skill + "/slotRoot/slot0/picIcon  sprite IcoSkill_Sleeping", screen);
+            Assert.Contains(skill + "/slotProp/lbItemNum  label \"2/1\"", screen);
+            screen = game.Type("click " + skill + "/slotProp/btnUnlock OnClick_Unlock", "wait 0.5", "show");
+            Assert.Contains("labMes  label \"The skill slot is open\"", screen);
+            Assert.Contains(skill + "/bookRoot/grid/item00000/labName  label \"Rally\"", screen);
+            screen = game.Type("click " + skill + "/bookRoot/btnLearn OnClick_Learn", "show");
+            Assert.Contains("UI Root (2D)/winCost/labTitle  label \"Learn Rally?\"", screen);
+            screen = game.Type("click UI Root (2D)/winCost OnClick_OK", "wait 0.5", "show");
+            Assert.Contains(skill + "/slotRoot/slot0/labName  label \"Rally\"", screen);
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.Equal(0, lord.Material("Skill_Rally"));
+            Assert.Equal(950, lord[elnovik.Account.SyncKey.money]);
+
+            screen = game.Type("click " + skill + "/skillProp/btnForgetVIP OnClick_ForgetVIP", "click UI Root (2D)/winCost OnClick_OK", "wait 0.5", "show");
+            Assert.DoesNotContain(skill + "/slotRoot/slot0/labName", screen);
+            Assert.Equal(1, lord.Material("Skill_Rally"));
+            Assert.Equal(90, lord[elnovik.Account.SyncKey.deposit]);
+        }
+
+        [Fact]
         public void BrowseHeroes()
         {
             game.EnterManor("device-lord", "Lord");
