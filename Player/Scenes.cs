@@ -32,10 +32,10 @@ public static class Scenes
 		Application.RegisterScene("PVP", () => SceneRoot<Scene_PVP>());
 		Application.RegisterScene("Domain", Domain);
 		Application.RegisterScene("HeroPlatform", HeroPlatform);
+		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
 		Resources.RegisterPrefab("UIXLOAD/winHeroCallon", HeroCallon);
 		Resources.RegisterPrefab("UIXLOAD/winFirstHero", FirstHero);
 		Resources.RegisterPrefab("UI/Main/winEquip", Equipment);
-		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -122,9 +122,27 @@ public static class Scenes
 	{
 		Scene_Main main = SceneRoot<Scene_Main>();
 		main.winMain.focusWindow = true;
+		HeroWindows(main);
+		Child(main.gameObject, "dynamicRoot").AddComponent<UIPanelRoot>().isDynamicRoot = true;
+		GameObject positions = new GameObject("buildingPosisions");
+		for (int i = 0; i < BuildingPositions; i++)
+		{
+			Child(positions, i.ToString());
+		}
+		new GameObject("Main Camera").AddComponent<Camera>();
+	}
+
+	/// <summary>
+	/// The manor's hero windows: the hero window (list, handbook and catch tabs, a radio group) opening the scene's hero main window;
+	/// the hero main window's tabs (a radio group), its info window's child windows and star row, its skill slots and book element;
+	/// and the cost window that confirms a skill's cost.
+	/// </summary>
+	static void HeroWindows(Scene_Main main)
+	{
 		UIHeroWindow heroWindow = Replace<UIHeroWindow>(main.winHeroList);
 		main.winHeroList = heroWindow;
 		heroWindow.winHeroBook = Replace<UIHeroCallWindow>(heroWindow.winHeroBook);
+		heroWindow.winHeroList.winHeroMain = main.winHeroMain;
 		foreach (UICheckbox tab in new[] { heroWindow.chkHeroList, heroWindow.chkHeroBook, heroWindow.chkHeroCallon })
 		{
 			tab.radioButtonRoot = heroWindow.transform;
@@ -146,8 +164,6 @@ public static class Scenes
 		}
 		UISkillBookElement book = skills.bookRoot.bookPrefab.AddComponent<UISkillBookElement>();
 		book.checkBox.eventReceiver = book.gameObject;
-		Child(main.gameObject, "winCost").AddComponent<UICostWindow>();
-		heroWindow.winHeroList.winHeroMain = main.winHeroMain;
 		UIHeroInfo info = main.winHeroMain.winHeroInfo;
 		info.winBase = ChildWindow<UIWindow>(info, "winBase");
 		info.winTips = ChildWindow<UIHeroTips>(info, "winTips");
@@ -161,13 +177,7 @@ public static class Scenes
 		{
 			info.uiStarLevel.starsList[i] = Child(info.uiStarLevel.gameObject, "star" + i).AddComponent<UISprite>();
 		}
-		Child(main.gameObject, "dynamicRoot").AddComponent<UIPanelRoot>().isDynamicRoot = true;
-		GameObject positions = new GameObject("buildingPosisions");
-		for (int i = 0; i < BuildingPositions; i++)
-		{
-			Child(positions, i.ToString());
-		}
-		new GameObject("Main Camera").AddComponent<Camera>();
+		Child(main.gameObject, "winCost").AddComponent<UICostWindow>();
 	}
 
 	/// <summary>
@@ -189,8 +199,9 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The platform's main window is the scene's focus. The summon window's manor scene (the field the rule fills with a new Scene_Main) is kept inactive, with its camera tween; the item list
-	/// holds one item for each summon item of the summonHero config.
+	/// The platform's main window is the scene's focus. The summon window's manor scene (the field the rule fills with a new Scene_Main)
+	/// is kept inactive, with its camera tween; its item list holds one item for each summon item of the summonHero config; its child
+	/// windows and the dismiss windows' are their own.
 	/// </summary>
 	static void HeroPlatform()
 	{

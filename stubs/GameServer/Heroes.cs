@@ -36,7 +36,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// hero(8) {0:C2SHero, 1:id}: Upgrade raises the star grade, Summon uses a summon item, Delete dismisses a hero.
+		/// hero(8) {0:C2SHero, 1:id}: Summon uses a summon item; Handbook shows a hero whose stars open its handbook entry
+		/// (handBook(57)); HandbookFirst gives the first hero's handbook item while prestige is under 4; Exchange recruits;
+		/// Upgrade raises the star grade; Delete dismisses one hero, or exchanges two ({1:quality, 2, 3:heroes}).
 		/// </summary>
 		[Request(C2S.hero)]
 		void HeroRequest(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
@@ -565,9 +567,12 @@ namespace GameServer
 			return model;
 		}
 
+		/// <summary>
+		/// The configs, loaded with the tables.
+		/// </summary>
 		static _XmlSet Configs()
 		{
-			return Tables != null ? _XmlSet.Instance : null;
+			return Tables == null ? null : _XmlSet.Instance;
 		}
 
 		void SendHero(ServerPeer peer, StoredAccount account, string heroId)
