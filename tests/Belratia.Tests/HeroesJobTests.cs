@@ -57,15 +57,15 @@ namespace Belratia.Tests
             const string first = "Client/UI/panelRoot_2nd/winFirstHero(Clone)/winSelectHero", callon = "Client/UI/panelRoot_2nd/winHeroCallon(Clone)";
             string screen = game.Type("button openWindow winFirstHero", "show");
             Assert.Contains(first + "/hero1/labHeroName  label \"[00a0ff]Bowman[ffffff]\"", screen);
-            screen = game.Type("click " + first + "/hero0/btnOk btnOk_Click", "show");
+            screen = game.Type("click " + first + "/hero0/btnOk btnOk_Click", "wait 0.5", "show");
             Assert.Contains("winHeroBook(Clone)/lbHeroName  label \"[00ffa0]Rider[ffffff]\"", screen);
             GameServer.StoredAccount lord = game.server.FindAccount(1);
             Assert.Equal(1, lord.Material("Item_BookRider"));
 
-            screen = game.Type("button openWindow winHeroCallon", "show");
+            screen = game.Type("button openWindow winHeroCallon", "wait 0.5", "show");
             Assert.Contains(callon + "/lbHeroName  label \"[00ffa0]Rider[ffffff]\"", screen);
             Assert.Contains(callon + "/labTimes  label \"Catches today: 1/3\"", screen);
-            screen = game.Type("click " + callon + "/btActive Request_Star_Prestige", "show");
+            screen = game.Type("click " + callon + "/btActive Request_Star_Prestige", "wait 0.5", "show");
             Assert.Contains(callon + "/labTimes  label \"Catches today: 0/3\"", screen);
             Assert.InRange(lord.Material("Hero_Rider"), 22, 23);
             Assert.Equal(1, lord[elnovik.Account.SyncKey.catchHero]);
@@ -136,7 +136,7 @@ namespace Belratia.Tests
 
             game.Type("key Escape", "key Escape");
             game.WaitFor("Main", "UI Root (2D)/winMain/labPlayerName", "Lord");
-            screen = game.Type("button openWindow winHeroList", "button openWindow winAddHeroNum", "click Client/UI/panelRoot_2nd/winAddHeroNum(Clone) OnClick_Add", "show");
+            screen = game.Type("button openWindow winHeroList", "button openWindow winAddHeroNum", "click Client/UI/panelRoot_2nd/winAddHeroNum(Clone) OnClick_Add", "wait 0.5", "show");
             Assert.Contains("winHeroList/labHeroNum  label \"2/10\"", screen);
             Assert.Equal(50, lord[elnovik.Account.SyncKey.deposit]);
         }
