@@ -404,8 +404,6 @@ namespace GameServer
 			}
 		}
 
-		readonly Random random = new Random();
-
 		static int LoginDays(StoredAccount account)
 		{
 			XmlElement days = account.seed.FirstOrDefault(e => e.Name == "loginDays");

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Xunit;
 using elnovik;
 
@@ -67,6 +68,11 @@ namespace Belratia.Tests
             GameServer.StoredAccount lord = game.server.FindAccount(1);
             lord[Account.SyncKey.affairTimes] = 1;
             lord[Account.SyncKey.deposit] = 10;
+            // The lord's one hero.
+            foreach (string hero in new List<string>(lord.heroes.Keys))
+                if (hero != "Hero_Lord")
+                    lord.heroes.Remove(hero);
+            lord[Account.SyncKey.heroNum] = 1;
             game.EnterManor("device-lord", "Lord");
             string screen = game.Type("wait 1", "click Center_1(Clone)", "wait 1", "click UI Root (2D)/winCenter(Clone)/chkCenterAffairs", "wait 1",
                 "click " + Affairs + "gridRoot/item00000", "wait 1", "show", "click " + Affairs + "winHeroChat OnClick_RejectAffair", "show");

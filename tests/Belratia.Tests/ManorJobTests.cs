@@ -103,7 +103,7 @@ namespace Belratia.Tests
             Assert.Contains("winProduce/gridRoot/item00001/nameLab  label \"Wheat\"", screen);
 
             screen = game.Type("click UI Root (2D)/winBuilding/winProduce/icoSelectedHero OnClick_SelectHero",
-                "click UI Root (2D)/winBuilding/winProduce/winBdHero/grid/prefabItem(Clone)#1/uiCheck", "show");
+                "click UI Root (2D)/winBuilding/winProduce/winBdHero/grid/prefabItem(Clone)#2/uiCheck", "show");
             Assert.Contains("winProduce/labHeroName  label \"[00a0ff]The Farmer[ffffff]\"", screen);
             game.Type("click UI Root (2D)/winBuilding/winProduce/gridRoot/item00000 OnClick_Produce");
             game.Until(() => game.Label("UI Root (2D)/winMain/moneyLabel") == "990");
@@ -123,7 +123,7 @@ namespace Belratia.Tests
             Assert.DoesNotContain("winRecruit/btFoodRecruit", screen);
 
             screen = game.Type("click UI Root (2D)/winBuilding/winRecruit/icoSelectedHero OnClick_SelectHero",
-                "click UI Root (2D)/winBuilding/winRecruit/winBdHero/grid/prefabItem(Clone)#2/uiCheck", "show");
+                "click UI Root (2D)/winBuilding/winRecruit/winBdHero/grid/prefabItem(Clone)#4/uiCheck", "show");
             Assert.Contains("winRecruit/labDraftOutput  label \"[ffffff]30[00ff00]+15\"", screen);
             game.Type("click UI Root (2D)/winBuilding/winRecruit/btGoldDraft OnClick_GoldDraft");
             game.Until(() => game.Label("UI Root (2D)/winMain/labSolder") == "95");
@@ -147,7 +147,7 @@ namespace Belratia.Tests
 
             game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/command_Farm OpenProduceWindow",
                 "click UI Root (2D)/winBuilding/winProduce/icoSelectedHero OnClick_SelectHero",
-                "click UI Root (2D)/winBuilding/winProduce/winBdHero/grid/prefabItem(Clone)#1/uiCheck",
+                "click UI Root (2D)/winBuilding/winProduce/winBdHero/grid/prefabItem(Clone)#2/uiCheck",
                 "click UI Root (2D)/winBuilding/winProduce/gridRoot/item00000 OnClick_Produce");
             game.Until(() => game.Label("UI Root (2D)/winMain/moneyLabel") == "990");
             game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/command_SpeedUpable OpenSpeedupWindow",

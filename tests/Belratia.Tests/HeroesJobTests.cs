@@ -1,0 +1,220 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Belratia.Tests
+{
+    /// <summary>
+    /// The hero jobs (19 to 27) as the Player joins them (see Game), from the seeded lord's manor.
+    /// </summary>
+    [Collection("Tables")]
+    public class HeroesJobTests : IDisposable
+    {
+        readonly Game game = new Game();
+
+        public void Dispose()
+        {
+            game.Dispose();
+        }
+
+        // The lord in the manor with 100 gold, the price of the hero jobs' buys.
+        void EnterManor()
+        {
+            game.server.FindAccount(1)[elnovik.Account.SyncKey.deposit] = 100;
+            game.EnterManor("device-lord", "Lord");
+        }
+
+        [Fact]
+        public void SummonHeroesOnTheHeroPlatform()
+        {
+            EnterManor();
+            game.Type("click HeroPlatform_1(Clone)", "click UI Root (2D)/winBuilding/command_SummonHero GotoHeroPlatform", "wait 1",
+                "click UI Root (2D)/winHeroPlatForm/winBase OpenWindow_SummonHero", "click UI Root (2D)/winHeroPlatForm/winSumonHero/winUseItem/Item_SummonScroll", "wait 3");
+            Assert.Equal("[00ffa0]Rider[ffffff]", game.Label("UI Root (2D)/winHeroPlatForm/winSumonHero/winHeroTips/labName"));
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.True(lord.heroes.ContainsKey("Hero_Rider"));
+            // Shaken to summon again, now at the hero limit.
+            string screen = game.Type("shake", "wait 1", "show");
+            Assert.Contains("winSumonHero/winHeroMax/labHeroMax  label \"Hero limit 6 reached\"", screen);
+            Assert.Equal(1, lord.Material("Item_SummonScroll"));
+        }
+
+        [Fact]
+        public void RecruitAHeroFromTheHandbook()
+        {
+            EnterManor();
+            string screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/chkHeroBook", "show");
+            Assert.Contains("winHeroBook/grid/item00001/lbState  label \"Recruited\"", screen);
+            Assert.Contains("winHeroBook/grid/item00002/btSummon  button (enabled)", screen);
+            screen = game.Type("click UI Root (2D)/winHeroList/winHeroBook/grid/item00002", "show");
+            Assert.Contains("winHeroBook(Clone)/lbHeroName  label \"[00ffa0]Rider[ffffff]\"", screen);
+            screen = game.Type("click Client/UI/panelRoot_2nd/winHeroBook(Clone)/btnSummon OnClick_Summon", "wait 1", "show");
+            Assert.Contains("winHeroBook/grid/item00002/lbState  label \"Recruited\"", screen);
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.True(lord.heroes.ContainsKey("Hero_Rider"));
+            Assert.Equal(0, lord.Material("Hero_Rider"));
+            Assert.Equal(0, lord.Material("Item_CallSeal"));
+        }
+
+        [Fact]
+        public void ChooseTheFirstHeroAndCatchItsStars()
+        {
+            EnterManor();
+            const string first = "Client/UI/panelRoot_2nd/winFirstHero(Clone)/winSelectHero", callon = "Client/UI/panelRoot_2nd/winHeroCallon(Clone)";
+            string screen = game.Type("button openWindow winFirstHero", "show");
+            Assert.Contains(first + "/hero1/labHeroName  label \"[00a0ff]Bowman[ffffff]\"", screen);
+            screen = game.Type("click " + first + "/hero0/btnOk btnOk_Click", "wait 0.5", "show");
+            Assert.Contains("winHeroBook(Clone)/lbHeroName  label \"[00ffa0]Rider[ffffff]\"", screen);
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.Equal(1, lord.Material("Item_BookRider"));
+
+            screen = game.Type("button openWindow winHeroCallon", "wait 0.5", "show");
+            Assert.Contains(callon + "/lbHeroName  label \"[00ffa0]Rider[ffffff]\"", screen);
+            Assert.Contains(callon + "/labTimes  label \"Catches today: 1/3\"", screen);
+            screen = game.Type("click " + callon + "/btActive Request_Star_Prestige", "wait 0.5", "show");
+            Assert.Contains(callon + "/labTimes  label \"Catches today: 0/3\"", screen);
+            Assert.InRange(lord.Material("Hero_Rider"), 22, 23);
+            Assert.Equal(1, lord[elnovik.Account.SyncKey.catchHero]);
+            screen = game.Type("click " + callon + "/btDisActive Request_Star_Prestige", "show");
+            Assert.Contains("labMes  label \"No catches left today\"", screen);
+        }
+
+        [Fact]
+        public void RaiseAStarGrade()
+        {
+            EnterManor();
+            string screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00000",
+                "click UI Root (2D)/winHeroMain/winHeroInfo/btTransmit OnClick_OpenAdvanceWin", "show");
+            Assert.Contains("winAdvance/lbHeroPartNum  label \"12/10\"", screen);
+            Assert.Contains("winAdvance/btnCall  button (enabled)", screen);
+            game.Type("click UI Root (2D)/winHeroMain/winHeroInfo/winAdvance/btnCall OnClick_Advance");
+            game.Until(() => game.Label("Client/UI/winMes_Top/labMes") == "[00a0ff]Bowman[ffffff] is now Ranger II");
+            Assert.Equal("[00a0ff]Bowman[ffffff] is now Ranger II", game.Label("Client/UI/winMes_Top/labMes"));
+            screen = game.Type("show");
+            Assert.Contains("winAdvance/lbHeroPartNum  label \"2/15\"", screen);
+            Assert.Contains("winAdvance/btnCall  button (disabled)", screen);
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.Equal(1, lord.heroes["Hero_Bowman"][(byte)elnovik.Hero.SyncKey.starGrade]);
+            Assert.Equal(2, lord.Material("Item_StarStone"));
+            Assert.Equal(900, lord[elnovik.Account.SyncKey.money]);
+        }
+
+        [Fact]
+        public void LevelAHeroWithStarItems()
+        {
+            EnterManor();
+            string screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00004",
+                "click UI Root (2D)/winHeroMain/winHeroInfo/btTransmit OnClick_OpenLevelUpWin", "click UI Root (2D)/winHeroMain/winHeroInfo/winLevelUp/grid/item00000", "show");
+            Assert.Contains("winLevelUp/grid/item00000/labName  label \"Bowman\"", screen);
+            Assert.Contains("winLevelUp/labExp  label \"1200\"", screen);
+            game.Type("click UI Root (2D)/winHeroMain/winHeroInfo/winLevelUp/btnOk OnClick_Ok", "wait 3");
+            Assert.Equal("6", game.Label("UI Root (2D)/winHeroMain/winHeroInfo/labHeroLv"));
+            Assert.Equal("310", game.Label("UI Root (2D)/winHeroMain/winHeroInfo/labCurExp"));
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.Equal(6, lord.heroes["Hero_Scholar"][(byte)elnovik.Hero.SyncKey.level]);
+            Assert.Equal(0, lord.Material("Hero_Bowman"));
+
+            // The Bowman, level 12, is at the cap of the lord's level 5 and expExceed 5.
+            screen = game.Type("key Escape", "button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00000",
+                "click UI Root (2D)/winHeroMain/winHeroInfo/btTransmit OnClick_OpenLevelUpWin", "click UI Root (2D)/winHeroMain/winHeroInfo/winLevelUp/btnOk OnClick_Ok", "show");
+            Assert.Contains("labMes  label \"The hero is at the level cap\"", screen);
+        }
+
+        [Fact]
+        public void ExchangeTwoHeroesAndBuyHeroPlaces()
+        {
+            EnterManor();
+            const string list = "UI Root (2D)/winHeroPlatForm/winDelHero/winDelHeroList";
+            string screen = game.Type("click HeroPlatform_1(Clone)", "click UI Root (2D)/winBuilding/command_SummonHero GotoHeroPlatform", "wait 1",
+                "click UI Root (2D)/winHeroPlatForm/winBase OpenWindow_DelHero", "show");
+            Assert.Contains("labMes  label \"Needs level 10\"", screen);
+            screen = game.Type("click UI Root (2D)/winHeroPlatForm/winBase OpenWindow_SummonHero", "click UI Root (2D)/winHeroPlatForm/winSumonHero OpenWindow_DelHero",
+                "click UI Root (2D)/winHeroPlatForm/winDelHero/winBase OpenDelHeroList_Green", "show");
+            // The leading role is not listed.
+            Assert.DoesNotContain(screen.Split('\n'), line => line.StartsWith(list) && line.Contains("The Lord"));
+            screen = game.Type("click " + list + "/winHeroList/heroListRoot/item00000", "click " + list + "/winHeroList/heroListRoot/item00000", "show");
+            Assert.Contains("winHeroSelected/selectedHero1/labHero  label \"[00ffa0]Scholar[ffffff]\"", screen);
+            Assert.Contains("winRewardItem/tips_Item/labName  label \"Summon scroll\"", screen);
+            game.Type("click " + list + "/btDelHero OnClick_Exchange", "wait 2");
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.Equal(new[] { "Hero_Bowman", "Hero_Farmer", "Hero_Lord" }, lord.heroes.Keys);
+            Assert.Equal(3, lord.Material("Item_SummonScroll"));
+
+            game.Type("key Escape", "key Escape");
+            game.WaitFor("Main", "UI Root (2D)/winMain/labPlayerName", "Lord");
+            screen = game.Type("button openWindow winHeroList", "button openWindow winAddHeroNum", "click Client/UI/panelRoot_2nd/winAddHeroNum(Clone) OnClick_Add", "wait 0.5", "show");
+            Assert.Contains("winHeroList/labHeroNum  label \"3/11\"", screen);
+            Assert.Equal(50, lord[elnovik.Account.SyncKey.deposit]);
+        }
+
+        [Fact]
+        public void MakeWearAndUpgradeEquipment()
+        {
+            EnterManor();
+            const string info = "UI Root (2D)/winEquip(Clone)/winEquipInfo";
+            string screen = game.Type("button openWindow winEquip", "click UI Root (2D)/winEquip(Clone)/grid/item00000", "show");
+            Assert.Contains(info + "/labUpgrade  label \"Make\"", screen);
+            Assert.Contains(info + "/rootRequre/material2  label \"Iron : 5/1\"", screen);
+            screen = game.Type("click " + info + "/btnUpgrade OnClickUp", "wait 0.5", "click " + info + "/btnUse OnClickUse", "wait 0.5",
+                "click " + info + "/btnUpgrade OnClickUp", "wait 0.5", "show");
+            Assert.Contains(info + "/labEquipName  label \"Fine sword\"", screen);
+            Assert.Contains("UI Root (2D)/winEquip(Clone)/node0/labEquipLv  label \"2\"", screen);
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Dictionary<byte, object> sword = lord.Equips("Hero_Bowman", elnovik.Equip.Type.weapon);
+            Assert.Equal(0, sword[(byte)elnovik.Equip.SyncKey.selected]);
+            Assert.Equal(3, lord.Material("Item_Iron"));
+
+            // The fine sword's chance is 0: the upgrade is paid and fails.
+            screen = game.Type("click " + info + "/btnUpgrade OnClickUp", "wait 0.5", "show");
+            Assert.Contains("labMes  label \"升级失败\"", screen);
+            Assert.Equal(2, sword[(byte)elnovik.Equip.SyncKey.level_0]);
+            Assert.Equal(2, lord.Material("Item_Iron"));
+        }
+
+        [Fact]
+        public void UnlockASlotLearnAndForgetASkill()
+        {
+            EnterManor();
+            const string skill = "UI Root (2D)/winHeroMain/winHeroSkill";
+            string screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00000",
+                "click UI Root (2D)/winHeroMain/chkHeroSkill", "click " + skill + "/slotRoot/slot0/checkBox", "show");
+            Assert.Contains(skill + "/slotRoot/slot0/picIcon  sprite IcoSkill_Sleeping", screen);
+            Assert.Contains(skill + "/slotProp/lbItemNum  label \"2/1\"", screen);
+            screen = game.Type("click " + skill + "/slotProp/btnUnlock OnClick_Unlock", "wait 0.5", "show");
+            Assert.Contains("labMes  label \"The skill slot is open\"", screen);
+            Assert.Contains(skill + "/bookRoot/grid/item00000/labName  label \"Rally\"", screen);
+            screen = game.Type("click " + skill + "/bookRoot/btnLearn OnClick_Learn", "show");
+            Assert.Contains("Client/UI/winCost/labTitle  label \"Learn Rally?\"", screen);
+            screen = game.Type("click Client/UI/winCost OnClick_OK", "wait 0.5", "show");
+            Assert.Contains(skill + "/slotRoot/slot0/labName  label \"Rally\"", screen);
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.Equal(0, lord.Material("Skill_Rally"));
+            Assert.Equal(950, lord[elnovik.Account.SyncKey.money]);
+
+            screen = game.Type("click " + skill + "/skillProp/btnForgetVIP OnClick_ForgetVIP", "click Client/UI/winCost OnClick_OK", "wait 0.5", "show");
+            Assert.DoesNotContain(skill + "/slotRoot/slot0/labName", screen);
+            Assert.Equal(1, lord.Material("Skill_Rally"));
+            Assert.Equal(90, lord[elnovik.Account.SyncKey.deposit]);
+        }
+
+        [Fact]
+        public void BrowseHeroes()
+        {
+            EnterManor();
+            string screen = game.Type("button openWindow winHeroList", "show");
+            Assert.Contains("winHeroList/rootHeroList/item00000/labHeroName  label \"[00a0ff]Bowman[ffffff]\"", screen);
+            Assert.Contains("winHeroList/rootHeroList/item00002/labHeroName  label \"[00ffa0]Guard[ffffff]\"", screen);
+            Assert.Contains("winHeroList/rootHeroList/item00004/labHeroName  label \"[00ffa0]Scholar[ffffff]\"", screen);
+            Assert.Contains("winHeroList/labHeroNum  label \"5/6\"", screen);
+            // Sorted by quality and level: the Bowman first, the Guard (level 3) after the Scholar (level 4).
+            float[] x = Array.ConvertAll(new[] { "00000", "00004", "00002" }, n => Host.Find("UI Root (2D)/winHeroList/winHeroList/rootHeroList/item" + n).transform.localPosition.x);
+            Assert.True(x[0] < x[1] && x[1] < x[2]);
+            screen = game.Type("click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00000", "show");
+            Assert.Contains("winHeroMain/winHeroInfo/labHeroLv  label \"12\"", screen);
+            screen = game.Type("click UI Root (2D)/winHeroMain/chkHeroEquip", "show");
+            Assert.Contains("winHeroMain/winRelation/objEmpty  object", screen);
+            Assert.DoesNotContain("winHeroInfo", screen);
+        }
+    }
+}
