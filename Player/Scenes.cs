@@ -32,6 +32,7 @@ public static class Scenes
 		Application.RegisterScene("Domain", Domain);
 		Application.RegisterScene("HeroPlatform", () => SceneRoot<Scene_HeroPlatform>().gameObject.AddComponent<CameraInPlace>());
 		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
+		MilitaryPrefabs();
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -181,6 +182,23 @@ public static class Scenes
 	static void Domain()
 	{
 		new GameObject("domain_FrameWindow").AddComponent<UIDomainFrame>();
+	}
+
+	/// <summary>
+	/// The military windows' prefabs: the mission window closes with a tween (close group 1), so its mission stays set until it has
+	/// closed; the mission chat takes the focus, so that going back from it opens the main window again.
+	/// </summary>
+	static void MilitaryPrefabs()
+	{
+		Resources.RegisterPrefab("UIXLOAD/winMission", go =>
+		{
+			go.AddComponent<UIMissionWindow>().closeTweenGroup = 1;
+			TweenScale close = go.AddComponent<TweenScale>();
+			close.tweenGroup = 1;
+			close.duration = 0.3f;
+			close.enabled = false;
+		});
+		Resources.RegisterPrefab("UIXLOAD/winMissionChat", go => go.AddComponent<UIMissionChat>().focusWindow = true);
 	}
 }
 

@@ -219,7 +219,7 @@ public class UIMissionWindow : UIWindow {
 		else if ( _mission.record.completeFactor == elnovik.excel.Mission.CompleteFactor.OpenShop )  // 打开商店
 		{
 			Close();
-			Client.instance.RequestChangeState( GameState.Type.manor );
+			UIManager.instance.winStore.Open();
 		}
 		else if ( _mission.record.completeFactor == elnovik.excel.Mission.CompleteFactor.AddAchievements )
 		{

@@ -275,6 +275,7 @@ namespace GameServer
 				peer.Send((byte)S2C.timer, new Dictionary<byte, object> {
 					{ (byte)S2CTimer.Account, id }, { (byte)S2CTimer.SystemId, timer.Key }, { (byte)S2CTimer.Time, timer.Value } });
 			}
+			SendMissions(peer, account);
 		}
 
 		/// <summary>

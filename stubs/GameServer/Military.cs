@@ -1,0 +1,218 @@
+// Stand-in for the game server's military requests: missions (mission(10), missionOperate(11)), garrison (garrison(7)),
+// campaign stages and sweeps. Each request's direct effect on the stored account; where a value is a game rule's outcome
+// (a mission's factor, a reward pack, a troop's food) it is computed from the stored state with the shared model's tables.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Xml;
+using ExitGames.Client.Photon;
+using elnovik;
+using elnovik.excel;
+using static elnovik.OperationCode;
+
+namespace GameServer
+{
+	public partial class StoredAccount
+	{
+		/// <summary>
+		/// Missions the account has progress in, by id: {rank (the bits of the stars won), fight count}; from the seed's
+		/// mission elements.
+		/// </summary>
+		public readonly SortedDictionary<string, int[]> missions = new SortedDictionary<string, int[]>(StringComparer.Ordinal);
+		bool militaryLoaded;
+
+		/// <summary>
+		/// Reads the seed's military elements once: &lt;mission id rank fight/&gt;.
+		/// </summary>
+		public void LoadMilitary()
+		{
+			if (militaryLoaded)
+			{
+				return;
+			}
+			militaryLoaded = true;
+			foreach (XmlElement element in seed.Where(e => e.Name == "mission"))
+			{
+				missions[element.GetAttribute("id")] = new[] { Int(element.GetAttribute("rank")), Int(element.GetAttribute("fight")) };
+			}
+		}
+
+		public int[] Mission(string id)
+		{
+			int[] progress;
+			if (!missions.TryGetValue(id, out progress))
+			{
+				missions[id] = progress = new int[2];
+			}
+			return progress;
+		}
+	}
+
+	public partial class Server
+	{
+		/// <summary>
+		/// The tables the rules read: the client's, when it runs in this process, else loaded from Resources beside the program.
+		/// </summary>
+		static void LoadTables()
+		{
+			if (_ExcelSet.Instance == null)
+			{
+				new ExcelSet().Setup();
+			}
+			if (elnovik.xml._XmlSet.Instance == null)
+			{
+				new XmlSet().Setup();
+			}
+		}
+
+		/// <summary>
+		/// mission(10) for each mission the account has progress in.
+		/// </summary>
+		void SendMissions(ServerPeer peer, StoredAccount account)
+		{
+			account.LoadMilitary();
+			foreach (string id in account.missions.Keys)
+			{
+				SendMission(peer, account, id);
+			}
+		}
+
+		void SendMission(ServerPeer peer, StoredAccount account, string id)
+		{
+			int[] progress = account.Mission(id);
+			peer.Send((byte)S2C.mission, new Dictionary<byte, object> {
+				{ (byte)S2CMission.Account, (int)account.id }, { (byte)S2CMission.Mission, id },
+				{ (byte)S2CMission.Progress, progress[0] }, { (byte)S2CMission.Status, progress[1] } });
+		}
+
+		/// <summary>
+		/// mission(10) {0:C2SMission, 1:mission, group or stage}.
+		/// </summary>
+		[Request(C2S.mission)]
+		void Mission(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			LoadTables();
+			StoredAccount account = session.account;
+			account.LoadMilitary();
+			switch ((C2SMission)(int)parameters[0])
+			{
+			case C2SMission.Operate:
+				OperateMission(peer, account, (string)parameters[1]);
+				break;
+			default:
+				Log.WriteLine("mission(10) {0} not handled", (C2SMission)(int)parameters[0]);
+				break;
+			}
+		}
+
+		/// <summary>
+		/// Operate on a mission whose factor the stored state meets claims it: its rank becomes 1, its reward pack is
+		/// given, and missionOperate(11) Finish follows the mission's mission(10).
+		/// </summary>
+		void OperateMission(ServerPeer peer, StoredAccount account, string id)
+		{
+			elnovik.excel.Mission record = _ExcelSet.Instance.mission.Items[id];
+			int[] progress = account.Mission(id);
+			if (progress[0] > 0 || !FactorMet(account, record))
+			{
+				Log.WriteLine("mission {0}: not ready to claim", id);
+				return;
+			}
+			progress[0] = 1;
+			Give(peer, account, record.rewardPack, 1);
+			SendMission(peer, account, id);
+			peer.Send((byte)S2C.missionOperate, new Dictionary<byte, object> { { 0, (int)S2CMissionOperate.Finish } });
+		}
+
+		/// <summary>
+		/// The mission's complete factor against the stored state, as the client's MissionHelper reads it.
+		/// </summary>
+		static bool FactorMet(StoredAccount account, elnovik.excel.Mission record)
+		{
+			IList<string> p = record.completeFactorParams;
+			switch (record.completeFactor)
+			{
+			case elnovik.excel.Mission.CompleteFactor.HaveBuilding:
+				return account.buildings.Values.Count(b => (string)b[2] == p[0]) >= Convert.ToInt32(p[1]);
+			case elnovik.excel.Mission.CompleteFactor.HaveMaterial:
+			case elnovik.excel.Mission.CompleteFactor.HaveReward:
+				return Holds(account, _ExcelSet.Instance.materialGroup.Items[p[0]], 1);
+			case elnovik.excel.Mission.CompleteFactor.HaveHero:
+				return p.All(hero => account.heroes.ContainsKey(hero));
+			case elnovik.excel.Mission.CompleteFactor.ExpectMission:
+				return p.All(mission => account.Mission(mission)[0] > 0);
+			case elnovik.excel.Mission.CompleteFactor.ReachMilitary:
+				return account.heroes.Count >= Convert.ToInt32(p[0]) && Convert.ToInt32(account[Account.SyncKey.soldier]) >= Convert.ToInt32(p[1]);
+			default:
+				return false;
+			}
+		}
+
+		// The account attribute each amount of a material group adds to.
+		static readonly Dictionary<string, Account.SyncKey> groupAttributes = new Dictionary<string, Account.SyncKey> {
+			{ "money", Account.SyncKey.money }, { "food", Account.SyncKey.food }, { "wood", Account.SyncKey.wood },
+			{ "deposit", Account.SyncKey.deposit }, { "accountExp", Account.SyncKey.exp }, { "prestigeExp", Account.SyncKey.prestigeExp },
+			{ "action", Account.SyncKey.actionPower }, { "loyalty", Account.SyncKey.loyalty }, { "prosperity", Account.SyncKey.prosperity },
+			{ "token", Account.SyncKey.againstToken }, { "challengeTimes", Account.SyncKey.challengeTimes } };
+
+		static int Amount(MaterialGroup group, string name)
+		{
+			return (int)typeof(MaterialGroup).GetProperty(name).GetValue(group);
+		}
+
+		/// <summary>
+		/// Whether the account holds count times each amount and material of the group.
+		/// </summary>
+		static bool Holds(StoredAccount account, MaterialGroup group, int count)
+		{
+			foreach (KeyValuePair<string, Account.SyncKey> a in groupAttributes)
+			{
+				if (Convert.ToInt64(account[a.Value]) < (long)Amount(group, a.Key) * count)
+				{
+					return false;
+				}
+			}
+			int held;
+			return group.items.All(item => account.materials.TryGetValue(item.material, out held) && held >= item.num * count);
+		}
+
+		/// <summary>
+		/// Adds count times the material group (a negative count takes it) to the account and tells the client: account(2)
+		/// with the changed attributes, material(…) for each material. Items drop when the roll is under their chance.
+		/// </summary>
+		void Give(ServerPeer peer, StoredAccount account, string pack, int count)
+		{
+			if (string.IsNullOrEmpty(pack))
+			{
+				return;
+			}
+			MaterialGroup group = _ExcelSet.Instance.materialGroup.Items[pack];
+			Dictionary<byte, object> changed = new Dictionary<byte, object> { { (byte)Account.SyncKey.id, (int)account.id } };
+			foreach (KeyValuePair<string, Account.SyncKey> a in groupAttributes)
+			{
+				int amount = Amount(group, a.Key) * count;
+				if (amount != 0)
+				{
+					object old = account[a.Value];
+					changed[(byte)a.Value] = account[a.Value] = Convert.ChangeType(Convert.ToInt64(old) + amount, old.GetType(), CultureInfo.InvariantCulture);
+				}
+			}
+			peer.Send((byte)S2C.account, changed);
+			foreach (MaterialGroup.Item item in group.items)
+			{
+				if (count < 0 || random.NextDouble() < item.chance)
+				{
+					int held;
+					account.materials.TryGetValue(item.material, out held);
+					account.materials[item.material] = held + item.num * count;
+					peer.Send((byte)S2C.material, new Dictionary<byte, object> {
+						{ (byte)S2CMaterial.Account, (int)account.id }, { (byte)S2CMaterial.Material, item.material },
+						{ (byte)S2CMaterial.Amount, account.materials[item.material] } });
+				}
+			}
+		}
+
+		readonly Random random = new Random();
+	}
+}
