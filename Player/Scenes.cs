@@ -24,7 +24,7 @@ public static class Scenes
 		Application.RegisterScene("RoleSelect", () => SceneRoot<Scene_RoleSelect>());
 		Application.RegisterScene("Newbie", () => SceneRoot<Scene_Newbie>());
 		Application.RegisterScene("Main", MainScene);
-		Application.RegisterScene("Level", () => SceneRoot<Scene_Level>());
+		Application.RegisterScene("Level", LevelScene);
 		Application.RegisterScene("BattleUI", BattleUI);
 		Application.RegisterScene("WarSelect", WarSelect);
 		Application.RegisterScene("HeroPractice", () => SceneRoot<Scene_HeroPractice>().gameObject.AddComponent<CameraInPlace>());
@@ -185,6 +185,44 @@ public static class Scenes
 	}
 
 	/// <summary>
+	/// A part of a prefab: a placeholder outside the scene as the prefab is, whose fields the placeholder rule fills.
+	/// </summary>
+	static GameObject WiredChild(GameObject parent, string name)
+	{
+		GameObject go = (GameObject)Resources.Load("prefab/" + Host.PathOf(parent.transform) + "/" + name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	/// <summary>
+	/// Count children named name0, name1, ... each with a T, as a prefab lists its widgets.
+	/// </summary>
+	static T[] Children<T>(GameObject parent, string name, int count) where T : Component
+	{
+		T[] children = new T[count];
+		for (int i = 0; i < count; i++)
+		{
+			children[i] = WiredChild(parent, name + i).AddComponent<T>();
+		}
+		return children;
+	}
+
+	/// <summary>
+	/// The campaign's scene: Scene_Level on its UI root; the group window shows three stars, and each of its stages three stars and no items.
+	/// </summary>
+	static void LevelScene()
+	{
+		Scene_Level level = SceneRoot<Scene_Level>();
+		UILevelElement element = level.winLevelGp.levelPrefab.AddComponent<UILevelElement>();
+		element.stars = Children<UISprite>(element.gameObject, "star", 3);
+		element.items = new UIMessageWindow[0];
+		level.winLevelGp.stars = Children<UIStar>(level.winLevelGp.gameObject, "star", 3);
+		// The group the window and its stages show is the one the player picks, not a part of theirs.
+		Object.Destroy(level.winLevelGp.uiGroupElment.gameObject);
+		Object.Destroy(element.gpElment.gameObject);
+	}
+
+	/// <summary>
 	/// The military windows' prefabs: the mission window closes with a tween (close group 1), so its mission stays set until it has
 	/// closed; the mission chat takes the focus, so that going back from it opens the main window again.
 	/// </summary>
@@ -199,6 +237,36 @@ public static class Scenes
 			close.enabled = false;
 		});
 		Resources.RegisterPrefab("UIXLOAD/winMissionChat", go => go.AddComponent<UIMissionChat>().focusWindow = true);
+		Resources.RegisterPrefab("Level/Level_0", go =>
+		{
+			for (int i = 1; i <= 2; i++)
+			{
+				LevelGroupElment group = WiredChild(go, "group" + i).AddComponent<LevelGroupElment>();
+				group.GroupID = "Group_Lv0_" + i;
+				group.groupState.stars = Children<UISprite>(group.groupState.gameObject, "star", 3);
+			}
+		});
+		Resources.RegisterPrefab("UIXLOAD/garrisonRoot", go =>
+		{
+			UIGarrisonRoot root = go.AddComponent<UIGarrisonRoot>();
+			root.prefabItem.AddComponent<UIGarrisonHeroListItem>();
+			UIGarrisonWindow garrison = root.garrisonWindow;
+			garrison.heroGroups = new System.Collections.Generic.List<GarrisonHeroGroup>(Children<GarrisonHeroGroup>(garrison.gameObject, "heroGroup", 6));
+			garrison.enemyHeros = Children<UIGarrisonEnemyHero>(garrison.gameObject, "enemyHero", 6);
+			garrison.challengeWindow.uiHeros = Children<UIGarrisonChallengeElement>(garrison.challengeWindow.gameObject, "hero", 1);
+			garrison.challengeWindow.uiEnemys = Children<UIGarrisonChallengeElement>(garrison.challengeWindow.gameObject, "enemy", 1);
+			TweenScale pulse = garrison.labSoldier.gameObject.AddComponent<TweenScale>();
+			pulse.tweenGroup = 2;
+			pulse.enabled = false;
+			garrison.labAction.transform.parent = WiredChild(garrison.gameObject, "rowAction").transform;
+			garrison.labToken.transform.parent = WiredChild(garrison.gameObject, "rowToken").transform;
+			garrison.meleeWindow.relation = new System.Collections.Generic.List<GarrisonRelation>();
+			for (int i = 0; i < 6; i++)
+			{
+				garrison.heroGroups[i].index = i;
+				garrison.meleeWindow.relation.Add(new GarrisonRelation { A = garrison.heroGroups[i], B = garrison.enemyHeros[i] });
+			}
+		});
 	}
 }
 

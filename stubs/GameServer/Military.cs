@@ -20,6 +20,11 @@ namespace GameServer
 		/// mission elements.
 		/// </summary>
 		public readonly SortedDictionary<string, int[]> missions = new SortedDictionary<string, int[]>(StringComparer.Ordinal);
+		/// <summary>
+		/// Garrisons by key: {freeSoldier, masterPos} and the six slots' heroes and soldiers; from the seed's garrison elements
+		/// (&lt;garrison key masterPos hero0 soldier0 .../&gt;). The one at encounterGarrisonID is made when missing.
+		/// </summary>
+		public readonly SortedDictionary<int, StoredGarrison> garrisons = new SortedDictionary<int, StoredGarrison>();
 		bool militaryLoaded;
 
 		/// <summary>
@@ -36,6 +41,21 @@ namespace GameServer
 			{
 				missions[element.GetAttribute("id")] = new[] { Int(element.GetAttribute("rank")), Int(element.GetAttribute("fight")) };
 			}
+			foreach (XmlElement element in seed.Where(e => e.Name == "garrison"))
+			{
+				StoredGarrison garrison = new StoredGarrison { masterPos = Int(element.GetAttribute("masterPos")) };
+				for (int i = 0; i < Garrison.maxHeroNum; i++)
+				{
+					garrison.heroes[i] = element.HasAttribute("hero" + i) ? element.GetAttribute("hero" + i) : null;
+					garrison.soldiers[i] = element.HasAttribute("soldier" + i) ? Int(element.GetAttribute("soldier" + i)) : 0;
+				}
+				garrisons[Int(element.GetAttribute("key"))] = garrison;
+			}
+			int encounter = Convert.ToInt32(this[Account.SyncKey.encounterGarrisonID]);
+			if (!garrisons.ContainsKey(encounter))
+			{
+				garrisons[encounter] = new StoredGarrison();
+			}
 		}
 
 		public int[] Mission(string id)
@@ -46,6 +66,21 @@ namespace GameServer
 				missions[id] = progress = new int[2];
 			}
 			return progress;
+		}
+	}
+
+	/// <summary>
+	/// A garrison as the server keeps it: the soldiers not placed in a slot are the account's free soldiers.
+	/// </summary>
+	public class StoredGarrison
+	{
+		public int masterPos;
+		public readonly string[] heroes = new string[Garrison.maxHeroNum];
+		public readonly int[] soldiers = new int[Garrison.maxHeroNum];
+
+		public int FreeSoldier(StoredAccount account)
+		{
+			return Math.Max(0, Convert.ToInt32(account[Account.SyncKey.soldier]) - soldiers.Sum());
 		}
 	}
 
@@ -72,6 +107,10 @@ namespace GameServer
 		void SendMissions(ServerPeer peer, StoredAccount account)
 		{
 			account.LoadMilitary();
+			foreach (int key in account.garrisons.Keys)
+			{
+				SendGarrison(peer, account, key);
+			}
 			foreach (string id in account.missions.Keys)
 			{
 				SendMission(peer, account, id);
@@ -84,6 +123,56 @@ namespace GameServer
 			peer.Send((byte)S2C.mission, new Dictionary<byte, object> {
 				{ (byte)S2CMission.Account, (int)account.id }, { (byte)S2CMission.Mission, id },
 				{ (byte)S2CMission.Progress, progress[0] }, { (byte)S2CMission.Status, progress[1] } });
+		}
+
+		/// <summary>
+		/// garrison(6) sync: {Account, Mode, Location, FreeSoldier, MasterPos, then each slot's hero and soldiers}.
+		/// </summary>
+		void SendGarrison(ServerPeer peer, StoredAccount account, int key)
+		{
+			StoredGarrison garrison = account.garrisons[key];
+			Dictionary<byte, object> message = new Dictionary<byte, object> {
+				{ (byte)S2CGarrison.Account, (int)account.id }, { (byte)S2CGarrison.Mode, (int)S2CGarrison.sync }, { (byte)S2CGarrison.Location, key },
+				{ (byte)ParameterCode.S2CAccount.Key.FreeSoldier, garrison.FreeSoldier(account) },
+				{ (byte)ParameterCode.S2CAccount.Key.SelfGarrisonSelfMasterPos, garrison.masterPos } };
+			byte index = (byte)ParameterCode.S2CAccount.Key.SelfGarrisonPos;
+			for (int i = 0; i < Garrison.maxHeroNum; i++)
+			{
+				message[index++] = garrison.heroes[i];
+				message[index++] = garrison.soldiers[i];
+			}
+			peer.Send((byte)S2C.garrison, message);
+		}
+
+		/// <summary>
+		/// garrison(7) Setup {1:key, 2:masterPos, 3..14: each slot's hero and soldiers}: the account's heroes in those slots, each
+		/// with no more soldiers than the account has left; garrison(6) tells the client.
+		/// </summary>
+		[Request(C2S.garrison)]
+		void SetupGarrison(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			account.LoadMilitary();
+			if ((C2SGarrison)(int)parameters[0] != C2SGarrison.Setup)
+			{
+				Log.WriteLine("garrison(7) {0} not handled", (C2SGarrison)(int)parameters[0]);
+				return;
+			}
+			int key = (int)parameters[1];
+			StoredGarrison garrison = new StoredGarrison { masterPos = (int)parameters[2] };
+			int left = Convert.ToInt32(account[Account.SyncKey.soldier]);
+			for (int i = 0; i < elnovik.Garrison.maxHeroNum; i++)
+			{
+				string hero = (string)parameters[(byte)(3 + i * 2)];
+				if (hero != null && account.heroes.ContainsKey(hero) && !garrison.heroes.Contains(hero))
+				{
+					garrison.heroes[i] = hero;
+					garrison.soldiers[i] = Math.Min(left, (int)parameters[(byte)(4 + i * 2)]);
+					left -= garrison.soldiers[i];
+				}
+			}
+			account.garrisons[key] = garrison;
+			SendGarrison(peer, account, key);
 		}
 
 		/// <summary>
