@@ -129,11 +129,17 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The battle's UI scene; the stage scenes of the stage table are added to it by their names.
+	/// The battle's UI scene, its reward window beside the result window (which opens it as it closes) with three stars and six
+	/// heroes; the stage scenes of the stage table are added to
+	/// it by their names.
 	/// </summary>
 	static void BattleUI()
 	{
-		SceneRoot<Scene_Battle>();
+		BattleUI ui = SceneRoot<Scene_Battle>().btUI;
+		UIBattleRewardWindow reward = ui.winResult.winReward;
+		reward.transform.parent = ui.transform;
+		reward.stars = Children<UIRewardStar>(reward.gameObject, "star", 3);
+		reward.infoHero = Children<UIHeroRewardInfo>(reward.gameObject, "infoHero", 6);
 		foreach (Stage stage in _ExcelSet.Instance.stage.Items.Values)
 		{
 			if (!string.IsNullOrEmpty(stage.unityScene))

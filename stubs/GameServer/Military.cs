@@ -187,7 +187,14 @@ namespace GameServer
 			switch ((C2SMission)(int)parameters[0])
 			{
 			case C2SMission.Operate:
-				OperateMission(peer, account, (string)parameters[1]);
+				if (_ExcelSet.Instance.mission.Items[(string)parameters[1]].completeFactor == elnovik.excel.Mission.CompleteFactor.WinStage)
+				{
+					StartStage(peer, session, (string)parameters[1]);
+				}
+				else
+				{
+					OperateMission(peer, account, (string)parameters[1]);
+				}
 				break;
 			default:
 				Log.WriteLine("mission(10) {0} not handled", (C2SMission)(int)parameters[0]);
@@ -212,6 +219,38 @@ namespace GameServer
 			Give(peer, account, record.rewardPack, 1);
 			SendMission(peer, account, id);
 			peer.Send((byte)S2C.missionOperate, new Dictionary<byte, object> { { 0, (int)S2CMissionOperate.Finish } });
+		}
+
+		/// <summary>
+		/// Operate on a stage (a WinStage mission) with the action power it costs and fights left: the action power is spent
+		/// and the fight counted, march(7) sends the garrison there and the battle starts; a win adds its fight points to
+		/// the mission's rank.
+		/// </summary>
+		void StartStage(ServerPeer peer, Session session, string id)
+		{
+			StoredAccount account = session.account;
+			elnovik.excel.Mission record = _ExcelSet.Instance.mission.Items[id];
+			Stage stage = _ExcelSet.Instance.stage.Items[record.completeFactorParams[0]];
+			int[] progress = account.Mission(id);
+			int key = Convert.ToInt32(account[Account.SyncKey.encounterGarrisonID]);
+			int action = Convert.ToInt32(account[Account.SyncKey.actionPower]);
+			if (action < stage.actionPower || progress[1] >= record.maxFightCount || account.garrisons[key].heroes.All(h => h == null))
+			{
+				Log.WriteLine("stage {0}: no action power, fights or garrison", id);
+				return;
+			}
+			account[Account.SyncKey.actionPower] = action - stage.actionPower;
+			peer.Send((byte)S2C.account, new Dictionary<byte, object> { { (byte)Account.SyncKey.id, (int)account.id },
+				{ (byte)Account.SyncKey.actionPower, account[Account.SyncKey.actionPower] } });
+			progress[1]++;
+			SendMission(peer, account, id);
+			peer.Send((byte)S2C.march, new Dictionary<byte, object> { { (byte)S2CMarch.Account, (int)account.id },
+				{ (byte)S2CMarch.Location, key }, { (byte)S2CMarch.Page, id }, { (byte)S2CMarch.Time, 0f } });
+			StartBattle(peer, session, record.completeFactorParams[0], (won, fightPoint) =>
+			{
+				progress[0] |= fightPoint;
+				SendMission(peer, account, id);
+			});
 		}
 
 		/// <summary>
@@ -268,9 +307,10 @@ namespace GameServer
 
 		/// <summary>
 		/// Adds count times the material group (a negative count takes it) to the account and tells the client: account(2)
-		/// with the changed attributes, material(…) for each material. Items drop when the roll is under their chance.
+		/// with the changed attributes, material(…) for each material. An item drops when its roll (given, else made here) is
+		/// under its chance.
 		/// </summary>
-		void Give(ServerPeer peer, StoredAccount account, string pack, int count)
+		void Give(ServerPeer peer, StoredAccount account, string pack, int count, List<float> rolls = null)
 		{
 			if (string.IsNullOrEmpty(pack))
 			{
@@ -288,9 +328,10 @@ namespace GameServer
 				}
 			}
 			peer.Send((byte)S2C.account, changed);
-			foreach (MaterialGroup.Item item in group.items)
+			for (int i = 0; i < group.items.Count; i++)
 			{
-				if (count < 0 || random.NextDouble() < item.chance)
+				MaterialGroup.Item item = group.items[i];
+				if (count < 0 || (rolls != null ? rolls[i] : random.NextDouble()) < item.chance)
 				{
 					int held;
 					account.materials.TryGetValue(item.material, out held);

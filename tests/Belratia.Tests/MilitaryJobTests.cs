@@ -59,5 +59,47 @@ namespace Belratia.Tests
             Assert.Equal("Hero_Lord", stored.heroes[0]);
             Assert.Equal(50, stored.soldiers[0]);
         }
+
+        /// <summary>
+        /// The lord placed in the first stage's garrison and the garrison confirmed: the stage starts.
+        /// </summary>
+        void StartFirstStage()
+        {
+            OpenFirstStage();
+            game.Type("click " + Garrison + "heroGroup0", "wait 1", "click Client/UI/panelRoot_2nd/garrisonRoot(Clone)/heroListgrid/prefabItem(Clone)#2",
+                "wait 1", "click " + Garrison + "buttonSubmit OnClick_OK");
+        }
+
+        [Fact]
+        public void AStageSpendsItsActionPowerAndMarchesIntoItsBattle()
+        {
+            StartFirstStage();
+            game.Until(() => game.Label("UI Root (2D)/btUI/winEnemyInfo/labName") != null);
+            Assert.Equal("BattleUI", Application.loadedLevelName);
+            Assert.Equal("[00ffa0]The Bandit[ffffff]", game.Label("UI Root (2D)/btUI/winEnemyInfo/labName"));
+            Assert.Equal("[00ffa0]The Lord[ffffff]", game.Label("UI Root (2D)/btUI/winSelfInfo/labName"));
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.Equal(19, (int)lord[elnovik.Account.SyncKey.actionPower]);
+            Assert.Equal(1, lord.missions["Level_1_1"][1]);
+        }
+
+        [Fact]
+        public void TheBattleIsFoughtOutAndItsStarsAndRewardsShown()
+        {
+            StartFirstStage();
+            game.Until(() => game.Label("UI Root (2D)/btUI/winReward/grid/item00000/label") != null);
+            string screen = game.Type("wait 3", "show");
+            // Each bout the lord's attack takes 28 of the bandit's life, the bandit's less than the lord's defense takes 1.
+            Assert.Contains("winEnemyInfo/labLife  label \"73/157\"", screen);
+            Assert.Contains("winSelfInfo/labLife  label \"168/171\"", screen);
+            Assert.Contains("winReward/grid/item00000/label  label \" x50\"", screen);
+            Assert.Contains("winReward/star2/icoStar  sprite IcoStar0-fg", screen);
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            Assert.Equal(7, lord.missions["Level_1_1"][0]);
+            Assert.Equal(1050, (int)lord[elnovik.Account.SyncKey.money]);
+            game.Type("click UI Root (2D)/btUI/winReward");
+            game.Until(() => Application.loadedLevelName == "Level" && game.Label("UI Root (2D)/winLevelMain/labAction") == "19/100");
+            Assert.Equal("19/100", game.Label("UI Root (2D)/winLevelMain/labAction"));
+        }
     }
 }

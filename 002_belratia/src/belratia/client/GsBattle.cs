@@ -93,7 +93,7 @@ namespace belratia.client
 		{
 			// Key 0 holds the S2CBattle sub-code. Codes not
 			// listed go to the battle's final state.
-			switch ((byte)parameters [(byte)BattleRequestCode.Code]) {
+			switch ((int)parameters [(byte)BattleRequestCode.Code]) {
 							case (byte)OperationCode.S2CBattle.Stage:
 									stageID = (string)parameters [(byte)BattleRequestCode.StageID];
 									// An unknown stage id is ignored and no scene load starts.
