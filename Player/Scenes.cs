@@ -214,7 +214,9 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The campaign's scene: Scene_Level on its UI root; the group window shows three stars, and each of its stages three stars and no items.
+	/// The campaign's scene: Scene_Level on its UI root; the group window shows three stars and five stages a line, each with three stars and
+	/// no items;
+	/// the level's main window and the group reward window take the focus, so that going back from the reward opens the main window again.
 	/// </summary>
 	static void LevelScene()
 	{
@@ -223,9 +225,13 @@ public static class Scenes
 		element.stars = Children<UISprite>(element.gameObject, "star", 3);
 		element.items = new UIMessageWindow[0];
 		level.winLevelGp.stars = Children<UIStar>(level.winLevelGp.gameObject, "star", 3);
-		// The group the window and its stages show is the one the player picks, not a part of theirs.
+		level.winLevelGp.levelGrid.maxPerLine = 5;
+		// The group the windows and the stages show is the one the player picks, not a part of theirs.
 		Object.Destroy(level.winLevelGp.uiGroupElment.gameObject);
+		Object.Destroy(level.winGrpReward.uiGroupElment.gameObject);
 		Object.Destroy(element.gpElment.gameObject);
+		level.winLevelMain.focusWindow = true;
+		level.winGrpReward.focusWindow = true;
 	}
 
 	/// <summary>

@@ -25,6 +25,10 @@ namespace GameServer
 		/// (&lt;garrison key masterPos hero0 soldier0 .../&gt;). The one at encounterGarrisonID is made when missing.
 		/// </summary>
 		public readonly SortedDictionary<int, StoredGarrison> garrisons = new SortedDictionary<int, StoredGarrison>();
+		/// <summary>
+		/// The groups whose all-star reward was taken.
+		/// </summary>
+		public readonly HashSet<string> groupRewards = new HashSet<string>();
 		bool militaryLoaded;
 
 		/// <summary>
@@ -196,6 +200,18 @@ namespace GameServer
 					OperateMission(peer, account, (string)parameters[1]);
 				}
 				break;
+			case C2SMission.QueryReward:
+				GroupReward(peer, account, (string)parameters[1]);
+				break;
+			case C2SMission.Sweep:
+				Sweep(peer, account, (string)parameters[1], false);
+				break;
+			case C2SMission.DepositSweep:
+				Sweep(peer, account, (string)parameters[1], true);
+				break;
+			case C2SMission.FreeSweep:
+				FreeSweep(peer, account, (string)parameters[1]);
+				break;
 			default:
 				Log.WriteLine("mission(10) {0} not handled", (C2SMission)(int)parameters[0]);
 				break;
@@ -251,6 +267,77 @@ namespace GameServer
 				progress[0] |= fightPoint;
 				SendMission(peer, account, id);
 			});
+		}
+
+		/// <summary>
+		/// QueryReward of a group whose every stage has all its stars (Mission.CalcRankStar): its reward pack, once.
+		/// </summary>
+		void GroupReward(ServerPeer peer, StoredAccount account, string groupID)
+		{
+			List<elnovik.excel.Mission> stages = _ExcelSet.Instance.mission.Items.Values.Where(m => m.group == groupID).ToList();
+			if (account.groupRewards.Contains(groupID) || stages.Any(m => elnovik.Mission.CalcRankStar(account.Mission(m.id)[0]) < elnovik.Mission.FullStar))
+			{
+				Log.WriteLine("group {0}: reward taken or stars missing", groupID);
+				return;
+			}
+			account.groupRewards.Add(groupID);
+			Give(peer, account, _ExcelSet.Instance.missionGroup.Items[groupID].RewardItemID, 1);
+		}
+
+		/// <summary>
+		/// Sweep of a group: one of the VIP's sweeps of the day, else one of the gold sweeps at SweepCostDeposit; a deposit sweep
+		/// (UISweepWindowNew) is always one of those. It takes the group's need pack and gives its give pack; sweepFinish(58)
+		/// (depositSweepFinish(68)) {0:group, then the roll of each item of the give pack}.
+		/// </summary>
+		void Sweep(ServerPeer peer, StoredAccount account, string groupID, bool deposit)
+		{
+			elnovik.excel.MissionGroup group = _ExcelSet.Instance.missionGroup.Items[groupID];
+			string need = deposit ? group.DepositSweepNeedMaterialGroupID : group.SweepNeedMaterialGroupID;
+			string give = deposit ? group.DepositSweepGiveMaterialGroupID : group.SweepGiveMaterialGroupID;
+			int sweeps = Convert.ToInt32(account[Account.SyncKey.sweepCount]);
+			int depositSweeps = Convert.ToInt32(account[Account.SyncKey.depositSweepCount]);
+			int cost = Convert.ToInt32(account[Account.SyncKey.SweepCostDeposit]);
+			bool free = !deposit && sweeps < _ExcelSet.Instance.vip.Items[account[Account.SyncKey.vip].ToString()].maxSweepCount;
+			if (!Holds(account, _ExcelSet.Instance.materialGroup.Items[need], 1)
+				|| (!free && (depositSweeps >= elnovik.xml._XmlSet.Instance.accountParam.maxDepositSweepCount || Convert.ToInt32(account[Account.SyncKey.deposit]) < cost)))
+			{
+				Log.WriteLine("sweep {0}: no food, action power or sweeps", groupID);
+				return;
+			}
+			Dictionary<byte, object> counts = new Dictionary<byte, object> { { (byte)Account.SyncKey.id, (int)account.id } };
+			if (free)
+			{
+				counts[(byte)Account.SyncKey.sweepCount] = account[Account.SyncKey.sweepCount] = sweeps + 1;
+			}
+			else
+			{
+				counts[(byte)Account.SyncKey.depositSweepCount] = account[Account.SyncKey.depositSweepCount] = depositSweeps + 1;
+				counts[(byte)Account.SyncKey.deposit] = account[Account.SyncKey.deposit] = Convert.ToInt32(account[Account.SyncKey.deposit]) - cost;
+			}
+			peer.Send((byte)S2C.account, counts);
+			Give(peer, account, need, -1);
+			SweepFinish(peer, account, deposit ? S2C.depositSweepFinish : S2C.sweepFinish, groupID, give);
+		}
+
+		/// <summary>
+		/// FreeSweep of a group: its give pack without need or count; freeSweepFinish(69).
+		/// </summary>
+		void FreeSweep(ServerPeer peer, StoredAccount account, string groupID)
+		{
+			SweepFinish(peer, account, S2C.freeSweepFinish, groupID, _ExcelSet.Instance.missionGroup.Items[groupID].SweepGiveMaterialGroupID);
+		}
+
+		void SweepFinish(ServerPeer peer, StoredAccount account, S2C code, string groupID, string give)
+		{
+			Dictionary<byte, object> message = new Dictionary<byte, object> { { 0, groupID } };
+			List<float> rolls = new List<float>();
+			for (int i = 0; i < _ExcelSet.Instance.materialGroup.Items[give].items.Count; i++)
+			{
+				rolls.Add((float)random.NextDouble());
+				message[(byte)(i + 1)] = rolls[i];
+			}
+			Give(peer, account, give, 1, rolls);
+			peer.Send((byte)code, message);
 		}
 
 		/// <summary>

@@ -101,5 +101,26 @@ namespace Belratia.Tests
             game.Until(() => Application.loadedLevelName == "Level" && game.Label("UI Root (2D)/winLevelMain/labAction") == "19/100");
             Assert.Equal("19/100", game.Label("UI Root (2D)/winLevelMain/labAction"));
         }
+
+        [Fact]
+        public void AnAllStarGroupGivesItsRewardAndASweepItsSpoils()
+        {
+            game.EnterManor("device-lord", "Lord");
+            game.Type("button GoToLevel");
+            game.Until(() => Application.loadedLevelName == "Level" && game.Label("Level_0(Clone)/group2/groupState/labName") == "The ford");
+            string screen = game.Type("click Level_0(Clone)/group2/groupState/objBox AllStarReward", "wait 1", "show");
+            Assert.Contains("UI Root (2D)/winGrpReward/grid/item00000/label  label \" x300\"", screen);
+            game.Type("click UI Root (2D)/winGrpReward", "wait 1");
+            Assert.Equal(1300, (int)game.server.FindAccount(1)[elnovik.Account.SyncKey.money]);
+
+            const string Sweep = "Client/UI/panelRoot_2nd/winSweep(Clone)/";
+            game.Type("click Level_0(Clone)/group1/groupState/icoSweep OpenSweepUI", "wait 1", "click " + Sweep + "btSweep OnClick_Sweep");
+            game.Until(() => game.Label(Sweep + "bottomLabel") == "You won");
+            screen = game.Type("show");
+            Assert.Contains(Sweep + "lbTips  label \"Sweeps left today: 2\"", screen);
+            Assert.Contains(Sweep + "lbFoodHave  label \"480\"", screen);
+            Assert.Contains(Sweep + "gridCommon/item00000/label  label \" x40\"", screen);
+            Assert.Equal(1340, (int)game.server.FindAccount(1)[elnovik.Account.SyncKey.money]);
+        }
     }
 }
