@@ -129,13 +129,15 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The battle's UI scene, its reward window beside the result window (which opens it as it closes) with three stars and six
+	/// The battle's UI scene with the dynamic panel root that the heroes' state HUDs go under, its reward window beside the result window (which opens it as it closes) with three stars and six
 	/// heroes; the stage scenes of the stage table are added to
 	/// it by their names.
 	/// </summary>
 	static void BattleUI()
 	{
-		BattleUI ui = SceneRoot<Scene_Battle>().btUI;
+		Scene_Battle battle = SceneRoot<Scene_Battle>();
+		Child(battle.gameObject, "dynamicRoot").AddComponent<UIPanelRoot>().isDynamicRoot = true;
+		BattleUI ui = battle.btUI;
 		UIBattleRewardWindow reward = ui.winResult.winReward;
 		reward.transform.parent = ui.transform;
 		reward.stars = Children<UIRewardStar>(reward.gameObject, "star", 3);
@@ -150,14 +152,14 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The marks of a stage that the battle finds by name: the wobble and melee frames, three cameras and six places for each side's
-	/// groups and rushes.
+	/// The marks of a stage that the battle finds by name: the wobble and melee frames (with each side's six group frames), three cameras
+	/// and six places for each side's groups and rushes.
 	/// </summary>
 	static void StageScene()
 	{
 		GameObject stage = new GameObject("Stage");
 		Child(stage, "bc_wobble");
-		Child(stage, "bc_meleeFrame");
+		GameObject frame = Child(stage, "bc_meleeFrame");
 		Child(stage, "bc_camChallenge").AddComponent<Camera>();
 		Child(stage, "bc_camMeleeA").AddComponent<Camera>();
 		Child(stage, "bc_camMeleeB").AddComponent<Camera>();
@@ -167,6 +169,8 @@ public static class Scenes
 			Child(stage, "bc_groupB" + i);
 			Child(stage, "bc_rushA" + i);
 			Child(stage, "bc_rushB" + i);
+			Child(frame, "C_fanggeA" + i);
+			Child(frame, "C_fanggeB" + i);
 		}
 	}
 

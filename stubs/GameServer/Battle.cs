@@ -67,6 +67,8 @@ namespace GameServer
 			{
 				stageID = _stageID;
 				stage = _ExcelSet.Instance.stage.Items[stageID];
+				stateDriver.Set((int)State.Type.Challenge, new State());
+				stateDriver.Set((int)State.Type.Melee, new State());
 				troopA = new Troop(this, player);
 				troopB = new Troop(this, enemy);
 			}
@@ -218,6 +220,8 @@ namespace GameServer
 			script.Add(() => SendBattle(peer, S2CBattle.Ready, false));
 			script.Add(() => SendBattle(peer, S2CBattle.State, (int)elnovik.Battle.State.Type.Challenge));
 			script.Add(() => SendBattle(peer, S2CBattle.InitChallenge, true));
+			battle.ChangeState(elnovik.Battle.State.Type.Challenge);
+			battle.Update(0);
 			battle.troopA.OnBoutReset();
 			battle.troopB.OnBoutReset();
 			Troop.Group a = battle.troopA.leaderGroup, b = battle.troopB.leaderGroup;
@@ -243,6 +247,8 @@ namespace GameServer
 			{
 				script.Add(() => SendBattle(peer, S2CBattle.State, (int)elnovik.Battle.State.Type.Melee));
 				script.Add(() => SendBattle(peer, S2CBattle.Morale, battle.troopA.morale, battle.troopB.morale));
+				battle.ChangeState(elnovik.Battle.State.Type.Melee);
+				battle.Update(0);
 				battle.troopA.OnBoutReset();
 				battle.troopB.OnBoutReset();
 				for (int round = 0; round < battle.stage.challengeBout && battle.troopA.aliveGroups.Any() && battle.troopB.aliveGroups.Any(); round++)
