@@ -15,8 +15,6 @@ namespace elnovik
             none = 0,
             right,
             left,
-            Defender,
-            友方,
             Count
         }
     }

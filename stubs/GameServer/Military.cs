@@ -200,6 +200,9 @@ namespace GameServer
 					OperateMission(peer, account, (string)parameters[1]);
 				}
 				break;
+			case C2SMission.QuerySupply:
+				FastSupply(peer, account);
+				break;
 			case C2SMission.QueryReward:
 				GroupReward(peer, account, (string)parameters[1]);
 				break;
@@ -267,6 +270,40 @@ namespace GameServer
 				progress[0] |= fightPoint;
 				SendMission(peer, account, id);
 			});
+		}
+
+		/// <summary>
+		/// QuerySupply (the garrison window's fast supply) while fastSupplyTime is under the VIP's supply: each hero of the
+		/// garrison at encounterGarrisonID gets the soldiers it leads (the model's Hero.soldierLead at its level), the account
+		/// the soldiers that lacks, for FastSupply's deposit times the supplies so far squared.
+		/// </summary>
+		void FastSupply(ServerPeer peer, StoredAccount account)
+		{
+			int times = Convert.ToInt32(account[Account.SyncKey.fastSupplyTime]);
+			int cost = (int)(_ExcelSet.Instance.calcParam.Items["FastSupply"][0] * Math.Pow(times, 2));
+			int deposit = Convert.ToInt32(account[Account.SyncKey.deposit]);
+			if (times >= _ExcelSet.Instance.vip.Items[account[Account.SyncKey.vip].ToString()].supply || deposit < cost)
+			{
+				Log.WriteLine("fast supply: none left or not enough deposit");
+				return;
+			}
+			int key = Convert.ToInt32(account[Account.SyncKey.encounterGarrisonID]);
+			StoredGarrison garrison = account.garrisons[key];
+			Side side = new Side(account.id);
+			for (int i = 0; i < elnovik.Garrison.maxHeroNum; i++)
+			{
+				if (garrison.heroes[i] != null)
+				{
+					garrison.soldiers[i] = (int)side.Add(garrison.heroes[i], Convert.ToInt32(account.heroes[garrison.heroes[i]][(byte)elnovik.Hero.SyncKey.level])).soldierLead;
+				}
+			}
+			int soldier = Math.Max(Convert.ToInt32(account[Account.SyncKey.soldier]), garrison.soldiers.Sum());
+			account[Account.SyncKey.soldier] = soldier;
+			account[Account.SyncKey.deposit] = deposit - cost;
+			account[Account.SyncKey.fastSupplyTime] = times + 1;
+			peer.Send((byte)S2C.account, new Dictionary<byte, object> { { (byte)Account.SyncKey.id, (int)account.id },
+				{ (byte)Account.SyncKey.soldier, soldier }, { (byte)Account.SyncKey.deposit, deposit - cost }, { (byte)Account.SyncKey.fastSupplyTime, times + 1 } });
+			SendGarrison(peer, account, key);
 		}
 
 		/// <summary>

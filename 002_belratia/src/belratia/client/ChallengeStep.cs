@@ -78,8 +78,8 @@ namespace belratia.client
             {
                 case elnovik.Battle.EventLimit.attack://攻击
                 case elnovik.Battle.EventLimit.IceCurse:
-                    // Friendly groups use attackA1, and all others use attackB1.
-                    if (unit.Group.owner.stake == elnovik.Stake.Type.友方)
+                    // The player's own groups use attackA1, and the opponent's attackB1.
+                    if (unit.Group.owner == unit.Battle.selfTroop)
                     {
                         unit.Group.PlayAni("attackA1");
                     }

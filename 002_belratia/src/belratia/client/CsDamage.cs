@@ -29,8 +29,8 @@ namespace belratia.client
 		{
 			base.OnEnter ();
 
-			// Drops the target troop to Common when the host defends or hits the other side.
-			if (this.Bout.Host.Group.owner.stake == Stake.Type.Defender ||
+			// Drops the target troop to Common when the host is the defending side (not the player's) or hits the other side.
+			if (this.Bout.Host.Group.owner != this.Battle.selfTroop ||
 			    this.Bout.Host.Group.owner.stake != Bout.FirstTarget.Group.owner.stake) {
 				Bout.FirstTarget.Group.owner.operateGrade = OperateGrade.normal;
 			}
