@@ -62,6 +62,10 @@ namespace GameServer
 			/// </summary>
 			public Action<bool, int> finished;
 			public bool started;
+			/// <summary>
+			/// The player chose to play the bouts by hand.
+			/// </summary>
+			public bool manual;
 
 			public StageBattle(string _stageID, Garrison player, Garrison enemy)
 			{
@@ -191,7 +195,8 @@ namespace GameServer
 				SendBattle(peer, S2CBattle.StakeResult, (int)parameters[1], true, (int)Grade((float)parameters[2], (float)parameters[3]));
 				break;
 			case C2SBattle.Manual:
-				SendBattle(peer, S2CBattle.Manual, (bool)parameters[1]);
+				battle.manual = (bool)parameters[1];
+				SendBattle(peer, S2CBattle.Manual, battle.manual);
 				break;
 			case C2SBattle.Escape:
 				End(peer, session, false, 0);
@@ -210,7 +215,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Both troops ready, the challenge of the two leaders, then for a stage that is not a challenge only the melee of all
+		/// Both troops ready and the player's choice of mode, the challenge of the two leaders, then for a stage that is not a challenge only the melee of all
 		/// groups, then the result. The outcome is reckoned at once; the client gets it step by step (Play).
 		/// </summary>
 		void Fight(ServerPeer peer, Session session, StageBattle battle)
@@ -218,6 +223,10 @@ namespace GameServer
 			List<Action> script = new List<Action>();
 			script.Add(() => SendBattle(peer, S2CBattle.Ready, true));
 			script.Add(() => SendBattle(peer, S2CBattle.Ready, false));
+			// The choice of manual or automatic mode, for a few steps.
+			script.Add(() => SendBattle(peer, S2CBattle.AskChat));
+			script.Add(() => { });
+			script.Add(() => { });
 			script.Add(() => SendBattle(peer, S2CBattle.State, (int)elnovik.Battle.State.Type.Challenge));
 			script.Add(() => SendBattle(peer, S2CBattle.InitChallenge, true));
 			battle.ChangeState(elnovik.Battle.State.Type.Challenge);

@@ -87,6 +87,8 @@ namespace Belratia.Tests
         public void TheBattleIsFoughtOutAndItsStarsAndRewardsShown()
         {
             StartFirstStage();
+            game.Until(() => Host.Find("UI Root (2D)/btUI/winModeCtrl") != null);
+            game.Type("click UI Root (2D)/btUI/winModeCtrl OnClick_Manual");
             game.Until(() => game.Label("UI Root (2D)/btUI/winReward/grid/item00000/label") != null);
             string screen = game.Type("wait 3", "show");
             // Each bout the lord's attack takes 28 of the bandit's life, the bandit's less than the lord's defense takes 1.
@@ -94,6 +96,7 @@ namespace Belratia.Tests
             Assert.Contains("winSelfInfo/labLife  label \"168/171\"", screen);
             Assert.Contains("winReward/grid/item00000/label  label \" x50\"", screen);
             Assert.Contains("winReward/star2/icoStar  sprite IcoStar0-fg", screen);
+            Assert.True(Client.instance.gsBattle.battle.selfTroop.manualOperate);
             GameServer.StoredAccount lord = game.server.FindAccount(1);
             Assert.Equal(7, lord.missions["Level_1_1"][0]);
             Assert.Equal(1050, (int)lord[elnovik.Account.SyncKey.money]);
