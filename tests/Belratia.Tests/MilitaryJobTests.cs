@@ -84,6 +84,20 @@ namespace Belratia.Tests
         }
 
         [Fact]
+        public void AStageFoughtItsMostTimesTodayShowsTheCodesMessageAndSendsNothing()
+        {
+            game.EnterManor("device-lord", "Lord");
+            game.Type("button GoToLevel");
+            game.Until(() => Application.loadedLevelName == "Level" && game.Label("Level_0(Clone)/group2/groupState/labName") == "The ford");
+            string screen = game.Type("click Level_0(Clone)/group2", "wait 1", "show");
+            Assert.Contains("UI Root (2D)/winLevelGp/levelGrid/item00000/labMissionCount  label \"5/5\"", screen);
+            screen = game.Type("click UI Root (2D)/winLevelGp/levelGrid/item00000", "show");
+            Assert.Contains("label \"No more fights here today\"", screen);
+            Assert.DoesNotContain("garrisonRoot(Clone)  window Opened", screen);
+            Assert.Equal(20, (int)game.server.FindAccount(1)[elnovik.Account.SyncKey.actionPower]);
+        }
+
+        [Fact]
         public void TheBattleIsFoughtOutAndItsStarsAndRewardsShown()
         {
             StartFirstStage();
@@ -124,6 +138,24 @@ namespace Belratia.Tests
             Assert.Contains(Sweep + "lbFoodHave  label \"480\"", screen);
             Assert.Contains(Sweep + "gridCommon/item00000/label  label \" x40\"", screen);
             Assert.Equal(1340, (int)game.server.FindAccount(1)[elnovik.Account.SyncKey.money]);
+        }
+
+        [Fact]
+        public void AStageOfAllKindsFightsTheMeleeAfterTheChallenge()
+        {
+            game.EnterManor("device-lord", "Lord");
+            game.Type("button GoToLevel");
+            game.Until(() => Application.loadedLevelName == "Level" && game.Label("Level_0(Clone)/group2/groupState/labName") == "The ford");
+            game.Type("click Level_0(Clone)/group2", "wait 1", "click UI Root (2D)/winLevelGp/levelGrid/item00001", "wait 1",
+                "click " + Garrison + "heroGroup0", "wait 1", "click Client/UI/panelRoot_2nd/garrisonRoot(Clone)/heroListgrid/prefabItem(Clone)#2",
+                "wait 1", "click " + Garrison + "buttonSubmit OnClick_OK");
+            game.Until(() => game.Label("UI Root (2D)/btUI/winReward/grid/item00000/label") != null, 40);
+            // Both stage heroes' groups fought: the rebel's and the bandit's soldiers are gone from the melee's lives.
+            belratia.client.ClientTroop enemy = Client.instance.gsBattle.battle.enemyTroop;
+            Assert.Equal(2, System.Linq.Enumerable.Count(enemy.validGroups));
+            Assert.True(enemy.soldier < enemy.soldierMax);
+            Assert.Equal(" x80", game.Label("UI Root (2D)/btUI/winReward/grid/item00000/label"));
+            Assert.Equal(2, game.server.FindAccount(1).missions["Level_2_2"][1]);
         }
     }
 }
