@@ -84,7 +84,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Starts the stage's battle for the session's account with its garrison at encounterGarrisonID: the client goes to
+		/// Starts the stage's battle for the session's account with its garrison at encounterGarrisonID (or, with no hero there,
+		/// its leading hero, as in the newbie battle, battleParam.stage.newbie01): the client goes to
 		/// the battle state and loads the stage (battle(14) Stage), then gets the stage's account and the fighters.
 		/// finished runs with the outcome.
 		/// </summary>
@@ -95,6 +96,14 @@ namespace GameServer
 			account.LoadMilitary();
 			int key = Convert.ToInt32(account[Account.SyncKey.encounterGarrisonID]);
 			StoredGarrison stored = account.garrisons[key];
+			string lead = (string)account[Account.SyncKey.leadingRole];
+			if (stored.heroes.All(h => h == null) && lead != null && account.heroes.ContainsKey(lead))
+			{
+				// No hero set yet (the newbie battle): the account's leading hero fights with the soldiers it leads.
+				stored.heroes[0] = lead;
+				stored.soldiers[0] = (int)new Side(account.id).Add(lead, Convert.ToInt32(account.heroes[lead][(byte)Hero.SyncKey.level])).soldierLead;
+				SendGarrison(peer, account, key);
+			}
 
 			Side player = new Side(account.id);
 			Garrison garrisonA = new Garrison(player, key) { masterPos = stored.masterPos };
