@@ -249,6 +249,10 @@ namespace GameServer
 				int bout = i;
 				script.Add(() => SendBattle(peer, S2CBattle.StartBout, bout));
 				script.Add(Bout(peer, S2CBattle.Bout, host, target));
+				// The stake of the bout, at the middle of the attack's time; the player's answer is graded against it.
+				elnovik.xml.BattleParam.StakeGrade stake = elnovik.xml._XmlSet.Instance.battleParam.stakeGrade;
+				script.Add(() => SendBattle(peer, S2CBattle.AskStake, (stake.attackTimeMin + stake.attackTimeMax) / 2));
+				script.Add(() => { });
 				target.life = Math.Max(0, target.life - Damage(host, target, host.hero.attack));
 				script.Add(Lives(peer, S2CBattle.Bout, battle));
 			}

@@ -103,6 +103,11 @@ namespace Belratia.Tests
             StartFirstStage();
             game.Until(() => Host.Find("UI Root (2D)/btUI/winModeCtrl") != null);
             game.Type("click UI Root (2D)/btUI/winModeCtrl OnClick_Manual");
+            // The lord's stake prompt over its hero, at a bout of the challenge: a stake on the left is graded.
+            string prompt = null;
+            game.Until(() => (prompt = Array.Find(new[] { "#1", "#2" }, n => Host.Find("UI Root (2D)/dynamicRoot/uiHeroState(Clone)" + n + "/winStakePrompt") != null)) != null);
+            string stake = game.Type("click UI Root (2D)/dynamicRoot/uiHeroState(Clone)" + prompt + "/winStakePrompt OnClick_StakeLeft", "show");
+            Assert.Contains("uiHeroState(Clone)" + prompt + "/winStakeGrade/labMes  label \"normal\"", stake);
             game.Until(() => game.Label("UI Root (2D)/btUI/winReward/grid/item00000/label") != null);
             string screen = game.Type("wait 3", "show");
             // Each bout the lord's attack takes 28 of the bandit's life, the bandit's less than the lord's defense takes 1.
