@@ -25,7 +25,7 @@ public static class Scenes
 		Application.RegisterScene("RoleSelect", RoleSelect);
 		Application.RegisterScene("Newbie", Newbie);
 		Application.RegisterScene("Main", MainScene);
-		Application.RegisterScene("Level", () => SceneRoot<Scene_Level>());
+		Application.RegisterScene("Level", LevelScene);
 		Application.RegisterScene("BattleUI", BattleUI);
 		Application.RegisterScene("WarSelect", WarSelect);
 		Application.RegisterScene("HeroPractice", () => SceneRoot<Scene_HeroPractice>().gameObject.AddComponent<CameraInPlace>());
@@ -33,6 +33,7 @@ public static class Scenes
 		Application.RegisterScene("Domain", Domain);
 		Application.RegisterScene("HeroPlatform", HeroPlatform);
 		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
+		MilitaryPrefabs();
 		Resources.RegisterPrefab("UIXLOAD/winHeroCallon", HeroCallon);
 		Resources.RegisterPrefab("UIXLOAD/winFirstHero", FirstHero);
 		Resources.RegisterPrefab("UI/Main/winEquip", Equipment);
@@ -432,11 +433,19 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The battle's UI scene; the stage scenes of the stage table are added to it by their names.
+	/// The battle's UI scene with the dynamic panel root that the heroes' state HUDs go under, its reward window beside the result window (which opens it as it closes) with three stars and six
+	/// heroes; the stage scenes of the stage table are added to
+	/// it by their names.
 	/// </summary>
 	static void BattleUI()
 	{
-		SceneRoot<Scene_Battle>();
+		Scene_Battle battle = SceneRoot<Scene_Battle>();
+		Child(battle.gameObject, "dynamicRoot").AddComponent<UIPanelRoot>().isDynamicRoot = true;
+		BattleUI ui = battle.btUI;
+		UIBattleRewardWindow reward = ui.winResult.winReward;
+		reward.transform.parent = ui.transform;
+		reward.stars = Children<UIRewardStar>(reward.gameObject, "star", 3);
+		reward.infoHero = Children<UIHeroRewardInfo>(reward.gameObject, "infoHero", 6);
 		foreach (Stage stage in _ExcelSet.Instance.stage.Items.Values)
 		{
 			if (!string.IsNullOrEmpty(stage.unityScene))
@@ -447,14 +456,14 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The marks of a stage that the battle finds by name: the wobble and melee frames, three cameras and six places for each side's
-	/// groups and rushes.
+	/// The marks of a stage that the battle finds by name: the wobble and melee frames (with each side's six group frames), three cameras
+	/// and six places for each side's groups and rushes.
 	/// </summary>
 	static void StageScene()
 	{
 		GameObject stage = new GameObject("Stage");
 		Child(stage, "bc_wobble");
-		Child(stage, "bc_meleeFrame");
+		GameObject frame = Child(stage, "bc_meleeFrame");
 		Child(stage, "bc_camChallenge").AddComponent<Camera>();
 		Child(stage, "bc_camMeleeA").AddComponent<Camera>();
 		Child(stage, "bc_camMeleeB").AddComponent<Camera>();
@@ -464,6 +473,8 @@ public static class Scenes
 			Child(stage, "bc_groupB" + i);
 			Child(stage, "bc_rushA" + i);
 			Child(stage, "bc_rushB" + i);
+			Child(frame, "C_fanggeA" + i);
+			Child(frame, "C_fanggeB" + i);
 		}
 	}
 
@@ -727,6 +738,97 @@ public static class Scenes
 		ButtonEvent button = Part(parent, "UIXLOAD/winActive", name).AddComponent<ButtonEvent>();
 		button.eventName = ButtonEvent.EventOnClick.openWindow;
 		button.targetWindow = window;
+	}
+
+	/// <summary>
+	/// A part of a prefab: a placeholder outside the scene as the prefab is, whose fields the placeholder rule fills.
+	/// </summary>
+	static GameObject WiredChild(GameObject parent, string name)
+	{
+		GameObject go = (GameObject)Resources.Load("prefab/" + Host.PathOf(parent.transform) + "/" + name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	/// <summary>
+	/// Count children named name0, name1, ... each with a T, as a prefab lists its widgets.
+	/// </summary>
+	static T[] Children<T>(GameObject parent, string name, int count) where T : Component
+	{
+		T[] children = new T[count];
+		for (int i = 0; i < count; i++)
+		{
+			children[i] = WiredChild(parent, name + i).AddComponent<T>();
+		}
+		return children;
+	}
+
+	/// <summary>
+	/// The campaign's scene: Scene_Level on its UI root; the group window shows three stars and five stages a line, each with three stars and
+	/// no items;
+	/// the level's main window and the group reward window take the focus, so that going back from the reward opens the main window again.
+	/// </summary>
+	static void LevelScene()
+	{
+		Scene_Level level = SceneRoot<Scene_Level>();
+		UILevelElement element = level.winLevelGp.levelPrefab.AddComponent<UILevelElement>();
+		element.stars = Children<UISprite>(element.gameObject, "star", 3);
+		element.items = new UIMessageWindow[0];
+		level.winLevelGp.stars = Children<UIStar>(level.winLevelGp.gameObject, "star", 3);
+		level.winLevelGp.levelGrid.maxPerLine = 5;
+		// The group the windows and the stages show is the one the player picks, not a part of theirs.
+		Object.Destroy(level.winLevelGp.uiGroupElment.gameObject);
+		Object.Destroy(level.winGrpReward.uiGroupElment.gameObject);
+		Object.Destroy(element.gpElment.gameObject);
+		level.winLevelMain.focusWindow = true;
+		level.winGrpReward.focusWindow = true;
+	}
+
+	/// <summary>
+	/// The military windows' prefabs: the mission window closes with a tween (close group 1), so its mission stays set until it has
+	/// closed; the mission chat takes the focus, so that going back from it opens the main window again.
+	/// </summary>
+	static void MilitaryPrefabs()
+	{
+		Resources.RegisterPrefab("UIXLOAD/winMission", go =>
+		{
+			go.AddComponent<UIMissionWindow>().closeTweenGroup = 1;
+			TweenScale close = go.AddComponent<TweenScale>();
+			close.tweenGroup = 1;
+			close.duration = 0.3f;
+			close.enabled = false;
+		});
+		Resources.RegisterPrefab("UIXLOAD/winMissionChat", go => go.AddComponent<UIMissionChat>().focusWindow = true);
+		Resources.RegisterPrefab("Level/Level_0", go =>
+		{
+			for (int i = 1; i <= 2; i++)
+			{
+				LevelGroupElment group = WiredChild(go, "group" + i).AddComponent<LevelGroupElment>();
+				group.GroupID = "Group_Lv0_" + i;
+				group.groupState.stars = Children<UISprite>(group.groupState.gameObject, "star", 3);
+			}
+		});
+		Resources.RegisterPrefab("UIXLOAD/garrisonRoot", go =>
+		{
+			UIGarrisonRoot root = go.AddComponent<UIGarrisonRoot>();
+			root.prefabItem.AddComponent<UIGarrisonHeroListItem>();
+			UIGarrisonWindow garrison = root.garrisonWindow;
+			garrison.heroGroups = new System.Collections.Generic.List<GarrisonHeroGroup>(Children<GarrisonHeroGroup>(garrison.gameObject, "heroGroup", 6));
+			garrison.enemyHeros = Children<UIGarrisonEnemyHero>(garrison.gameObject, "enemyHero", 6);
+			garrison.challengeWindow.uiHeros = Children<UIGarrisonChallengeElement>(garrison.challengeWindow.gameObject, "hero", 1);
+			garrison.challengeWindow.uiEnemys = Children<UIGarrisonChallengeElement>(garrison.challengeWindow.gameObject, "enemy", 1);
+			TweenScale pulse = garrison.labSoldier.gameObject.AddComponent<TweenScale>();
+			pulse.tweenGroup = 2;
+			pulse.enabled = false;
+			garrison.labAction.transform.parent = WiredChild(garrison.gameObject, "rowAction").transform;
+			garrison.labToken.transform.parent = WiredChild(garrison.gameObject, "rowToken").transform;
+			garrison.meleeWindow.relation = new System.Collections.Generic.List<GarrisonRelation>();
+			for (int i = 0; i < 6; i++)
+			{
+				garrison.heroGroups[i].index = i;
+				garrison.meleeWindow.relation.Add(new GarrisonRelation { A = garrison.heroGroups[i], B = garrison.enemyHeros[i] });
+			}
+		});
 	}
 }
 

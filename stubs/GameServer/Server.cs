@@ -284,6 +284,7 @@ namespace GameServer
 					{ (byte)S2CTimer.Account, id }, { (byte)S2CTimer.SystemId, timer.Key }, { (byte)S2CTimer.Time, timer.Value } });
 			}
 			SendSciences(peer, account);
+			SendMissions(peer, account);
 		}
 
 		/// <summary>
