@@ -7,6 +7,7 @@
 //	button EVENT [WINDOW] a button of the missing main HUD prefab: a ButtonEvent with that eventName and, as targetWindow, the window that
 //	                      UIManager.instance or the current scene controller holds under the name WINDOW, clicked
 //	key NAME              one frame in which that key (a KeyCode name, e.g. Escape) goes up
+//	swipe PATH DX DY      a touch on the object at PATH dragged DX, DY pixels and let go (OnPress, OnDrag, OnPress), as NGUI sends it
 //	pause, resume         the app going to the background and back (OnApplicationPause)
 //	quit
 // A PATH starts at a root object ("UI Root (2D)/winMain/btnStart"); names may hold spaces, the longest path that names an active object wins.
@@ -107,12 +108,15 @@ public class Host
 				}
 				Input.keysUp.Add(key);
 				break;
+			case "swipe":
+				Swipe(rest, output);
+				break;
 			case "pause":
 			case "resume":
 				Engine.ApplicationPause(command == "pause");
 				break;
 			default:
-				output.WriteLine("unknown command: " + command + " (show, click PATH [FUNCTION], type PATH TEXT, wait SECONDS, button EVENT [WINDOW], key NAME, pause, resume, quit)");
+				output.WriteLine("unknown command: " + command + " (show, click PATH [FUNCTION], type PATH TEXT, wait SECONDS, button EVENT [WINDOW], key NAME, swipe PATH DX DY, pause, resume, quit)");
 				return true;
 		}
 		RunFrames(settleFrames);
@@ -139,6 +143,23 @@ public class Host
 		{
 			go.SendMessageUpwards(function, go, SendMessageOptions.RequireReceiver);
 		}
+	}
+
+	void Swipe(string rest, TextWriter output)
+	{
+		string distance;
+		GameObject go = Resolve(rest, out distance);
+		string[] d = distance.Split(' ');
+		float dx, dy;
+		if (go == null || d.Length != 2 || !float.TryParse(d[0], NumberStyles.Float, CultureInfo.InvariantCulture, out dx)
+			|| !float.TryParse(d[1], NumberStyles.Float, CultureInfo.InvariantCulture, out dy))
+		{
+			output.WriteLine("swipe PATH DX DY: no active object or distance at " + rest);
+			return;
+		}
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnDrag", new Vector2(dx, dy), SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 	}
 
 	/// <summary>

@@ -224,7 +224,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Both troops ready and the player's choice of mode, the challenge of the two leaders, then for a stage that is not a challenge only the melee of all
+		/// Both troops ready and the player's choice of mode, the challenge of the two leaders (a QTE, then bouts with stakes), then for a stage that is not a challenge only the melee of all
 		/// groups, then the result. The outcome is reckoned at once; the client gets it step by step (Play).
 		/// </summary>
 		void Fight(ServerPeer peer, Session session, StageBattle battle)
@@ -238,6 +238,8 @@ namespace GameServer
 			script.Add(() => { });
 			script.Add(() => SendBattle(peer, S2CBattle.State, (int)elnovik.Battle.State.Type.Challenge));
 			script.Add(() => SendBattle(peer, S2CBattle.InitChallenge, true));
+			// A QTE for the leader: a tap, then a horizontal swipe.
+			script.Add(() => SendBattle(peer, S2CBattle.AskQte, (int)GestureType.press, 1, (int)GestureType.horizontal, 1));
 			battle.ChangeState(elnovik.Battle.State.Type.Challenge);
 			battle.Update(0);
 			battle.troopA.OnBoutReset();

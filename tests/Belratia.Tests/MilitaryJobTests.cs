@@ -103,6 +103,10 @@ namespace Belratia.Tests
             StartFirstStage();
             game.Until(() => Host.Find("UI Root (2D)/btUI/winModeCtrl") != null);
             game.Type("click UI Root (2D)/btUI/winModeCtrl OnClick_Manual");
+            // The QTE: a tap, then a horizontal swipe, after which its prompt goes.
+            game.Until(() => game.Type("show").Contains("UI Root (2D)/btUI/icoGesture  sprite icoGesture_press"));
+            Assert.Contains("UI Root (2D)/btUI/icoGesture  sprite icoGesture_horizontal", game.Type("click UI Root (2D)/btUI", "show"));
+            Assert.DoesNotContain("btUI/objQte", game.Type("swipe UI Root (2D)/btUI 120 0", "show"));
             // The lord's stake prompt over its hero, at a bout of the challenge: a stake on the left is graded.
             string prompt = null;
             game.Until(() => (prompt = Array.Find(new[] { "#1", "#2" }, n => Host.Find("UI Root (2D)/dynamicRoot/uiHeroState(Clone)" + n + "/winStakePrompt") != null)) != null);
