@@ -271,6 +271,13 @@ public static class Scenes
 			garrison.enemyHeros = Children<UIGarrisonEnemyHero>(garrison.gameObject, "enemyHero", 6);
 			garrison.challengeWindow.uiHeros = Children<UIGarrisonChallengeElement>(garrison.challengeWindow.gameObject, "hero", 1);
 			garrison.challengeWindow.uiEnemys = Children<UIGarrisonChallengeElement>(garrison.challengeWindow.gameObject, "enemy", 1);
+			// The OK button sends OnClick_OK to the garrison window, then closes the whole garrison.
+			UIButtonMessage ok = garrison.buttonSubmit.gameObject.AddComponent<UIButtonMessage>();
+			ok.target = garrison.gameObject;
+			ok.functionName = "OnClick_OK";
+			UIButtonMessage close = garrison.buttonSubmit.gameObject.AddComponent<UIButtonMessage>();
+			close.target = go;
+			close.functionName = "Close";
 			TweenScale pulse = garrison.labSoldier.gameObject.AddComponent<TweenScale>();
 			pulse.tweenGroup = 2;
 			pulse.enabled = false;

@@ -49,12 +49,12 @@ namespace Belratia.Tests
         [Fact]
         public void AHeroPlacedInTheGarrisonIsStoredWithTheSoldiersTheAccountHas()
         {
-            Assert.Contains(Garrison + "buttonSubmit  button (disabled)", OpenFirstStage());
+            Assert.Contains(Garrison + "buttonSubmit  button OnClick_OK (disabled)", OpenFirstStage());
             string screen = game.Type("click " + Garrison + "heroGroup0", "wait 1",
                 "click Client/UI/panelRoot_2nd/garrisonRoot(Clone)/heroListgrid/prefabItem(Clone)#2", "wait 1", "show");
             Assert.Contains(Garrison + "heroGroup0/labName  label \"[00ffa0]The Lord[ffffff]\"", screen);
             Assert.Contains(Garrison + "challengeWindow/hero0/labHeroName  label \"Commander:[00ffa0]The Lord[ffffff]\"", screen);
-            Assert.Contains(Garrison + "buttonSubmit  button (enabled)", screen);
+            Assert.Contains(Garrison + "buttonSubmit  button OnClick_OK (enabled)", screen);
             GameServer.StoredGarrison stored = game.server.FindAccount(1).garrisons[0];
             Assert.Equal("Hero_Lord", stored.heroes[0]);
             Assert.Equal(50, stored.soldiers[0]);
@@ -67,7 +67,7 @@ namespace Belratia.Tests
         {
             OpenFirstStage();
             game.Type("click " + Garrison + "heroGroup0", "wait 1", "click Client/UI/panelRoot_2nd/garrisonRoot(Clone)/heroListgrid/prefabItem(Clone)#2",
-                "wait 1", "click " + Garrison + "buttonSubmit OnClick_OK");
+                "wait 1", "click " + Garrison + "buttonSubmit");
         }
 
         [Fact]
@@ -126,6 +126,7 @@ namespace Belratia.Tests
             game.Type("click UI Root (2D)/btUI/winReward");
             game.Until(() => Application.loadedLevelName == "Level" && game.Label("UI Root (2D)/winLevelMain/labAction") == "19/100");
             Assert.Equal("19/100", game.Label("UI Root (2D)/winLevelMain/labAction"));
+            Assert.DoesNotContain("garrisonRoot(Clone)  window", game.Type("show"));
         }
 
         [Fact]
@@ -157,7 +158,7 @@ namespace Belratia.Tests
             game.Until(() => Application.loadedLevelName == "Level" && game.Label("Level_0(Clone)/group2/groupState/labName") == "The ford");
             game.Type("click Level_0(Clone)/group2", "wait 1", "click UI Root (2D)/winLevelGp/levelGrid/item00001", "wait 1",
                 "click " + Garrison + "heroGroup0", "wait 1", "click Client/UI/panelRoot_2nd/garrisonRoot(Clone)/heroListgrid/prefabItem(Clone)#2",
-                "wait 1", "click " + Garrison + "buttonSubmit OnClick_OK");
+                "wait 1", "click " + Garrison + "buttonSubmit");
             game.Until(() => game.Label("UI Root (2D)/btUI/winReward/grid/item00000/label") != null, 40);
             // Both stage heroes' groups fought: the rebel's and the bandit's soldiers are gone from the melee's lives.
             belratia.client.ClientTroop enemy = Client.instance.gsBattle.battle.enemyTroop;
