@@ -461,12 +461,10 @@ namespace GameServer
 					account.materials.TryGetValue(item.material, out held);
 					account.materials[item.material] = held + item.num * count;
 					peer.Send((byte)S2C.material, new Dictionary<byte, object> {
-						{ (byte)S2CMaterial.Account, (int)account.id }, { (byte)S2CMaterial.Material, item.material },
-						{ (byte)S2CMaterial.Amount, account.materials[item.material] } });
+						{ (byte)Account.ResponseParameterKey.account, (int)account.id }, { (byte)Account.ResponseParameterKey.reason, item.material },
+						{ (byte)Account.ResponseParameterKey.num, account.materials[item.material] } });
 				}
 			}
 		}
-
-		readonly Random random = new Random();
 	}
 }

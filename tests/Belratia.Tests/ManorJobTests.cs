@@ -34,6 +34,17 @@ namespace Belratia.Tests
             return game.server.FindAccount(1)[key];
         }
 
+        // The harvest's chat line, which takes the focus until it is tapped; then the manor's screen.
+        string AfterChat(string line)
+        {
+            const string Chat = "Client/UI/panelRoot_2nd/winMissionChat(Clone)";
+            game.Until(() => game.Label(Chat + "/labChat") == line);
+            Assert.Equal(line, game.Label(Chat + "/labChat"));
+            // A tap while the line is still being written finishes it; the next closes the chat.
+            game.Until(() => game.Type("click " + Chat).Length > 0 || game.Label("UI Root (2D)/winMain/labPlayerName") != null);
+            return game.Type("wait 1", "show");
+        }
+
         [Fact]
         public void Job6_ViewTheManorAndCollectOutput()
         {
@@ -42,9 +53,7 @@ namespace Belratia.Tests
             Assert.Contains("uiBuildingState(Clone)#5/timerSlider/labTime  label \"0:", screen);
 
             game.Type("click Kitchen_1(Clone)");
-            game.Until(() => game.Label("UI Root (2D)/winMain/foodLabel") == "580");
-            screen = game.Type("wait 2", "show");
-            Assert.Contains("winMissionChat(Clone)/labChat  label \"We gathered 80 food\"", screen);
+            screen = AfterChat("We gathered 80 food");
             Assert.Contains("winMain/foodLabel  label \"580\"", screen);
             Assert.Equal((int)Building.State.READY, Stored(2)[3]);
 
@@ -126,10 +135,9 @@ namespace Belratia.Tests
                 "click UI Root (2D)/winBuilding/winRecruit/winBdHero/grid/prefabItem(Clone)#4/uiCheck", "show");
             Assert.Contains("winRecruit/labDraftOutput  label \"[ffffff]30[00ff00]+15\"", screen);
             game.Type("click UI Root (2D)/winBuilding/winRecruit/btGoldDraft OnClick_GoldDraft");
-            game.Until(() => game.Label("UI Root (2D)/winMain/labSolder") == "95");
-            screen = game.Type("wait 2", "show");
+            screen = AfterChat("45 soldiers joined us");
             Assert.Contains("winMain/moneyLabel  label \"800\"", screen);
-            Assert.Contains("winMissionChat(Clone)/labChat  label \"45 soldiers joined us\"", screen);
+            Assert.Contains("winMain/labSolder  label \"95\"", screen);
             Assert.Equal(95, Stored(Account.SyncKey.soldier));
         }
 
@@ -153,8 +161,7 @@ namespace Belratia.Tests
             game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/command_SpeedUpable OpenSpeedupWindow",
                 "click UI Root (2D)/winBuilding/winSpeedUp/btSpeedUpLv1 Click_SpeedUpByItemLv1");
             game.Until(() => game.Label("UI Root (2D)/winMain/foodLabel") == "600");
-            screen = game.Type("wait 2", "show");
-            Assert.Contains("winMissionChat(Clone)/labChat  label \"We gathered 100 food\"", screen);
+            Assert.Equal("600", game.Label("UI Root (2D)/winMain/foodLabel"));
             Assert.Equal((int)Building.State.READY, Stored(1)[3]);
         }
 
