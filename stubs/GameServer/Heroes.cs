@@ -63,7 +63,7 @@ namespace GameServer
 			case C2SHero.HandbookFirst:
 				if ((int)account[Account.SyncKey.prestigeLevel] < 4 && !string.IsNullOrEmpty(Tables.hero.Items[id].handbookItem))
 				{
-					Give(peer, account, Tables.hero.Items[id].handbookItem, 1);
+					GiveMaterial(peer, account, Tables.hero.Items[id].handbookItem, 1);
 					peer.Send((byte)S2C.handBook, new Dictionary<byte, object> { { 0, id } });
 				}
 				break;
@@ -213,7 +213,7 @@ namespace GameServer
 				TakePack(peer, account, vip ? skills.cost.forgetVip : skills.cost.forget);
 				if (vip)
 				{
-					Give(peer, account, learnt, 1);
+					GiveMaterial(peer, account, learnt, 1);
 				}
 				tree[branchKey] = null;
 				break;
@@ -289,7 +289,7 @@ namespace GameServer
 				return;
 			}
 			account[Account.SyncKey.catchHero] = (int)account[Account.SyncKey.catchHero] + 1;
-			Give(peer, account, heroId, stars);
+			GiveMaterial(peer, account, heroId, stars);
 			SendAttributes(peer, account, Account.SyncKey.prestigeExp, Account.SyncKey.deposit, Account.SyncKey.catchHero, Account.SyncKey.catchHeroToday);
 		}
 
@@ -344,7 +344,7 @@ namespace GameServer
 			{
 				Take(peer, account, star, 1);
 			}
-			Give(peer, account, heroId, 1);
+			GiveMaterial(peer, account, heroId, 1);
 		}
 
 		/// <summary>
@@ -362,7 +362,7 @@ namespace GameServer
 			int back;
 			if (Configs().summonHero.backStar.TryGetValue(hero.template.starLimit, out back) && back > 0)
 			{
-				Give(peer, account, heroId, back);
+				GiveMaterial(peer, account, heroId, back);
 			}
 		}
 
@@ -383,7 +383,7 @@ namespace GameServer
 			{
 				RemoveHero(peer, account, id);
 			}
-			Give(peer, account, exchanges[quality].ToId, exchanges[quality].Num);
+			GiveMaterial(peer, account, exchanges[quality].ToId, exchanges[quality].Num);
 		}
 
 		/// <summary>
@@ -498,7 +498,7 @@ namespace GameServer
 			}
 			if (account.heroes.ContainsKey(drawn.material))
 			{
-				Give(peer, account, drawn.material, drawn.num);
+				GiveMaterial(peer, account, drawn.material, drawn.num);
 			}
 			else
 			{
@@ -583,7 +583,7 @@ namespace GameServer
 			peer.Send((byte)S2C.hero, message);
 		}
 
-		void Give(ServerPeer peer, StoredAccount account, string material, int num)
+		void GiveMaterial(ServerPeer peer, StoredAccount account, string material, int num)
 		{
 			account.materials[material] = account.Material(material) + num;
 			peer.Send((byte)S2C.material, new Dictionary<byte, object> {
@@ -592,7 +592,7 @@ namespace GameServer
 
 		void Take(ServerPeer peer, StoredAccount account, string material, int num)
 		{
-			Give(peer, account, material, -num);
+			GiveMaterial(peer, account, material, -num);
 		}
 
 		/// <summary>

@@ -17,10 +17,21 @@ namespace Belratia.Tests
             game.Dispose();
         }
 
+        // The lord in the manor with his one hero, the leading role.
+        void EnterManor()
+        {
+            GameServer.StoredAccount lord = game.server.FindAccount(1);
+            foreach (string hero in new System.Collections.Generic.List<string>(lord.heroes.Keys))
+                if (hero != "Hero_Lord")
+                    lord.heroes.Remove(hero);
+            lord[elnovik.Account.SyncKey.heroNum] = 1;
+            game.EnterManor("device-lord", "Lord");
+        }
+
         [Fact]
         public void AMainMissionWhoseFactorIsMetIsClaimedAndTheNextFollows()
         {
-            game.EnterManor("device-lord", "Lord");
+            EnterManor();
             Assert.Equal("A store of wood", game.Label("UI Root (2D)/winMain/missionGrid/item00001/labMissionName"));
             string screen = game.Type("click UI Root (2D)/winMain/missionGrid/item00001", "wait 1", "show");
             Assert.Contains("winMission(Clone)/targetGrid/item00000/label  label \":500/500\"", screen);
@@ -40,7 +51,7 @@ namespace Belratia.Tests
         /// </summary>
         string OpenFirstStage()
         {
-            game.EnterManor("device-lord", "Lord");
+            EnterManor();
             game.Type("button GoToLevel");
             game.Until(() => Application.loadedLevelName == "Level" && game.Label("Level_0(Clone)/group1/groupState/labName") == "The pass");
             return game.Type("click Level_0(Clone)/group1", "wait 1", "click UI Root (2D)/winLevelGp/levelGrid/item00000", "wait 1", "show");
@@ -86,7 +97,7 @@ namespace Belratia.Tests
         [Fact]
         public void AStageFoughtItsMostTimesTodayShowsTheCodesMessageAndSendsNothing()
         {
-            game.EnterManor("device-lord", "Lord");
+            EnterManor();
             game.Type("button GoToLevel");
             game.Until(() => Application.loadedLevelName == "Level" && game.Label("Level_0(Clone)/group2/groupState/labName") == "The ford");
             string screen = game.Type("click Level_0(Clone)/group2", "wait 1", "show");
@@ -132,7 +143,7 @@ namespace Belratia.Tests
         [Fact]
         public void AnAllStarGroupGivesItsRewardAndASweepItsSpoils()
         {
-            game.EnterManor("device-lord", "Lord");
+            EnterManor();
             game.Type("button GoToLevel");
             game.Until(() => Application.loadedLevelName == "Level" && game.Label("Level_0(Clone)/group2/groupState/labName") == "The ford");
             string screen = game.Type("click Level_0(Clone)/group2/groupState/objBox AllStarReward", "wait 1", "show");
@@ -153,7 +164,7 @@ namespace Belratia.Tests
         [Fact]
         public void AStageOfAllKindsFightsTheMeleeAfterTheChallenge()
         {
-            game.EnterManor("device-lord", "Lord");
+            EnterManor();
             game.Type("button GoToLevel");
             game.Until(() => Application.loadedLevelName == "Level" && game.Label("Level_0(Clone)/group2/groupState/labName") == "The ford");
             game.Type("click Level_0(Clone)/group2", "wait 1", "click UI Root (2D)/winLevelGp/levelGrid/item00001", "wait 1",
