@@ -139,7 +139,7 @@ namespace Belratia.Tests
                 "click Client/UI/panelRoot_2nd/winCamp(Clone)/Shu OnClick_SelectCamp", "wait 3", "show");
             Assert.Contains("Client/UI/panelRoot_2nd/winCamp(Clone)/Wei  button (enabled)", screen);
             Assert.Contains("Client/UI/panelRoot_2nd/winMissionChat(Clone)/labChat  label \"I am The Lord, at your service.\"", screen);
-            Assert.Contains("UI Root (2D)/winMain/icoLordIco  sprite Ico_CampShu", screen);
+            Assert.Contains("UI Root (2D)/winMain/icoLordIco  sprite Ico_CampShu", game.TapChat());
             Assert.Equal((int)Account.CampKey.Shu, Stored(1, Account.SyncKey.camp));
         }
     }

@@ -174,7 +174,11 @@ namespace Belratia.Tests
             OpenTab("chkGiveHero", "winGiveHero/lbSliderPaid  label \"100/100\"");
             string screen = After("winGiveHero/lbSliderPaid  label \"100/500\"", "click " + give + "/btnDown Show_Down");
             Assert.Contains("winGiveHero/btnChoose2  button ChooseHero (disabled)", screen);
-            screen = After("winGiveHero/lbDesc  label \"Chosen\"", "click " + give + "/btnUp Show_Up", "click " + give + "/btnChoose2");
+            // The new hero introduces itself, and the events window gives way to its chat.
+            After("winMissionChat(Clone)/labChat  label \"I am The Sage, at your service.\"", "click " + give + "/btnUp Show_Up", "click " + give + "/btnChoose2");
+            game.TapChat();
+            screen = After("winGiveHero/lbDesc  label \"Chosen\"", "button openWindow winActive", "wait 1", "click " + Active + "/chkGiveHero", "wait 1",
+                "click " + give + "/btnUp Show_Up");
             Assert.DoesNotContain("winGiveHero/btnChoose2", screen);
             GameServer.StoredAccount lord = game.server.FindAccount(1);
             Assert.True(lord.heroes.ContainsKey("Hero_EvSage"));

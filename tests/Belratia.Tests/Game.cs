@@ -81,6 +81,16 @@ namespace Belratia.Tests
         }
 
         /// <summary>
+        /// Taps the mission chat (which holds the focus while it talks) until it closes: a tap while a line is still being
+        /// written finishes it. Returns the screen then.
+        /// </summary>
+        public string TapChat()
+        {
+            Until(() => Type("click Client/UI/panelRoot_2nd/winMissionChat(Clone)").Length > 0);
+            return Type("wait 1", "show");
+        }
+
+        /// <summary>
         /// Runs frames until the scene is loaded and the label at path shows text.
         /// </summary>
         public void WaitFor(string scene, string path, string text)

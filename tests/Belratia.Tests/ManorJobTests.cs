@@ -40,9 +40,7 @@ namespace Belratia.Tests
             const string Chat = "Client/UI/panelRoot_2nd/winMissionChat(Clone)";
             game.Until(() => game.Label(Chat + "/labChat") == line);
             Assert.Equal(line, game.Label(Chat + "/labChat"));
-            // A tap while the line is still being written finishes it; the next closes the chat.
-            game.Until(() => game.Type("click " + Chat).Length > 0 || game.Label("UI Root (2D)/winMain/labPlayerName") != null);
-            return game.Type("wait 1", "show");
+            return game.TapChat();
         }
 
         [Fact]
