@@ -43,6 +43,23 @@ namespace Belratia.Tests
         }
 
         [Fact]
+        public void Job59_TheTutorialStepBroughtBackAtLoginShowsItsGuideAndTheNextStepIsRecorded()
+        {
+            // The pupil's main tutorial stands at the hero advance step (tutorial(18) at login): the hero opens on its advance window.
+            game.EnterManor("device-pupil", "Pupil");
+            const string advance = "UI Root (2D)/winHeroMain/winHeroInfo/winAdvance";
+            string screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00000", "wait 1", "show");
+            Assert.Contains(advance + "  window Opened", screen);
+            Assert.Contains(advance + "/lbHeroPartNum  label \"12/10\"", screen);
+
+            game.Type("click " + advance + "/btnCall OnClick_Advance");
+            game.Until(() => game.server.FindAccount(100).tutorials["tutorial_main"] == 3);
+            Assert.Contains(advance + "/Title_Cur  label \"Ranger II\"", game.Type("show"));
+            Assert.Equal(3, game.server.FindAccount(100).tutorials["tutorial_main"]);
+            Assert.Equal(3, TutorialLib.instance.tutorKey(TutorialLib.Type.Main));
+        }
+
+        [Fact]
         public void Job60_HelpJumpsToTheStoreAndKeepsTheLevelGate()
         {
             game.EnterManor("device-lord", "Lord");
