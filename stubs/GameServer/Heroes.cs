@@ -477,6 +477,7 @@ namespace GameServer
 			}
 			account.heroes[heroId][(byte)Hero.SyncKey.starGrade] = hero.starGrade + 1;
 			SendHero(peer, account, heroId);
+			SendMakeUp(peer, account, heroId);
 		}
 
 		/// <summary>

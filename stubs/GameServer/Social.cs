@@ -183,6 +183,7 @@ namespace GameServer
 					account.materials[material] = num + (int)claimed.content["rtn"];
 					peer.Send((byte)S2C.material, new Dictionary<byte, object> {
 						{ (byte)Account.ResponseParameterKey.account, (int)account.id }, { (byte)Account.ResponseParameterKey.reason, material }, { (byte)Account.ResponseParameterKey.num, account.materials[material] } });
+					SendFeedBack(peer, FeedBack.FeedBackType.EFBT_TIPS, FeedBack.tips_get_reward, claimed.content["rtn"]);
 				}
 				break;
 			case C2SMail.deleteInType:

@@ -72,5 +72,27 @@ namespace Belratia.Tests
             Assert.Contains("Client/UI/winHelp/lbContent  label \"Tokens are sold in the store\"", screen);
             Assert.Contains("winStore(Clone)  window Opened", screen);
         }
+
+        [Fact]
+        public void Job61_TheServersPromptAndTheLeadingRolesMakeUpShowOnce()
+        {
+            // The heir's gift mail claimed: feedback(34) shows its text key with the mail's count.
+            const string Mail = "Client/UI/panelRoot_2nd/winMail(Clone)/", Chat = "Client/UI/panelRoot_2nd/winMissionChat(Clone)";
+            game.EnterManor("device-heir", "Heir");
+            game.Type("button openWindow winMail", "wait 1", "click " + Mail + "tab_system", "wait 1",
+                "click " + Mail + "page_system/elementGrid/item00000/btnReceive OnClickButton");
+            game.Until(() => game.Label("Client/UI/winMes_Top/labMes") == "You received 2 items");
+            Assert.Contains("winMes_Top/labMes  label \"You received 2 items\"", game.Type("show"));
+
+            // The leading role raised a star: makeUp(56) names the made-up hero, who speaks; the money paid shows as a HUD text.
+            game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00001",
+                "click UI Root (2D)/winHeroMain/winHeroInfo/btTransmit OnClick_OpenAdvanceWin",
+                "click UI Root (2D)/winHeroMain/winHeroInfo/winAdvance/btnCall OnClick_Advance");
+            game.Until(() => game.Label(Chat + "/labChat") == "My new armour fits. On to battle!");
+            string screen = game.Type("show");
+            Assert.Contains(Chat + "/labHeroName  label \"[00ffa0]Young Lord in armour[ffffff]\"", screen);
+            Assert.Contains("Client/UI/bdMesHud/icoMes  sprite IcoGold", screen);
+            Assert.Equal(1, game.server.FindAccount(101).heroes["Hero_LvZiLing"][(byte)elnovik.Hero.SyncKey.starGrade]);
+        }
     }
 }
