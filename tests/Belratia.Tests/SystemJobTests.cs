@@ -43,6 +43,23 @@ namespace Belratia.Tests
         }
 
         [Fact]
+        public void Job59_TheTutorialStepBroughtBackAtLoginShowsItsGuideAndTheNextStepIsRecorded()
+        {
+            // The pupil's main tutorial stands at the hero advance step (tutorial(18) at login): the hero opens on its advance window.
+            game.EnterManor("device-pupil", "Pupil");
+            const string advance = "UI Root (2D)/winHeroMain/winHeroInfo/winAdvance";
+            string screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00000", "wait 1", "show");
+            Assert.Contains(advance + "  window Opened", screen);
+            Assert.Contains(advance + "/lbHeroPartNum  label \"12/10\"", screen);
+
+            game.Type("click " + advance + "/btnCall OnClick_Advance");
+            game.Until(() => game.server.FindAccount(100).tutorials["tutorial_main"] == 3);
+            Assert.Contains(advance + "/Title_Cur  label \"Ranger II\"", game.Type("show"));
+            Assert.Equal(3, game.server.FindAccount(100).tutorials["tutorial_main"]);
+            Assert.Equal(3, TutorialLib.instance.tutorKey(TutorialLib.Type.Main));
+        }
+
+        [Fact]
         public void Job60_HelpJumpsToTheStoreAndKeepsTheLevelGate()
         {
             game.EnterManor("device-lord", "Lord");
@@ -54,6 +71,28 @@ namespace Belratia.Tests
             string screen = game.Type("click UI Root (2D)/winBehavior(Clone)/grid/item00002/btDoit Get", "show", "click Client/UI/winHelp/btGo Goto", "show");
             Assert.Contains("Client/UI/winHelp/lbContent  label \"Tokens are sold in the store\"", screen);
             Assert.Contains("winStore(Clone)  window Opened", screen);
+        }
+
+        [Fact]
+        public void Job61_TheServersPromptAndTheLeadingRolesMakeUpShowOnce()
+        {
+            // The heir's gift mail claimed: feedback(34) shows its text key with the mail's count.
+            const string Mail = "Client/UI/panelRoot_2nd/winMail(Clone)/", Chat = "Client/UI/panelRoot_2nd/winMissionChat(Clone)";
+            game.EnterManor("device-heir", "Heir");
+            game.Type("button openWindow winMail", "wait 1", "click " + Mail + "tab_system", "wait 1",
+                "click " + Mail + "page_system/elementGrid/item00000/btnReceive OnClickButton");
+            game.Until(() => game.Label("Client/UI/winMes_Top/labMes") == "You received 2 items");
+            Assert.Contains("winMes_Top/labMes  label \"You received 2 items\"", game.Type("show"));
+
+            // The leading role raised a star: makeUp(56) names the made-up hero, who speaks; the money paid shows as a HUD text.
+            game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00001",
+                "click UI Root (2D)/winHeroMain/winHeroInfo/btTransmit OnClick_OpenAdvanceWin",
+                "click UI Root (2D)/winHeroMain/winHeroInfo/winAdvance/btnCall OnClick_Advance");
+            game.Until(() => game.Label(Chat + "/labChat") == "My new armour fits. On to battle!");
+            string screen = game.Type("show");
+            Assert.Contains(Chat + "/labHeroName  label \"[00ffa0]Young Lord in armour[ffffff]\"", screen);
+            Assert.Contains("Client/UI/bdMesHud/icoMes  sprite IcoGold", screen);
+            Assert.Equal(1, game.server.FindAccount(101).heroes["Hero_LvZiLing"][(byte)elnovik.Hero.SyncKey.starGrade]);
         }
     }
 }
