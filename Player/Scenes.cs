@@ -798,7 +798,17 @@ public static class Scenes
 			close.duration = 0.3f;
 			close.enabled = false;
 		});
-		Resources.RegisterPrefab("UIXLOAD/winMissionChat", go => go.AddComponent<UIMissionChat>().focusWindow = true);
+		// The chat's close tween keeps it up until its end event (EndChat, after BackUI closes the focus) has run.
+		Resources.RegisterPrefab("UIXLOAD/winMissionChat", go =>
+		{
+			UIMissionChat chat = go.AddComponent<UIMissionChat>();
+			chat.focusWindow = true;
+			chat.closeTweenGroup = 1;
+			TweenScale close = go.AddComponent<TweenScale>();
+			close.tweenGroup = 1;
+			close.duration = 0.3f;
+			close.enabled = false;
+		});
 		Resources.RegisterPrefab("Level/Level_0", go =>
 		{
 			for (int i = 1; i <= 2; i++)

@@ -76,6 +76,22 @@ namespace GameServer
 				{ (byte)S2CTutorial.Account, (int)session.account.id }, { (byte)S2CTutorial.TutorialID, id }, { (byte)S2CTutorial.Step, step } });
 		}
 
+		/// <summary>
+		/// school(13) {0:C2SSchool, 1:stage}: Battle starts that stage's battle (the newbie battle, battleParam.stage.newbie01), which
+		/// the account's leading hero fights; after a win the client moves its fight tutorial on itself.
+		/// </summary>
+		[Request(C2S.school)]
+		void School(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			string stageID = parameters[1] as string;
+			if ((C2SSchool)(int)parameters[0] != C2SSchool.Battle || stageID == null || !_ExcelSet.Instance.stage.Items.ContainsKey(stageID))
+			{
+				Log.WriteLine("school {0}: no such stage", stageID);
+				return;
+			}
+			StartBattle(peer, session, stageID, null);
+		}
+
 		bool NicknameTaken(string nickname)
 		{
 			return accounts.Values.Any(a => string.Equals(a.nickname, nickname, StringComparison.OrdinalIgnoreCase));

@@ -108,6 +108,34 @@ namespace Belratia.Tests
         }
 
         [Fact]
+        public void Job4_ANewPlayerFightsTheNewbieBattleWithTheLeadingHeroAndIsAskedToSignIn()
+        {
+            game.Launch("device-newbie", "Start");
+            game.Type("click UI Root (2D)/mesBtnStart");
+            game.Until(() => Host.Find("UI Root (2D)/objSceneResouce/btnStart") != null);
+            game.Type("click UI Root (2D)/objSceneResouce/btnStart");
+            const string chat = "Client/UI/panelRoot_2nd/winMissionChat(Clone)";
+            game.Until(() => Host.Find(chat) != null);
+            for (int i = 0; i < 6 && Host.Find("UI Root (2D)/btUI/winModeCtrl") == null; i++)
+                game.Type("click " + chat, "wait 1");
+            game.Type("click UI Root (2D)/btUI/winModeCtrl OnClick_Auto");
+            game.Until(() => game.Type("show").Contains("UI Root (2D)/btUI/icoGesture  sprite icoGesture_press"));
+            string screen = game.Type("click UI Root (2D)/btUI", "swipe UI Root (2D)/btUI 120 0", "show");
+            Assert.Contains("winSelfInfo/icoHero  sprite Hero_LvZiLing", screen);
+            Assert.Contains("winEnemyInfo/icoHero  sprite Hero_Tutor", screen);
+            game.Until(() => game.Label("UI Root (2D)/btUI/winReward/grid/item00000/label") != null, 40);
+            GameServer.StoredAccount account = game.server.Accounts.Find(a => a.device == "device-newbie");
+            Assert.Equal("Hero_LvZiLing", account.garrisons[0].heroes[0]);
+
+            game.Type("click UI Root (2D)/btUI/winReward");
+            game.Until(() => Application.loadedLevelName == "Newbie" && Host.Find(chat) != null);
+            for (int i = 0; i < 6 && Host.Find("UI Root (2D)/winSignIn") == null; i++)
+                game.Type("click " + chat, "wait 1");
+            Assert.Contains("UI Root (2D)/winSignIn  window Opened", game.Type("show"));
+            Assert.Equal(1, account.tutorials["tutorial_fight"]);
+        }
+
+        [Fact]
         public void Job4_AfterTheNewbieBattleThePlayerSignsUpAndEntersTheManor()
         {
             // device-school has won the newbie battle (its fight tutorial is at step 1): the guide chat, then the sign-in window.
