@@ -91,7 +91,6 @@ namespace GameServer
 		/// </summary>
 		void StartBattle(ServerPeer peer, Session session, string stageID, Action<bool, int> finished)
 		{
-			LoadTables();
 			StoredAccount account = session.account;
 			account.LoadMilitary();
 			int key = Convert.ToInt32(account[Account.SyncKey.encounterGarrisonID]);

@@ -91,21 +91,6 @@ namespace GameServer
 	public partial class Server
 	{
 		/// <summary>
-		/// The tables the rules read: the client's, when it runs in this process, else loaded from Resources beside the program.
-		/// </summary>
-		static void LoadTables()
-		{
-			if (_ExcelSet.Instance == null)
-			{
-				new ExcelSet().Setup();
-			}
-			if (elnovik.xml._XmlSet.Instance == null)
-			{
-				new XmlSet().Setup();
-			}
-		}
-
-		/// <summary>
 		/// mission(10) for each mission the account has progress in.
 		/// </summary>
 		void SendMissions(ServerPeer peer, StoredAccount account)
@@ -185,7 +170,6 @@ namespace GameServer
 		[Request(C2S.mission)]
 		void Mission(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
-			LoadTables();
 			StoredAccount account = session.account;
 			account.LoadMilitary();
 			switch ((C2SMission)(int)parameters[0])
