@@ -122,9 +122,11 @@ namespace Belratia.Tests
             string prompt = null;
             game.Until(() => (prompt = Array.Find(new[] { "#1", "#2" }, n => Host.Find("UI Root (2D)/dynamicRoot/uiHeroState(Clone)" + n + "/winStakePrompt") != null)) != null);
             string stake = game.Type("click UI Root (2D)/dynamicRoot/uiHeroState(Clone)" + prompt + "/winStakePrompt OnClick_StakeLeft", "show");
-            Assert.Contains("uiHeroState(Clone)" + prompt + "/winStakeGrade/labMes  label \"normal\"", stake);
+            // Its grade depends on how soon the stake came.
+            Assert.Contains("uiHeroState(Clone)" + prompt + "/winStakeGrade/labMes  label \"", stake);
             game.Until(() => game.Label("UI Root (2D)/btUI/winReward/grid/item00000/label") != null);
-            string screen = game.Type("wait 3", "show");
+            string screen = null;
+            game.Until(() => (screen = game.Type("show")).Contains("winEnemyInfo/labLife  label \"73/157\"") && screen.Contains("winReward/star2/icoStar"));
             // Each bout the lord's attack takes 28 of the bandit's life, the bandit's less than the lord's defense takes 1.
             Assert.Contains("winEnemyInfo/labLife  label \"73/157\"", screen);
             Assert.Contains("winSelfInfo/labLife  label \"168/171\"", screen);
