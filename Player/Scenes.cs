@@ -51,6 +51,7 @@ public static class Scenes
 		Resources.RegisterPrefab("UIXLOAD/winChitChat", ChitChatWindow);
 		Resources.RegisterPrefab("UI/Main/winRankingList", RankingListWindow);
 		Resources.RegisterPrefab("UI/Main/winTrade", win => win.AddComponent<TweenScale>().duration = 0.3f);
+		Resources.RegisterPrefab("UIXLOAD/winHeroFight", HeroFightWindow);
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -491,6 +492,18 @@ public static class Scenes
 			war.heroPos_Self[i] = Child(war.gameObject, "heroPos_Self" + i);
 			war.heroPos_Opponent[i] = Child(war.gameObject, "heroPos_Opponent" + i);
 		}
+	}
+
+	/// <summary>
+	/// The arena window's templates: a hero of the main page and a row of the ranking list.
+	/// </summary>
+	static void HeroFightWindow(GameObject win)
+	{
+		UIPVPWindow pvp = win.AddComponent<UIPVPWindow>();
+		pvp.pvpMainWindow.uiHeroList.AddComponent<UIHeroList>();
+		pvp.pvpMainWindow.uiHeroList.SetActive(false);
+		pvp.pvpListWindow.itemPrefab.AddComponent<uiFightHeroElement>();
+		pvp.pvpListWindow.itemPrefab.SetActive(false);
 	}
 
 	/// <summary>

@@ -140,6 +140,7 @@ public class UIBuildingWindow : UIWindow
 		{
 			OpenChildWindow( command_SummonHero );
 			OpenChildWindow( command_HeroPractice );
+			OpenChildWindow( command_PVP );
 		}
 		else if( curBuilding.IsRecruitable() )
 			OpenChildWindow( command_Recruit );

@@ -85,8 +85,7 @@ namespace GameServer
 
 		/// <summary>
 		/// Starts the stage's battle for the session's account with its garrison at encounterGarrisonID (or, with no hero there,
-		/// its leading hero, as in the newbie battle, battleParam.stage.newbie01): the client goes to
-		/// the battle state and loads the stage (battle(14) Stage), then gets the stage's account and the fighters.
+		/// its leading hero, as in the newbie battle, battleParam.stage.newbie01) against the stage's heroes.
 		/// finished runs with the outcome.
 		/// </summary>
 		void StartBattle(ServerPeer peer, Session session, string stageID, Action<bool, int> finished)
@@ -131,15 +130,23 @@ namespace GameServer
 				}
 			}
 			enemy.Add(garrisonB);
+			StartBattle(peer, session, stageID, garrisonA, garrisonB, _ExcelSet.Instance.hero.Items[stage.heroes[0]].name, finished);
+		}
 
+		/// <summary>
+		/// Starts a battle of garrison A, the session's account's, against garrison B, whose account is named nicknameB: the client goes to
+		/// the battle state and loads the stage (battle(14) Stage), then gets B's account, heroes and garrison, and the fighters.
+		/// </summary>
+		void StartBattle(ServerPeer peer, Session session, string stageID, Garrison garrisonA, Garrison garrisonB, string nicknameB, Action<bool, int> finished)
+		{
 			session.battle = new StageBattle(stageID, garrisonA, garrisonB) { finished = finished };
 			peer.Send((byte)S2C.gameState, new Dictionary<byte, object> { { 0, (int)elnovik.GameState.Type.battle } });
 			SendBattle(peer, S2CBattle.Stage, stageID);
-			peer.Send((byte)S2C.account, new Dictionary<byte, object> { { (byte)Account.SyncKey.id, (int)StageAccountId },
-				{ (byte)Account.SyncKey.nickname, _ExcelSet.Instance.hero.Items[stage.heroes[0]].name } });
+			peer.Send((byte)S2C.account, new Dictionary<byte, object> { { (byte)Account.SyncKey.id, (int)garrisonB.owner.id },
+				{ (byte)Account.SyncKey.nickname, nicknameB } });
 			foreach (Garrison.Group group in garrisonB.groups.Where(g => g.hero != null))
 			{
-				Dictionary<byte, object> hero = new Dictionary<byte, object> { { (byte)Hero.SyncKey.account, (int)StageAccountId }, { (byte)Hero.SyncKey.id, group.heroID } };
+				Dictionary<byte, object> hero = new Dictionary<byte, object> { { (byte)Hero.SyncKey.account, (int)garrisonB.owner.id }, { (byte)Hero.SyncKey.id, group.heroID } };
 				for (Hero.SyncKey k = Hero.SyncKey.Start; k < Hero.SyncKey.Count; k++)
 				{
 					hero[(byte)k] = 0;
@@ -147,19 +154,27 @@ namespace GameServer
 				hero[(byte)Hero.SyncKey.level] = group.hero.level;
 				peer.Send((byte)S2C.hero, hero);
 			}
+			SendGarrison(peer, garrisonB);
+			peer.Send((byte)S2C.battle, new Dictionary<byte, object> { { (byte)BattleRequestCode.Code, (int)S2CBattle.Fighter },
+				{ (byte)BattleRequestCode.AId, garrisonA.owner.id }, { (byte)BattleRequestCode.AGarrisonIndex, garrisonA.key },
+				{ (byte)BattleRequestCode.BId, garrisonB.owner.id }, { (byte)BattleRequestCode.BGarrisonIndex, garrisonB.key } });
+		}
+
+		/// <summary>
+		/// garrison(6) sync of a garrison of the shared model, as the battle fights it.
+		/// </summary>
+		static void SendGarrison(ServerPeer peer, Garrison garrison)
+		{
 			Dictionary<byte, object> message = new Dictionary<byte, object> {
-				{ (byte)S2CGarrison.Account, (int)StageAccountId }, { (byte)S2CGarrison.Mode, (int)S2CGarrison.sync }, { (byte)S2CGarrison.Location, 0 },
-				{ (byte)ParameterCode.S2CAccount.Key.FreeSoldier, 0 }, { (byte)ParameterCode.S2CAccount.Key.SelfGarrisonSelfMasterPos, 0 } };
+				{ (byte)S2CGarrison.Account, (int)garrison.owner.id }, { (byte)S2CGarrison.Mode, (int)S2CGarrison.sync }, { (byte)S2CGarrison.Location, garrison.key },
+				{ (byte)ParameterCode.S2CAccount.Key.FreeSoldier, 0 }, { (byte)ParameterCode.S2CAccount.Key.SelfGarrisonSelfMasterPos, garrison.masterPos } };
 			byte index = (byte)ParameterCode.S2CAccount.Key.SelfGarrisonPos;
-			foreach (Garrison.Group group in garrisonB.groups)
+			foreach (Garrison.Group group in garrison.groups)
 			{
 				message[index++] = group.heroID;
 				message[index++] = group.soldier;
 			}
 			peer.Send((byte)S2C.garrison, message);
-			peer.Send((byte)S2C.battle, new Dictionary<byte, object> { { (byte)BattleRequestCode.Code, (int)S2CBattle.Fighter },
-				{ (byte)BattleRequestCode.AId, account.id }, { (byte)BattleRequestCode.AGarrisonIndex, key },
-				{ (byte)BattleRequestCode.BId, StageAccountId }, { (byte)BattleRequestCode.BGarrisonIndex, 0 } });
 		}
 
 		static void SendBattle(ServerPeer peer, S2CBattle code, params object[] values)

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using Xunit;
 
 namespace Belratia.Tests
@@ -29,6 +30,31 @@ namespace Belratia.Tests
             Assert.Contains("countyWindow/grid/item00000/labName  label \"North town 1-1\"", screen);
             Assert.Contains("countyWindow/grid/item00000/labOwner  label \"Lord\"", screen);
             Assert.DoesNotContain("countyWindow/grid/item00001/labOwner", screen);
+        }
+
+        [Fact]
+        public void Job35_TheArenaListsOtherAccountsHeroesAndAFightScores()
+        {
+            const string Arena = "Client/UI/panelRoot_2nd/winHeroFight(Clone)/";
+            game.EnterManor("device-champion", "Champion");
+            game.Type("click HeroPlatform_1(Clone)", "click UI Root (2D)/winBuilding/command_PVP OpenPVPWindow", "wait 2");
+            Assert.Equal("4/5", game.Label(Arena + "pvpMainWindow/lbPVPNum"));
+            string screen = game.Type("click " + Arena + "pvpMainWindow/rootHeroList/item00000", "wait 2", "show");
+            Assert.Contains(Arena + "pvpListWindow/grid/item00000/lbAccountName  label \"Rival\"", screen);
+            Assert.Contains(Arena + "pvpListWindow/grid/item00000/lbReword  label \"+30\"", screen);
+            Assert.Contains(Arena + "pvpListWindow/grid/item00001/lbAccountName  label \"Champion\"", screen);
+            game.Type("click " + Arena + "pvpListWindow/grid/item00000/btBeginFight StartPVPBattle");
+            game.Until(() => game.Label("UI Root (2D)/btUI/winEnemyInfo/labName") == "[ffa000]Duelist[ffffff]");
+            game.Until(() => Host.Find("UI Root (2D)/btUI/winReward") != null, 60);
+            game.Type("click UI Root (2D)/btUI/winReward");
+            game.Until(() => game.Label(Arena + "pvpListWindow/grid/item00000/lbAccountName") == "Champion");
+            GameServer.StoredAccount champion = game.server.FindAccount(60);
+            Assert.Equal(130, champion.PVPScores["Hero_Knight"]);
+            Assert.Equal(5, (int)champion[elnovik.Account.SyncKey.pvpCount]);
+            // The day's fights are used up: the code's message, and no fight is sent.
+            screen = game.Type("click " + Arena + "pvpListWindow/grid/item00001/btBeginFight StartPVPBattle", "show");
+            Assert.Contains("label \"No buys left today.\"", screen);
+            Assert.Equal("PVP", Application.loadedLevelName);
         }
     }
 }

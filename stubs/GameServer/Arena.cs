@@ -1,0 +1,147 @@
+// Stand-in for the game server's arena (PVP): the heroes of all accounts that may fight there, ranked by their score (the seed's
+// <pvp hero score/> elements of an account, 0 for a hero without one), listed a page at a time, and a fight of the player's hero against
+// another account's through the battle (Battle.cs) on the config's PVP stage; a win scores by the two heroes' ranks (PVPWinScore).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
+using ExitGames.Client.Photon;
+using elnovik;
+using elnovik.excel;
+using elnovik.xml;
+using Hero = elnovik.Hero;
+using static elnovik.OperationCode;
+
+namespace GameServer
+{
+	public partial class StoredAccount
+	{
+		Dictionary<string, int> pvpScores;
+
+		/// <summary>
+		/// Each hero's arena score, from the seed's pvp elements.
+		/// </summary>
+		public Dictionary<string, int> PVPScores
+		{
+			get
+			{
+				if (pvpScores == null)
+				{
+					pvpScores = seed.Where(e => e.Name == "pvp").ToDictionary(e => e.GetAttribute("hero"), e => int.Parse(e.GetAttribute("score")));
+				}
+				return pvpScores;
+			}
+		}
+	}
+
+	public partial class Server
+	{
+		/// <summary>
+		/// The rows of a page of the arena list.
+		/// </summary>
+		public const int PVPPageSize = 10;
+
+		/// <summary>
+		/// The key of the garrison a hero fights in at the arena.
+		/// </summary>
+		const int PVPGarrisonKey = 100;
+
+		/// <summary>
+		/// The heroes the arena lists (the main page's rule: quality 3, at least the config's hero level), best score first.
+		/// </summary>
+		List<Tuple<StoredAccount, string, int>> PVPRanking()
+		{
+			return accounts.Values.SelectMany(a => a.heroes.Where(h => _ExcelSet.Instance.hero.Items[h.Key].quality == 3
+					&& Convert.ToInt32(h.Value[(byte)Hero.SyncKey.level]) >= _XmlSet.Instance.accountParam.PVPBeginLevel_Hero)
+				.Select(h => Tuple.Create(a, h.Key, a.PVPScores.TryGetValue(h.Key, out int score) ? score : 0)))
+				.OrderByDescending(r => r.Item3).ThenBy(r => r.Item1.id).ToList();
+		}
+
+		static int PVPPosition(List<Tuple<StoredAccount, string, int>> ranking, StoredAccount account, string heroID)
+		{
+			return ranking.FindIndex(r => r.Item1 == account && r.Item2 == heroID) + 1;
+		}
+
+		/// <summary>
+		/// GetPVPList(71) {0:hero, 1:page, 2:offset (0 the hero's page, 1 the next, -1 the one before, 2 the first)}: returnPVPList(59)
+		/// {0:pages, 1:page, 2:rows, 3:the hero's position, then account, hero, score and position of each row}.
+		/// </summary>
+		[Request(C2S.GetPVPList)]
+		void GetPVPList(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			List<Tuple<StoredAccount, string, int>> ranking = PVPRanking();
+			int position = PVPPosition(ranking, session.account, (string)parameters[0]);
+			int pages = Math.Max(1, (ranking.Count + PVPPageSize - 1) / PVPPageSize);
+			int offset = Convert.ToInt32(parameters[2]);
+			int page = offset == 0 ? Math.Max(1, (position + PVPPageSize - 1) / PVPPageSize) : offset == 2 ? 1 : Convert.ToInt32(parameters[1]) + offset;
+			page = Math.Min(pages, Math.Max(1, page));
+			List<Tuple<StoredAccount, string, int>> rows = ranking.Skip((page - 1) * PVPPageSize).Take(PVPPageSize).ToList();
+			Dictionary<byte, object> message = new Dictionary<byte, object> { { 0, pages }, { 1, page }, { 2, rows.Count }, { 3, position } };
+			byte index = 4;
+			foreach (Tuple<StoredAccount, string, int> row in rows)
+			{
+				message[index++] = (int)row.Item1.id;
+				message[index++] = row.Item2;
+				message[index++] = row.Item3;
+				message[index++] = PVPPosition(ranking, row.Item1, row.Item2);
+			}
+			peer.Send((byte)S2C.returnPVPList, message);
+		}
+
+		/// <summary>
+		/// PVPBattleStar(72) {SelfHeroID, OpponentAccountId, OpponentHeroID}: within the config's hours, level and the day's count, the
+		/// player's hero fights the opponent's hero on the PVP stage; then pvpCount, the score of a win, and pvpBattleEnd(60) {0:score won, 1:hero}.
+		/// </summary>
+		[Request(C2S.PVPBattleStar)]
+		void PVPBattleStar(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			string heroID = (string)parameters[(byte)belratia.client.GsPVP.RequestBattleParamKey.SelfHeroID];
+			StoredAccount opponent = FindAccount(Convert.ToUInt32(parameters[(byte)belratia.client.GsPVP.RequestBattleParamKey.OpponentAccountId]));
+			string opponentHeroID = (string)parameters[(byte)belratia.client.GsPVP.RequestBattleParamKey.OpponentHeroID];
+			AccountParam config = _XmlSet.Instance.accountParam;
+			int pvpCount = Convert.ToInt32(account.attributes.TryGetValue((byte)Account.SyncKey.pvpCount, out object count) ? count : 0);
+			Side counter = new Side(account.id) { level = Convert.ToInt32(account[Account.SyncKey.level]) };
+			if (DateTime.Now.Hour < config.PVPBeginTime || DateTime.Now.Hour >= config.PVPEndTime || counter.level < config.PVPBeginLevel_Iord
+				|| pvpCount >= Convert.ToInt32(counter.PVPCountLevelAndCount.Split(',')[1]) || opponent == null
+				|| !account.heroes.ContainsKey(heroID) || !opponent.heroes.ContainsKey(opponentHeroID))
+			{
+				Log.WriteLine("PVPBattleStar(72): not allowed");
+				return;
+			}
+			List<Tuple<StoredAccount, string, int>> ranking = PVPRanking();
+			int difference = PVPPosition(ranking, account, heroID) - PVPPosition(ranking, opponent, opponentHeroID);
+			PVPWinScore scores = _ExcelSet.Instance.pvpWinScore.Items["0"];
+			int won = _ExcelSet.Instance.pvpWinScore.Items.ContainsKey(difference.ToString()) ? _ExcelSet.Instance.pvpWinScore.Items[difference.ToString()].score
+				: difference > 0 ? scores.defaultFightUp : scores.defaultFightDown;
+
+			Garrison garrisonA = ArenaGarrison(account, heroID);
+			Garrison garrisonB = ArenaGarrison(opponent, opponentHeroID);
+			SendGarrison(peer, garrisonA);
+			StartBattle(peer, session, config.PVPStageID, garrisonA, garrisonB, opponent.nickname, (win, fightPoint) =>
+			{
+				account[Account.SyncKey.pvpCount] = pvpCount + 1;
+				SendAttributes(peer, account, Account.SyncKey.pvpCount);
+				if (win)
+				{
+					account.PVPScores[heroID] = (account.PVPScores.TryGetValue(heroID, out int score) ? score : 0) + won;
+				}
+				peer.Send((byte)S2C.pvpBattleEnd, new Dictionary<byte, object> { { 0, win ? won : 0 }, { 1, heroID } });
+			});
+		}
+
+		/// <summary>
+		/// An account's hero alone in a garrison of the shared model, leading the soldiers it may lead.
+		/// </summary>
+		static Garrison ArenaGarrison(StoredAccount account, string heroID)
+		{
+			Side side = new Side(account.id);
+			Hero hero = side.Add(heroID, Convert.ToInt32(account.heroes[heroID][(byte)Hero.SyncKey.level]));
+			Garrison garrison = new Garrison(side, PVPGarrisonKey);
+			garrison.groups[0].heroID = heroID;
+			garrison.groups[0].soldier = (int)hero.soldierLead;
+			side.Add(garrison);
+			return garrison;
+		}
+	}
+}
