@@ -28,7 +28,7 @@ public static class Scenes
 		Application.RegisterScene("Level", LevelScene);
 		Application.RegisterScene("BattleUI", BattleUI);
 		Application.RegisterScene("WarSelect", WarSelect);
-		Application.RegisterScene("HeroPractice", () => SceneRoot<Scene_HeroPractice>().gameObject.AddComponent<CameraInPlace>());
+		Application.RegisterScene("HeroPractice", HeroPractice);
 		Application.RegisterScene("PVP", () => SceneRoot<Scene_PVP>());
 		Application.RegisterScene("Domain", Domain);
 		Application.RegisterScene("HeroPlatform", HeroPlatform);
@@ -492,6 +492,22 @@ public static class Scenes
 			war.heroPos_Self[i] = Child(war.gameObject, "heroPos_Self" + i);
 			war.heroPos_Opponent[i] = Child(war.gameObject, "heroPos_Opponent" + i);
 		}
+	}
+
+	/// <summary>
+	/// The practice scene's main window (its start button) and challenge window, whose buttons show by the last fight: after a win the
+	/// next fight's, else start, retry and reset; give up beside them.
+	/// </summary>
+	static void HeroPractice()
+	{
+		Scene_HeroPractice practice = SceneRoot<Scene_HeroPractice>();
+		practice.gameObject.AddComponent<CameraInPlace>();
+		practice.winHeroPracticeMain = Replace<UIHeroPracticeMain>(practice.winHeroPracticeMain);
+		Child(practice.winHeroPracticeMain.gameObject, "btStart").AddComponent<UIButton>();
+		UIMutexGameObject buttons = practice.winHeroChallenge.uiMutexObj;
+		buttons.group1 = new[] { Child(buttons.gameObject, "btNext") };
+		buttons.group2 = new[] { Child(buttons.gameObject, "btStart"), Child(buttons.gameObject, "btRetry"), Child(buttons.gameObject, "btReset") };
+		Child(practice.winHeroChallenge.gameObject, "btGiveup").AddComponent<UIButton>();
 	}
 
 	/// <summary>

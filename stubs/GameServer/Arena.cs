@@ -1,6 +1,8 @@
 // Stand-in for the game server's arena (PVP): the heroes of all accounts that may fight there, ranked by their score (the seed's
 // <pvp hero score/> elements of an account, 0 for a hero without one), listed a page at a time, and a fight of the player's hero against
 // another account's through the battle (Battle.cs) on the config's PVP stage; a win scores by the two heroes' ranks (PVPWinScore).
+// Hero practice: a challenge road against the hero of a practice stage (the stages named Practice_*), who rises practiceLeveMul levels
+// for each grade won, fought through the same battle, until the practice rewards have no grade left.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,6 +34,17 @@ namespace GameServer
 				return pvpScores;
 			}
 		}
+
+		/// <summary>
+		/// The practice challenge under way: its stage (null when none), the grades won and whether the last fight was won.
+		/// </summary>
+		public string practiceStage;
+		public int practiceGrade;
+		public bool practiceWin;
+		/// <summary>
+		/// The last practice fight was lost: only a retry fights again.
+		/// </summary>
+		public bool practiceLost;
 	}
 
 	public partial class Server
@@ -142,6 +155,96 @@ namespace GameServer
 			garrison.groups[0].soldier = (int)hero.soldierLead;
 			side.Add(garrison);
 			return garrison;
+		}
+		/// <summary>
+		/// challengeHero(16) {0: C2SChallengeHero}: Random (a challenge of the day) and Reset (for money) draw a practice stage; Start fights
+		/// it, ReTry too for a retry paper; Giveup ends the challenge; Refresh tells it again. Each answers challengeHero(22)
+		/// {0:hero, 1:stage, 2:grade (int.MaxValue once the road is done), 3:win}.
+		/// </summary>
+		[Request(C2S.challengeHero)]
+		void ChallengeHero(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			switch ((C2SChallengeHero)(int)parameters[0])
+			{
+			case C2SChallengeHero.Random:
+			case C2SChallengeHero.Reset:
+				bool reset = (C2SChallengeHero)(int)parameters[0] == C2SChallengeHero.Reset;
+				Account.SyncKey cost = reset ? Account.SyncKey.money : Account.SyncKey.challengeTimes;
+				int need = reset ? Convert.ToInt32(account.attributes.TryGetValue((byte)Account.SyncKey.challengeCostFlush, out object flush) ? flush : 0) : 1;
+				if (Convert.ToInt32(account.attributes.TryGetValue((byte)cost, out object held) ? held : 0) < need)
+				{
+					Log.WriteLine("challengeHero(16): not enough {0}", cost);
+					return;
+				}
+				account[cost] = Convert.ToInt32(held) - need;
+				SendAttributes(peer, account, cost);
+				List<string> stages = _ExcelSet.Instance.stage.Items.Keys.Where(k => k.StartsWith("Practice_")).ToList();
+				account.practiceStage = stages[random.Next(stages.Count)];
+				account.practiceGrade = 0;
+				account.practiceWin = account.practiceLost = false;
+				SendPractice(peer, account);
+				break;
+			case C2SChallengeHero.ReTry:
+				if (account.practiceStage == null || account.Material(RetryPaper) < 1)
+				{
+					Log.WriteLine("challengeHero(16): no retry paper");
+					return;
+				}
+				Give(peer, account, RetryPaper, -1);
+				FightPractice(peer, session);
+				break;
+			case C2SChallengeHero.Start:
+				if (account.practiceStage != null && !account.practiceLost)
+				{
+					FightPractice(peer, session);
+				}
+				break;
+			case C2SChallengeHero.Giveup:
+				account.practiceStage = null;
+				break;
+			case C2SChallengeHero.Refresh:
+				SendPractice(peer, account);
+				break;
+			}
+		}
+
+		const string RetryPaper = "Item_RetryPaper";
+
+		void SendPractice(ServerPeer peer, StoredAccount account, int grade = -1)
+		{
+			peer.Send((byte)S2C.challengeHero, new Dictionary<byte, object> { { 0, account.practiceStage != null ? _ExcelSet.Instance.stage.Items[account.practiceStage].heroes[0] : null },
+				{ 1, account.practiceStage }, { 2, grade < 0 ? account.practiceGrade : grade }, { 3, account.practiceWin } });
+		}
+
+		/// <summary>
+		/// The practice stage's battle against its hero risen by the grades won; a win raises the grade, and once the rewards have no
+		/// grade left the road is done: the finish reward of the hero's star and the stage cleared.
+		/// </summary>
+		void FightPractice(ServerPeer peer, Session session)
+		{
+			StoredAccount account = session.account;
+			StartBattle(peer, session, account.practiceStage, (won, fightPoint) =>
+			{
+				account.practiceWin = won;
+				account.practiceLost = !won;
+				if (!won)
+				{
+					SendPractice(peer, account);
+					return;
+				}
+				int star = _ExcelSet.Instance.hero.Items[_ExcelSet.Instance.stage.Items[account.practiceStage].heroes[0]].star;
+				Give(peer, account, _ExcelSet.Instance.practiceReward.FindPack(account.practiceGrade, star), 1, null);
+				account.practiceGrade++;
+				if (_ExcelSet.Instance.practiceReward.FindPack(account.practiceGrade, star) != null)
+				{
+					SendPractice(peer, account);
+					return;
+				}
+				Give(peer, account, _ExcelSet.Instance.practiceReward.FindFinishPack(star), 1, null);
+				SendPractice(peer, account, int.MaxValue);
+				account.practiceStage = null;
+			}, account.practiceGrade * _XmlSet.Instance.heroParam.practice.practiceLeveMul);
 		}
 	}
 }

@@ -85,10 +85,10 @@ namespace GameServer
 
 		/// <summary>
 		/// Starts the stage's battle for the session's account with its garrison at encounterGarrisonID (or, with no hero there,
-		/// its leading hero, as in the newbie battle, battleParam.stage.newbie01) against the stage's heroes.
+		/// its leading hero, as in the newbie battle, battleParam.stage.newbie01) against the stage's heroes, levelUp levels above their own.
 		/// finished runs with the outcome.
 		/// </summary>
-		void StartBattle(ServerPeer peer, Session session, string stageID, Action<bool, int> finished)
+		void StartBattle(ServerPeer peer, Session session, string stageID, Action<bool, int> finished, int levelUp = 0)
 		{
 			LoadTables();
 			StoredAccount account = session.account;
@@ -124,7 +124,7 @@ namespace GameServer
 			{
 				if (stage.heroes[i] != null)
 				{
-					Hero hero = enemy.Add(stage.heroes[i], _ExcelSet.Instance.hero.Items[stage.heroes[i]].level);
+					Hero hero = enemy.Add(stage.heroes[i], _ExcelSet.Instance.hero.Items[stage.heroes[i]].level + levelUp);
 					garrisonB.groups[i].heroID = hero.id;
 					garrisonB.groups[i].soldier = (int)hero.soldierLead;
 				}

@@ -298,6 +298,11 @@ namespace GameServer
 				session.account.gameState = type;
 			}
 			peer.Send((byte)S2C.gameState, new Dictionary<byte, object> { { 0, type } });
+			if (type == (int)elnovik.GameState.Type.practice && session.account != null)
+			{
+				// The practice scene opens on the challenge under way, or its main window.
+				SendPractice(peer, session.account);
+			}
 		}
 
 		/// <summary>

@@ -33,11 +33,40 @@ namespace Belratia.Tests
         }
 
         [Fact]
+        public void Job33_APracticeHeroWonRisesAGradeAndNoChallengeLeftIsSaid()
+        {
+            const string Challenge = "UI Root (2D)/winHeroChallenge/";
+            game.EnterManor("device-champion", "Champion");
+            game.Type("click HeroPlatform_2(Clone)", "click UI Root (2D)/winBuilding/command_HeroPractice GotoHeroPractice", "wait 2");
+            string screen = game.Type("click UI Root (2D)/winHeroPracticeMain/btStart StartChallenge", "wait 2", "show");
+            Assert.Contains(Challenge + "winHeroTips/labGrade  label \"Grade 1\"", screen);
+            Assert.Contains(Challenge + "uiMutexObj/btStart  object", screen);
+            GameServer.StoredAccount champion = game.server.FindAccount(60);
+            Assert.Equal(0, (int)champion[elnovik.Account.SyncKey.challengeTimes]);
+            game.Type("click " + Challenge + "uiMutexObj/btStart OnClick_Start");
+            game.Until(() => Host.Find("UI Root (2D)/btUI/winReward") != null, 60);
+            game.Type("click UI Root (2D)/btUI/winReward");
+            game.Until(() => game.Label(Challenge + "winHeroTips/labGrade") == "Grade 2");
+            // The hero of the next grade is practiceLeveMul (1) level above his own (1).
+            screen = game.Type("show");
+            Assert.Contains(Challenge + "winHeroTips/labLv  label \"2\"", screen);
+            Assert.Contains(Challenge + "uiMutexObj/btNext  object", screen);
+            Assert.Equal(1, champion.practiceGrade);
+            // Given up, the practice opens on its main window; with no challenge left the start says so.
+            game.Type("click " + Challenge + "btGiveup OnClick_Giveup");
+            game.Until(() => Application.loadedLevelName == "Main");
+            game.Type("click HeroPlatform_2(Clone)", "click UI Root (2D)/winBuilding/command_HeroPractice GotoHeroPractice", "wait 2");
+            screen = game.Type("click UI Root (2D)/winHeroPracticeMain/btStart StartChallenge", "wait 1", "show");
+            Assert.Contains("label \"No challenges left today.\"", screen);
+            Assert.Null(champion.practiceStage);
+        }
+
+        [Fact]
         public void Job35_TheArenaListsOtherAccountsHeroesAndAFightScores()
         {
             const string Arena = "Client/UI/panelRoot_2nd/winHeroFight(Clone)/";
             game.EnterManor("device-champion", "Champion");
-            game.Type("click HeroPlatform_1(Clone)", "click UI Root (2D)/winBuilding/command_PVP OpenPVPWindow", "wait 2");
+            game.Type("click HeroPlatform_2(Clone)", "click UI Root (2D)/winBuilding/command_PVP OpenPVPWindow", "wait 2");
             Assert.Equal("4/5", game.Label(Arena + "pvpMainWindow/lbPVPNum"));
             string screen = game.Type("click " + Arena + "pvpMainWindow/rootHeroList/item00000", "wait 2", "show");
             Assert.Contains(Arena + "pvpListWindow/grid/item00000/lbAccountName  label \"Rival\"", screen);
