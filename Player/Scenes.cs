@@ -480,7 +480,7 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// Six places for the player's heroes and six for the opponent's.
+	/// Six places for the player's heroes and six for the opponent's, the camera's tween, and the opponent's hero row template.
 	/// </summary>
 	static void WarSelect()
 	{
@@ -492,6 +492,9 @@ public static class Scenes
 			war.heroPos_Self[i] = Child(war.gameObject, "heroPos_Self" + i);
 			war.heroPos_Opponent[i] = Child(war.gameObject, "heroPos_Opponent" + i);
 		}
+		war.twCam = Child(war.gameObject, "camWar").AddComponent<TweenPosition>();
+		war.winRandomWar.troopHeroPrefab.AddComponent<UIRandomWar_HeroInfo>();
+		war.winRandomWar.troopHeroPrefab.SetActive(false);
 	}
 
 	/// <summary>

@@ -3,6 +3,9 @@
 // another account's through the battle (Battle.cs) on the config's PVP stage; a win scores by the two heroes' ranks (PVPWinScore).
 // Hero practice: a challenge road against the hero of a practice stage (the stages named Practice_*), who rises practiceLeveMul levels
 // for each grade won, fought through the same battle, until the practice rewards have no grade left.
+// Random war: an opponent drawn from the other accounts with heroes in their encounter garrison and no truce, fought garrison against
+// garrison through the same battle on the random war stage; the competition record (the seed's <competition score win lose/>) keeps the
+// score, which a fight moves by ten for each of its stars, or ten down for a loss.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -45,6 +48,27 @@ namespace GameServer
 		/// The last practice fight was lost: only a retry fights again.
 		/// </summary>
 		public bool practiceLost;
+
+		/// <summary>
+		/// The random war record: score, wins, losses and the truce's end and cooling down; the opponent found.
+		/// </summary>
+		public int[] competition;
+		public DateTime avoidWarEnd, avoidWarCD;
+		public StoredAccount opponent;
+
+		public int[] Competition
+		{
+			get
+			{
+				if (competition == null)
+				{
+					XmlElement seeded = seed.FirstOrDefault(e => e.Name == "competition");
+					competition = seeded == null ? new int[3]
+						: new[] { int.Parse(seeded.GetAttribute("score")), int.Parse(seeded.GetAttribute("win")), int.Parse(seeded.GetAttribute("lose")) };
+				}
+				return competition;
+			}
+		}
 	}
 
 	public partial class Server
@@ -245,6 +269,85 @@ namespace GameServer
 				SendPractice(peer, account, int.MaxValue);
 				account.practiceStage = null;
 			}, account.practiceGrade * _XmlSet.Instance.heroParam.practice.practiceLeveMul);
+		}
+		/// <summary>
+		/// competition(27) {0:account, 1:score, 2:wins, 3:losses, 4:truce end, 5:truce cooling down}.
+		/// </summary>
+		void SendCompetition(ServerPeer peer, StoredAccount account)
+		{
+			peer.Send((byte)S2C.competition, new Dictionary<byte, object> { { (byte)S2CCompetition.Account, (int)account.id },
+				{ (byte)S2CCompetition.CompetitionRank, account.Competition[0] }, { (byte)S2CCompetition.MatchRank, account.Competition[1] },
+				{ (byte)S2CCompetition.History, account.Competition[2] }, { (byte)S2CCompetition.WelfareTime, account.avoidWarEnd },
+				{ (byte)S2CCompetition.CompetitionTime, account.avoidWarCD } });
+		}
+
+		/// <summary>
+		/// randomWar(17) {0: C2SRandomWar}: Seek {1:first} (the first seek takes the food of the account's level, LimitFoodCalc, and an
+		/// against token) answers randomWar(23) Find {1: an opponent, or uint.MaxValue}; Start {1:opponent} fights him; Reset goes back to
+		/// the choice (Mode select).
+		/// </summary>
+		[Request(C2S.randomWar)]
+		void RandomWar(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			account.LoadMilitary();
+			switch ((C2SRandomWar)(int)parameters[0])
+			{
+			case C2SRandomWar.Seek:
+				if ((bool)parameters[1])
+				{
+					CalcParam calc = _ExcelSet.Instance.calcParam.Items["LimitFoodCalc"];
+					int food = (int)(Convert.ToInt32(account[Account.SyncKey.level]) * calc[0] + calc[1]);
+					if (Convert.ToInt32(account[Account.SyncKey.food]) < food || Convert.ToInt32(account[Account.SyncKey.againstToken]) < 1)
+					{
+						Log.WriteLine("randomWar(17): not enough food or tokens");
+						return;
+					}
+					account[Account.SyncKey.food] = Convert.ToInt32(account[Account.SyncKey.food]) - food;
+					account[Account.SyncKey.againstToken] = Convert.ToInt32(account[Account.SyncKey.againstToken]) - 1;
+					SendAttributes(peer, account, Account.SyncKey.food, Account.SyncKey.againstToken);
+				}
+				List<StoredAccount> found = accounts.Values.Where(a => a != account && a != account.opponent && a.avoidWarEnd <= DateTime.Now && a.nickname != null
+					&& a.attributes.ContainsKey((byte)Account.SyncKey.level) && EncounterGarrison(a).heroes.Any(h => h != null)).ToList();
+				account.opponent = found.Count > 0 ? found[random.Next(found.Count)] : null;
+				peer.Send((byte)S2C.randomWar, new Dictionary<byte, object> { { 0, (int)S2CRandomWar.Find },
+					{ 1, account.opponent != null ? (int)account.opponent.id : unchecked((int)uint.MaxValue) } });
+				break;
+			case C2SRandomWar.Start:
+				StoredAccount opponent = FindAccount((uint)(int)parameters[1]);
+				if (opponent == null || opponent != account.opponent)
+				{
+					Log.WriteLine("randomWar(17): no such opponent");
+					return;
+				}
+				Garrison garrisonA = ModelGarrison(account, Convert.ToInt32(account[Account.SyncKey.encounterGarrisonID]));
+				Garrison garrisonB = ModelGarrison(opponent, Convert.ToInt32(opponent[Account.SyncKey.encounterGarrisonID]));
+				StartBattle(peer, session, _XmlSet.Instance.battleParam.stage.randomWar, garrisonA, garrisonB, opponent.nickname, (won, fightPoint) =>
+				{
+					int score = won ? 10 * ((fightPoint & 1) + (fightPoint >> 1 & 1) + (fightPoint >> 2 & 1)) : -10;
+					account.Competition[0] = Math.Max(0, account.Competition[0] + score);
+					opponent.Competition[0] = Math.Max(0, opponent.Competition[0] - score);
+					account.Competition[won ? 1 : 2]++;
+					opponent.Competition[won ? 2 : 1]++;
+					SendCompetition(peer, account);
+					SendCompetition(peer, opponent);
+					peer.Send((byte)S2C.randomWar, new Dictionary<byte, object> { { 0, (int)S2CRandomWar.Mode }, { 1, (int)RandomWarMode.result } });
+				});
+				break;
+			case C2SRandomWar.Reset:
+				account.opponent = null;
+				peer.Send((byte)S2C.randomWar, new Dictionary<byte, object> { { 0, (int)S2CRandomWar.Mode }, { 1, (int)RandomWarMode.select } });
+				break;
+			default:
+				Log.WriteLine("randomWar(17) {0}: not handled", (C2SRandomWar)(int)parameters[0]);
+				break;
+			}
+		}
+
+		static StoredGarrison EncounterGarrison(StoredAccount account)
+		{
+			account.LoadMilitary();
+			return account.garrisons[Convert.ToInt32(account[Account.SyncKey.encounterGarrisonID])];
 		}
 	}
 }

@@ -104,18 +104,7 @@ namespace GameServer
 				SendGarrison(peer, account, key);
 			}
 
-			Side player = new Side(account.id);
-			Garrison garrisonA = new Garrison(player, key) { masterPos = stored.masterPos };
-			for (int i = 0; i < Garrison.maxHeroNum; i++)
-			{
-				if (stored.heroes[i] != null)
-				{
-					player.Add(stored.heroes[i], Convert.ToInt32(account.heroes[stored.heroes[i]][(byte)Hero.SyncKey.level]));
-					garrisonA.groups[i].heroID = stored.heroes[i];
-					garrisonA.groups[i].soldier = stored.soldiers[i];
-				}
-			}
-			player.Add(garrisonA);
+			Garrison garrisonA = ModelGarrison(account, key);
 
 			Stage stage = _ExcelSet.Instance.stage.Items[stageID];
 			Side enemy = new Side(StageAccountId);
@@ -175,6 +164,27 @@ namespace GameServer
 				message[index++] = group.soldier;
 			}
 			peer.Send((byte)S2C.garrison, message);
+		}
+
+		/// <summary>
+		/// The account's stored garrison at key as a garrison of the shared model, its heroes at their levels.
+		/// </summary>
+		static Garrison ModelGarrison(StoredAccount account, int key)
+		{
+			StoredGarrison stored = account.garrisons[key];
+			Side side = new Side(account.id);
+			Garrison garrison = new Garrison(side, key) { masterPos = stored.masterPos };
+			for (int i = 0; i < Garrison.maxHeroNum; i++)
+			{
+				if (stored.heroes[i] != null)
+				{
+					side.Add(stored.heroes[i], Convert.ToInt32(account.heroes[stored.heroes[i]][(byte)Hero.SyncKey.level]));
+					garrison.groups[i].heroID = stored.heroes[i];
+					garrison.groups[i].soldier = stored.soldiers[i];
+				}
+			}
+			side.Add(garrison);
+			return garrison;
 		}
 
 		static void SendBattle(ServerPeer peer, S2CBattle code, params object[] values)

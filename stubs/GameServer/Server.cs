@@ -303,6 +303,12 @@ namespace GameServer
 				// The practice scene opens on the challenge under way, or its main window.
 				SendPractice(peer, session.account);
 			}
+			if (type == (int)elnovik.GameState.Type.randomWar && session.account != null)
+			{
+				// The war opens on the choice of an opponent, with the account's record.
+				SendCompetition(peer, session.account);
+				peer.Send((byte)S2C.randomWar, new Dictionary<byte, object> { { 0, (int)S2CRandomWar.Mode }, { 1, (int)elnovik.RandomWarMode.select } });
+			}
 		}
 
 		/// <summary>

@@ -355,7 +355,7 @@ namespace GameServer
 
 		/// <summary>
 		/// queryAccount(18) {0:id, 1:QueryCategory, 2...:keys}: Attribute answers the account's attributes (account(2)),
-		/// Hero its heroes (hero(5)).
+		/// Hero its heroes (hero(5)), Garrison the garrisons at the keys (garrison(6)), Competition its record (competition(27)).
 		/// </summary>
 		[Request(C2S.queryAccount)]
 		void QueryAccount(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
@@ -378,6 +378,19 @@ namespace GameServer
 					message[(byte)Hero.SyncKey.id] = hero.Key;
 					peer.Send((byte)S2C.hero, message);
 				}
+				break;
+			case Account.QueryCategory.Garrison:
+				account.LoadMilitary();
+				for (byte i = (byte)ParameterCode.S2CAccount.Key.Args; parameters.ContainsKey(i); i++)
+				{
+					if (account.garrisons.ContainsKey(Convert.ToInt32(parameters[i])))
+					{
+						SendGarrison(peer, account, Convert.ToInt32(parameters[i]));
+					}
+				}
+				break;
+			case Account.QueryCategory.Competition:
+				SendCompetition(peer, account);
 				break;
 			}
 		}

@@ -62,6 +62,34 @@ namespace Belratia.Tests
         }
 
         [Fact]
+        public void Job34_ARaidFindsAnotherManorFightsItsGarrisonAndScores()
+        {
+            const string War = "UI Root (2D)/winRandomWar/";
+            game.EnterManor("device-champion", "Champion");
+            game.Type("button GoToRandomWar", "wait 2");
+            Assert.Equal("80/400", game.Label(War + "labFood01"));
+            string screen = game.Type("click UI Root (2D)/winRandomWar OnClick_SeekWar", "wait 5", "show");
+            string opponent = game.Label(War + "labName");
+            Assert.Contains(opponent, new[] { "Rival", "Squire" });
+            Assert.Contains(War + "heroGrid/item00000/labLv  label \"10\"", screen);
+            GameServer.StoredAccount champion = game.server.FindAccount(60);
+            Assert.Equal(320, (int)champion[elnovik.Account.SyncKey.food]);
+            game.Type("click UI Root (2D)/winRandomWar OnClick_Start", "wait 1", "click Client/UI/panelRoot_2nd/garrisonRoot(Clone)/garrisonWindow/buttonSubmit");
+            game.Until(() => game.Label("UI Root (2D)/btUI/winEnemyInfo/labName") != null);
+            game.Until(() => Host.Find("UI Root (2D)/btUI/winReward") != null, 60);
+            game.Type("click UI Root (2D)/btUI/winReward");
+            game.Until(() => game.Label("UI Root (2D)/winRandomWarResult/labScoreSelf") != null);
+            // A win of three stars scores thirty.
+            Assert.Equal("30([00ff00]+30[ffffff])", game.Label("UI Root (2D)/winRandomWarResult/labScoreSelf"));
+            Assert.Equal(new[] { 30, 1, 0 }, champion.Competition);
+            Assert.Equal(1, game.server.FindAccount(opponent == "Rival" ? 61u : 62u).Competition[2]);
+            // Back to the choice, the last token is spent: the code's message.
+            screen = game.Type("click UI Root (2D)/winRandomWarResult OnClick_Leave", "wait 2", "click UI Root (2D)/winRandomWar OnClick_SeekWar", "show");
+            Assert.Contains("labMes  label \"No war tokens left\"", screen);
+            Assert.Equal(320, (int)champion[elnovik.Account.SyncKey.food]);
+        }
+
+        [Fact]
         public void Job35_TheArenaListsOtherAccountsHeroesAndAFightScores()
         {
             const string Arena = "Client/UI/panelRoot_2nd/winHeroFight(Clone)/";
