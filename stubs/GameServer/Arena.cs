@@ -55,6 +55,7 @@ namespace GameServer
 		public int[] competition;
 		public DateTime avoidWarEnd, avoidWarCD;
 		public StoredAccount opponent;
+		public bool wonRaid;
 
 		public int[] Competition
 		{
@@ -327,6 +328,7 @@ namespace GameServer
 					int score = won ? 10 * ((fightPoint & 1) + (fightPoint >> 1 & 1) + (fightPoint >> 2 & 1)) : -10;
 					account.Competition[0] = Math.Max(0, account.Competition[0] + score);
 					opponent.Competition[0] = Math.Max(0, opponent.Competition[0] - score);
+					account.wonRaid = won;
 					account.Competition[won ? 1 : 2]++;
 					opponent.Competition[won ? 2 : 1]++;
 					SendCompetition(peer, account);
@@ -334,8 +336,21 @@ namespace GameServer
 					peer.Send((byte)S2C.randomWar, new Dictionary<byte, object> { { 0, (int)S2CRandomWar.Mode }, { 1, (int)RandomWarMode.result } });
 				});
 				break;
+			case C2SRandomWar.Prey:
+				if (account.opponent == null || !account.wonRaid)
+				{
+					Log.WriteLine("randomWar(17): nothing to prey on");
+					return;
+				}
+				// The won manor is watched in the prey mode, where its resource buildings are collected.
+				SendAccount(peer, account.opponent);
+				peer.Send((byte)S2C.appointAccount, new Dictionary<byte, object> { { (byte)S2CAppointAccount.Account, (int)account.opponent.id },
+					{ (byte)S2CAppointAccount.WatchMode, (int)WatchMode.prey }, { (byte)S2CAppointAccount.ChangeScene, true } });
+				account.wonRaid = false;
+				break;
 			case C2SRandomWar.Reset:
 				account.opponent = null;
+				account.wonRaid = false;
 				peer.Send((byte)S2C.randomWar, new Dictionary<byte, object> { { 0, (int)S2CRandomWar.Mode }, { 1, (int)RandomWarMode.select } });
 				break;
 			default:
@@ -348,6 +363,28 @@ namespace GameServer
 		{
 			account.LoadMilitary();
 			return account.garrisons[Convert.ToInt32(account[Account.SyncKey.encounterGarrisonID])];
+		}
+		/// <summary>
+		/// notice(31) {0:raider, 1:opponent} after a won raid, for the deposit of depositNoticeCost: a battle scroll notice (type 3,
+		/// "text key,raider,opponent") to every player online.
+		/// </summary>
+		void RaidNotice(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
+		{
+			StoredAccount account = session.account;
+			int cost = Convert.ToInt32(account.attributes.TryGetValue((byte)Account.SyncKey.depositNoticeCost, out object value) ? value : 0);
+			if (account.opponent == null || Convert.ToInt32(account[Account.SyncKey.deposit]) < cost)
+			{
+				Log.WriteLine("notice(31): no raid to tell or not enough deposit");
+				return;
+			}
+			account[Account.SyncKey.deposit] = Convert.ToInt32(account[Account.SyncKey.deposit]) - cost;
+			SendAttributes(peer, account, Account.SyncKey.deposit);
+			Dictionary<byte, object> message = new Dictionary<byte, object> { { 0, 0 }, { 1, account.nickname },
+				{ 2, string.Join(",", "ui_Announcement_RandomWar", parameters[0], parameters[1]) }, { 3, DateTime.Now }, { 4, 1 }, { 5, 0 }, { 6, 3 } };
+			foreach (ServerPeer online in sessions.Where(s => s.Value.account != null).Select(s => s.Key))
+			{
+				online.Send((byte)S2C.scrollNotice, message);
+			}
 		}
 	}
 }

@@ -13,11 +13,16 @@ namespace GameServer
 	public partial class Server
 	{
 		/// <summary>
-		/// notice(31): notice(35) {0: the JSON list of notices}.
+		/// notice(31): notice(35) {0: the JSON list of notices}; with a raider and his opponent, the raid's notice (Arena.cs).
 		/// </summary>
 		[Request(C2S.notice)]
 		void Notice(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
+			if (parameters.ContainsKey(0))
+			{
+				RaidNotice(peer, session, parameters);
+				return;
+			}
 			string file = Path.Combine(WwwRoot, "notices.json");
 			peer.Send((byte)S2C.notice, new Dictionary<byte, object> { { 0, File.Exists(file) ? File.ReadAllText(file) : "[]" } });
 		}

@@ -83,6 +83,10 @@ namespace Belratia.Tests
             Assert.Equal("30([00ff00]+30[ffffff])", game.Label("UI Root (2D)/winRandomWarResult/labScoreSelf"));
             Assert.Equal(new[] { 30, 1, 0 }, champion.Competition);
             Assert.Equal(1, game.server.FindAccount(opponent == "Rival" ? 61u : 62u).Competition[2]);
+            // The win told to every player, for the notice's deposit.
+            game.Type("click UI Root (2D)/winRandomWarResult/btnNotice OnClick_Notice");
+            game.Until(() => game.Label("Client/UI/winScrollBattleNotice/lbMsg") == "Champion has raided the manor of " + opponent + ".");
+            Assert.Equal(15, (int)champion[elnovik.Account.SyncKey.deposit]);
             // Back to the choice, the last token is spent: the code's message.
             screen = game.Type("click UI Root (2D)/winRandomWarResult OnClick_Leave", "wait 2", "click UI Root (2D)/winRandomWar OnClick_SeekWar", "show");
             Assert.Contains("labMes  label \"No war tokens left\"", screen);
