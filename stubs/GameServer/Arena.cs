@@ -52,7 +52,7 @@ namespace GameServer
 		/// <summary>
 		/// The random war record: score, wins, losses and the truce's end and cooling down; the opponent found.
 		/// </summary>
-		public int[] competition;
+		int[] competition;
 		public DateTime avoidWarEnd, avoidWarCD;
 		public StoredAccount opponent;
 		public bool wonRaid;
