@@ -28,7 +28,7 @@ public static class Scenes
 		Application.RegisterScene("Level", LevelScene);
 		Application.RegisterScene("BattleUI", BattleUI);
 		Application.RegisterScene("WarSelect", WarSelect);
-		Application.RegisterScene("HeroPractice", () => SceneRoot<Scene_HeroPractice>().gameObject.AddComponent<CameraInPlace>());
+		Application.RegisterScene("HeroPractice", HeroPractice);
 		Application.RegisterScene("PVP", () => SceneRoot<Scene_PVP>());
 		Application.RegisterScene("Domain", Domain);
 		Application.RegisterScene("HeroPlatform", HeroPlatform);
@@ -51,6 +51,7 @@ public static class Scenes
 		Resources.RegisterPrefab("UIXLOAD/winChitChat", ChitChatWindow);
 		Resources.RegisterPrefab("UI/Main/winRankingList", RankingListWindow);
 		Resources.RegisterPrefab("UI/Main/winTrade", win => win.AddComponent<TweenScale>().duration = 0.3f);
+		Resources.RegisterPrefab("UIXLOAD/winHeroFight", HeroFightWindow);
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -479,7 +480,7 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// Six places for the player's heroes and six for the opponent's.
+	/// Six places for the player's heroes and six for the opponent's, the camera's tween, and the opponent's hero row template.
 	/// </summary>
 	static void WarSelect()
 	{
@@ -491,6 +492,37 @@ public static class Scenes
 			war.heroPos_Self[i] = Child(war.gameObject, "heroPos_Self" + i);
 			war.heroPos_Opponent[i] = Child(war.gameObject, "heroPos_Opponent" + i);
 		}
+		war.twCam = Child(war.gameObject, "camWar").AddComponent<TweenPosition>();
+		war.winRandomWar.troopHeroPrefab.AddComponent<UIRandomWar_HeroInfo>();
+		war.winRandomWar.troopHeroPrefab.SetActive(false);
+	}
+
+	/// <summary>
+	/// The practice scene's main window (its start button) and challenge window, whose buttons show by the last fight: after a win the
+	/// next fight's, else start, retry and reset; give up beside them.
+	/// </summary>
+	static void HeroPractice()
+	{
+		Scene_HeroPractice practice = SceneRoot<Scene_HeroPractice>();
+		practice.gameObject.AddComponent<CameraInPlace>();
+		practice.winHeroPracticeMain = Replace<UIHeroPracticeMain>(practice.winHeroPracticeMain);
+		Child(practice.winHeroPracticeMain.gameObject, "btStart").AddComponent<UIButton>();
+		UIMutexGameObject buttons = practice.winHeroChallenge.uiMutexObj;
+		buttons.group1 = new[] { Child(buttons.gameObject, "btNext") };
+		buttons.group2 = new[] { Child(buttons.gameObject, "btStart"), Child(buttons.gameObject, "btRetry"), Child(buttons.gameObject, "btReset") };
+		Child(practice.winHeroChallenge.gameObject, "btGiveup").AddComponent<UIButton>();
+	}
+
+	/// <summary>
+	/// The arena window's templates: a hero of the main page and a row of the ranking list.
+	/// </summary>
+	static void HeroFightWindow(GameObject win)
+	{
+		UIPVPWindow pvp = win.AddComponent<UIPVPWindow>();
+		pvp.pvpMainWindow.uiHeroList.AddComponent<UIHeroList>();
+		pvp.pvpMainWindow.uiHeroList.SetActive(false);
+		pvp.pvpListWindow.itemPrefab.AddComponent<uiFightHeroElement>();
+		pvp.pvpListWindow.itemPrefab.SetActive(false);
 	}
 
 	/// <summary>

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using Xunit;
 
 namespace Belratia.Tests
@@ -29,6 +30,92 @@ namespace Belratia.Tests
             Assert.Contains("countyWindow/grid/item00000/labName  label \"North town 1-1\"", screen);
             Assert.Contains("countyWindow/grid/item00000/labOwner  label \"Lord\"", screen);
             Assert.DoesNotContain("countyWindow/grid/item00001/labOwner", screen);
+        }
+
+        [Fact]
+        public void Job33_APracticeHeroWonRisesAGradeAndNoChallengeLeftIsSaid()
+        {
+            const string Challenge = "UI Root (2D)/winHeroChallenge/";
+            game.EnterManor("device-champion", "Champion");
+            game.Type("click HeroPlatform_2(Clone)", "click UI Root (2D)/winBuilding/command_HeroPractice GotoHeroPractice", "wait 2");
+            string screen = game.Type("click UI Root (2D)/winHeroPracticeMain/btStart StartChallenge", "wait 2", "show");
+            Assert.Contains(Challenge + "winHeroTips/labGrade  label \"Grade 1\"", screen);
+            Assert.Contains(Challenge + "uiMutexObj/btStart  object", screen);
+            GameServer.StoredAccount champion = game.server.FindAccount(60);
+            Assert.Equal(0, (int)champion[elnovik.Account.SyncKey.challengeTimes]);
+            game.Type("click " + Challenge + "uiMutexObj/btStart OnClick_Start");
+            game.Until(() => Host.Find("UI Root (2D)/btUI/winReward") != null, 60);
+            game.Type("click UI Root (2D)/btUI/winReward");
+            game.Until(() => game.Label(Challenge + "winHeroTips/labGrade") == "Grade 2");
+            // The hero of the next grade is practiceLeveMul (1) level above his own (1).
+            screen = game.Type("show");
+            Assert.Contains(Challenge + "winHeroTips/labLv  label \"2\"", screen);
+            Assert.Contains(Challenge + "uiMutexObj/btNext  object", screen);
+            Assert.Equal(1, champion.practiceGrade);
+            // Given up, the practice opens on its main window; with no challenge left the start says so.
+            game.Type("click " + Challenge + "btGiveup OnClick_Giveup");
+            game.Until(() => Application.loadedLevelName == "Main");
+            game.Type("click HeroPlatform_2(Clone)", "click UI Root (2D)/winBuilding/command_HeroPractice GotoHeroPractice", "wait 2");
+            screen = game.Type("click UI Root (2D)/winHeroPracticeMain/btStart StartChallenge", "wait 1", "show");
+            Assert.Contains("label \"No challenges left today.\"", screen);
+            Assert.Null(champion.practiceStage);
+        }
+
+        [Fact]
+        public void Job34_ARaidFindsAnotherManorFightsItsGarrisonAndScores()
+        {
+            const string War = "UI Root (2D)/winRandomWar/";
+            game.EnterManor("device-champion", "Champion");
+            game.Type("button GoToRandomWar", "wait 2");
+            Assert.Equal("80/400", game.Label(War + "labFood01"));
+            string screen = game.Type("click UI Root (2D)/winRandomWar OnClick_SeekWar", "wait 5", "show");
+            string opponent = game.Label(War + "labName");
+            Assert.Contains(opponent, new[] { "Rival", "Squire" });
+            Assert.Contains(War + "heroGrid/item00000/labLv  label \"10\"", screen);
+            GameServer.StoredAccount champion = game.server.FindAccount(60);
+            Assert.Equal(320, (int)champion[elnovik.Account.SyncKey.food]);
+            game.Type("click UI Root (2D)/winRandomWar OnClick_Start", "wait 1", "click Client/UI/panelRoot_2nd/garrisonRoot(Clone)/garrisonWindow/buttonSubmit");
+            game.Until(() => game.Label("UI Root (2D)/btUI/winEnemyInfo/labName") != null);
+            game.Until(() => Host.Find("UI Root (2D)/btUI/winReward") != null, 60);
+            game.Type("click UI Root (2D)/btUI/winReward");
+            game.Until(() => game.Label("UI Root (2D)/winRandomWarResult/labScoreSelf") != null);
+            // A win of three stars scores thirty.
+            Assert.Equal("30([00ff00]+30[ffffff])", game.Label("UI Root (2D)/winRandomWarResult/labScoreSelf"));
+            Assert.Equal(new[] { 30, 1, 0 }, champion.Competition);
+            Assert.Equal(1, game.server.FindAccount(opponent == "Rival" ? 61u : 62u).Competition[2]);
+            // The win told to every player, for the notice's deposit.
+            game.Type("click UI Root (2D)/winRandomWarResult/btnNotice OnClick_Notice");
+            game.Until(() => game.Label("Client/UI/winScrollBattleNotice/lbMsg") == "Champion has raided the manor of " + opponent + ".");
+            Assert.Equal(15, (int)champion[elnovik.Account.SyncKey.deposit]);
+            // Back to the choice, the last token is spent: the code's message.
+            screen = game.Type("click UI Root (2D)/winRandomWarResult OnClick_Leave", "wait 2", "click UI Root (2D)/winRandomWar OnClick_SeekWar", "show");
+            Assert.Contains("labMes  label \"No war tokens left\"", screen);
+            Assert.Equal(320, (int)champion[elnovik.Account.SyncKey.food]);
+        }
+
+        [Fact]
+        public void Job35_TheArenaListsOtherAccountsHeroesAndAFightScores()
+        {
+            const string Arena = "Client/UI/panelRoot_2nd/winHeroFight(Clone)/";
+            game.EnterManor("device-champion", "Champion");
+            game.Type("click HeroPlatform_2(Clone)", "click UI Root (2D)/winBuilding/command_PVP OpenPVPWindow", "wait 2");
+            Assert.Equal("4/5", game.Label(Arena + "pvpMainWindow/lbPVPNum"));
+            string screen = game.Type("click " + Arena + "pvpMainWindow/rootHeroList/item00000", "wait 2", "show");
+            Assert.Contains(Arena + "pvpListWindow/grid/item00000/lbAccountName  label \"Rival\"", screen);
+            Assert.Contains(Arena + "pvpListWindow/grid/item00000/lbReword  label \"+30\"", screen);
+            Assert.Contains(Arena + "pvpListWindow/grid/item00001/lbAccountName  label \"Champion\"", screen);
+            game.Type("click " + Arena + "pvpListWindow/grid/item00000/btBeginFight StartPVPBattle");
+            game.Until(() => game.Label("UI Root (2D)/btUI/winEnemyInfo/labName") == "[ffa000]Duelist[ffffff]");
+            game.Until(() => Host.Find("UI Root (2D)/btUI/winReward") != null, 60);
+            game.Type("click UI Root (2D)/btUI/winReward");
+            game.Until(() => game.Label(Arena + "pvpListWindow/grid/item00000/lbAccountName") == "Champion");
+            GameServer.StoredAccount champion = game.server.FindAccount(60);
+            Assert.Equal(130, champion.PVPScores["Hero_Knight"]);
+            Assert.Equal(5, (int)champion[elnovik.Account.SyncKey.pvpCount]);
+            // The day's fights are used up: the code's message, and no fight is sent.
+            screen = game.Type("click " + Arena + "pvpListWindow/grid/item00001/btBeginFight StartPVPBattle", "show");
+            Assert.Contains("label \"No buys left today.\"", screen);
+            Assert.Equal("PVP", Application.loadedLevelName);
         }
     }
 }
