@@ -160,13 +160,9 @@ namespace elnovik {
         hussar     = 3,
         catapult   = 4,
         /// <summary>
-        /// Num equals the number of troop types, 5.
+        /// Num stays last so it equals the number of types, 5.
         /// </summary>
         Num,
-        /// <summary>
-        /// Ranged like arrow and catapult; not one of the Num troop types.
-        /// </summary>
-        Rifleman = Num + 1,
     };
 
     public enum SoldierTypeDetail : int {

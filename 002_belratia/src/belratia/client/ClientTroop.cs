@@ -144,7 +144,7 @@ namespace belratia.client
 
 			/// <summary>
 			/// With one model left, the group is movable only if that model has no bullet weapon.
-			/// Otherwise only Archer, Artillery and Rifleman groups are movable.
+			/// Otherwise only the ranged groups, arrow and catapult, are movable.
 			/// </summary>
 			public bool Moveable
 			{
@@ -162,7 +162,6 @@ namespace belratia.client
 					{
 						case SoldierType.arrow:
 						case SoldierType.catapult:
-						case SoldierType.Rifleman:
 							return true;
 						default:
 							return false;
