@@ -19,12 +19,17 @@ public class HeroStakePrompt : MonoBehaviour
 
     /// <summary>
     /// Marks the side of type for stayTime seconds; isHost tells whether the hero's troop hosts the
-    /// bout (the attacker) or answers it.
+    /// bout (the attacker) or answers it, and picks the attack or defence icon of that side, as
+    /// UIHelpHero.ShowStakeResult does.
     /// </summary>
     public void Show(Stake.Type type, bool isHost, int stayTime)
     {
         objLeft.SetActive(type == Stake.Type.left);
         objRight.SetActive(type == Stake.Type.right);
+        UISprite icon = (type == Stake.Type.left ? objLeft : objRight).GetComponent<UISprite>();
+        if (icon != null && type != Stake.Type.none)
+            icon.spriteName = type == Stake.Type.right ? (isHost ? "icoStake_Horizontal" : "icoStake_HorDefence")
+                : (isHost ? "icoStake_Vertical" : "icoStake_VerDefence");
         _leftTime = stayTime;
     }
 
