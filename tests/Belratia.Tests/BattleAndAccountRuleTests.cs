@@ -9,7 +9,7 @@ namespace Belratia.Tests
     /// <summary>
     /// The rules of 003 that the battle and the account windows rest on: soldier type against
     /// soldier type, the soldiers a garrison takes into a battle, the life a bout takes, and the
-    /// account's limits and costs read from the tables.
+    /// account's limits and costs read from the tables; and the side a hero's stake marker shows.
     /// </summary>
     [Collection("Tables")]
     public class BattleAndAccountRuleTests
@@ -183,6 +183,20 @@ namespace Belratia.Tests
             Assert.False(player.CheckPack("Kit"));
             player.SetMaterial("Guan", 1);
             Assert.True(player.CheckPack("Kit"));
+        }
+
+        [Fact]
+        public void TheStakeMarkerShowsItsSidesAttackOrDefenceIcon()
+        {
+            var prompt = new UnityEngine.GameObject("BlobShadow").AddComponent<HeroStakePrompt>();
+            prompt.objLeft = new UnityEngine.GameObject("left");
+            prompt.objRight = new UnityEngine.GameObject("right");
+            UISprite left = prompt.objLeft.AddComponent<UISprite>(), right = prompt.objRight.AddComponent<UISprite>();
+            prompt.Show(Stake.Type.right, true, 1);
+            Assert.Equal("icoStake_Horizontal", right.spriteName);
+            prompt.Show(Stake.Type.left, false, 1);
+            Assert.Equal("icoStake_VerDefence", left.spriteName);
+            Assert.False(prompt.objRight.activeSelf);
         }
     }
 }
