@@ -818,6 +818,13 @@ public static class Scenes
 				group.groupState.stars = Children<UISprite>(group.groupState.gameObject, "star", 3);
 			}
 		});
+		// A battle hero's shadow carries its stake marker, an icon on each side.
+		Resources.RegisterPrefab("Addons/BlobShadow", go =>
+		{
+			HeroStakePrompt prompt = go.AddComponent<HeroStakePrompt>();
+			prompt.objLeft.AddComponent<UISprite>();
+			prompt.objRight.AddComponent<UISprite>();
+		});
 		Resources.RegisterPrefab("UIXLOAD/garrisonRoot", go =>
 		{
 			UIGarrisonRoot root = go.AddComponent<UIGarrisonRoot>();
