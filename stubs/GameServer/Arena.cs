@@ -5,7 +5,8 @@
 // for each grade won, fought through the same battle, until the practice rewards have no grade left.
 // Random war: an opponent drawn from the other accounts with heroes in their encounter garrison and no truce, fought garrison against
 // garrison through the same battle on the random war stage; the competition record (the seed's <competition score win lose/>) keeps the
-// score, which a fight moves by ten for each of its stars, or ten down for a loss.
+// score, which a fight moves by ten for each of its stars, or ten down for a loss. An appointed opponent, an avoid-war item's truce,
+// and a rob after a won raid, paid with deposit once the VIP level's free robs are used.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -285,7 +286,7 @@ namespace GameServer
 		/// <summary>
 		/// randomWar(17) {0: C2SRandomWar}: Seek {1:first} (the first seek takes the food of the account's level, LimitFoodCalc, and an
 		/// against token) answers randomWar(23) Find {1: an opponent, or uint.MaxValue}; Start {1:opponent} fights him; Reset goes back to
-		/// the choice (Mode select).
+		/// the choice (Mode select); Appoint {1:account}, AvoidWar {1:item} and RobResource as told at each.
 		/// </summary>
 		[Request(C2S.randomWar)]
 		void RandomWar(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
@@ -308,8 +309,7 @@ namespace GameServer
 					account[Account.SyncKey.againstToken] = Convert.ToInt32(account[Account.SyncKey.againstToken]) - 1;
 					SendAttributes(peer, account, Account.SyncKey.food, Account.SyncKey.againstToken);
 				}
-				List<StoredAccount> found = accounts.Values.Where(a => a != account && a != account.opponent && a.avoidWarEnd <= DateTime.Now && a.nickname != null
-					&& a.attributes.ContainsKey((byte)Account.SyncKey.level) && EncounterGarrison(a).heroes.Any(h => h != null)).ToList();
+				List<StoredAccount> found = accounts.Values.Where(a => a != account && a != account.opponent && a.avoidWarEnd <= DateTime.Now && Raidable(a)).ToList();
 				account.opponent = found.Count > 0 ? found[random.Next(found.Count)] : null;
 				peer.Send((byte)S2C.randomWar, new Dictionary<byte, object> { { 0, (int)S2CRandomWar.Find },
 					{ 1, account.opponent != null ? (int)account.opponent.id : unchecked((int)uint.MaxValue) } });
@@ -353,10 +353,78 @@ namespace GameServer
 				account.wonRaid = false;
 				peer.Send((byte)S2C.randomWar, new Dictionary<byte, object> { { 0, (int)S2CRandomWar.Mode }, { 1, (int)RandomWarMode.select } });
 				break;
-			default:
-				Log.WriteLine("randomWar(17) {0}: not handled", (C2SRandomWar)(int)parameters[0]);
+			case C2SRandomWar.Appoint:
+				// The appointed account is the opponent, as a seek would find him; the code charges no food or token for it.
+				StoredAccount appointed = FindAccount((uint)(int)parameters[1]);
+				if (appointed == null || appointed == account || !Raidable(appointed))
+				{
+					Log.WriteLine("randomWar(17): no such opponent");
+					return;
+				}
+				if (appointed.avoidWarEnd > DateTime.Now)
+				{
+					SendFeedBack(peer, FeedBack.FeedBackType.EFBT_TIPS, FeedBack.tips_target_in_avoid_war_state);
+					return;
+				}
+				account.opponent = appointed;
+				account.wonRaid = false;
+				peer.Send((byte)S2C.randomWar, new Dictionary<byte, object> { { 0, (int)S2CRandomWar.Find }, { 1, (int)appointed.id } });
+				break;
+			case C2SRandomWar.AvoidWar:
+				// An avoid-war item held, outside a truce and its cooling down: its use group's avoidWarTime starts the truce and
+				// avoidWarCD the cooling down after it (seconds: the code gives no unit).
+				string item = parameters[1] as string;
+				MaterialGroup truce = null;
+				if (item != null && account.Material(item) > 0 && _ExcelSet.Instance.material.Items.TryGetValue(item, out elnovik.excel.Material token)
+					&& token.usedMaterialGroup != null)
+				{
+					_ExcelSet.Instance.materialGroup.Items.TryGetValue(token.usedMaterialGroup, out truce);
+				}
+				if (truce == null)
+				{
+					Log.WriteLine("randomWar(17): no avoid-war item {0}", item);
+					return;
+				}
+				if (account.avoidWarEnd > DateTime.Now || account.avoidWarCD > DateTime.Now)
+				{
+					SendFeedBack(peer, FeedBack.FeedBackType.EFBT_TIPS, FeedBack.tips_avoid_war_cd_limit);
+					return;
+				}
+				PutMaterial(peer, account, item, account.Material(item) - 1);
+				account.avoidWarEnd = DateTime.Now.AddSeconds(truce.avoidWarTime);
+				account.avoidWarCD = account.avoidWarEnd.AddSeconds(truce.avoidWarCD);
+				SendCompetition(peer, account);
+				break;
+			case C2SRandomWar.RobResource:
+				// After a won raid, in place of the prey: the VIP level's free robs first, then each for depositRobCost deposit. The
+				// code names no amount or rule for the resources robbed, so none are moved.
+				if (account.opponent == null || !account.wonRaid)
+				{
+					Log.WriteLine("randomWar(17): nothing to rob");
+					return;
+				}
+				int robbed = Convert.ToInt32(account.attributes.TryGetValue((byte)Account.SyncKey.depositRobCount, out object robs) ? robs : 0);
+				int robCost = robbed < _ExcelSet.Instance.vip.Items[account.Value(Account.SyncKey.vip).ToString()].robCount ? 0
+					: Convert.ToInt32(account.attributes.TryGetValue((byte)Account.SyncKey.depositRobCost, out object robPrice) ? robPrice : 0);
+				if (account.Value(Account.SyncKey.deposit) < robCost)
+				{
+					Log.WriteLine("randomWar(17): not enough deposit to rob");
+					return;
+				}
+				account[Account.SyncKey.deposit] = account.Value(Account.SyncKey.deposit) - robCost;
+				account[Account.SyncKey.depositRobCount] = robbed + 1;
+				account.wonRaid = false;
+				SendAttributes(peer, account, Account.SyncKey.deposit, Account.SyncKey.depositRobCount);
 				break;
 			}
+		}
+
+		/// <summary>
+		/// An account that may be raided: a player with a level and a hero in his encounter garrison.
+		/// </summary>
+		static bool Raidable(StoredAccount account)
+		{
+			return account.nickname != null && account.attributes.ContainsKey((byte)Account.SyncKey.level) && EncounterGarrison(account).heroes.Any(h => h != null);
 		}
 
 		static StoredGarrison EncounterGarrison(StoredAccount account)

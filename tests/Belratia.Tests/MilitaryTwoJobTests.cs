@@ -87,6 +87,10 @@ namespace Belratia.Tests
             game.Type("click UI Root (2D)/winRandomWarResult/btnNotice OnClick_Notice");
             game.Until(() => game.Label("Client/UI/winScrollBattleNotice/lbMsg") == "Champion has raided the manor of " + opponent + ".");
             Assert.Equal(15, (int)champion[elnovik.Account.SyncKey.deposit]);
+            // With no free robs at VIP 0, the rob costs depositRobCost.
+            game.Type("click UI Root (2D)/winRandomWarResult OnClick_DepositRob");
+            game.Until(() => (int)champion[elnovik.Account.SyncKey.deposit] == 10);
+            Assert.Equal(1, (int)champion[elnovik.Account.SyncKey.depositRobCount]);
             // Back to the choice, the last token is spent: the code's message.
             screen = game.Type("click UI Root (2D)/winRandomWarResult OnClick_Leave", "wait 2", "click UI Root (2D)/winRandomWar OnClick_SeekWar", "show");
             Assert.Contains("labMes  label \"No war tokens left\"", screen);
