@@ -480,7 +480,8 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// Six places for the player's heroes and six for the opponent's, the camera's tween, and the opponent's hero row template.
+	/// Six places for the player's heroes and six for the opponent's, the camera's tween, the opponent's hero row template, and the
+	/// avoid-war window (a window of its own) with a button for each of its two tokens.
 	/// </summary>
 	static void WarSelect()
 	{
@@ -495,6 +496,17 @@ public static class Scenes
 		war.twCam = Child(war.gameObject, "camWar").AddComponent<TweenPosition>();
 		war.winRandomWar.troopHeroPrefab.AddComponent<UIRandomWar_HeroInfo>();
 		war.winRandomWar.troopHeroPrefab.SetActive(false);
+		UIAvoidWarWindow avoid = Window<UIAvoidWarWindow>(war.winRandomWar.winAvoidWar);
+		war.winRandomWar.winAvoidWar = avoid;
+		avoid.btAvoidWar = new UIButton[2];
+		for (int i = 0; i < avoid.btAvoidWar.Length; i++)
+		{
+			avoid.btAvoidWar[i] = Child(avoid.gameObject, "btAvoidWar" + i).AddComponent<UIButton>();
+			UIButtonMessageParam message = avoid.btAvoidWar[i].gameObject.AddComponent<UIButtonMessageParam>();
+			message.target = avoid.gameObject;
+			message.functionName = "OnClick_UseAvoidWar";
+			message.paramString = i == 0 ? "Item_NoWarToken_Lv02" : "Item_NoWarToken_Lv03";
+		}
 	}
 
 	/// <summary>

@@ -88,13 +88,18 @@ namespace Belratia.Tests
             game.Until(() => game.Label("Client/UI/winScrollBattleNotice/lbMsg") == "Champion has raided the manor of " + opponent + ".");
             Assert.Equal(15, (int)champion[elnovik.Account.SyncKey.deposit]);
             // With no free robs at VIP 0, the rob costs depositRobCost.
-            game.Type("click UI Root (2D)/winRandomWarResult OnClick_DepositRob");
+            game.Type("click UI Root (2D)/winRandomWarResult/btnPreyResource OnClick_DepositRob");
             game.Until(() => (int)champion[elnovik.Account.SyncKey.deposit] == 10);
             Assert.Equal(1, (int)champion[elnovik.Account.SyncKey.depositRobCount]);
             // Back to the choice, the last token is spent: the code's message.
             screen = game.Type("click UI Root (2D)/winRandomWarResult OnClick_Leave", "wait 2", "click UI Root (2D)/winRandomWar OnClick_SeekWar", "show");
             Assert.Contains("labMes  label \"No war tokens left\"", screen);
             Assert.Equal(320, (int)champion[elnovik.Account.SyncKey.food]);
+            // A truce token held starts the truce of its use group.
+            screen = game.Type("click UI Root (2D)/winRandomWar OnClick_OpenAvoidWarWindow", "click " + War + "winAvoidWar/btAvoidWar0", "wait 1", "show");
+            Assert.Contains(War + "winAvoidWar/labInfo  label \"Truce under way\"", screen);
+            Assert.Equal(0, champion.Material("Item_NoWarToken_Lv02"));
+            Assert.True(champion.avoidWarEnd > DateTime.Now.AddHours(7));
         }
 
         [Fact]
