@@ -192,19 +192,19 @@ public static class Scenes
 		UIButtonMessage bye = Child(watch, "btnBye").AddComponent<UIButtonMessage>();
 		bye.target = watch;
 		bye.functionName = "OnClick_Bye";
-		main.winBuild = Window<UIBuildWindow>(main.winBuild);
+		main.winBuild = Replace<UIBuildWindow>(main.winBuild);
 		main.winBuild.focusWindow = true;
 		UIBuildingWindow building = main.winBuilding;
 		building.focusWindow = true;
-		building.winUp = Window<UIBuildingUpWindow>(building.winUp);
-		building.winCombin = Window<UIBuildingCombineWindow>(building.winCombin);
-		building.winMove = Window<UIBuildingMove>(building.winMove);
-		building.winSell = Window<UISellWindow>(building.winSell);
-		building.winSpeedUp = Window<UISpeedUpWindow>(building.winSpeedUp);
-		UIProduceWindow produce = Window<UIProduceWindow>(building.winProduce);
+		building.winUp = Replace<UIBuildingUpWindow>(building.winUp);
+		building.winCombin = Replace<UIBuildingCombineWindow>(building.winCombin);
+		building.winMove = Replace<UIBuildingMove>(building.winMove);
+		building.winSell = Replace<UISellWindow>(building.winSell);
+		building.winSpeedUp = Replace<UISpeedUpWindow>(building.winSpeedUp);
+		UIProduceWindow produce = Replace<UIProduceWindow>(building.winProduce);
 		building.winProduce = produce;
 		HeroItem(produce.winBdHero);
-		UIRecruitWindow recruit = Window<UIRecruitWindow>(building.winRecruit);
+		UIRecruitWindow recruit = Replace<UIRecruitWindow>(building.winRecruit);
 		building.winRecruit = recruit;
 		HeroItem(recruit.winBdHero);
 	}
@@ -231,28 +231,16 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// A window field typed UIWindow whose prefab held a subclass: the placeholder the rule made is replaced by one of that subclass.
-	/// </summary>
-	static T Window<T>(UIWindow placeholder) where T : UIWindow
-	{
-		GameObject parent = placeholder.transform.parent.gameObject;
-		string name = placeholder.name;
-		Object.DestroyImmediate(placeholder.gameObject);
-		return Child(parent, name).AddComponent<T>();
-	}
-
-	/// <summary>
 	/// The main window's option window and its list (a window of its own, not the main window that the rule would give): the mute button (its checkbox on it), the building HUD checkbox reporting to the
 	/// option window, and the platform's jump buttons.
 	/// </summary>
 	static void OptionWindow(UIMainWindow winMain)
 	{
-		GameObject go = winMain.winOption.gameObject;
-		Object.DestroyImmediate(winMain.winOption);
-		UIOptionWindow option = go.AddComponent<UIOptionWindow>();
+		UIOptionWindow option = Replace<UIOptionWindow>(winMain.winOption);
+		GameObject go = option.gameObject;
 		winMain.winOption = option;
 		option.twButton = Child(go, "btnOption").AddComponent<TweenPosition>();
-		option.winGcRoot = Child(go, "winGcRoot").AddComponent<UIWindow>();
+		option.winGcRoot = ChildWindow<UIWindow>(option, "winGcRoot");
 		GameObject mute = Child(option.winGcRoot.gameObject, "btnMute");
 		mute.AddComponent<UICheckbox>();
 		mute.AddComponent<UIMuteOption>();
@@ -367,16 +355,6 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// A part of a missing prefab: a blank placeholder (outside the scene, wired like the prefab) under it.
-	/// </summary>
-	static GameObject PrefabChild(GameObject prefab, string name)
-	{
-		GameObject child = (GameObject)Resources.Load(prefab.name + "/" + name);
-		child.transform.parent = prefab.transform;
-		return child;
-	}
-
-	/// <summary>
 	/// The daily catch window: a mark for each catch of activityConfig.catchHero, done and not done.
 	/// </summary>
 	static void HeroCallon(GameObject go)
@@ -387,8 +365,8 @@ public static class Scenes
 		callon.disActiveUi = new GameObject[catches];
 		for (int i = 0; i < catches; i++)
 		{
-			callon.activeUi[i] = PrefabChild(go, "active" + i);
-			callon.disActiveUi[i] = PrefabChild(go, "disActive" + i);
+			callon.activeUi[i] = Part(go, go.name, "active" + i);
+			callon.disActiveUi[i] = Part(go, go.name, "disActive" + i);
 		}
 	}
 
@@ -398,11 +376,12 @@ public static class Scenes
 	static void FirstHero(GameObject go)
 	{
 		UIHeroFirstWindow first = go.AddComponent<UIHeroFirstWindow>();
-		first.winSelectHero = PrefabChild(go, "winSelectHero").AddComponent<UIWindow>();
+		first.winSelectHero = Part(go, go.name, "winSelectHero").AddComponent<UIWindow>();
+		GameObject select = first.winSelectHero.gameObject;
 		first.heroList = new UIHeroFirstElement[2];
 		for (int i = 0; i < first.heroList.Length; i++)
 		{
-			first.heroList[i] = PrefabChild(first.winSelectHero.gameObject, "hero" + i).AddComponent<UIHeroFirstElement>();
+			first.heroList[i] = Part(select, select.name, "hero" + i).AddComponent<UIHeroFirstElement>();
 		}
 	}
 
@@ -418,7 +397,7 @@ public static class Scenes
 		equip.uiEquipNodes = new UIEquipNode[elnovik.EquipTree.nodeNum];
 		for (int i = 0; i < equip.uiEquipNodes.Length; i++)
 		{
-			equip.uiEquipNodes[i] = PrefabChild(go, "node" + i).AddComponent<UIEquipNode>();
+			equip.uiEquipNodes[i] = Part(go, go.name, "node" + i).AddComponent<UIEquipNode>();
 		}
 		UIEquipInfo info = equip.winEquipInfo;
 		info.objTutor.tutorID = "equipUpgrade";
@@ -427,9 +406,9 @@ public static class Scenes
 		info.labMaterials = new System.Collections.Generic.List<UILabel>();
 		for (int i = 0; i < 3; i++)
 		{
-			info.labAttributes.Add(PrefabChild(info.gameObject, "attribute" + i).AddComponent<UILabel>());
-			info.labUpAttrs.Add(PrefabChild(info.uiUpAttr, "upAttribute" + i).AddComponent<UILabel>());
-			info.labMaterials.Add(PrefabChild(info.rootRequre, "material" + i).AddComponent<UILabel>());
+			info.labAttributes.Add(Part(info.gameObject, info.gameObject.name, "attribute" + i).AddComponent<UILabel>());
+			info.labUpAttrs.Add(Part(info.uiUpAttr, info.uiUpAttr.name, "upAttribute" + i).AddComponent<UILabel>());
+			info.labMaterials.Add(Part(info.rootRequre, info.rootRequre.name, "material" + i).AddComponent<UILabel>());
 		}
 	}
 
@@ -496,7 +475,7 @@ public static class Scenes
 		war.twCam = Child(war.gameObject, "camWar").AddComponent<TweenPosition>();
 		war.winRandomWar.troopHeroPrefab.AddComponent<UIRandomWar_HeroInfo>();
 		war.winRandomWar.troopHeroPrefab.SetActive(false);
-		UIAvoidWarWindow avoid = Window<UIAvoidWarWindow>(war.winRandomWar.winAvoidWar);
+		UIAvoidWarWindow avoid = Replace<UIAvoidWarWindow>(war.winRandomWar.winAvoidWar);
 		war.winRandomWar.winAvoidWar = avoid;
 		avoid.btAvoidWar = new UIButton[2];
 		for (int i = 0; i < avoid.btAvoidWar.Length; i++)

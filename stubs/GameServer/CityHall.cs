@@ -54,11 +54,6 @@ namespace GameServer
 
 	public partial class Server
 	{
-		static int HallInt(StoredAccount account, Account.SyncKey key)
-		{
-			return Convert.ToInt32(account[key]);
-		}
-
 		/// <summary>
 		/// upRank(28) {Num:position}: the next rank of the centre table, when the level reaches the next row's levelNeed and money, food,
 		/// wood, prosperity and loyalty reach the current row's values × calcParam UpRankParam[0]; money, food and wood are paid, and
@@ -68,7 +63,7 @@ namespace GameServer
 		void UpRank(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
 			StoredAccount account = session.account;
-			int rank = HallInt(account, Account.SyncKey.rank);
+			int rank = account.Value(Account.SyncKey.rank);
 			CenterData row = _ExcelSet.Instance.centerData.Items[rank.ToString()];
 			CenterData next;
 			if (!_ExcelSet.Instance.centerData.Items.TryGetValue((rank + 1).ToString(), out next))
@@ -78,18 +73,18 @@ namespace GameServer
 			}
 			float param = _ExcelSet.Instance.calcParam.Items["UpRankParam"][0];
 			int money = (int)(row.money * param), food = (int)(row.food * param), wood = (int)(row.wood * param);
-			if (HallInt(account, Account.SyncKey.level) < next.levelNeed || HallInt(account, Account.SyncKey.money) < money
-				|| HallInt(account, Account.SyncKey.food) < food || HallInt(account, Account.SyncKey.wood) < wood
-				|| HallInt(account, Account.SyncKey.prosperity) < (int)(row.prosperityNeed * param)
-				|| HallInt(account, Account.SyncKey.loyalty) < (int)(row.loyaltyNeed * param))
+			if (account.Value(Account.SyncKey.level) < next.levelNeed || account.Value(Account.SyncKey.money) < money
+				|| account.Value(Account.SyncKey.food) < food || account.Value(Account.SyncKey.wood) < wood
+				|| account.Value(Account.SyncKey.prosperity) < (int)(row.prosperityNeed * param)
+				|| account.Value(Account.SyncKey.loyalty) < (int)(row.loyaltyNeed * param))
 			{
 				Log.WriteLine("upRank: the needs of rank {0} are not met", rank + 1);
 				return;
 			}
-			account[Account.SyncKey.money] = HallInt(account, Account.SyncKey.money) - money;
-			account[Account.SyncKey.food] = HallInt(account, Account.SyncKey.food) - food;
-			account[Account.SyncKey.wood] = HallInt(account, Account.SyncKey.wood) - wood;
-			account[Account.SyncKey.landNum] = Math.Max(HallInt(account, Account.SyncKey.landNum), next.landNum);
+			account[Account.SyncKey.money] = account.Value(Account.SyncKey.money) - money;
+			account[Account.SyncKey.food] = account.Value(Account.SyncKey.food) - food;
+			account[Account.SyncKey.wood] = account.Value(Account.SyncKey.wood) - wood;
+			account[Account.SyncKey.landNum] = Math.Max(account.Value(Account.SyncKey.landNum), next.landNum);
 			account[Account.SyncKey.rank] = rank + 1;
 			SendAttributes(peer, account, Account.SyncKey.money, Account.SyncKey.food, Account.SyncKey.wood, Account.SyncKey.landNum, Account.SyncKey.rank);
 		}
@@ -107,7 +102,7 @@ namespace GameServer
 			int force = (int)parameters[(byte)ParameterCode.C2SAccount.Key.Force];
 			int type = (int)parameters[(byte)ParameterCode.C2SAccount.Key.ResType];
 			elnovik.xml.AccountParam config = elnovik.xml._XmlSet.Instance.accountParam;
-			int rank = HallInt(account, Account.SyncKey.rank), deposit = HallInt(account, Account.SyncKey.deposit);
+			int rank = account.Value(Account.SyncKey.rank), deposit = account.Value(Account.SyncKey.deposit);
 			float coolDown = (float)Math.Max(0, (account.levyCoolDownEnd - DateTime.Now).TotalSeconds);
 			if (force == 3)
 			{
@@ -128,17 +123,17 @@ namespace GameServer
 			}
 			if (force == 0)
 			{
-				if (HallInt(account, Account.SyncKey.levy) <= 0 || coolDown > 0)
+				if (account.Value(Account.SyncKey.levy) <= 0 || coolDown > 0)
 				{
 					Log.WriteLine("levy: no levy left or cooling down");
 					return;
 				}
-				account[Account.SyncKey.levy] = HallInt(account, Account.SyncKey.levy) - 1;
+				account[Account.SyncKey.levy] = account.Value(Account.SyncKey.levy) - 1;
 				SetLevyCoolDown(peer, account, config.levyTimesCd);
 			}
 			else
 			{
-				int left = HallInt(account, Account.SyncKey.levyForce);
+				int left = account.Value(Account.SyncKey.levyForce);
 				int price = (_ExcelSet.Instance.vip.Items[account[Account.SyncKey.vip].ToString()].levy - left + 1) * rank;
 				if (left <= 0 || deposit < price)
 				{
@@ -150,8 +145,8 @@ namespace GameServer
 			}
 			CalcParam calc = _ExcelSet.Instance.calcParam.Items["LevyParam"];
 			Account.SyncKey resource = type == 0 ? Account.SyncKey.money : Account.SyncKey.food;
-			int basis = HallInt(account, type == 0 ? Account.SyncKey.prosperity : Account.SyncKey.loyalty);
-			account[resource] = HallInt(account, resource) + (int)(rank * calc[0] + calc[1] * basis);
+			int basis = account.Value(type == 0 ? Account.SyncKey.prosperity : Account.SyncKey.loyalty);
+			account[resource] = account.Value(resource) + (int)(rank * calc[0] + calc[1] * basis);
 			SendAttributes(peer, account, resource, Account.SyncKey.levy, Account.SyncKey.levyForce, Account.SyncKey.deposit);
 		}
 
@@ -163,7 +158,7 @@ namespace GameServer
 		void UpPrestige(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
 			StoredAccount account = session.account;
-			int level = HallInt(account, Account.SyncKey.prestigeLevel), exp = HallInt(account, Account.SyncKey.prestigeExp);
+			int level = account.Value(Account.SyncKey.prestigeLevel), exp = account.Value(Account.SyncKey.prestigeExp);
 			AccountExp row;
 			if (!_ExcelSet.Instance.accountExp.Items.TryGetValue(level.ToString(), out row) || !_ExcelSet.Instance.accountExp.Items.ContainsKey((level + 1).ToString())
 				|| exp < row.prestigeExp)
@@ -241,11 +236,11 @@ namespace GameServer
 		void PayHallPack(ServerPeer peer, StoredAccount account, string packID)
 		{
 			MaterialGroup group = _ExcelSet.Instance.materialGroup.Items[packID];
-			account[Account.SyncKey.money] = HallInt(account, Account.SyncKey.money) - group.money;
-			account[Account.SyncKey.food] = HallInt(account, Account.SyncKey.food) - group.food;
-			account[Account.SyncKey.wood] = HallInt(account, Account.SyncKey.wood) - group.wood;
-			account[Account.SyncKey.deposit] = HallInt(account, Account.SyncKey.deposit) - group.deposit;
-			account[Account.SyncKey.prestigeExp] = HallInt(account, Account.SyncKey.prestigeExp) - group.prestigeExp;
+			account[Account.SyncKey.money] = account.Value(Account.SyncKey.money) - group.money;
+			account[Account.SyncKey.food] = account.Value(Account.SyncKey.food) - group.food;
+			account[Account.SyncKey.wood] = account.Value(Account.SyncKey.wood) - group.wood;
+			account[Account.SyncKey.deposit] = account.Value(Account.SyncKey.deposit) - group.deposit;
+			account[Account.SyncKey.prestigeExp] = account.Value(Account.SyncKey.prestigeExp) - group.prestigeExp;
 			SendAttributes(peer, account, Account.SyncKey.money, Account.SyncKey.food, Account.SyncKey.wood, Account.SyncKey.deposit, Account.SyncKey.prestigeExp);
 			foreach (MaterialGroup.Item item in group.items.Take(group.maxItems))
 			{
@@ -270,7 +265,7 @@ namespace GameServer
 			int slot = (int)parameters[0];
 			string heroID = (string)parameters[1];
 			Dictionary<byte, object> hero;
-			if (HallInt(account, Account.SyncKey.affairTimes) <= 0 || slot > 2 || account.dayAffairs.ContainsKey(slot))
+			if (account.Value(Account.SyncKey.affairTimes) <= 0 || slot > 2 || account.dayAffairs.ContainsKey(slot))
 			{
 				peer.Send((byte)S2C.queryAffair, new Dictionary<byte, object> { { 0, (int)S2CAffair.timesout } });
 				return;
@@ -330,12 +325,12 @@ namespace GameServer
 			StoredAccount account = session.account;
 			List<string> busy = account.heroes.Where(h => (int)h.Value[(byte)elnovik.Hero.SyncKey.affaired] == 1).Select(h => h.Key).ToList();
 			int cost = (int)(busy.Count * _ExcelSet.Instance.calcParam.Items["RefreshHero"][0]);
-			if (HallInt(account, Account.SyncKey.deposit) < cost)
+			if (account.Value(Account.SyncKey.deposit) < cost)
 			{
 				Log.WriteLine("freeHeroAffair: not enough gold");
 				return;
 			}
-			account[Account.SyncKey.deposit] = HallInt(account, Account.SyncKey.deposit) - cost;
+			account[Account.SyncKey.deposit] = account.Value(Account.SyncKey.deposit) - cost;
 			SendAttributes(peer, account, Account.SyncKey.deposit);
 			string[] kept = ((string)parameters[(byte)P.PLAYER_STRING]).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 			foreach (string heroID in busy.Except(kept))
@@ -354,7 +349,7 @@ namespace GameServer
 		{
 			StoredAccount account = session.account;
 			Affair affair;
-			if (account.dayAffairs.Count == 0 || HallInt(account, Account.SyncKey.affairTimes) <= 0
+			if (account.dayAffairs.Count == 0 || account.Value(Account.SyncKey.affairTimes) <= 0
 				|| !_ExcelSet.Instance.affair.Items.TryGetValue((string)parameters[0], out affair) || !new HallAccount(account).CheckPack(affair.materialGroupUse))
 			{
 				Log.WriteLine("executeAffair: no affair to execute or not enough to pay it");
@@ -369,7 +364,7 @@ namespace GameServer
 				{ Account.SyncKey.affairTimes, -1 } };
 			foreach (KeyValuePair<Account.SyncKey, int> g in gains)
 			{
-				account[g.Key] = HallInt(account, g.Key) + g.Value;
+				account[g.Key] = account.Value(g.Key) + g.Value;
 			}
 			SendAttributes(peer, account, gains.Keys.ToArray());
 			foreach (DayAffair done in account.dayAffairs.Values)
@@ -387,7 +382,7 @@ namespace GameServer
 		void ExecuteFullAffair(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
 			StoredAccount account = session.account;
-			if (HallInt(account, Account.SyncKey.affairTimes) != 0)
+			if (account.Value(Account.SyncKey.affairTimes) != 0)
 			{
 				Log.WriteLine("executeFullAffair: affairs are left today");
 				return;
