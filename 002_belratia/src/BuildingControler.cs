@@ -149,9 +149,10 @@ public class BuildingControler : MonoBehaviour
                         return;
                     }
                     break;
+                case Building.Type.BARREN_LAND:
                 case Building.Type.FARM:
-                    // Weed farms are cleared by producing at 1. A farm under construction is
-                    // collected instead.
+                    // Weeds on barren land are cleared by producing at 1. A farm under
+                    // construction is collected instead, barren land under construction watered.
                     if (thisBuilding.excelID == "weeds")
                     {
                         thisBuilding.winState.RequestProduce(1f);

@@ -146,6 +146,19 @@ namespace GameServer
 				{
 					Collect(peer, account, position);
 				}
+				else if (template.type == elnovik.Building.Type.BARREN_LAND)
+				{
+					// Weeds cleared leave an empty plot.
+					Clear(account, position);
+				}
+				break;
+			case C2SBuilding.Water:
+				// Watered barren land under construction is ready now (the castle's Water stands where its speed-up would).
+				if ((elnovik.Building.State)(int)building[stateKey] == elnovik.Building.State.BUILD)
+				{
+					account.stateEnds[position] = DateTime.Now;
+					EndStates(peer, account);
+				}
 				break;
 			case C2SBuilding.Speedup:
 				SpeedUp(peer, account, position, (SpeedUpBy)(int)parameters[2], (int)parameters[3], manor);
@@ -264,6 +277,12 @@ namespace GameServer
 			{
 				account.Add(key, count);
 				SendAttributes(peer, account, key);
+				if (product.type == ProductType.Food)
+				{
+					// supplies(16) {0:the product's item, 1:whether the food reached the store of the hall's rank}.
+					int store = _ExcelSet.Instance.centerData.Items[account[Account.SyncKey.rank].ToString()].food;
+					peer.Send((byte)S2C.supplies, new Dictionary<byte, object> { { 0, product.item }, { 1, (int)account[Account.SyncKey.food] >= store } });
+				}
 			}
 			else
 			{

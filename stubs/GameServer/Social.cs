@@ -193,7 +193,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// friend(14) {0:C2SAttention Find, 1:nickname}: the found list (attention FoundList, the found ids from key 3 on);
+		/// friend(14) {0:C2SAttention Find, 1:nickname}: the found list (attention FoundList, the found ids from key 3 on), with the
+		/// shared model's not-found prompt when no one has that nickname;
 		/// a found account not yet followed is followed: attention Add to the follower (after the account's attributes),
 		/// AddFans and an attention mail to the one followed.
 		/// </summary>
@@ -214,7 +215,12 @@ namespace GameServer
 				list[3] = (int)found.id;
 			}
 			peer.Send((byte)S2C.attention, list);
-			if (found == null || account.attentions.Contains(found.id))
+			if (found == null)
+			{
+				SendFeedBack(peer, FeedBack.FeedBackType.EFBT_TIPS, FeedBack.tips_User_No_Finding);
+				return;
+			}
+			if (account.attentions.Contains(found.id))
 			{
 				return;
 			}

@@ -35,8 +35,8 @@ namespace Belratia.Tests
             Assert.Contains(Info + "upRqur_Level  label \"10\"", screen);
             Assert.Contains(Info + "btnUp  button (disabled)", screen);
             Assert.EndsWith(Info + "btnUp is disabled" + Environment.NewLine, screen);
-            // Rank 0's money, food and wood (10000 each) × UpRankParam 0.05 are paid; rank 1's row gives 6 plots, fewer than the lord's 8.
-            Assert.Equal(new[] { 1, 500, 0, 0, 8 }, new[] { Stored(1, Account.SyncKey.rank), Stored(1, Account.SyncKey.money),
+            // Rank 0's money, food and wood (10000 each) × UpRankParam 0.05 are paid; rank 1's row gives 6 plots, fewer than the lord's 10.
+            Assert.Equal(new[] { 1, 500, 0, 0, 10 }, new[] { Stored(1, Account.SyncKey.rank), Stored(1, Account.SyncKey.money),
                 Stored(1, Account.SyncKey.food), Stored(1, Account.SyncKey.wood), Stored(1, Account.SyncKey.landNum) });
         }
 

@@ -7,7 +7,7 @@ namespace Belratia.Tests
 {
     /// <summary>
     /// The manor's jobs (6 to 12) as the Player joins them, on the seeded lord's manor: a Center, a Farm, a
-    /// Kitchen with bread to collect, a Castle, a Farm under construction, an Orchard beside the first Farm, two empty plots.
+    /// Kitchen with bread to collect, a Castle, a Farm under construction, an Orchard beside the first Farm, two empty plots, weeds and barren land under construction.
     /// </summary>
     [Collection("Tables")]
     public class ManorJobTests : IDisposable
@@ -58,6 +58,18 @@ namespace Belratia.Tests
             screen = game.Type("click Farm_1(Clone)", "show");
             Assert.Contains("UI Root (2D)/winBuilding  window Opened", screen);
             Assert.Contains("winBuilding/command_Farm  window Opened", screen);
+        }
+
+        [Fact]
+        public void Job6_WeedsAreClearedAndBarrenLandIsWatered()
+        {
+            game.Type("click weeds(Clone)", "wait 2");
+            game.Until(() => (string)Stored(8)[2] == Building.spaceID);
+            game.Type("click Barren_1(Clone)", "wait 1");
+            game.Until(() => (int)Stored(9)[3] == (int)Building.State.READY);
+            string screen = game.Type("wait 1", "show");
+            Assert.DoesNotContain("weeds(Clone)", screen);
+            Assert.Contains("space(Clone)", screen);
         }
 
         [Fact]

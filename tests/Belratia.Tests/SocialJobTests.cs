@@ -101,6 +101,11 @@ namespace Belratia.Tests
             Assert.Contains("winFriend(Clone)/grid/item00000/labName  label \"Ally\"", screen);
             Assert.Equal(new uint[] { 70 }, game.server.FindAccount(1).attentions);
             Assert.Equal((int)S2CAttention.AddFans, ally.Until(S2C.attention).Parameters[(byte)S2CAttention.Mode]);
+
+            // A nickname no one has: the shared model's not-found prompt, and no one more is followed.
+            Client.instance.RequestAttention("Nobody");
+            game.Until(() => game.Type("show").Contains("label \"No player has that nickname\""));
+            Assert.Equal(new uint[] { 70 }, game.server.FindAccount(1).attentions);
         }
 
         [Fact]
