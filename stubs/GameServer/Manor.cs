@@ -70,6 +70,11 @@ namespace GameServer
 				manorClock = new System.Threading.Timer(_ => ManorClock(), null, 250, 250);
 			}
 			EndStates(peer, account);
+			if (session.visiting != null)
+			{
+				Assist(peer, session, (int)parameters[0], (C2SBuilding)(int)parameters[1]);
+				return;
+			}
 			int position = (int)parameters[0];
 			Dictionary<byte, object> building = account.Building(position);
 			Template template = _ExcelSet.Instance.building.Items[(string)building[excelKey]];

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Xml;
 using ExitGames.Client.Photon;
 using elnovik;
+using _ExcelSet = elnovik.excel._ExcelSet;
 using static elnovik.OperationCode;
 
 namespace GameServer
@@ -62,10 +63,23 @@ namespace GameServer
 				return _attentions;
 			}
 		}
+
+		/// <summary>
+		/// The assists done at each followed account's manor, by its id.
+		/// </summary>
+		public readonly Dictionary<uint, int> assists = new Dictionary<uint, int>();
 	}
 
 	public partial class Server
 	{
+		partial class Session
+		{
+			/// <summary>
+			/// The other account whose manor the session watches after visit(22), null at home.
+			/// </summary>
+			public StoredAccount visiting;
+		}
+
 		/// <summary>
 		/// The server's mail page size, as the client's AccountParam mail pageCapacity: a shorter page ends the client's paging.
 		/// </summary>
@@ -249,6 +263,7 @@ namespace GameServer
 			{
 				return;
 			}
+			session.visiting = visited != session.account ? visited : null;
 			if (visited != session.account)
 			{
 				SendAccount(peer, visited);
@@ -257,6 +272,42 @@ namespace GameServer
 				{ (byte)S2CAppointAccount.Account, (int)visited.id },
 				{ (byte)S2CAppointAccount.WatchMode, (int)(visited == session.account ? WatchMode.none : WatchMode.friend) },
 				{ (byte)S2CAppointAccount.ChangeScene, true } });
+		}
+
+		/// <summary>
+		/// A harvest at a followed friend's manor: his ready product goes to his stores, he gets a help mail, and the helper an
+		/// extra action (up to the VIP row's extraActions) and attention Assist with the assists done with that friend, which
+		/// the same row caps. Other building requests at someone else's manor change nothing.
+		/// </summary>
+		void Assist(ServerPeer peer, Session session, int position, C2SBuilding sub)
+		{
+			StoredAccount account = session.account, friend = session.visiting;
+			Dictionary<byte, object> building = friend.Building(position);
+			if (sub != C2SBuilding.Harvest || !account.attentions.Contains(friend.id) || (int)building[stateKey] != (int)elnovik.Building.State.HARVEST)
+			{
+				return;
+			}
+			int done = account.assists.GetValueOrDefault(friend.id);
+			int extraActions = _ExcelSet.Instance.vip.Items[account[Account.SyncKey.vip].ToString()].extraActions;
+			if (done >= extraActions)
+			{
+				SendFeedBack(peer, FeedBack.FeedBackType.EFBT_TIPS, FeedBack.tips_AssistTimes_Limit);
+				return;
+			}
+			string product = (string)building[productKey];
+			Collect(peer, friend, position);
+			SendBuilding(peer, friend, position);
+			Mail mail = new Mail { type = Mail.Type.friend, from = account.id, title = "help" };
+			mail.content["type"] = "help";
+			mail.content["product_id"] = product;
+			mail.content["product_num"] = _ExcelSet.Instance.product.Items[product].output;
+			Post(friend, mail);
+			account.assists[friend.id] = ++done;
+			account[Account.SyncKey.assistTimes] = Convert.ToInt32(account.attributes.GetValueOrDefault((byte)Account.SyncKey.assistTimes, 0)) + 1;
+			account[Account.SyncKey.extraActionPower] = Math.Min(extraActions, Convert.ToInt32(account.attributes.GetValueOrDefault((byte)Account.SyncKey.extraActionPower, 0)) + 1);
+			peer.Send((byte)S2C.attention, new Dictionary<byte, object> { { (byte)S2CAttention.Account, (int)account.id },
+				{ (byte)S2CAttention.Mode, (int)S2CAttention.Assist }, { (byte)S2CAttention.AttentionUser, (int)friend.id }, { (byte)S2CAttention.HelpTimes, done } });
+			SendAttributes(peer, account, Account.SyncKey.assistTimes, Account.SyncKey.extraActionPower);
 		}
 
 		/// <summary>

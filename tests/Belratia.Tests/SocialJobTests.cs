@@ -139,6 +139,18 @@ namespace Belratia.Tests
             // A friend's building is not selected: its menu stays closed.
             Assert.DoesNotContain("winBuilding", game.Type("click Farm_1(Clone)#2", "wait 1", "show"));
 
+            // Harvesting his kitchen is an assist: the bread goes to his stores with a help mail, the helper gains an extra action;
+            // the VIP row allows one a friend.
+            game.Type("click Kitchen_1(Clone)#1", "wait 1");
+            game.TapChat();
+            Assert.Contains("frameVisit/labActionAdd  label \"1/1\"", game.Type("show"));
+            Assert.Equal(380, game.server.FindAccount(70).Value(Account.SyncKey.food));
+            Assert.Contains(game.server.FindAccount(70).mails, m => m.from == 1 && (string)m.content["product_id"] == "Bread");
+            // His second kitchen comes first among the Kitchens now.
+            game.Type("click Kitchen_1(Clone)#1");
+            game.Until(() => game.Type("show").Contains("label \"No assists left with this friend today\""));
+            Assert.Equal((int)Building.State.HARVEST, game.server.FindAccount(70).buildings[4][3]);
+
             screen = game.Type("key Escape", "wait 1", "show");
             Assert.Equal(WatchMode.none, Client.instance.watchMode);
             Assert.DoesNotContain("frameVisit", screen);
