@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using elnovik;
 using Xunit;
 
@@ -124,6 +125,10 @@ namespace Belratia.Tests
             screen = game.Type("click UI Root (2D)/winBuilding/winProduce/icoSelectedHero OnClick_SelectHero",
                 "click UI Root (2D)/winBuilding/winProduce/winBdHero/grid/prefabItem(Clone)#2/uiCheck", "show");
             Assert.Contains("winProduce/labHeroName  label \"[00a0ff]The Farmer[ffffff]\"", screen);
+            // The code's hero cost orders the pick list: at a farm, quality + strength × 10, the costliest first.
+            UIBuildHeroListItem[] picks = Host.Find("UI Root (2D)/winBuilding/winProduce/winBdHero/grid").GetComponentsInChildren<UIBuildHeroListItem>();
+            Assert.Equal(picks.Select(p => p.hero.template.quality + (int)p.hero.strength * 10).OrderByDescending(c => c),
+                picks.OrderBy(p => p.transform.localPosition.x).Select(p => p.hero.template.quality + (int)p.hero.strength * 10));
             game.Type("click UI Root (2D)/winBuilding/winProduce/gridRoot/item00000 OnClick_Produce");
             game.Until(() => game.Label("UI Root (2D)/winMain/moneyLabel") == "990");
             screen = game.Type("show");
