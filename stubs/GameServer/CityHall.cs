@@ -235,22 +235,9 @@ namespace GameServer
 		/// </summary>
 		void PayHallPack(ServerPeer peer, StoredAccount account, string packID)
 		{
-			MaterialGroup group = _ExcelSet.Instance.materialGroup.Items[packID];
-			account[Account.SyncKey.money] = account.Value(Account.SyncKey.money) - group.money;
-			account[Account.SyncKey.food] = account.Value(Account.SyncKey.food) - group.food;
-			account[Account.SyncKey.wood] = account.Value(Account.SyncKey.wood) - group.wood;
-			account[Account.SyncKey.deposit] = account.Value(Account.SyncKey.deposit) - group.deposit;
-			account[Account.SyncKey.prestigeExp] = account.Value(Account.SyncKey.prestigeExp) - group.prestigeExp;
-			SendAttributes(peer, account, Account.SyncKey.money, Account.SyncKey.food, Account.SyncKey.wood, Account.SyncKey.deposit, Account.SyncKey.prestigeExp);
-			foreach (MaterialGroup.Item item in group.items.Take(group.maxItems))
-			{
-				string material = item.material == Account.defaultHeroMaterial ? (string)account[Account.SyncKey.leadingRole] : item.material;
-				int left;
-				account.materials.TryGetValue(material, out left);
-				account.materials[material] = left - item.num;
-				peer.Send((byte)S2C.material, new Dictionary<byte, object> {
-					{ (byte)Account.ResponseParameterKey.account, (int)account.id }, { (byte)Account.ResponseParameterKey.reason, material }, { (byte)Account.ResponseParameterKey.num, left - item.num } });
-			}
+			TakePack(peer, account, packID);
+			account[Account.SyncKey.prestigeExp] = account.Value(Account.SyncKey.prestigeExp) - _ExcelSet.Instance.materialGroup.Items[packID].prestigeExp;
+			SendAttributes(peer, account, Account.SyncKey.prestigeExp);
 		}
 
 		/// <summary>

@@ -43,26 +43,12 @@ namespace GameServer
 
 		readonly Random economyRandom = new Random();
 		/// <summary>
-		/// The account's values under those keys in account(2).
-		/// </summary>
-		void SendAccountValues(ServerPeer peer, StoredAccount account, params Account.SyncKey[] keys)
-		{
-			Dictionary<byte, object> values = new Dictionary<byte, object> { { (byte)Account.SyncKey.id, (int)account.id } };
-			foreach (Account.SyncKey key in keys)
-			{
-				values[(byte)key] = account[key];
-			}
-			peer.Send((byte)S2C.account, values);
-		}
-
-		/// <summary>
 		/// Sets the amount of a material and tells the client in material(8).
 		/// </summary>
 		void PutMaterial(ServerPeer peer, StoredAccount account, string id, int num)
 		{
 			account.materials[id] = num;
-			peer.Send((byte)S2C.material, new Dictionary<byte, object> {
-				{ (byte)Account.ResponseParameterKey.account, (int)account.id }, { (byte)Account.ResponseParameterKey.reason, id }, { (byte)Account.ResponseParameterKey.num, num } });
+			SendMaterial(peer, account, id);
 		}
 
 		/// <summary>
@@ -85,7 +71,7 @@ namespace GameServer
 			}
 			if (changed.Count > 0)
 			{
-				SendAccountValues(peer, account, changed.ToArray());
+				SendAttributes(peer, account, changed.ToArray());
 			}
 			foreach (MaterialGroup.Item item in group.items)
 			{
@@ -221,7 +207,7 @@ namespace GameServer
 			}
 			account.storeBought[wanted] = times + num;
 			account[spendKeys[spendType]] = account.Value(spendKeys[spendType]) - price;
-			SendAccountValues(peer, account, spendKeys[spendType]);
+			SendAttributes(peer, account, spendKeys[spendType]);
 			string material = buy.GetAttribute("material");
 			PutMaterial(peer, account, material, account.Material(material) + num);
 		}
@@ -242,11 +228,11 @@ namespace GameServer
 			account[key] = max > 0 ? Math.Min(value, max) : value;
 			if (count == Account.SyncKey.id)
 			{
-				SendAccountValues(peer, account, Account.SyncKey.deposit, key);
+				SendAttributes(peer, account, Account.SyncKey.deposit, key);
 				return true;
 			}
 			account[count] = account.Value(count) + 1;
-			SendAccountValues(peer, account, Account.SyncKey.deposit, key, count);
+			SendAttributes(peer, account, Account.SyncKey.deposit, key, count);
 			return true;
 		}
 
@@ -296,13 +282,8 @@ namespace GameServer
 		[Request(C2S.BuyLoyalty)]
 		void BuyLoyalty(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
-			StoredAccount account = session.account;
 			AccountParam config = _XmlSet.Instance.accountParam;
-			int max = account == null ? 0 : account.Value(Account.SyncKey.loyaltyMax);
-			if (account != null && account.Value(Account.SyncKey.loyalty) < max)
-			{
-				BuyWithDeposit(peer, account, config.BuyLoyaltyCost, Account.SyncKey.loyalty, (int)(max * config.BuyLoyaltyAddRate), max, Account.SyncKey.id);
-			}
+			BuyToLimit(peer, session.account, config.BuyLoyaltyCost, Account.SyncKey.loyalty, Account.SyncKey.loyaltyMax, config.BuyLoyaltyAddRate);
 		}
 
 		/// <summary>
@@ -311,12 +292,19 @@ namespace GameServer
 		[Request(C2S.BuyProsperity)]
 		void BuyProsperity(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
-			StoredAccount account = session.account;
 			AccountParam config = _XmlSet.Instance.accountParam;
-			int max = account == null ? 0 : account.Value(Account.SyncKey.prosperityMax);
-			if (account != null && account.Value(Account.SyncKey.prosperity) < max)
+			BuyToLimit(peer, session.account, config.BuyProsperityCost, Account.SyncKey.prosperity, Account.SyncKey.prosperityMax, config.BuyProsperityAddRate);
+		}
+
+		/// <summary>
+		/// The deposit pays cost for rate of the limit under maxKey added to the value under key, up to the limit.
+		/// </summary>
+		void BuyToLimit(ServerPeer peer, StoredAccount account, int cost, Account.SyncKey key, Account.SyncKey maxKey, double rate)
+		{
+			int max = account == null ? 0 : account.Value(maxKey);
+			if (account != null && account.Value(key) < max)
 			{
-				BuyWithDeposit(peer, account, config.BuyProsperityCost, Account.SyncKey.prosperity, (int)(max * config.BuyProsperityAddRate), max, Account.SyncKey.id);
+				BuyWithDeposit(peer, account, cost, key, (int)(max * rate), max, Account.SyncKey.id);
 			}
 		}
 
@@ -338,7 +326,7 @@ namespace GameServer
 				return;
 			}
 			account[flag] = 1;
-			SendAccountValues(peer, account, flag);
+			SendAttributes(peer, account, flag);
 			MaterialGroup group;
 			if (_ExcelSet.Instance.materialGroup.Items.TryGetValue(_XmlSet.Instance.accountParam.restoremg, out group))
 			{
@@ -402,7 +390,7 @@ namespace GameServer
 					tradeDemand[commodity.id] = demand + (buy ? -lot : lot);
 					account[Account.SyncKey.money] = account.Value(Account.SyncKey.money) + (buy ? -total : total);
 					account[Account.SyncKey.tradeTimes] = account.Value(Account.SyncKey.tradeTimes) - 1;
-					SendAccountValues(peer, account, Account.SyncKey.money, Account.SyncKey.tradeTimes);
+					SendAttributes(peer, account, Account.SyncKey.money, Account.SyncKey.tradeTimes);
 					PutMaterial(peer, account, commodity.material, stock + (buy ? lot : -lot));
 				}
 				else

@@ -50,32 +50,15 @@ namespace GameServer
 	public partial class Server
 	{
 		/// <summary>
-		/// Adds what the material group gives to the account (resources, lord exp, prestige, action, token, items) and
-		/// sends the changed attributes and materials.
+		/// Sends the values the event changed, then gives what the material group gives (GiveMaterialGroup).
 		/// </summary>
 		void GiveEventPack(ServerPeer peer, StoredAccount account, string packID, params Account.SyncKey[] alsoChanged)
 		{
-			MaterialGroup group = _ExcelSet.Instance.materialGroup.Items[packID];
-			Dictionary<Account.SyncKey, int> adds = new Dictionary<Account.SyncKey, int> {
-				{ Account.SyncKey.money, group.money }, { Account.SyncKey.food, group.food }, { Account.SyncKey.wood, group.wood },
-				{ Account.SyncKey.deposit, group.deposit }, { Account.SyncKey.exp, group.accountExp }, { Account.SyncKey.prestigeExp, group.prestigeExp },
-				{ Account.SyncKey.actionPower, group.action }, { Account.SyncKey.loyalty, group.loyalty }, { Account.SyncKey.prosperity, group.prosperity },
-				{ Account.SyncKey.againstToken, group.token } };
-			List<Account.SyncKey> changed = new List<Account.SyncKey>(alsoChanged);
-			foreach (KeyValuePair<Account.SyncKey, int> add in adds.Where(a => a.Value != 0))
+			if (alsoChanged.Length > 0)
 			{
-				account[add.Key] = (int)account[add.Key] + add.Value;
-				changed.Add(add.Key);
+				SendAttributes(peer, account, alsoChanged);
 			}
-			SendAttributes(peer, account, changed.ToArray());
-			foreach (MaterialGroup.Item item in group.items)
-			{
-				int num;
-				account.materials.TryGetValue(item.material, out num);
-				account.materials[item.material] = num + item.num;
-				peer.Send((byte)S2C.material, new Dictionary<byte, object> {
-					{ (byte)Account.ResponseParameterKey.account, (int)account.id }, { (byte)Account.ResponseParameterKey.reason, item.material }, { (byte)Account.ResponseParameterKey.num, num + item.num } });
-			}
+			GiveMaterialGroup(peer, account, _ExcelSet.Instance.materialGroup.Items[packID]);
 			Log.WriteLine("Account {0} gets {1}", account.id, packID);
 		}
 
@@ -289,9 +272,7 @@ namespace GameServer
 				}
 				foreach (IGrouping<string, MaterialGroup.Item> item in required.GroupBy(r => r.material))
 				{
-					account.materials[item.Key] -= item.Sum(r => r.num);
-					peer.Send((byte)S2C.material, new Dictionary<byte, object> {
-						{ (byte)Account.ResponseParameterKey.account, (int)account.id }, { (byte)Account.ResponseParameterKey.reason, item.Key }, { (byte)Account.ResponseParameterKey.num, account.materials[item.Key] } });
+					Take(peer, account, item.Key, item.Sum(r => r.num));
 				}
 				account[Account.SyncKey.dailyMissionState] = (int)elnovik.DailyMission.MissionState.Reward;
 				GiveEventPack(peer, account, mission.rewardBase);

@@ -587,8 +587,7 @@ namespace GameServer
 		void GiveMaterial(ServerPeer peer, StoredAccount account, string material, int num)
 		{
 			account.materials[material] = account.Material(material) + num;
-			peer.Send((byte)S2C.material, new Dictionary<byte, object> {
-				{ (byte)Account.ResponseParameterKey.account, (int)account.id }, { (byte)Account.ResponseParameterKey.reason, material }, { (byte)Account.ResponseParameterKey.num, account.materials[material] } });
+			SendMaterial(peer, account, material);
 		}
 
 		void Take(ServerPeer peer, StoredAccount account, string material, int num)

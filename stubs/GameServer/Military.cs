@@ -441,12 +441,7 @@ namespace GameServer
 				MaterialGroup.Item item = group.items[i];
 				if (count < 0 || (rolls != null ? rolls[i] : random.NextDouble()) < item.chance)
 				{
-					int held;
-					account.materials.TryGetValue(item.material, out held);
-					account.materials[item.material] = held + item.num * count;
-					peer.Send((byte)S2C.material, new Dictionary<byte, object> {
-						{ (byte)Account.ResponseParameterKey.account, (int)account.id }, { (byte)Account.ResponseParameterKey.reason, item.material },
-						{ (byte)Account.ResponseParameterKey.num, account.materials[item.material] } });
+					GiveMaterial(peer, account, item.material, item.num * count);
 				}
 			}
 		}

@@ -251,9 +251,7 @@ namespace GameServer
 		void SendAccount(ServerPeer peer, StoredAccount account)
 		{
 			int id = (int)account.id;
-			Dictionary<byte, object> values = new Dictionary<byte, object>(account.attributes);
-			values[(byte)Account.SyncKey.id] = id;
-			peer.Send((byte)S2C.account, values);
+			SendAttributes(peer, account);
 			foreach (KeyValuePair<int, Dictionary<byte, object>> building in account.buildings)
 			{
 				Dictionary<byte, object> message = new Dictionary<byte, object>(building.Value);
@@ -270,8 +268,7 @@ namespace GameServer
 			}
 			foreach (KeyValuePair<string, int> material in account.materials)
 			{
-				peer.Send((byte)S2C.material, new Dictionary<byte, object> {
-					{ (byte)Account.ResponseParameterKey.account, id }, { (byte)Account.ResponseParameterKey.reason, material.Key }, { (byte)Account.ResponseParameterKey.num, material.Value } });
+				SendMaterial(peer, account, material.Key);
 			}
 			foreach (KeyValuePair<string, int> tutorial in account.tutorials)
 			{

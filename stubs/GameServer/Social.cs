@@ -191,12 +191,7 @@ namespace GameServer
 				object rt = claimed.content["rt"];
 				if (rt != null && (int)rt == (int)Mail.RewardType.material)
 				{
-					string material = (string)claimed.content["rtv"];
-					int num;
-					account.materials.TryGetValue(material, out num);
-					account.materials[material] = num + (int)claimed.content["rtn"];
-					peer.Send((byte)S2C.material, new Dictionary<byte, object> {
-						{ (byte)Account.ResponseParameterKey.account, (int)account.id }, { (byte)Account.ResponseParameterKey.reason, material }, { (byte)Account.ResponseParameterKey.num, account.materials[material] } });
+					GiveMaterial(peer, account, (string)claimed.content["rtv"], (int)claimed.content["rtn"]);
 					SendFeedBack(peer, FeedBack.FeedBackType.EFBT_TIPS, FeedBack.tips_get_reward, claimed.content["rtn"]);
 				}
 				break;
@@ -403,11 +398,7 @@ namespace GameServer
 			SendAttributes(peer, account);
 			foreach (elnovik.excel.MaterialGroup.Item item in package.items)
 			{
-				int num;
-				account.materials.TryGetValue(item.material, out num);
-				account.materials[item.material] = num + item.num;
-				peer.Send((byte)S2C.material, new Dictionary<byte, object> {
-					{ (byte)Account.ResponseParameterKey.account, (int)account.id }, { (byte)Account.ResponseParameterKey.reason, item.material }, { (byte)Account.ResponseParameterKey.num, num + item.num } });
+				GiveMaterial(peer, account, item.material, item.num);
 			}
 		}
 
