@@ -461,7 +461,7 @@ namespace UnityEngine
 			return g;
 		}
 
-		// Unity's serialisation: public or [SerializeField] fields, not static, readonly or [NonSerialized]; the state of the
+		// Unity's serialisation: public fields, not static, readonly or [NonSerialized]; the state of the
 		// engine's own components (Camera, AudioSource, ...) is copied whole.
 		static void CopyFields(object from, object to, Type type, Dictionary<object, object> map, int depth)
 		{
@@ -470,7 +470,7 @@ namespace UnityEngine
 				bool engine = t.Namespace == "UnityEngine";
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
-					if ((engine || f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false))
+					if ((engine || f.IsPublic) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false))
 					{
 						object value;
 						if (CopyValue(f.GetValue(from), f.FieldType, map, depth, out value))
