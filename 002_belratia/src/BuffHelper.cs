@@ -36,7 +36,7 @@ public class BuffHelper
                 case Effect.Calc.multiply:
                     // A multiplier is shown as a percent change. For example, 1.25 gives "+25%"
                     // and 0.8 gives "-20%". Exactly 1 falls to the else branch and shows "-0%".
-                    // Calc types other than Add and Mul show only the type name.
+                    // Calc types other than plus and multiply show only the type name.
                     if (effect.value > 1)
                     {
                         str += " +";

@@ -127,7 +127,7 @@ public class Client : PhotonClient
 		stateDriver.Set((int)elnovik.GameState.Type.practice, new GsPractice());
 		stateDriver.Set((int)elnovik.GameState.Type.pvp, new GsPVP());
 		// Every state object is registered before the first switch, and the driver starts in
-		// invalid, which has no state object.
+		// none, which has no state object.
 		stateDriver.Switch((int) elnovik.GameState.Type.none);
 
 		RegistCustomTypes();
@@ -480,7 +480,7 @@ public class Client : PhotonClient
 	{
 		gsLogin.gcUserNumId = null;
 
-		// Going through invalid first leaves the current state before login is entered again.
+		// Going through none first leaves the current state before login is entered again.
 		ChangeState(elnovik.GameState.Type.none);
 		ChangeState(elnovik.GameState.Type.login);
 	}

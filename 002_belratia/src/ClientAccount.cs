@@ -547,7 +547,7 @@ public class ClientAccount : elnovik.Account
 
 	public void UpgradeScience(string id, int lv)
 	{
-		// Shares the SoldierUpgrade operation with UpgradeSoldierLevel. Only the Type and Num
+		// Shares the upgradeSoldierLevel operation with UpgradeSoldierLevel. Only the Type and Num
 		// parameters set the two requests apart.
 		Dictionary<byte, object> param = new Dictionary<byte, object>();
 		param[(byte)ParameterCode.C2SAccount.Key.Type] = id;
@@ -570,9 +570,9 @@ public class ClientAccount : elnovik.Account
 
 		GameState.Type type = GameState.Type.manor;
 
-		// The checks run in this order: an account with no leading role always goes to Select
+		// The checks run in this order: an account with no leading role always goes to roleSelect
 		// first, and the tutorial fight is only considered once a role exists. A missing tutorial
-		// record reads as finished, so it leads to City.
+		// record reads as finished, so it leads to manor.
 		if (leadingRole == null)
 		{
 			type = GameState.Type.roleSelect;

@@ -36,7 +36,7 @@ public class Scene_RoleSelect : SceneBase {
 
 	void OnAccountHeroChanged(Account account, Hero hero, bool add)
 	{
-		// Only an added hero, as after CreateRole, moves on to the newbie state.
+		// Only an added hero, as after heroSelect, moves on to the newbie state.
 		if (!add)
 			return;
 		Client.instance.RequestChangeState (GameState.Type.school);
@@ -46,7 +46,7 @@ public class Scene_RoleSelect : SceneBase {
 	{
 		SfxLibrary.instance.PlaySound(sfxStartGame);
 		UIMessage.instance.ShowWaiting (true);
-		// The sender's widgets are disabled so the start button cannot send CreateRole twice.
+		// The sender's widgets are disabled so the start button cannot send heroSelect twice.
 		UIMessage.SetUIWidgets (sender, false);
 		Dictionary<byte, object> parameters = new Dictionary<byte, object>();
 		parameters[(byte)0] = heroID;

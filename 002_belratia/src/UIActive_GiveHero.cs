@@ -83,7 +83,7 @@ public class UIActive_GiveHero : UIWindow
     }
 
     /// <summary>
-    /// Redraws the current tier only when the update carries currentPaidActive.
+    /// Redraws the current tier only when the update carries paidActive.
     /// </summary>
     public void Response_Account(Dictionary<byte, object> param)
     {

@@ -133,7 +133,7 @@ public class UIActive_TreasureHunt : UIWindow {
     }
 
     private void ChangeState() {
-        // Start and BattleComplete both show the in-progress view, and Complete sets both flags.
+        // Begining and End both show the in-progress view, and Reward sets both flags.
         // Any other value leaves the previous flags unchanged.
         switch ((elnovik.DailyMission.MissionState)_account.dailyMissionState) {
             case elnovik.DailyMission.MissionState.UnBegin:

@@ -229,7 +229,7 @@ public class UIBuildingMove : UIWindow
             return;
         }
 
-        // The request carries the position under key 0 and the Dismantle code under key 1, the
+        // The request carries the position under key 0 and the Sell code under key 1, the
         // same layout as the barren-land request in UIBuildingStateWindow.
         Dictionary<byte, object> requestData = new Dictionary<byte, object>();
         requestData[(byte)0] = building.position;

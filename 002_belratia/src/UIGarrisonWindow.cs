@@ -203,7 +203,7 @@ public class UIGarrisonWindow : UIWindow
 	}
 
 	/// <summary>
-	/// Stages other than General and Melee open both child windows.
+	/// Stages other than Challenge and Melee open both child windows.
 	/// </summary>
 	void RefreshChildWindow()
 	{
@@ -438,7 +438,7 @@ public class UIGarrisonWindow : UIWindow
 	}
 
 	/// <summary>
-	/// General and Special stages need a leader hero; other stage types pass.
+	/// Challenge and Special stages need a leader hero; other stage types pass.
 	/// </summary>
 	public bool RefreshLeader()
 	{

@@ -103,7 +103,7 @@ public class UIMainWindow : UIWindow
 
     public override void RefreshInfo()
     {
-        // Nothing is redrawn unless the client is in WatchPlayer mode.
+        // Nothing is redrawn while the client watches another manor (watchMode is not none).
         if (Client.instance.watchMode != WatchMode.none)
             return;
 

@@ -132,8 +132,8 @@ namespace belratia
 				elnovik.EquipTree tree = equips[equipType];
 				for ( int i = 0; i < elnovik.EquipTree.nodeNum; i++ )
 				{
-					// Node keys run Node+0 to Node+MaxCount-1; for example, node 2 is read from
-					// Node+2. They must fit in a byte and not meet Selected.
+					// Node keys run level_0 to level_0+nodeNum-1; for example, node 2 is read from
+					// level_0+2. They must fit in a byte and not meet selected.
 					Equip.SyncKey key = (Equip.SyncKey)((byte)Equip.SyncKey.level_0+i);
 					if ( parameters.ContainsKey((byte)key) )
 					{
