@@ -7,7 +7,7 @@ using elnovik.xml;
 namespace elnovik
 {
     /// <summary>
-    /// 账号: the game's account model over cslib.Account. It holds what the server syncs (the
+    /// The game's account model over cslib.Account. It holds what the server syncs (the
     /// attributes, heroes, buildings, garrisons, materials, ...) and the rules the client reads
     /// from the tables. Each *Clone property returns a copy, so a caller may change the account
     /// while walking it.
@@ -16,19 +16,19 @@ namespace elnovik
     {
         #region Enum
         /// <summary>
-        /// 账号状态, carried as an int in AccountHead.
+        /// The account's state, carried as an int in AccountHead.
         /// </summary>
         public enum AccountState
         {
             Activate = 0,
             /// <summary>
-            /// 已停用: the head cannot start a game.
+            /// Deactivated: the head cannot start a game.
             /// </summary>
             DeActivate = 1,
         }
 
         /// <summary>
-        /// 阵营, cast from an int cell (excel Commodity, xml HeroInit.camp). None is 0, the camp of
+        /// The camp, cast from an int cell (excel Commodity, xml HeroInit.camp). None is 0, the camp of
         /// an account that has not chosen yet.
         /// </summary>
         public enum CampKey
@@ -40,7 +40,7 @@ namespace elnovik
         }
 
         /// <summary>
-        /// VIP等级: the vip attribute, which is also the key of the vip table row.
+        /// The VIP level: the vip attribute, which is also the key of the vip table row.
         /// </summary>
         public enum VipLevel
         {
@@ -71,7 +71,7 @@ namespace elnovik
         }
 
         /// <summary>
-        /// 同步参数键: the keys of the account message, each a property of the account (see
+        /// The keys of the account message, each a property of the account (see
         /// AccountAttributes). The message carries the account id under id.
         /// </summary>
         public enum SyncKey : byte
@@ -197,11 +197,11 @@ namespace elnovik
         public int wood { get; set; }
         public int food { get; set; }
         /// <summary>
-        /// 元宝, the paid currency.
+        /// Gold, the paid currency.
         /// </summary>
         public int deposit { get; set; }
         /// <summary>
-        /// 土地数: buildings holds positions 0 to landNum - 1.
+        /// The number of plots: buildings holds positions 0 to landNum - 1.
         /// </summary>
         public int landNum { get; set; }
         /// <summary>
@@ -210,14 +210,14 @@ namespace elnovik
         public int vip { get; set; }
         public DateTime vipCreatetime { get; set; }
         /// <summary>
-        /// 官阶, zero-based; the key of the centerData row.
+        /// The hall rank, zero-based; the key of the centerData row.
         /// </summary>
         public int rank { get; set; }
         public int prosperity { get; set; }
         public int loyalty { get; set; }
         public int soldierLevel { get; set; }
         /// <summary>
-        /// 主角英雄ID; null until a role is created.
+        /// The leading role's hero ID; null until a role is created.
         /// </summary>
         public string leadingRole { get; set; }
         public int heroNum { get; set; }
@@ -332,7 +332,7 @@ namespace elnovik
         public Competition competition { get; private set; }
 
         /// <summary>
-        /// 当日内政, keyed by hero index.
+        /// The day's affairs, keyed by hero index.
         /// </summary>
         public Dictionary<int, DayAffair> dayAffairs = new Dictionary<int, DayAffair>();
 

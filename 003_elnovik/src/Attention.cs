@@ -1,7 +1,7 @@
 namespace elnovik
 {
     /// <summary>
-    /// An account this one follows (关注). The ID cannot change afterwards; assistTimes is the
+    /// An account this one follows. The ID cannot change afterwards; assistTimes is the
     /// server's count of assists left with that account.
     /// </summary>
     public class Attention

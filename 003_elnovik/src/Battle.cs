@@ -5,7 +5,7 @@ using System.Collections.ObjectModel;
 namespace elnovik
 {
     /// <summary>
-    /// 战斗: two troops and the states the battle goes through. A state is registered under the
+    /// Two troops and the states the battle goes through. A state is registered under the
     /// number of its State.Type, and the battle switches between them as the server or a state
     /// asks.
     /// </summary>
@@ -13,7 +13,7 @@ namespace elnovik
     {
         #region Enum
         /// <summary>
-        /// 战斗模式. An empty skill cell maps to none, which a skill reads as "any battle".
+        /// The battle mode. An empty skill cell maps to none, which a skill reads as "any battle".
         /// </summary>
         public enum Mode
         {
@@ -23,7 +23,7 @@ namespace elnovik
         }
 
         /// <summary>
-        /// 事件限制: when a skill may fire. An empty skill cell maps to 0. The skill table has
+        /// When a skill may fire. An empty skill cell maps to 0. The skill table has
         /// labels for the first four; IceCurse and Bout have none.
         /// </summary>
         public enum EventLimit
@@ -37,7 +37,7 @@ namespace elnovik
         }
 
         /// <summary>
-        /// 兵种限制: whom a skill acts on. The zero member is what an empty skill cell gives; the
+        /// Whom a skill acts on. The zero member is what an empty skill cell gives; the
         /// skill table has no label for it: a skill without a troop limit acts on its caster.
         /// </summary>
         public enum TroopLimit
@@ -65,7 +65,7 @@ namespace elnovik
         public Troop troopB { get; protected set; }
 
         /// <summary>
-        /// 当前战斗模式, from the current state: challenge from Ready to ChallengeFinalized,
+        /// The current battle mode, from the current state: challenge from Ready to ChallengeFinalized,
         /// melee in Melee and Ending, none otherwise.
         /// </summary>
         public Mode mode
@@ -150,7 +150,7 @@ namespace elnovik
 
         #region Rules
         /// <summary>
-        /// 兵种克制: the attacker's soldier type against the target's. The soldierImpact row of the
+        /// The attacker's soldier type against the target's. The soldierImpact row of the
         /// attacker's SoldierType (keyed by its number, as the fightingInfo rows are) holds one
         /// value per target SoldierType; 1 is even, above 1 the attacker has the better of it.
         /// </summary>
@@ -161,7 +161,7 @@ namespace elnovik
         }
 
         /// <summary>
-        /// 士气攻击系数 of troop against opponent: 1 leaves the attack as it is. No table, parameter
+        /// The morale attack factor of troop against opponent: 1 leaves the attack as it is. No table, parameter
         /// or caller gives how morale turns into a factor, so it stays 1 until that rule is known.
         /// </summary>
         public static float CalcMoraleAttackFactor(Troop troop, Troop opponent)
@@ -170,7 +170,7 @@ namespace elnovik
         }
 
         /// <summary>
-        /// 士气防御系数 of troop against opponent: 1 leaves the defense as it is. As for the attack
+        /// The morale defence factor of troop against opponent: 1 leaves the defense as it is. As for the attack
         /// factor, no rule is known, so it stays 1.
         /// </summary>
         public static float CalcMoraleDefenseFactor(Troop troop, Troop opponent)
@@ -191,7 +191,7 @@ namespace elnovik
             public enum Type
             {
                 None = 0,
-                /// <summary>准备 (the chat before the duel)</summary>
+                /// <summary>Ready (the chat before the duel)</summary>
                 Ready = 1,
                 /// <summary>将战</summary>
                 Challenge = 2,
@@ -207,7 +207,7 @@ namespace elnovik
         }
 
         /// <summary>
-        /// 回合: one skill cast, its host and the units it hits.
+        /// One skill cast, its host and the units it hits.
         /// </summary>
         public class Bout
         {
@@ -216,19 +216,19 @@ namespace elnovik
             public Unit Host { get; private set; }
 
             private List<Unit> targets = new List<Unit>();
-            /// <summary>目标, in the order they were added</summary>
+            /// <summary>The targets, in the order they were added</summary>
             public ReadOnlyCollection<Unit> Targets
             {
                 get { return targets.AsReadOnly(); }
             }
-            /// <summary>第一个目标; null while there is none</summary>
+            /// <summary>The first target; null while there is none</summary>
             public Unit FirstTarget
             {
                 get { return targets.Count > 0 ? targets[0] : null; }
             }
 
             /// <summary>
-            /// 冲锋: the host makes a plain attack, so it closes in rather than casting.
+            /// A charge: the host makes a plain attack, so it closes in rather than casting.
             /// </summary>
             public bool IsRush
             {
@@ -267,7 +267,7 @@ namespace elnovik
             }
 
             /// <summary>
-            /// 施技: the host's skill and the skills its targets answer with have been used, so
+            /// Cast: the host's skill and the skills its targets answer with have been used, so
             /// they start cooling down.
             /// </summary>
             public virtual void OnSkillAction()
@@ -279,7 +279,7 @@ namespace elnovik
             }
 
             /// <summary>
-            /// 回合单元: a group of the battle with the skill it uses in the bout.
+            /// A group of the battle with the skill it uses in the bout.
             /// </summary>
             public class Unit
             {
@@ -300,7 +300,7 @@ namespace elnovik
                 public Hero Hero { get; private set; }
                 public Skill Skill { get; private set; }
                 /// <summary>
-                /// 技能表现 of the skill in the battle's mode when the unit was made; null when the
+                /// What the skill shows in the battle's mode when the unit was made; null when the
                 /// skill shows nothing there.
                 /// </summary>
                 public excel.SkillShow SkillShow { get; private set; }

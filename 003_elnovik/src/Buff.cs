@@ -1,7 +1,7 @@
 namespace elnovik
 {
     /// <summary>
-    /// 运行中的Buff: one buff row of the buff table, held by a hero for a number of bouts.
+    /// A running buff: one buff row of the buff table, held by a hero for a number of bouts.
     /// </summary>
     public class Buff
     {

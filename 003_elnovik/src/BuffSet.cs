@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace elnovik
 {
     /// <summary>
-    /// 英雄的Buff集合. Each change raises an event, and the hero recomputes its effects on it.
+    /// A hero's buffs. Each change raises an event, and the hero recomputes its effects on it.
     /// </summary>
     public class BuffSet
     {

@@ -3,13 +3,13 @@ using elnovik.excel;
 namespace elnovik
 {
     /// <summary>
-    /// 建筑: one building plot of an account, at a fixed position. What stands on it is the row
+    /// One building plot of an account, at a fixed position. What stands on it is the row
     /// excelID of the building table; the server fills the rest through attributes.
     /// </summary>
     public class Building
     {
         /// <summary>
-        /// 建筑类型, the type column of the building table (cast from its integer cell).
+        /// The building type, the type column of the building table (cast from its integer cell).
         /// </summary>
         public enum Type
         {
@@ -64,17 +64,17 @@ namespace elnovik
         }
 
         /// <summary>
-        /// 建筑状态, attribute key 3. READY is 0, so a plot that was never synced is ready.
+        /// The building state, attribute key 3. READY is 0, so a plot that was never synced is ready.
         /// </summary>
         public enum State
         {
             /// <summary>空闲</summary>
             READY = 0,
-            /// <summary>建造中 (template.buildTime)</summary>
+            /// <summary>Under construction (template.buildTime)</summary>
             BUILD,
-            /// <summary>生产中 (the product's time)</summary>
+            /// <summary>Producing (the product's time)</summary>
             WORK,
-            /// <summary>已种植 (the product's time, like WORK)</summary>
+            /// <summary>Planted (the product's time, like WORK)</summary>
             ESTABLISHED,
             /// <summary>可收获</summary>
             HARVEST,
@@ -95,7 +95,7 @@ namespace elnovik
         public BuildingAttributes attributes { get; private set; }
 
         /// <summary>
-        /// 建筑表ID of what stands on the plot.
+        /// The building table ID of what stands on the plot.
         /// </summary>
         public string excelID { get; set; }
 

@@ -3,7 +3,7 @@ using System;
 namespace elnovik
 {
     /// <summary>
-    /// 竞技: an account's random-war record, and the avoid-war (免战) times that the server sets.
+    /// An account's random-war record, and the avoid-war times that the server sets.
     /// </summary>
     public class Competition : ICloneable
     {

@@ -5,14 +5,14 @@ using elnovik.excel;
 namespace elnovik
 {
     /// <summary>
-    /// 部队: a garrison taken into a battle. It holds one group per garrison slot and the per-bout
+    /// A garrison taken into a battle. It holds one group per garrison slot and the per-bout
     /// state of its side (stake, operate grade, morale). A troop may also be built without a battle
     /// to estimate what a garrison needs for a stage.
     /// </summary>
     public class Troop : IDisposable
     {
         #region Key
-        /// <summary>战斗 (null for an estimate outside a battle)</summary>
+        /// <summary>The battle (null for an estimate outside a battle)</summary>
         public Battle battle { get; private set; }
         /// <summary>驻军</summary>
         public Garrison garrison { get; private set; }
@@ -22,7 +22,7 @@ namespace elnovik
             get { return garrison.owner; }
         }
         /// <summary>
-        /// 对手: the other troop of the battle; null without a battle.
+        /// The other troop of the battle; null without a battle.
         /// </summary>
         public Troop opponent
         {
@@ -76,7 +76,7 @@ namespace elnovik
         public Stake.Type stake;
         /// <summary>本回合的操作评价</summary>
         public OperateGrade operateGrade;
-        /// <summary>士气, as the server sends it</summary>
+        /// <summary>Morale, as the server sends it</summary>
         public float morale;
         /// <summary>期望出牌时间</summary>
         public float desireStakeTime;
@@ -89,7 +89,7 @@ namespace elnovik
         #endregion
 
         #region Soldier
-        /// <summary>剩余士兵 of the groups with a hero</summary>
+        /// <summary>The soldiers left in the groups with a hero</summary>
         public float soldier
         {
             get
@@ -101,7 +101,7 @@ namespace elnovik
             }
         }
 
-        /// <summary>出战士兵 of the groups with a hero</summary>
+        /// <summary>The soldiers the groups with a hero took into the battle</summary>
         public float soldierMax
         {
             get
@@ -211,7 +211,7 @@ namespace elnovik
 
         #region Require
         /// <summary>
-        /// 需求士兵: the soldiers the groups with a hero take into the battle. Build the troop on a
+        /// The soldiers the groups with a hero take into the battle. Build the troop on a
         /// garrison with enough free soldiers to learn the full need. The stage does not change it:
         /// no rule in the code makes the need depend on the stage.
         /// </summary>
@@ -221,7 +221,7 @@ namespace elnovik
         }
 
         /// <summary>
-        /// 需求粮草. No table, parameter or caller gives the food a stage costs a troop, so this
+        /// The food needed. No table, parameter or caller gives the food a stage costs a troop, so this
         /// returns 0 (no food needed) until that rule is known.
         /// </summary>
         public int CalcFoodRequire(Stage stage)
@@ -247,16 +247,16 @@ namespace elnovik
         }
 
         /// <summary>
-        /// 部队组: one garrison slot in the battle, its hero and its soldiers.
+        /// One garrison slot in the battle, its hero and its soldiers.
         /// </summary>
         public class Group
         {
             /// <summary>所属部队</summary>
             public Troop owner { get; private set; }
-            /// <summary>部队内序号 (0 .. Garrison.maxHeroNum-1)</summary>
+            /// <summary>The slot in the troop (0 .. Garrison.maxHeroNum-1)</summary>
             public int index { get; private set; }
             /// <summary>
-            /// 战场序号: the key of the group in the battle's bout and life data, troop A's groups
+            /// The key of the group in the battle's bout and life data, troop A's groups
             /// first: 0..5 for troop A, 6..11 for troop B.
             /// </summary>
             public int globalIndex
@@ -268,7 +268,7 @@ namespace elnovik
                     return index;
                 }
             }
-            /// <summary>英雄 (null for an empty slot)</summary>
+            /// <summary>The hero (null for an empty slot)</summary>
             public Hero hero { get; private set; }
             /// <summary>出战士兵</summary>
             public float soldierMax { get; internal set; }
@@ -278,7 +278,7 @@ namespace elnovik
             private bool meleeLife = false;
             private float _life;
             /// <summary>
-            /// 生命: what the bouts take from the group, the hero's life in a challenge and its
+            /// The life: what the bouts take from the group, the hero's life in a challenge and its
             /// soldiers in a melee, so in a melee setting it also sets soldier.
             /// </summary>
             public float life

@@ -10,11 +10,11 @@ namespace elnovik.excel
     /// </summary>
     public class DailyBehavior : ExcelItem
     {
-        /// <summary>标题 (text ID)</summary>
+        /// <summary>The title (text ID)</summary>
         public string title { get; private set; }
-        /// <summary>行为类型 (the key of the account's behaviour log)</summary>
+        /// <summary>The behaviour type (the key of the account's behaviour log)</summary>
         public int behaviorType { get; private set; }
-        /// <summary>参数1 (a tutor key when the activity opens at a level)</summary>
+        /// <summary>Parameter 1 (a tutor key when the activity opens at a level)</summary>
         public string param1 { get; private set; }
         /// <summary>计分次数上限</summary>
         public int max { get; private set; }

@@ -6,7 +6,7 @@ using cslib;
 namespace elnovik.excel
 {
     /// <summary>
-    /// 技能表现: what a skill shows when it is cast (animation, effects on the body, bullet).
+    /// What a skill shows when it is cast (animation, effects on the body, bullet).
     /// </summary>
     public class SkillShow : ExcelItem
     {
@@ -82,14 +82,14 @@ namespace elnovik.excel
         public string bulletEffect { get; private set; }
         /// <summary>子弹击中特效</summary>
         public string bulletHitEffect { get; private set; }
-        /// <summary>子弹飞行时间 (seconds)</summary>
+        /// <summary>The bullet's flight time (seconds)</summary>
         public float bulletTime { get; private set; }
         /// <summary>子弹起点</summary>
         public EffectPos bulletStartPos { get; private set; }
         /// <summary>子弹终点</summary>
         public EffectPos bulletEndPos { get; private set; }
         public EffectPathway bulletPathway { get; private set; }
-        /// <summary>路径参数 (for repeat: the arc height)</summary>
+        /// <summary>The path parameter (for repeat: the arc height)</summary>
         public string bulletPathwayParam { get; private set; }
         public EffectInstanceType bulletInstanceType { get; private set; }
         /// <summary>受击特效</summary>

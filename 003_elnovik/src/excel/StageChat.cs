@@ -34,19 +34,19 @@ namespace elnovik.excel
 
         /// <summary>关卡ID</summary>
         public string stageID { get; private set; }
-        /// <summary>说话的英雄ID (the leader of the troop)</summary>
+        /// <summary>The speaking hero's ID (the leader of the troop)</summary>
         public string heroID { get; private set; }
-        /// <summary>1: 攻方, 2: 守方, anything else: both</summary>
+        /// <summary>1: the attacker, 2: the defender, anything else: both</summary>
         public int side { get; private set; }
-        /// <summary>最早回合 (inclusive)</summary>
+        /// <summary>The earliest bout (inclusive)</summary>
         public int boutMin { get; private set; }
-        /// <summary>最晚回合 (inclusive)</summary>
+        /// <summary>The latest bout (inclusive)</summary>
         public int boutMax { get; private set; }
         public ObjectType objType { get; private set; }
         public Event eventType { get; private set; }
         /// <summary>文本ID</summary>
         public string textID { get; private set; }
-        /// <summary>延迟 (seconds)</summary>
+        /// <summary>The delay (seconds)</summary>
         public float delayTime { get; private set; }
 
         /// <summary>

@@ -10,9 +10,9 @@ namespace elnovik.excel
     /// </summary>
     public class VIP : ExcelItem
     {
-        /// <summary>图标 (sprite name)</summary>
+        /// <summary>The icon (sprite name)</summary>
         public string name { get; private set; }
-        /// <summary>描述 (text ID; the info window appends _Title, _BaseContent ... to it)</summary>
+        /// <summary>The description (text ID; the info window appends _Title, _BaseContent ... to it)</summary>
         public string description { get; private set; }
         /// <summary>行动力上限</summary>
         public int action { get; private set; }
@@ -20,7 +20,7 @@ namespace elnovik.excel
         public int extraActions { get; private set; }
         /// <summary>强征次数</summary>
         public int levy { get; private set; }
-        /// <summary>VIP时长 (hours from the VIP start)</summary>
+        /// <summary>The VIP's duration (hours from the VIP start)</summary>
         public int salary { get; private set; }
         /// <summary>政务次数</summary>
         public int affair { get; private set; }
