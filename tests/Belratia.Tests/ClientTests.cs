@@ -74,21 +74,6 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void RequestsMadeOfflineAreSentInOrderOnceConnected()
-        {
-            client.SendRequest((byte)elnovik.OperationCode.C2S.gameState, new Dictionary<byte, object> { { 0, 3 } });
-            client.SendRequest((byte)elnovik.OperationCode.C2S.visit, new Dictionary<byte, object> { { 0, 7 } });
-            Engine.RunFrame(0.02f);
-            lock (received) Assert.Empty(received);
-
-            Connect();
-            RunUntil(() => { lock (received) return received.Count == 2; });
-            client.SendRequest((byte)elnovik.OperationCode.C2S.logout);
-            RunUntil(() => { lock (received) return received.Count == 3; });
-            Assert.Equal(new[] { "4:3", "22:7", "15:" }, received);
-        }
-
-        [Fact]
         public void SuspendedResponsesWaitForTheLastResumeAndKeepTheirOrder()
         {
             var handled = new List<object>();

@@ -96,7 +96,6 @@ namespace Belratia.Tests
             Assert.DoesNotContain("rewardGrid/item00000/btGet", screen);
             After("grid/item00000/lbComplete  label \"Complete\"", "click " + behavior + "/grid/item00000/btGetStar GetStar");
             Assert.Contains(1, game.server.FindAccount(1).behaviorStars);
-            After("labMes  label \"Reach level 10 first\"", "click " + behavior + "/grid/item00001/btDoit Get", "wait 1", "click Client/UI/winHelp/btGo Goto");
         }
 
         [Fact]

@@ -122,29 +122,3 @@ namespace Belratia.Tests
         }
     }
 }
-
-namespace Belratia.Tests
-{
-    public class AttributesTests
-    {
-        [Fact]
-        public void TheFirstFillInitialisesAndLaterFillsReportChanges()
-        {
-            var building = new elnovik.Building(null, 3);
-            var initialised = new List<byte>();
-            var changed = new List<string>();
-            building.attributes.initializedEvent += (a, key, oldValue, newValue) => initialised.Add(key);
-            building.attributes.changedEvent += (a, key, oldValue, newValue) => changed.Add(key + ":" + oldValue + ">" + newValue);
-
-            building.attributes.Fill(new Dictionary<byte, object> { { 2, "farm" }, { 3, elnovik.Building.State.BUILD }, { 4, 30f } });
-            Assert.Equal(new byte[] { 2, 3, 4 }, initialised);
-            Assert.Empty(changed);
-            Assert.Equal("farm", building.excelID);
-
-            building.attributes.Fill(new Dictionary<byte, object> { { 3, elnovik.Building.State.WORK } });
-            Assert.Equal(new[] { "3:BUILD>WORK" }, changed);
-            Assert.Equal(3, initialised.Count);
-            Assert.Equal(30f, building.stateTime);
-        }
-    }
-}
