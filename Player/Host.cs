@@ -1,7 +1,8 @@
 // The start (the host's part of Unity): runs the engine stand-in's frames and stands in for the device's screen and touch screen with typed lines.
 //	show                  the active windows and widgets by hierarchy path (label texts, sprite names, buttons, checkboxes, inputs)
 //	click PATH            NGUI's click: OnClick sent to the object at PATH
-//	click PATH FUNCTION   the UIButtonMessage the missing prefab wired there: FUNCTION, with the object, sent upwards from it
+//	click PATH FUNCTION   the UIButtonMessage the missing prefab wired there: FUNCTION, with the object, sent to its one target, the first
+//	                      object from PATH upwards that has a function of that name
 //	type PATH TEXT        sets that UIInput's text
 //	wait SECONDS          runs frames for that long of game time
 //	button EVENT [WINDOW] a button of the missing main HUD prefab: a ButtonEvent with that eventName and, as targetWindow, the window that
@@ -149,7 +150,13 @@ public class Host
 		}
 		else
 		{
-			go.SendMessageUpwards(function, go, SendMessageOptions.RequireReceiver);
+			// The button message's one target: the first object from the button upwards with a receiver.
+			Transform t = go.transform;
+			while (t.parent != null && !Receives(t.gameObject, function))
+			{
+				t = t.parent;
+			}
+			t.gameObject.SendMessage(function, go, SendMessageOptions.RequireReceiver);
 		}
 	}
 
@@ -414,7 +421,7 @@ public class Host
 		{
 			seen.Add("button " + messages[0].functionName + " (" + state + ")");
 		}
-		else if (go.GetComponents<UIButton>().Length > 0 || HasOnClick(go))
+		else if (go.GetComponents<UIButton>().Length > 0 || Receives(go, "OnClick"))
 		{
 			seen.Add("button (" + state + ")");
 		}
@@ -426,17 +433,20 @@ public class Host
 	}
 
 	/// <summary>
-	/// A script there answers NGUI's click.
+	/// A script there has a function of that name (NGUI's click: OnClick).
 	/// </summary>
-	static bool HasOnClick(GameObject go)
+	static bool Receives(GameObject go, string function)
 	{
 		foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
 		{
 			for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
 			{
-				if (t.GetMethod("OnClick", BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
-					return true;
+					if (m.Name == function && m.GetParameters().Length <= 1)
+					{
+						return true;
+					}
 				}
 			}
 		}

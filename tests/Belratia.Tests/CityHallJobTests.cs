@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 using elnovik;
 
@@ -131,16 +133,18 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job18_ALordWithoutACampChoosesShuAndItsHeroIntroducesItself()
+        public void Job18_ANomadChoosesShuOnceAndItsHeroIntroducesItself()
         {
-            game.server.FindAccount(1)[Account.SyncKey.camp] = (int)Account.CampKey.None;
-            game.EnterManor("device-lord", "Lord");
+            StringWriter log = new StringWriter();
+            game.server.Log = TextWriter.Synchronized(log);
+            game.EnterManor("device-nomad", "Nomad");
             string screen = game.Type("wait 1", "button openWindow winCamp", "wait 1", "show",
                 "click Client/UI/panelRoot_2nd/winCamp(Clone)/Shu OnClick_SelectCamp", "wait 3", "show");
             Assert.Contains("Client/UI/panelRoot_2nd/winCamp(Clone)/Wei  button (enabled)", screen);
             Assert.Contains("Client/UI/panelRoot_2nd/winMissionChat(Clone)/labChat  label \"I am The Lord, at your service.\"", screen);
             Assert.Contains("UI Root (2D)/winMain/icoLordIco  sprite Ico_CampShu", game.TapChat());
-            Assert.Equal((int)Account.CampKey.Shu, Stored(1, Account.SyncKey.camp));
+            Assert.Equal((int)Account.CampKey.Shu, Stored(18, Account.SyncKey.camp));
+            Assert.Single(Regex.Matches(log.ToString(), @"selectCamp\(26\) handled"));
         }
     }
 }
