@@ -34,8 +34,9 @@ public static class Scenes
 		Application.RegisterScene("HeroPlatform", HeroPlatform);
 		Application.RegisterScene("HeroTrain", () => SceneRoot<Scene_HeroTrain>().gameObject.AddComponent<CameraInPlace>());
 		MilitaryPrefabs();
-		Resources.RegisterPrefab("UIXLOAD/winHeroCallon", HeroCallon);
+		Resources.RegisterPrefab("UIXLOAD/winHeroCallon", go => HeroCallon(go.AddComponent<UIHeroCallon>()));
 		Resources.RegisterPrefab("UIXLOAD/winFirstHero", FirstHero);
+		Resources.RegisterPrefab("UIXLOAD/winHeroBook", HeroBook);
 		Resources.RegisterPrefab("UI/Main/winEquip", Equipment);
 		Resources.RegisterPrefab("UI/uiBuildingState", BuildingState);
 		Resources.RegisterPrefab("UI/Main/winCenter", CenterWindow);
@@ -260,6 +261,7 @@ public static class Scenes
 		UIHeroWindow heroWindow = Replace<UIHeroWindow>(main.winHeroList);
 		main.winHeroList = heroWindow;
 		heroWindow.winHeroBook = Replace<UIHeroCallWindow>(heroWindow.winHeroBook);
+		heroWindow.winHeroCallon = HeroCallon(Replace<UIHeroCallon>(heroWindow.winHeroCallon));
 		heroWindow.winHeroList.winHeroMain = main.winHeroMain;
 		foreach (UICheckbox tab in new[] { heroWindow.chkHeroList, heroWindow.chkHeroBook, heroWindow.chkHeroCallon })
 		{
@@ -355,19 +357,20 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The daily catch window: a mark for each catch of activityConfig.catchHero, done and not done.
+	/// The daily catch window (a prefab, and the hero window's catch tab): a mark for each catch of activityConfig.catchHero, done and
+	/// not done.
 	/// </summary>
-	static void HeroCallon(GameObject go)
+	static UIHeroCallon HeroCallon(UIHeroCallon callon)
 	{
-		UIHeroCallon callon = go.AddComponent<UIHeroCallon>();
 		int catches = elnovik.xml._XmlSet.Instance.activityConfig.catchHero;
 		callon.activeUi = new GameObject[catches];
 		callon.disActiveUi = new GameObject[catches];
 		for (int i = 0; i < catches; i++)
 		{
-			callon.activeUi[i] = Part(go, go.name, "active" + i);
-			callon.disActiveUi[i] = Part(go, go.name, "disActive" + i);
+			callon.activeUi[i] = WiredChild(callon.gameObject, "active" + i);
+			callon.disActiveUi[i] = WiredChild(callon.gameObject, "disActive" + i);
 		}
+		return callon;
 	}
 
 	/// <summary>
@@ -382,6 +385,29 @@ public static class Scenes
 		for (int i = 0; i < first.heroList.Length; i++)
 		{
 			first.heroList[i] = Part(select, select.name, "hero" + i).AddComponent<UIHeroFirstElement>();
+		}
+	}
+
+	/// <summary>
+	/// The hero's handbook page: its star row (a star for each star grade of the heroParam config), and in its combine window three
+	/// slots, each a button sending ShowList with its index to the page, showing the fragment's icon, hero icon, count and name.
+	/// </summary>
+	static void HeroBook(GameObject go)
+	{
+		UIHeroBook book = go.AddComponent<UIHeroBook>();
+		book.uiStarLevel.starsList = Children<UISprite>(book.uiStarLevel.gameObject, "star", elnovik.xml._XmlSet.Instance.heroParam.global.maxStarGrade);
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject slot = WiredChild(book.winCombineStar.gameObject, "slot" + i);
+			UIButtonMessageParam message = slot.AddComponent<UIButtonMessageParam>();
+			message.target = go;
+			message.functionName = "ShowList";
+			message.paramInt = i;
+			book.btns.Add(slot);
+			book.icos.Add(WiredChild(slot, "ico").AddComponent<UISprite>());
+			book.heroIcos.Add(WiredChild(slot, "heroIco").AddComponent<UISprite>());
+			book.nums.Add(WiredChild(slot, "num").AddComponent<UILabel>());
+			book.names.Add(WiredChild(slot, "name").AddComponent<UILabel>());
 		}
 	}
 

@@ -47,6 +47,11 @@ namespace Belratia.Tests
             string screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/chkHeroBook", "show");
             Assert.Contains("winHeroBook/grid/item00001/lbState  label \"Recruited\"", screen);
             Assert.Contains("winHeroBook/grid/item00002/btSummon  button (enabled)", screen);
+            // The Scholar, recruited but short of fragments, shows his stars and the slots to combine fragments.
+            screen = game.Type("click UI Root (2D)/winHeroList/winHeroBook/grid/item00001", "show");
+            Assert.Contains("winHeroBook(Clone)/labThisNum  label \"3/20\"", screen);
+            Assert.Contains("winHeroBook(Clone)/uiStarLevel/star4  sprite IcoStarFi", screen);
+            Assert.Contains("winHeroBook(Clone)/winCombineStar/slot2  button ShowList (enabled)", screen);
             screen = game.Type("click UI Root (2D)/winHeroList/winHeroBook/grid/item00002", "show");
             Assert.Contains("winHeroBook(Clone)/lbHeroName  label \"[00ffa0]Rider[ffffff]\"", screen);
             screen = game.Type("click Client/UI/panelRoot_2nd/winHeroBook(Clone)/btnSummon OnClick_Summon", "wait 1", "show");
@@ -61,20 +66,21 @@ namespace Belratia.Tests
         public void ChooseTheFirstHeroAndCatchItsStars()
         {
             EnterManor();
-            const string first = "Client/UI/panelRoot_2nd/winFirstHero(Clone)/winSelectHero", callon = "Client/UI/panelRoot_2nd/winHeroCallon(Clone)";
+            const string first = "Client/UI/panelRoot_2nd/winFirstHero(Clone)/winSelectHero", callon = "UI Root (2D)/winHeroList/winHeroCallon";
             string screen = game.Type("button openWindow winFirstHero", "show");
-            Assert.Contains(first + "/hero1/labHeroName  label \"[00a0ff]Bowman[ffffff]\"", screen);
-            screen = game.Type("click " + first + "/hero0/btnOk btnOk_Click", "wait 0.5", "show");
-            Assert.Contains("winHeroBook(Clone)/lbHeroName  label \"[00ffa0]Rider[ffffff]\"", screen);
+            Assert.Contains(first + "/hero0/labHeroName  label \"[00ffa0]Rider[ffffff]\"", screen);
+            screen = game.Type("click " + first + "/hero1/btnOk btnOk_Click", "wait 0.5", "show");
+            Assert.Contains("winHeroBook(Clone)/lbHeroName  label \"[00a0ff]Bowman[ffffff]\"", screen);
+            Assert.Contains("winHeroBook(Clone)/uiStarLevel/star4  sprite IcoStarFi", screen);
             GameServer.StoredAccount lord = game.server.FindAccount(1);
-            Assert.Equal(1, lord.Material("Item_BookRider"));
+            Assert.Equal(1, lord.Material("Item_BookBowman"));
 
-            screen = game.Type("button openWindow winHeroCallon", "wait 0.5", "show");
-            Assert.Contains(callon + "/lbHeroName  label \"[00ffa0]Rider[ffffff]\"", screen);
+            screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/chkHeroCallon", "wait 0.5", "show");
+            Assert.Contains(callon + "/lbHeroName  label \"[00a0ff]Bowman[ffffff]\"", screen);
             Assert.Contains(callon + "/labTimes  label \"Catches today: 1/3\"", screen);
             screen = game.Type("click " + callon + "/btActive Request_Star_Prestige", "wait 0.5", "show");
             Assert.Contains(callon + "/labTimes  label \"Catches today: 0/3\"", screen);
-            Assert.InRange(lord.Material("Hero_Rider"), 22, 23);
+            Assert.InRange(lord.Material("Hero_Bowman"), 14, 15);
             Assert.Equal(1, lord[elnovik.Account.SyncKey.catchHero]);
             screen = game.Type("click " + callon + "/btDisActive Request_Star_Prestige", "show");
             Assert.Contains("labMes  label \"No catches left today\"", screen);
