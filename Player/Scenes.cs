@@ -516,7 +516,8 @@ public static class Scenes
 
 	/// <summary>
 	/// The practice scene's main window (its start button) and challenge window, whose buttons show by the last fight: after a win the
-	/// next fight's, else start, retry and reset; give up beside them.
+	/// next fight's, else start, retry and reset; give up beside them. The finish of the road stands beside the challenge window, which is
+	/// closed when the finish opens.
 	/// </summary>
 	static void HeroPractice()
 	{
@@ -528,6 +529,7 @@ public static class Scenes
 		buttons.group1 = new[] { Child(buttons.gameObject, "btNext") };
 		buttons.group2 = new[] { Child(buttons.gameObject, "btStart"), Child(buttons.gameObject, "btRetry"), Child(buttons.gameObject, "btReset") };
 		Child(practice.winHeroChallenge.gameObject, "btGiveup").AddComponent<UIButton>();
+		practice.winHeroChallenge.uiFinish.transform.parent = practice.transform;
 	}
 
 	/// <summary>

@@ -217,7 +217,7 @@ namespace GameServer
 					Log.WriteLine("challengeHero(16): no retry paper");
 					return;
 				}
-				Give(peer, account, RetryPaper, -1);
+				Take(peer, account, RetryPaper, 1);
 				FightPractice(peer, session);
 				break;
 			case C2SChallengeHero.Start:

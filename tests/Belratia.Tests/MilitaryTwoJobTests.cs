@@ -33,32 +33,46 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job33_APracticeHeroWonRisesAGradeAndNoChallengeLeftIsSaid()
+        public void Job33_APracticeRoadRetriedWithAPaperIsWonToItsFinishAndLeft()
         {
             const string Challenge = "UI Root (2D)/winHeroChallenge/";
             game.EnterManor("device-champion", "Champion");
             game.Type("click HeroPlatform_2(Clone)", "click UI Root (2D)/winBuilding/command_HeroPractice GotoHeroPractice", "wait 2");
             string screen = game.Type("click UI Root (2D)/winHeroPracticeMain/btStart StartChallenge", "wait 2", "show");
             Assert.Contains(Challenge + "winHeroTips/labGrade  label \"Grade 1\"", screen);
-            Assert.Contains(Challenge + "uiMutexObj/btStart  object", screen);
+            Assert.Contains(Challenge + "uiMutexObj/btRetry  object", screen);
             GameServer.StoredAccount champion = game.server.FindAccount(60);
             Assert.Equal(0, (int)champion[elnovik.Account.SyncKey.challengeTimes]);
-            game.Type("click " + Challenge + "uiMutexObj/btStart OnClick_Start");
-            game.Until(() => Host.Find("UI Root (2D)/btUI/winReward") != null, 60);
-            game.Type("click UI Root (2D)/btUI/winReward");
+            // The retry fights for the seeded paper.
+            game.Type("click " + Challenge + "uiMutexObj/btRetry RetryChallenge");
+            Fight();
             game.Until(() => game.Label(Challenge + "winHeroTips/labGrade") == "Grade 2");
             // The hero of the next grade is practiceLeveMul (1) level above his own (1).
             screen = game.Type("show");
             Assert.Contains(Challenge + "winHeroTips/labLv  label \"2\"", screen);
             Assert.Contains(Challenge + "uiMutexObj/btNext  object", screen);
             Assert.Equal(1, champion.practiceGrade);
-            // Given up, the practice opens on its main window; with no challenge left the start says so.
-            game.Type("click " + Challenge + "btGiveup OnClick_Giveup");
+            Assert.Equal(0, champion.Material("Item_RetryPaper"));
+            // The last grade won, the finish shows its reward; once closed, the practice is left.
+            game.Type("click " + Challenge + "uiMutexObj/btNext OnClick_Start");
+            Fight();
+            game.Until(() => game.Type("show").Contains("UI Root (2D)/uiFinish  window Opened"));
+            screen = game.Type("show");
+            Assert.Contains("UI Root (2D)/uiFinish/rewardGrid/item00000/label  label \" x80\"", screen);
+            Assert.Null(champion.practiceStage);
+            game.Type("click UI Root (2D)/uiFinish", "key Escape");
             game.Until(() => Application.loadedLevelName == "Main");
+            // With no challenge left the start says so.
             game.Type("click HeroPlatform_2(Clone)", "click UI Root (2D)/winBuilding/command_HeroPractice GotoHeroPractice", "wait 2");
             screen = game.Type("click UI Root (2D)/winHeroPracticeMain/btStart StartChallenge", "wait 1", "show");
             Assert.Contains("label \"No challenges left today.\"", screen);
-            Assert.Null(champion.practiceStage);
+        }
+
+        // A practice fight to its reward window, clicked away.
+        void Fight()
+        {
+            game.Until(() => Host.Find("UI Root (2D)/btUI/winReward") != null, 60);
+            game.Type("click UI Root (2D)/btUI/winReward");
         }
 
         [Fact]
