@@ -20,19 +20,11 @@ namespace GameServer
 		static readonly Random random = new Random();
 
 		/// <summary>
-		/// The shared model's tables and configs, read from Resources beside the program when this process has none yet.
+		/// The shared model's tables, which Start loads.
 		/// </summary>
 		static _ExcelSet Tables
 		{
-			get
-			{
-				if (_ExcelSet.Instance == null)
-				{
-					new ExcelSet().Setup();
-					new XmlSet().Setup();
-				}
-				return _ExcelSet.Instance;
-			}
+			get { return _ExcelSet.Instance; }
 		}
 
 		/// <summary>
@@ -535,7 +527,6 @@ namespace GameServer
 		/// </summary>
 		static Account Model(StoredAccount account)
 		{
-			_ExcelSet tables = Tables;
 			ModelAccount model = new ModelAccount(account.id);
 			Dictionary<byte, object> values = new Dictionary<byte, object>(account.attributes.Where(a => a.Value != null).ToDictionary(a => a.Key, a => a.Value));
 			values[(byte)Account.SyncKey.id] = (int)account.id;
@@ -573,7 +564,7 @@ namespace GameServer
 		/// </summary>
 		static _XmlSet Configs()
 		{
-			return Tables == null ? null : _XmlSet.Instance;
+			return _XmlSet.Instance;
 		}
 
 		void SendHero(ServerPeer peer, StoredAccount account, string heroId)

@@ -59,12 +59,6 @@ namespace GameServer
 			{
 				return;
 			}
-			if (_ExcelSet.Instance == null)
-			{
-				// Run on its own, the server reads the client's tables and configs from the Resources beside it.
-				new ExcelSet().Setup();
-				new XmlSet().Setup();
-			}
 			if (manorClock == null)
 			{
 				manorClock = new System.Threading.Timer(_ => ManorClock(), null, 250, 250);

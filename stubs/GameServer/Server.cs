@@ -1,7 +1,7 @@
 // Plain stand-in for the game's server (not a rebuilt server): keeps accounts in memory, seeded from data/accounts.xml,
-// and answers each request the client sends with the messages the client's handlers parse, applying only the
-// request's direct effect to the stored state; no game rules. Charges are never paid. It also serves the files of
-// www/ over HTTP (see FileServer).
+// and answers each request the client sends with the messages the client's handlers parse: the request's effect on the
+// stored state, where a value is a game rule's outcome computed with the shared model (elnovik's classes, tables and
+// configs) from that state. Charges are never paid. It also serves the files of www/ over HTTP (see FileServer).
 using System;
 using System.Collections.Generic;
 using System.IO;
