@@ -44,6 +44,11 @@ namespace GameServer
 	public partial class Server
 	{
 		System.Threading.Timer manorClock;
+		/// <summary>
+		/// The harvest messages of the request or clock tick under way, sent after its building(4)s (SendHarvests): a building(4)
+		/// of the selected building deselects it, which would close the chat the harvest message opens.
+		/// </summary>
+		readonly List<Action> harvests = new List<Action>();
 
 		// Building attribute keys (BuildingAttributes).
 		const byte excelKey = 2, stateKey = 3, timeKey = 4, productKey = 5, heroKey = 7;
@@ -67,6 +72,7 @@ namespace GameServer
 			if (session.visiting != null)
 			{
 				Assist(peer, session, (int)parameters[0], (C2SBuilding)(int)parameters[1]);
+				SendHarvests();
 				return;
 			}
 			int position = (int)parameters[0];
@@ -164,9 +170,17 @@ namespace GameServer
 				break;
 			default:
 				Log.WriteLine("Building request {0} is not kept by this stand-in: no answer", sub);
+				SendHarvests();
 				return;
 			}
 			SendBuilding(peer, account, position);
+			SendHarvests();
+		}
+
+		void SendHarvests()
+		{
+			harvests.ForEach(send => send());
+			harvests.Clear();
 		}
 
 		/// <summary>
@@ -259,8 +273,8 @@ namespace GameServer
 
 		/// <summary>
 		/// A product's output added to the resource of its type (an item for the others), and the harvest message of the building's
-		/// type, spoken by the hero who worked (the leading hero when none). Soldiers gain the hero's share the recruit window shows:
-		/// output x power x the HeroOperate parameter.
+		/// type (after the building(4)s: SendHarvests), spoken by the hero who worked (the leading hero when none). Soldiers gain the
+		/// hero's share the recruit window shows: output x power x the HeroOperate parameter.
 		/// </summary>
 		void Gain(ServerPeer peer, StoredAccount account, elnovik.Building.Type type, Product product, string hero, string productId)
 		{
@@ -300,20 +314,20 @@ namespace GameServer
 			case elnovik.Building.Type.WOOD_FARM:
 			case elnovik.Building.Type.TREE_NURSERY:
 			case elnovik.Building.Type.PRODUCT_FOOD:
-				peer.Send((byte)S2C.plantHavest, message);
+				harvests.Add(() => peer.Send((byte)S2C.plantHavest, message));
 				break;
 			case elnovik.Building.Type.Castle:
 			case elnovik.Building.Type.CAMP:
 			case elnovik.Building.Type.BARRACKS:
 			case elnovik.Building.Type.PRODUCT_UNIT:
 			case elnovik.Building.Type.UNIT_FORBIDDEN_CITY:
-				peer.Send((byte)S2C.addsoldier, message);
+				harvests.Add(() => peer.Send((byte)S2C.addsoldier, message));
 				break;
 			case elnovik.Building.Type.ORDNANCE:
-				peer.Send((byte)S2C.orandanceHavest, message);
+				harvests.Add(() => peer.Send((byte)S2C.orandanceHavest, message));
 				break;
 			default:
-				peer.Send((byte)S2C.factoryHavest, message);
+				harvests.Add(() => peer.Send((byte)S2C.factoryHavest, message));
 				break;
 			}
 		}
@@ -372,6 +386,7 @@ namespace GameServer
 						EndStates(session.Key, session.Value.account);
 					}
 				}
+				SendHarvests();
 			}
 		}
 

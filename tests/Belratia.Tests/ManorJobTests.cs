@@ -175,8 +175,8 @@ namespace Belratia.Tests
             game.Until(() => game.Label("UI Root (2D)/winMain/moneyLabel") == "990");
             game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/command_SpeedUpable OpenSpeedupWindow",
                 "click UI Root (2D)/winBuilding/winSpeedUp/btSpeedUpLv1 Click_SpeedUpByItemLv1");
-            game.Until(() => game.Label("UI Root (2D)/winMain/foodLabel") == "600");
-            Assert.Equal("600", game.Label("UI Root (2D)/winMain/foodLabel"));
+            // The harvest the speed-up finished is told in the chat, after the building's update.
+            Assert.Contains("winMain/foodLabel  label \"600\"", AfterChat("We gathered 100 food"));
             Assert.Equal((int)Building.State.READY, Stored(1)[3]);
         }
 
