@@ -274,15 +274,15 @@ namespace GameServer
 		/// <summary>
 		/// A product's output added to the resource of its type (an item for the others), and the harvest message of the building's
 		/// type (after the building(4)s: SendHarvests), spoken by the hero who worked (the leading hero when none). Soldiers gain the
-		/// hero's share the recruit window shows: output x power x the HeroOperate parameter.
+		/// stored hero's share as the recruit window reckons it: output x (power x the HeroOperate parameter).
 		/// </summary>
 		void Gain(ServerPeer peer, StoredAccount account, elnovik.Building.Type type, Product product, string hero, string productId)
 		{
 			int count = product.output;
 			if (product.type == ProductType.Soldier && !string.IsNullOrEmpty(hero))
 			{
-				Hero model = new Hero(null, hero);
-				count += (int)(product.output * model.power * _ExcelSet.Instance.calcParam.Items["HeroOperate"][1]);
+				float charming = Model(account).FindHero(hero).power * _ExcelSet.Instance.calcParam.Items["HeroOperate"][1];
+				count += (int)(product.output * charming);
 			}
 			Account.SyncKey key = product.type == ProductType.Food ? Account.SyncKey.food : product.type == ProductType.Wood ? Account.SyncKey.wood
 				: product.type == ProductType.Tax ? Account.SyncKey.money : Account.SyncKey.soldier;

@@ -146,14 +146,15 @@ namespace Belratia.Tests
             Assert.Contains("winMes_Top/labMes  label \"Choose a hero first\"", screen);
             Assert.DoesNotContain("winRecruit/btFoodRecruit", screen);
 
+            // The Bowman's bonus, 30 x (60 power x 0.01) in single precision, is 17 as the window reckons it (not 18).
             screen = game.Type("click UI Root (2D)/winBuilding/winRecruit/icoSelectedHero OnClick_SelectHero",
-                "click UI Root (2D)/winBuilding/winRecruit/winBdHero/grid/prefabItem(Clone)#4/uiCheck", "show");
-            Assert.Contains("winRecruit/labDraftOutput  label \"[ffffff]30[00ff00]+15\"", screen);
+                "click UI Root (2D)/winBuilding/winRecruit/winBdHero/grid/prefabItem(Clone)#1/uiCheck", "show");
+            Assert.Contains("winRecruit/labDraftOutput  label \"[ffffff]30[00ff00]+17\"", screen);
             game.Type("click UI Root (2D)/winBuilding/winRecruit/btGoldDraft OnClick_GoldDraft");
-            screen = AfterChat("45 soldiers joined us");
+            screen = AfterChat("47 soldiers joined us");
             Assert.Contains("winMain/moneyLabel  label \"800\"", screen);
-            Assert.Contains("winMain/labSolder  label \"95\"", screen);
-            Assert.Equal(95, Stored(Account.SyncKey.soldier));
+            Assert.Contains("winMain/labSolder  label \"97\"", screen);
+            Assert.Equal(97, Stored(Account.SyncKey.soldier));
         }
 
         [Fact]
