@@ -246,8 +246,8 @@ namespace GameServer
 
 		/// <summary>
 		/// DailyMission(53) {ID:query}: the day's treasure hunt (dailyMissionID, dailyMissionState) in account(2); {ID:beginMission}
-		/// begins it; {ID:reward, Num:id}: with the first item of each required group held, they are handed in and the base and
-		/// mission rewards given, once.
+		/// begins it; {ID:reward, Num:id}: with the first item of each required group held, each group checked alone as the hunt's
+		/// window does (two groups of one item ask for it once), they are handed in and the base and mission rewards given, once.
 		/// </summary>
 		[Request(C2S.DailyMission)]
 		void DailyMission(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
@@ -265,14 +265,14 @@ namespace GameServer
 				int held;
 				if (Convert.ToInt32(parameters[(byte)ParameterCode.C2SDailyMission.Key.Num]) != id
 					|| (int)account[Account.SyncKey.dailyMissionState] == (int)elnovik.DailyMission.MissionState.Reward
-					|| required.GroupBy(r => r.material).Any(g => !account.materials.TryGetValue(g.Key, out held) || held < g.Sum(r => r.num)))
+					|| required.Any(r => !account.materials.TryGetValue(r.material, out held) || held < r.num))
 				{
 					Log.WriteLine("Account {0} cannot complete the treasure hunt {1}", account.id, id);
 					return;
 				}
 				foreach (IGrouping<string, MaterialGroup.Item> item in required.GroupBy(r => r.material))
 				{
-					Take(peer, account, item.Key, item.Sum(r => r.num));
+					Take(peer, account, item.Key, item.Max(r => r.num));
 				}
 				account[Account.SyncKey.dailyMissionState] = (int)elnovik.DailyMission.MissionState.Reward;
 				GiveEventPack(peer, account, mission.rewardBase);

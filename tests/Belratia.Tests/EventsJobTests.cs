@@ -34,6 +34,12 @@ namespace Belratia.Tests
         {
             // The events pay nothing in gold up front: the lord starts without any.
             game.server.FindAccount(1)[elnovik.Account.SyncKey.deposit] = 0;
+            return OpenSeeded(tab, shown);
+        }
+
+        // The same, the lord as seeded.
+        string OpenSeeded(string tab, string shown)
+        {
             game.EnterManor("device-lord", "Lord");
             return After(shown, "button openWindow winActive", "wait 1", "click " + Active + "/" + tab, "wait 1");
         }
@@ -104,18 +110,19 @@ namespace Belratia.Tests
         {
             string hunt = Active + "/winTreasureHunt";
             const string notStarted = "winTreasureHunt/lbChat  label \"A treasure lies hidden: will you hunt for it?\"";
-            OpenTab("chkTreasureHunt", notStarted);
-            string screen = After("winTreasureHunt/requiredItem2/lbNum  label \"0/1\"", "click " + hunt + "/btStart OnClick_StartHunt");
-            Assert.Equal(Color.red, Host.Find(hunt + "/requiredItem2/lbNum").GetComponent<UILabel>().color);
+            OpenSeeded("chkTreasureHunt", notStarted);
+            string screen = After("winTreasureHunt/requiredItem3/lbNum  label \"0/1\"", "click " + hunt + "/btStart OnClick_StartHunt");
+            Assert.Equal(Color.red, Host.Find(hunt + "/requiredItem3/lbNum").GetComponent<UILabel>().color);
             Assert.DoesNotContain("btComplete", screen);
-            // The activation key's reward holds the missing compass.
+            // The activation key's reward holds the missing compass; the hunt's two compass slots each ask for that one.
             RedeemKey();
             After(notStarted, "click " + Active + "/chkTreasureHunt");
             After("winTreasureHunt/btComplete", "click " + hunt + "/btStart OnClick_StartHunt");
             screen = After("winTreasureHunt/lbChat  label \"The treasure is yours; come back tomorrow\"", "click " + hunt + "/btComplete OnClick_CompleteHunt");
-            Assert.Contains("winTreasureHunt/lbCount  label \"1\"", screen);
+            Assert.Contains("winTreasureHunt/lbCount  label \"2\"", screen);
             GameServer.StoredAccount lord = game.server.FindAccount(1);
-            Assert.Equal(0, lord.materials["Ev_Map"]);
+            Assert.Equal(0, lord.materials["Ev_Compass"]);
+            Assert.Equal(1, lord.materials["Ev_Map"]);
             Assert.Equal(1, lord.materials["Ev_Chest"]);
             Assert.Equal((int)elnovik.DailyMission.MissionState.Reward, lord[elnovik.Account.SyncKey.dailyMissionState]);
         }
