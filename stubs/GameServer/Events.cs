@@ -1,6 +1,6 @@
 // Stand-in for the game server's events (sign-in, treasure hunt, activeness, top-up and level rewards, extra deposit,
 // luck star, activation keys, invite codes): each event's claimed state per account, and the direct effect of a claim
-// from the tables and configs. No payment is ever made: the paid totals are only what the seed (or a test) sets.
+// from the tables and configs. No payment is ever made: the paid totals are only what the seed sets.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -128,17 +128,18 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// GetPayRewardShow(83) {}: GetPayRewardShow(66) {0:the claimed top-up tiers (their amounts) as csv, 1:paid}.
+		/// GetPayRewardShow(83) {}: GetPayRewardShow(66) {0:the claimed top-up tiers (their amounts) as csv, 1:paidActive}: the top-up
+		/// rewards are an event (ActivityConfig's PayReward), reached while the first-charge tab that holds them shows (paid 0).
 		/// </summary>
 		[Request(C2S.GetPayRewardShow)]
 		void GetPayRewardShow(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
 			peer.Send((byte)S2C.GetPayRewardShow, new Dictionary<byte, object> {
-				{ 0, string.Join(",", session.account.payRewarded) }, { 1, session.account[Account.SyncKey.paid] } });
+				{ 0, string.Join(",", session.account.payRewarded) }, { 1, session.account[Account.SyncKey.paidActive] } });
 		}
 
 		/// <summary>
-		/// GetPayReward(85) {0:amount}: the top-up tier of that amount, once the paid total reaches it, gives its group once.
+		/// GetPayReward(85) {0:amount}: the top-up tier of that amount, once the event's paid total reaches it, gives its group once.
 		/// </summary>
 		[Request(C2S.GetPayReward)]
 		void GetPayReward(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
@@ -146,7 +147,7 @@ namespace GameServer
 			StoredAccount account = session.account;
 			int amount = (int)parameters[0];
 			PayReward row = _ExcelSet.Instance.payReward.Items.Values.FirstOrDefault(r => r.paymoney == amount);
-			if (row != null && (int)account[Account.SyncKey.paid] >= amount && !account.payRewarded.Contains(amount))
+			if (row != null && (int)account[Account.SyncKey.paidActive] >= amount && !account.payRewarded.Contains(amount))
 			{
 				account.payRewarded.Add(amount);
 				GiveEventPack(peer, account, row.materialGroup);

@@ -75,15 +75,19 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job52_TheFirstChargeGiftShowsAndALevelRewardTheLordReachesIsClaimedOnce()
+        public void Job52_TheFirstChargeGiftShowsAndTheTopUpAndLevelRewardsTheLordReachesAreClaimedOnce()
         {
             string first = Active + "/winFirstCharge";
-            string screen = OpenTab("chkFirstCharge", "winFirstCharge/lbRate  label \"11\"");
+            string screen = OpenSeeded("chkFirstCharge", "winFirstCharge/lbRate  label \"11\"");
             Assert.Contains("winFirstCharge/tip2/labName  label \"Compass\"", screen);
-            screen = After("winChargeGo/lbNowPay  label \"0\"", "click " + first + "/btnChargeGo");
-            Assert.Contains("winChargeGo/grid/item00000#1/btnGet  button (disabled)", screen);
+            // The seed's top-ups of the event reach the first tier (100), not the second (500).
+            screen = After("winChargeGo/lbNowPay  label \"100\"", "click " + first + "/btnChargeGo");
+            Assert.Contains("winChargeGo/grid/item00001/btnGet  button (disabled)", screen);
+            screen = After("moneyLabel  label \"1300\"", "click " + Active + "/winChargeGo/grid/item00000#1/btnGet Get");
+            Assert.Contains("winChargeGo/grid/item00000#1/objGotten  object", screen);
+            Assert.Equal(new[] { 100 }, game.server.FindAccount(1).payRewarded);
             After("winLevelGo/lbNowLevel  label \"5\"", "click " + first + "/btnLevelGo");
-            screen = After("moneyLabel  label \"1200\"", "click " + Active + "/winLevelGo/grid/item00000#1/btnGet Get");
+            screen = After("moneyLabel  label \"1500\"", "click " + Active + "/winLevelGo/grid/item00000#1/btnGet Get");
             Assert.Contains("winLevelGo/grid/item00000#1/objGotten  object", screen);
             Assert.Contains("winLevelGo/grid/item00001/btnGet  button (disabled)", screen);
             Assert.Equal(new[] { 5 }, game.server.FindAccount(1).levelRewarded);
@@ -176,9 +180,8 @@ namespace Belratia.Tests
         public void Job51_ATopUpHeroTierThePaidTotalReachesGivesTheChosenHeroOnce()
         {
             string give = Active + "/winGiveHero";
-            // The seed pays nothing; the test sets what the event's top-ups came to.
-            game.server.FindAccount(1)[elnovik.Account.SyncKey.paidActive] = 100;
-            OpenTab("chkGiveHero", "winGiveHero/lbSliderPaid  label \"100/100\"");
+            // The seed's top-ups of the event came to 100.
+            OpenSeeded("chkGiveHero", "winGiveHero/lbSliderPaid  label \"100/100\"");
             string screen = After("winGiveHero/lbSliderPaid  label \"100/500\"", "click " + give + "/btnDown Show_Down");
             Assert.Contains("winGiveHero/btnChoose2  button ChooseHero (disabled)", screen);
             // The new hero introduces itself, and the events window gives way to its chat.
