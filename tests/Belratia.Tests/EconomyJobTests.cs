@@ -122,6 +122,10 @@ namespace Belratia.Tests
         public void ActionPowerIsBoughtWithGoldAndRestoredInItsHours()
         {
             const string Action = "Client/UI/panelRoot_2nd/winActionInfo(Clone)";
+            // The test's own restore hours: the day's restore holds the whole day, and so the test's time.
+            string config = System.IO.Path.Combine(game.folder, "Resources", "Xml", "ActivityConfig.xml");
+            System.IO.File.WriteAllText(config, System.IO.File.ReadAllText(config).Replace("2000-01-01 11:00:00</begintime><endtime>2000-01-01 14:00:00",
+                "2000-01-01 00:00:00</begintime><endtime>2000-01-01 23:59:59"));
             game.EnterManor("device-lord", "Lord");
             string screen = game.Type("click UI Root (2D)/winMain/lbActNum OnClick_OpenActionWindow", "show");
             Assert.Contains(Action + "/lbActionAdd  label \"+25%\"", screen);
@@ -138,30 +142,24 @@ namespace Belratia.Tests
             Assert.Contains("Client/UI/panelRoot_4th/winCharge(Clone)  window Opened", screen);
             Assert.Equal(1, lord.Value(elnovik.Account.SyncKey.rmbActionBuyCount));
 
-            // The restore of the day or the night, in its hours only.
+            // The day's restore, in its hours.
             const string Restore = "Client/UI/panelRoot_2nd/winActive(Clone)/winAction";
-            screen = game.Type("button openWindow winActive", "show");
-            var times = elnovik.xml._XmlSet.Instance.activityConfig.restoreTimes;
-            TimeSpan now = DateTime.Now.TimeOfDay;
-            int open = times.FindIndex(t => now >= t.beginTime.TimeOfDay && now <= t.endTime.TimeOfDay);
-            Assert.Equal(open == 0, screen.Contains(Restore + "/btnDay  button"));
-            Assert.Equal(open == 1, screen.Contains(Restore + "/btnNight  button"));
-            if (open >= 0)
-            {
-                string button = open == 0 ? "btnDay OnClick_Day" : "btnNight OnClick_Night";
-                game.Type("click " + Restore + "/" + button);
-                ShowUntil("UI Root (2D)/winMain/lbActNum  label \"65/100\"");
-                Assert.Equal(1, lord.Value(open == 0 ? elnovik.Account.SyncKey.restoreDay : elnovik.Account.SyncKey.restoreNight));
-                Assert.DoesNotContain(Restore + "/" + button.Split(' ')[0], game.Type("wait 1", "show"));
-            }
+            Assert.Contains(Restore + "/btnDay  button", game.Type("button openWindow winActive", "show"));
+            game.Type("click " + Restore + "/btnDay OnClick_Day");
+            ShowUntil("UI Root (2D)/winMain/lbActNum  label \"65/100\"");
+            Assert.Equal(1, lord.Value(elnovik.Account.SyncKey.restoreDay));
+            Assert.DoesNotContain(Restore + "/btnDay", game.Type("wait 1", "show"));
         }
 
         [Fact]
         public void TokensLoyaltyAndProsperityAreBoughtWithGold()
         {
             game.EnterManor("device-patron", "Patron");
-            game.Type("button openWindow winAgainstTokenInfo", "click Client/UI/panelRoot_2nd/winAgainstTokenInfo(Clone) OnClick_Buy",
-                "button openWindow winLoyaltyInfo", "click Client/UI/panelRoot_2nd/winLoyaltyInfo(Clone) OnClick_Buy",
+            string screen = game.Type("button openWindow winAgainstTokenInfo", "click Client/UI/panelRoot_2nd/winAgainstTokenInfo(Clone) OnClick_Buy",
+                "button openWindow winLoyaltyInfo", "show");
+            // The cost the window shows is the one taken.
+            Assert.Contains("winLoyaltyInfo(Clone)/lbCost  label \"30\"", screen);
+            game.Type("click Client/UI/panelRoot_2nd/winLoyaltyInfo(Clone) OnClick_Buy",
                 "button openWindow winProsperityInfo", "click Client/UI/panelRoot_2nd/winProsperityInfo(Clone) OnClick_Buy");
             GameServer.StoredAccount patron = game.server.FindAccount(80);
             game.Until(() => patron.Value(elnovik.Account.SyncKey.deposit) == 0);
