@@ -280,7 +280,7 @@ namespace GameServer
 				script.Add(() => SendBattle(peer, S2CBattle.AskStake, (stake.attackTimeMin + stake.attackTimeMax) / 2));
 				script.Add(() => { });
 				target.life = Math.Max(0, target.life - Damage(host, target, host.hero.attack));
-				script.Add(Lives(peer, S2CBattle.Bout, battle));
+				script.Add(Lives(peer, S2CBattle.Bout, new[] { a, b }));
 			}
 			bool challengeWon = b.isDead || (!a.isDead && a.lifeRatio >= b.lifeRatio);
 			// The challenge's ending waits for its result only a moment.
@@ -310,7 +310,7 @@ namespace GameServer
 						}
 						script.Add(Bout(peer, S2CBattle.SkillBout, host, target));
 						target.life = Math.Max(0, target.life - host.soldier / 10 * Damage(host, target, host.hero.attack));
-						script.Add(Lives(peer, S2CBattle.SkillBout, battle));
+						script.Add(Lives(peer, S2CBattle.SkillBout, battle.troopA.validGroups.Concat(battle.troopB.validGroups)));
 					}
 				}
 				won = battle.troopA.soldier / Math.Max(1, battle.troopA.soldierMax) >= battle.troopB.soldier / Math.Max(1, battle.troopB.soldierMax);
@@ -376,11 +376,12 @@ namespace GameServer
 			return () => SendBattle(peer, code, (int)BoutDataType.action, hostPack, targetPack);
 		}
 
-		// The life of each group with a hero, by its battle key.
-		static Action Lives(ServerPeer peer, S2CBattle code, StageBattle battle)
+		// The life of each group given, by its battle key: a challenge bout's two leaders (the client writes any own group's life on the
+		// leader), a melee bout's every group with a hero.
+		static Action Lives(ServerPeer peer, S2CBattle code, IEnumerable<Troop.Group> groups)
 		{
 			Dictionary<byte, object> message = new Dictionary<byte, object> { { 0, (int)code }, { 1, (int)BoutDataType.life } };
-			foreach (Troop.Group group in battle.troopA.validGroups.Concat(battle.troopB.validGroups))
+			foreach (Troop.Group group in groups)
 			{
 				message[(byte)(2 + group.globalIndex)] = group.life;
 			}

@@ -52,6 +52,12 @@ namespace Belratia.Tests
         string OpenFirstStage()
         {
             EnterManor();
+            return OpenStage();
+        }
+
+        // From the manor the lord is in to the first stage's garrison window.
+        string OpenStage()
+        {
             game.Type("button GoToLevel");
             game.Until(() => Application.loadedLevelName == "Level" && game.Label("Level_0(Clone)/group1/groupState/labName") == "The pass");
             return game.Type("click Level_0(Clone)/group1", "wait 1", "click UI Root (2D)/winLevelGp/levelGrid/item00000", "wait 1", "show");
@@ -111,7 +117,12 @@ namespace Belratia.Tests
         [Fact]
         public void TheBattleIsFoughtOutAndItsStarsAndRewardsShown()
         {
-            StartFirstStage();
+            // The seeded lord leads the garrison, the Bowman beside him: only the leaders' lives show in the challenge.
+            game.EnterManor("device-lord", "Lord");
+            OpenStage();
+            game.Type("click " + Garrison + "heroGroup0", "wait 1", "click Client/UI/panelRoot_2nd/garrisonRoot(Clone)/heroListgrid/prefabItem(Clone)#5",
+                "wait 1", "click " + Garrison + "heroGroup1", "wait 1", "click Client/UI/panelRoot_2nd/garrisonRoot(Clone)/heroListgrid/prefabItem(Clone)#2",
+                "wait 1", "click " + Garrison + "buttonSubmit");
             game.Until(() => Host.Find("UI Root (2D)/btUI/winModeCtrl") != null);
             game.Type("click UI Root (2D)/btUI/winModeCtrl OnClick_Manual");
             // The QTE: a tap, then a horizontal swipe, after which its prompt goes.
