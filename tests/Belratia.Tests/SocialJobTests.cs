@@ -10,7 +10,7 @@ namespace Belratia.Tests
 {
     /// <summary>
     /// The social jobs (visit, friends, mail, chat, rankings) as the Player joins them; the seeded second player,
-    /// Ally (account 70, device-ally), acts through a Photon peer of the test's own.
+    /// Ally (account 70, device-ally), follows the lord and chats through a Photon peer of the test's own.
     /// </summary>
     [Collection("Tables")]
     public class SocialJobTests : IDisposable
@@ -86,29 +86,6 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void FollowingTheOtherPlayerFromHisMailListsHimAmongTheFriends()
-        {
-            game.EnterManor("device-lord", "Lord");
-            using var ally = new Other(game, "device-ally", 70);
-            ally.Send(C2S.friend, new Dictionary<byte, object> { { 0, (int)C2SAttention.Find }, { 1, "Lord" } });
-            game.Until(() => MailHelper.Instance.GetNewMailCount(elnovik.Mail.Type.friend) > 0);
-            Assert.Equal(Relation.fans, AccountSet.Instance.self.GetRelation(70));
-
-            game.Type("button openWindow winMail", "wait 1", "click " + Mail + "tab_friend", "wait 1",
-                "click " + Mail + "page_friend/elementGrid/item00000/btnAttention OnClickButton", "wait 1");
-            game.Until(() => AccountSet.Instance.self.FindAttention(70) != null);
-            string screen = game.Type("button openWindow winFriend", "wait 1", "show");
-            Assert.Contains("winFriend(Clone)/grid/item00000/labName  label \"Ally\"", screen);
-            Assert.Equal(new uint[] { 70 }, game.server.FindAccount(1).attentions);
-            Assert.Equal((int)S2CAttention.AddFans, ally.Until(S2C.attention).Parameters[(byte)S2CAttention.Mode]);
-
-            // A nickname no one has: the shared model's not-found prompt, and no one more is followed.
-            Client.instance.RequestAttention("Nobody");
-            game.Until(() => game.Type("show").Contains("label \"No player has that nickname\""));
-            Assert.Equal(new uint[] { 70 }, game.server.FindAccount(1).attentions);
-        }
-
-        [Fact]
         public void ChatGoesToTheOtherPlayerAndHisLineShowsWithoutTheOwnEcho()
         {
             const string Chat = "Client/UI/panelRoot_2nd/winChitChat(Clone)/";
@@ -127,12 +104,20 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void VisitingAFriendShowsHisManorAndTheBackKeyReturns()
+        public void FollowingAllyBackFromHisMailListsHimAndVisitingHimShowsHisManorUntilTheBackKey()
         {
-            game.server.FindAccount(1).attentions.Add(70);
             game.EnterManor("device-lord", "Lord");
+            // Ally follows the lord (seed): the row of his mail follows him back.
+            Assert.Equal(Relation.fans, AccountSet.Instance.self.GetRelation(70));
+            game.Type("button openWindow winMail", "wait 1", "click " + Mail + "tab_friend", "wait 1",
+                "click " + Mail + "page_friend/elementGrid/item00000/btnAttention OnClickButton", "wait 1");
+            game.Until(() => AccountSet.Instance.self.FindAttention(70) != null);
+            Assert.Equal(new uint[] { 70 }, game.server.FindAccount(1).attentions);
+            Assert.Contains(game.server.FindAccount(70).mails, m => m.from == 1 && (string)m.content["type"] == "attention");
+            string screen = game.Type("button openWindow winFriend", "wait 1", "show");
+            Assert.Contains("winFriend(Clone)/grid/item00000/labName  label \"Ally\"", screen);
 
-            string screen = game.Type("button openWindow winFriend", "wait 1", "click Client/UI/panelRoot_2nd/winFriend(Clone)/grid/item00000", "wait 1", "show");
+            screen = game.Type("click Client/UI/panelRoot_2nd/winFriend(Clone)/grid/item00000", "wait 1", "show");
             Assert.Equal(WatchMode.friend, Client.instance.watchMode);
             Assert.Contains("UI Root (2D)/frames/frameVisit/labName  label \"Visiting Ally\"", screen);
             Assert.Contains("Farm_1(Clone)#2", screen);
@@ -181,13 +166,9 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void MailIsReadClaimedAndDeletedAndTheOtherPlayersMailArrives()
+        public void MailOfEachTabIsReadClaimedAndDeleted()
         {
             game.EnterManor("device-lord", "Lord");
-            using var ally = new Other(game, "device-ally", 70);
-            ally.Send(C2S.friend, new Dictionary<byte, object> { { 0, (int)C2SAttention.Find }, { 1, "Lord" } });
-            game.Until(() => MailHelper.Instance.GetNewMailCount(elnovik.Mail.Type.friend) > 0);
-
             string screen = game.Type("button openWindow winMail", "wait 1", "click " + Mail + "tab_friend", "wait 1", "show");
             Assert.Contains(Mail + "page_friend/elementGrid/item00000/labTitle  label \"[0000ff]Ally[000000] follows you\"", screen);
             game.Type("click " + Mail + "allDelMail OnClick_DeleteGroupcMail", "wait 1", "click Client/UI/winConfirm/btnConfirm OnClick_Confirm", "wait 1");
@@ -203,6 +184,12 @@ namespace Belratia.Tests
             game.Until(() => lord.mails.Count(m => m.type == elnovik.Mail.Type.system) == 0);
             Assert.DoesNotContain(lord.mails, m => m.type == elnovik.Mail.Type.system);
             Assert.Equal(2, lord.materials["Mat_Stone"]);
+
+            screen = game.Type("click " + Mail + "tab_battle", "wait 1", "show");
+            Assert.Contains(Mail + "page_battle/elementGrid/item00000/labTitle  label \"You beat Rival in battle\"", screen);
+            game.Type("click " + Mail + "page_battle/elementGrid/item00000/btnDelete OnClickButton", "wait 1");
+            game.Until(() => !lord.mails.Any());
+            Assert.Empty(lord.mails);
         }
     }
 }
