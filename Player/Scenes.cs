@@ -252,7 +252,8 @@ public static class Scenes
 
 	/// <summary>
 	/// The manor's hero windows: the hero window (list, handbook and catch tabs, a radio group) opening the scene's hero main window;
-	/// the hero main window's tabs (a radio group), its info window's child windows and star row, its skill slots and book element;
+	/// the hero main window's tabs (a radio group), its info window's child windows, star row and affair labels (one for each trait of
+	/// the affair hero table), its skill slots and book element;
 	/// and the cost window that confirms a skill's cost.
 	/// </summary>
 	static void HeroWindows(Scene_Main main)
@@ -294,6 +295,10 @@ public static class Scenes
 		for (int i = 0; i < info.uiStarLevel.starsList.Length; i++)
 		{
 			info.uiStarLevel.starsList[i] = Child(info.uiStarLevel.gameObject, "star" + i).AddComponent<UISprite>();
+		}
+		foreach (string trait in System.Enum.GetNames(typeof(elnovik.excel.AttributeType)))
+		{
+			Child(info.affairRoot.gameObject, trait).AddComponent<UILabel>();
 		}
 	}
 

@@ -241,9 +241,10 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// queryAffair(38) {0:slot, 1:hero}: while affairs are left today and the slot is free, the hero is sent (affaired) and brings the
-		/// affair of its strongest trait in the affair hero table (by the hero's id, else its first row), with that row's lowest star;
-		/// queryAffair(41) {0:success, 1:hero, 2:type, 3:slot, 4:star}, else {0:herobusy or timesout}.
+		/// queryAffair(38) {0:slot, 1:hero}: while affairs are left today and the slot is free, the hero is sent (affaired) and brings an
+		/// affair from its row of the affair hero table (the hero's affairRandom, as the hero window shows it): the type of a trait
+		/// drawn by the row's innerRandom, a star in minRandom..maxRandom; queryAffair(41) {0:success, 1:hero, 2:type, 3:slot, 4:star},
+		/// else {0:herobusy or timesout}.
 		/// </summary>
 		[Request(C2S.queryAffair)]
 		void QueryAffair(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
@@ -262,19 +263,15 @@ namespace GameServer
 				peer.Send((byte)S2C.queryAffair, new Dictionary<byte, object> { { 0, (int)S2CAffair.herobusy } });
 				return;
 			}
-			AffairHero traits;
-			if (!_ExcelSet.Instance.affairHero.Items.TryGetValue(heroID, out traits))
-			{
-				traits = _ExcelSet.Instance.affairHero.Items.Values.First();
-			}
-			string trait = ((AttributeType)traits.affairRandom.OrderByDescending(t => t.Value).First().Key).ToString();
-			Affair affair = _ExcelSet.Instance.affair.Items.Values.OrderBy(a => a.star == traits.minRandom ? 0 : 1)
-				.ThenBy(a => a.heroProperty == trait ? 0 : 1).First();
+			AffairHero traits = _ExcelSet.Instance.affairHero.Items[_ExcelSet.Instance.hero.Items[heroID].affairRandom.ToString()];
+			float draw = (float)random.NextDouble();
+			int type = traits.innerRandom.Last(t => draw >= t.Value.min).Key;
+			int star = random.Next(traits.minRandom, traits.maxRandom + 1);
 			account.offeredAffair = new DayAffair { Account = (int)account.id, AffairDay = DateTime.Now.Date, HeroIndex = slot, HeroExcelID = heroID,
-				AffairType = affair.type, Star = affair.star, CreateTime = DateTime.Now };
+				AffairType = type, Star = star, CreateTime = DateTime.Now };
 			SetHeroAffaired(peer, account, heroID, 1);
 			peer.Send((byte)S2C.queryAffair, new Dictionary<byte, object> {
-				{ 0, (int)S2CAffair.success }, { 1, heroID }, { 2, affair.type }, { 3, slot }, { 4, affair.star } });
+				{ 0, (int)S2CAffair.success }, { 1, heroID }, { 2, type }, { 3, slot }, { 4, star } });
 		}
 
 		/// <summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Xunit;
 using elnovik;
 
@@ -62,35 +61,30 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job15_TheLordFreesARejectedHeroThenTakesAndExecutesTheDaysLastAffair()
+        public void Job15_TheStewardFreesARejectedHeroAndExecutesTwoTaxAuditsAsOne()
         {
             const string Affairs = "UI Root (2D)/winCenter(Clone)/winCenterAffairs/";
-            GameServer.StoredAccount lord = game.server.FindAccount(1);
-            lord[Account.SyncKey.affairTimes] = 1;
-            lord[Account.SyncKey.deposit] = 10;
-            // The lord's one hero.
-            foreach (string hero in new List<string>(lord.heroes.Keys))
-                if (hero != "Hero_Lord")
-                    lord.heroes.Remove(hero);
-            lord[Account.SyncKey.heroNum] = 1;
-            game.EnterManor("device-lord", "Lord");
+            game.EnterManor("device-steward", "Steward");
             string screen = game.Type("wait 1", "click Center_1(Clone)", "wait 1", "click UI Root (2D)/winCenter(Clone)/chkCenterAffairs", "wait 1",
-                "click " + Affairs + "gridRoot/item00000", "wait 1", "show", "click " + Affairs + "winHeroChat OnClick_RejectAffair", "show");
+                "click " + Affairs + "gridRoot/item00000", "wait 1", "show", "click " + Affairs + "winHeroChat OnClick_AdoptAffair",
+                "click " + Affairs + "gridRoot/item00001", "wait 1", "click " + Affairs + "winHeroChat OnClick_RejectAffair", "show");
             Assert.Contains(Affairs + "winHeroChat/labChat  label \"A 1-star tax audit: shall we?\"", screen);
             Assert.Contains(Affairs + "winMes/labMes  label \"No hero is free\"", screen);
             screen = game.Type("click " + Affairs + "btRefreshAffairHero spHeroFree_Click", "wait 1", "show",
-                "click " + Affairs + "gridRoot/item00000", "wait 1", "click " + Affairs + "winHeroChat OnClick_AdoptAffair", "wait 1", "show");
+                "click " + Affairs + "gridRoot/item00001", "wait 1", "click " + Affairs + "winHeroChat OnClick_AdoptAffair", "wait 1", "show");
             Assert.Contains(Affairs + "lbHeroCount  label \"Free heroes: 1\"", screen);
-            Assert.Contains(Affairs + "winAffairInfo/affair0  label \"Tax audit\"", screen);
-            Assert.Contains(Affairs + "winAffairInfo/labDesc  label \"20 prosperity for 100 money (you have 1000)\"", screen);
+            // The second audit of one star makes the day's affair the 2-star audit.
+            Assert.Contains(Affairs + "winAffairInfo/affair1  label \"Tax audit\"", screen);
+            Assert.Contains(Affairs + "winAffairInfo/labStar  label \"2\"", screen);
+            Assert.Contains(Affairs + "winAffairInfo/labDesc  label \"40 prosperity for 200 money (you have 1000)\"", screen);
             // The cartoon of the affair window sends the execution when it ends.
             screen = game.Type("click " + Affairs + "btDoAffair OnClick_OpenDoAffairWindow", "wait 3", "show");
-            Assert.Contains("UI Root (2D)/winMain/moneyLabel  label \"900\"", screen);
+            Assert.Contains("UI Root (2D)/winMain/moneyLabel  label \"800\"", screen);
             Assert.Contains(Affairs + "winMes/labMes  label \"All of today's affairs are done: take the reward\"", screen);
-            Assert.Equal(new[] { 0, 0, 120 }, new[] { Stored(1, Account.SyncKey.affairTimes), Stored(1, Account.SyncKey.deposit), Stored(1, Account.SyncKey.prosperity) });
+            Assert.Equal(new[] { 0, 0, 140 }, new[] { Stored(150, Account.SyncKey.affairTimes), Stored(150, Account.SyncKey.deposit), Stored(150, Account.SyncKey.prosperity) });
             game.Type("click " + Affairs + "btGetAffairReward OnClick_GetReward", "wait 1");
-            Assert.Equal(-1, Stored(1, Account.SyncKey.affairTimes));
-            Assert.Equal(0, (int)lord.heroes["Hero_Lord"][(byte)elnovik.Hero.SyncKey.affaired]);
+            Assert.Equal(-1, Stored(150, Account.SyncKey.affairTimes));
+            Assert.Equal(0, (int)game.server.FindAccount(150).heroes["Hero_Lord"][(byte)elnovik.Hero.SyncKey.affaired]);
         }
 
         [Fact]
