@@ -188,13 +188,17 @@ namespace Belratia.Tests
             Assert.Contains("Client/UI/winCost/labTitle  label \"Learn Rally?\"", screen);
             screen = game.Type("click Client/UI/winCost OnClick_OK", "wait 0.5", "show");
             Assert.Contains(skill + "/slotRoot/slot0/labName  label \"Rally\"", screen);
+            // A second skill, of its own impact, in the second slot.
+            screen = game.Type("click " + skill + "/slotRoot/slot1/checkBox", "click " + skill + "/slotProp/btnUnlock OnClick_Unlock", "wait 0.5",
+                "click " + skill + "/bookRoot/btnLearn OnClick_Learn", "click Client/UI/winCost OnClick_OK", "wait 0.5", "show");
+            Assert.Contains(skill + "/slotRoot/slot1/labName  label \"Volley\"", screen);
             GameServer.StoredAccount lord = game.server.FindAccount(1);
-            Assert.Equal(0, lord.Material("Skill_Rally"));
-            Assert.Equal(950, lord[elnovik.Account.SyncKey.money]);
+            Assert.Equal(new[] { 0, 0, 0 }, new[] { lord.Material("Skill_Rally"), lord.Material("Skill_Volley"), lord.Material("Item_SlotKey") });
+            Assert.Equal(900, lord[elnovik.Account.SyncKey.money]);
 
             screen = game.Type("click " + skill + "/skillProp/btnForgetVIP OnClick_ForgetVIP", "click Client/UI/winCost OnClick_OK", "wait 0.5", "show");
-            Assert.DoesNotContain(skill + "/slotRoot/slot0/labName", screen);
-            Assert.Equal(1, lord.Material("Skill_Rally"));
+            Assert.DoesNotContain(skill + "/slotRoot/slot1/labName", screen);
+            Assert.Equal(1, lord.Material("Skill_Volley"));
             Assert.Equal(90, lord[elnovik.Account.SyncKey.deposit]);
         }
 

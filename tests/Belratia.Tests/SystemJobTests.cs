@@ -85,13 +85,17 @@ namespace Belratia.Tests
             Assert.Contains("winMes_Top/labMes  label \"You received 2 items\"", game.Type("show"));
 
             // The leading role raised a star: makeUp(56) names the made-up hero, who speaks; the money paid shows as a HUD text.
-            game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00001",
-                "click UI Root (2D)/winHeroMain/winHeroInfo/btTransmit OnClick_OpenAdvanceWin",
+            string screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00001",
+                "click UI Root (2D)/winHeroMain/winHeroInfo/btTransmit OnClick_OpenAdvanceWin", "show",
                 "click UI Root (2D)/winHeroMain/winHeroInfo/winAdvance/btnCall OnClick_Advance");
+            Assert.Contains("winAdvance/lbHeroPartNum  label \"10/10\"", screen);
             game.Until(() => game.Label(Chat + "/labChat") == "My new armour fits. On to battle!");
-            string screen = game.Type("show");
+            screen = game.Type("show");
             Assert.Contains(Chat + "/labHeroName  label \"[00ffa0]Young Lord in armour[ffffff]\"", screen);
             Assert.Contains("Client/UI/bdMesHud/icoMes  sprite IcoGold", screen);
+            // The advance done, the leading role's main skill is told.
+            game.Until(() => game.Label("Client/UI/panelRoot_1st/winMessageBox(Clone)/lbMes") == "Main skill: Banner");
+            Assert.Equal("Main skill: Banner", game.Label("Client/UI/panelRoot_1st/winMessageBox(Clone)/lbMes"));
             Assert.Equal(1, game.server.FindAccount(101).heroes["Hero_LvZiLing"][(byte)elnovik.Hero.SyncKey.starGrade]);
         }
     }
