@@ -122,7 +122,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void ExchangeTwoHeroesAndBuyHeroPlaces()
+        public void ExchangeTwoHeroesDismissOneAndBuyHeroPlaces()
         {
             EnterManor();
             const string list = "UI Root (2D)/winHeroPlatForm/winDelHero/winDelHeroList";
@@ -141,10 +141,17 @@ namespace Belratia.Tests
             Assert.Equal(new[] { "Hero_Bowman", "Hero_Farmer", "Hero_Lord" }, lord.heroes.Keys);
             Assert.Equal(3, lord.Material("Item_SummonScroll"));
 
+            // In the manor the Farmer is dismissed from his window: his stars come back.
             game.Type("key Escape", "key Escape");
             game.WaitFor("Main", "UI Root (2D)/winMain/labPlayerName", "Lord");
-            screen = game.Type("button openWindow winHeroList", "button openWindow winAddHeroNum", "click Client/UI/panelRoot_2nd/winAddHeroNum(Clone) OnClick_Add", "wait 0.5", "show");
-            Assert.Contains("winHeroList/labHeroNum  label \"3/11\"", screen);
+            screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00001",
+                "click UI Root (2D)/winHeroMain/winHeroInfo/btnDelete OnClick_OpenDeleteConfirm", "show");
+            Assert.Contains("Client/UI/winConfirm/labMessage  label \"Dismiss [00a0ff]The Farmer[ffffff]? 5 of the hero's stars come back.\"", screen);
+            game.Type("click Client/UI/winConfirm/btnConfirm OnClick_Confirm", "wait 0.5");
+            Assert.Equal(new[] { "Hero_Bowman", "Hero_Lord" }, lord.heroes.Keys);
+            Assert.Equal(5, lord.Material("Hero_Farmer"));
+            screen = game.Type("button openWindow winAddHeroNum", "click Client/UI/panelRoot_2nd/winAddHeroNum(Clone) OnClick_Add", "wait 0.5", "show");
+            Assert.Contains("winHeroList/labHeroNum  label \"2/11\"", screen);
             Assert.Equal(50, lord[elnovik.Account.SyncKey.deposit]);
         }
 
