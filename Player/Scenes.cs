@@ -253,7 +253,8 @@ public static class Scenes
 	/// <summary>
 	/// The manor's hero windows: the hero window (list, handbook and catch tabs, a radio group) opening the scene's hero main window;
 	/// the hero main window's tabs (a radio group), its info window's child windows, star row and affair labels (one for each trait of
-	/// the affair hero table), its skill slots and book element;
+	/// the affair hero table), its skill slots and book element, its relation element with two buff lines and the partners' cards
+	/// (name, picture and level: a partner the account lacks has no state);
 	/// and the cost window that confirms a skill's cost.
 	/// </summary>
 	static void HeroWindows(Scene_Main main)
@@ -283,6 +284,13 @@ public static class Scenes
 		}
 		UISkillBookElement book = skills.bookRoot.bookPrefab.AddComponent<UISkillBookElement>();
 		book.checkBox.eventReceiver = book.gameObject;
+		UIRelationElement relation = main.winHeroMain.winRelation.relationPrefab.AddComponent<UIRelationElement>();
+		relation.labBuff = new[] { Child(relation.gameObject, "labBuff0").AddComponent<UILabel>(), Child(relation.gameObject, "labBuff1").AddComponent<UILabel>() };
+		UIHeroList partner = relation.heroPrefab.AddComponent<UIHeroList>();
+		foreach (Component mark in new Component[] { partner.labHeroState, partner.icoAdvance, partner.icoState })
+		{
+			Object.DestroyImmediate(mark.gameObject);
+		}
 		UIHeroInfo info = main.winHeroMain.winHeroInfo;
 		info.winBase = ChildWindow<UIWindow>(info, "winBase");
 		info.winTips = ChildWindow<UIHeroTips>(info, "winTips");

@@ -223,8 +223,17 @@ namespace Belratia.Tests
             Assert.True(x[0] < x[1] && x[1] < x[2]);
             screen = game.Type("click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00000", "show");
             Assert.Contains("winHeroMain/winHeroInfo/labHeroLv  label \"12\"", screen);
+            // The affairs his row of the affair hero table brings.
+            Assert.Contains("winHeroInfo/affairRoot/strength  label \"Patrol\"", screen);
+            Assert.Contains("winHeroInfo/affairRoot/command  label \"Tax audit\"", screen);
+            // His relation with the Rider, whom the lord lacks.
+            const string relation = "winHeroMain/winRelation/grid/item00000/";
             screen = game.Type("click UI Root (2D)/winHeroMain/chkHeroEquip", "show");
-            Assert.Contains("winHeroMain/winRelation/objEmpty  object", screen);
+            Assert.Contains(relation + "labTitle  label \"Riders together\"", screen);
+            Assert.Contains(relation + "labRule  label \"Both in your service\"", screen);
+            Assert.Contains(relation + "labBuff0  label \"Attack +10\"", screen);
+            Assert.Contains(relation + "labActive  label \"Not active\"", screen);
+            Assert.Contains(relation + "grid/item00001/labHeroName  label \"[00ffa0]Rider[ffffff]\"", screen);
             Assert.DoesNotContain("winHeroInfo", screen);
         }
     }
