@@ -31,9 +31,11 @@ namespace Belratia.Tests
             EnterManor();
             game.Type("click HeroPlatform_1(Clone)", "click UI Root (2D)/winBuilding/command_SummonHero GotoHeroPlatform", "wait 1",
                 "click UI Root (2D)/winHeroPlatForm/winBase OpenWindow_SummonHero", "click UI Root (2D)/winHeroPlatForm/winSumonHero/winUseItem/Item_SummonScroll", "wait 3");
-            Assert.Equal("[00ffa0]Rider[ffffff]", game.Label("UI Root (2D)/winHeroPlatForm/winSumonHero/winHeroTips/labName"));
+            // The scroll's pack names the Rider and the Knight: one of them is drawn, shown and stored.
             GameServer.StoredAccount lord = game.server.FindAccount(1);
-            Assert.True(lord.heroes.ContainsKey("Hero_Rider"));
+            Assert.NotEqual(lord.heroes.ContainsKey("Hero_Rider"), lord.heroes.ContainsKey("Hero_Knight"));
+            Assert.Equal(lord.heroes.ContainsKey("Hero_Rider") ? "[00ffa0]Rider[ffffff]" : "[ffa000]Knight[ffffff]",
+                game.Label("UI Root (2D)/winHeroPlatForm/winSumonHero/winHeroTips/labName"));
             // Shaken to summon again, now at the hero limit.
             string screen = game.Type("shake", "wait 1", "show");
             Assert.Contains("winSumonHero/winHeroMax/labHeroMax  label \"Hero limit 6 reached\"", screen);
