@@ -62,13 +62,18 @@ namespace Belratia.Tests
         [Fact]
         public void Job60_HelpJumpsToTheStoreAndKeepsTheLevelGate()
         {
+            const string Behaviors = "UI Root (2D)/winBehavior(Clone)/grid/";
             game.EnterManor("device-lord", "Lord");
-            string gated = game.Type("button openWindow winBehavior", "click UI Root (2D)/winBehavior(Clone)/grid/item00001/btDoit Get",
-                "click Client/UI/winHelp/btGo Goto", "show");
+            game.Type("button openWindow winBehavior");
+            game.Until(() => game.Label(Behaviors + "item00001/lbTitle") != null);
+            string gated = game.Type("show", "click " + Behaviors + "item00001/btDoit Get", "show", "click Client/UI/winHelp/btGo Goto", "show");
+            // The merchant's behaviour: its title, its help and its level gate are the merchant's.
+            Assert.Contains(Behaviors + "item00001/lbTitle  label \"Trade with the merchant[ff0000](Level 10)\"", gated);
+            Assert.Contains("Client/UI/winHelp/lbContent  label \"Trade with the merchant when he comes by\"", gated);
             Assert.Contains("label \"Reach level 10 first\"", gated);
             Assert.DoesNotContain("winStore(Clone)  window Opened", gated);
 
-            string screen = game.Type("click UI Root (2D)/winBehavior(Clone)/grid/item00002/btDoit Get", "show", "click Client/UI/winHelp/btGo Goto", "show");
+            string screen = game.Type("click " + Behaviors + "item00002/btDoit Get", "show", "click Client/UI/winHelp/btGo Goto", "show");
             Assert.Contains("Client/UI/winHelp/lbContent  label \"Tokens are sold in the store\"", screen);
             Assert.Contains("winStore(Clone)  window Opened", screen);
         }
