@@ -190,6 +190,13 @@ namespace Belratia.Tests
             game.Until(() => (string)Stored(2)[2] == "Farm_1" && game.Label("UI Root (2D)/dynamicRoot/uiBuildingState(Clone)#2/objBase/labName") == "Kitchen");
             Assert.Equal("Kitchen_1", Stored(1)[2]);
             Assert.Equal("Kitchen", game.Label("UI Root (2D)/dynamicRoot/uiBuildingState(Clone)#2/objBase/labName"));
+            // The lord's one moving order is spent: a second move is refused and sends nothing.
+            screen = game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/command_Move OpenMoveWindow",
+                "click UI Root (2D)/winBuilding/winMove/btRight OnClick_right", "show", "key Escape");
+            Assert.Contains("winMove/lbMoveMaterialCount_have  label \"0\"", screen);
+            Assert.Contains("Client/UI/winMes_Top/labMes  label \"No item to move the building\"", screen);
+            Assert.Equal("Farm_1", Stored(2)[2]);
+            Assert.Equal(0, game.server.FindAccount(1).Material("Item_MoveOrder"));
 
             screen = game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/winBg OpenSellWindow", "show");
             Assert.Contains("winSell/labGetMoney  label \"50\"", screen);
