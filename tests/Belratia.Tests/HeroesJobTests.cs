@@ -182,7 +182,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void UnlockASlotLearnAndForgetASkill()
+        public void UnlockSlotsLearnTwoSkillsAndForgetOne()
         {
             EnterManor();
             const string skill = "UI Root (2D)/winHeroMain/winHeroSkill";
@@ -209,6 +209,10 @@ namespace Belratia.Tests
             Assert.DoesNotContain(skill + "/slotRoot/slot1/labName", screen);
             Assert.Equal(1, lord.Material("Skill_Volley"));
             Assert.Equal(90, lord[elnovik.Account.SyncKey.deposit]);
+
+            // The third slot opens at level 20: the Bowman's 12 is refused with the code's message.
+            screen = game.Type("click " + skill + "/slotRoot/slot2/checkBox", "click " + skill + "/slotProp/btnUnlock OnClick_Unlock", "show");
+            Assert.Contains("labMes  label \"The hero needs level 20\"", screen);
         }
 
         [Fact]
