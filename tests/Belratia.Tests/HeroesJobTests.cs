@@ -31,9 +31,11 @@ namespace Belratia.Tests
             EnterManor();
             game.Type("click HeroPlatform_1(Clone)", "click UI Root (2D)/winBuilding/command_SummonHero GotoHeroPlatform", "wait 1",
                 "click UI Root (2D)/winHeroPlatForm/winBase OpenWindow_SummonHero", "click UI Root (2D)/winHeroPlatForm/winSumonHero/winUseItem/Item_SummonScroll", "wait 3");
-            Assert.Equal("[00ffa0]Rider[ffffff]", game.Label("UI Root (2D)/winHeroPlatForm/winSumonHero/winHeroTips/labName"));
+            // The scroll's pack names the Rider and the Knight: one of them is drawn, shown and stored.
             GameServer.StoredAccount lord = game.server.FindAccount(1);
-            Assert.True(lord.heroes.ContainsKey("Hero_Rider"));
+            Assert.NotEqual(lord.heroes.ContainsKey("Hero_Rider"), lord.heroes.ContainsKey("Hero_Knight"));
+            Assert.Equal(lord.heroes.ContainsKey("Hero_Rider") ? "[00ffa0]Rider[ffffff]" : "[ffa000]Knight[ffffff]",
+                game.Label("UI Root (2D)/winHeroPlatForm/winSumonHero/winHeroTips/labName"));
             // Shaken to summon again, now at the hero limit.
             string screen = game.Type("shake", "wait 1", "show");
             Assert.Contains("winSumonHero/winHeroMax/labHeroMax  label \"Hero limit 6 reached\"", screen);
@@ -128,7 +130,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void ExchangeTwoHeroesAndBuyHeroPlaces()
+        public void ExchangeTwoHeroesDismissOneAndBuyHeroPlaces()
         {
             EnterManor();
             const string list = "UI Root (2D)/winHeroPlatForm/winDelHero/winDelHeroList";
@@ -147,10 +149,17 @@ namespace Belratia.Tests
             Assert.Equal(new[] { "Hero_Bowman", "Hero_Farmer", "Hero_Lord" }, lord.heroes.Keys);
             Assert.Equal(3, lord.Material("Item_SummonScroll"));
 
+            // In the manor the Farmer is dismissed from his window: his stars come back.
             game.Type("key Escape", "key Escape");
             game.WaitFor("Main", "UI Root (2D)/winMain/labPlayerName", "Lord");
-            screen = game.Type("button openWindow winHeroList", "button openWindow winAddHeroNum", "click Client/UI/panelRoot_2nd/winAddHeroNum(Clone) OnClick_Add", "wait 0.5", "show");
-            Assert.Contains("winHeroList/labHeroNum  label \"3/11\"", screen);
+            screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00001",
+                "click UI Root (2D)/winHeroMain/winHeroInfo/btnDelete OnClick_OpenDeleteConfirm", "show");
+            Assert.Contains("Client/UI/winConfirm/labMessage  label \"Dismiss [00a0ff]The Farmer[ffffff]? 5 of the hero's stars come back.\"", screen);
+            game.Type("click Client/UI/winConfirm/btnConfirm OnClick_Confirm", "wait 0.5");
+            Assert.Equal(new[] { "Hero_Bowman", "Hero_Lord" }, lord.heroes.Keys);
+            Assert.Equal(5, lord.Material("Hero_Farmer"));
+            screen = game.Type("button openWindow winAddHeroNum", "click Client/UI/panelRoot_2nd/winAddHeroNum(Clone) OnClick_Add", "wait 0.5", "show");
+            Assert.Contains("winHeroList/labHeroNum  label \"2/11\"", screen);
             Assert.Equal(50, lord[elnovik.Account.SyncKey.deposit]);
         }
 
@@ -179,7 +188,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void UnlockASlotLearnAndForgetASkill()
+        public void UnlockSlotsLearnTwoSkillsAndForgetOne()
         {
             EnterManor();
             const string skill = "UI Root (2D)/winHeroMain/winHeroSkill";
@@ -194,14 +203,22 @@ namespace Belratia.Tests
             Assert.Contains("Client/UI/winCost/labTitle  label \"Learn Rally?\"", screen);
             screen = game.Type("click Client/UI/winCost OnClick_OK", "wait 0.5", "show");
             Assert.Contains(skill + "/slotRoot/slot0/labName  label \"Rally\"", screen);
+            // A second skill, of its own impact, in the second slot.
+            screen = game.Type("click " + skill + "/slotRoot/slot1/checkBox", "click " + skill + "/slotProp/btnUnlock OnClick_Unlock", "wait 0.5",
+                "click " + skill + "/bookRoot/btnLearn OnClick_Learn", "click Client/UI/winCost OnClick_OK", "wait 0.5", "show");
+            Assert.Contains(skill + "/slotRoot/slot1/labName  label \"Volley\"", screen);
             GameServer.StoredAccount lord = game.server.FindAccount(1);
-            Assert.Equal(0, lord.Material("Skill_Rally"));
-            Assert.Equal(950, lord[elnovik.Account.SyncKey.money]);
+            Assert.Equal(new[] { 0, 0, 0 }, new[] { lord.Material("Skill_Rally"), lord.Material("Skill_Volley"), lord.Material("Item_SlotKey") });
+            Assert.Equal(900, lord[elnovik.Account.SyncKey.money]);
 
             screen = game.Type("click " + skill + "/skillProp/btnForgetVIP OnClick_ForgetVIP", "click Client/UI/winCost OnClick_OK", "wait 0.5", "show");
-            Assert.DoesNotContain(skill + "/slotRoot/slot0/labName", screen);
-            Assert.Equal(1, lord.Material("Skill_Rally"));
+            Assert.DoesNotContain(skill + "/slotRoot/slot1/labName", screen);
+            Assert.Equal(1, lord.Material("Skill_Volley"));
             Assert.Equal(90, lord[elnovik.Account.SyncKey.deposit]);
+
+            // The third slot opens at level 20: the Bowman's 12 is refused with the code's message.
+            screen = game.Type("click " + skill + "/slotRoot/slot2/checkBox", "click " + skill + "/slotProp/btnUnlock OnClick_Unlock", "show");
+            Assert.Contains("labMes  label \"The hero needs level 20\"", screen);
         }
 
         [Fact]
@@ -218,8 +235,17 @@ namespace Belratia.Tests
             Assert.True(x[0] < x[1] && x[1] < x[2]);
             screen = game.Type("click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00000", "show");
             Assert.Contains("winHeroMain/winHeroInfo/labHeroLv  label \"12\"", screen);
+            // The affairs his row of the affair hero table brings.
+            Assert.Contains("winHeroInfo/affairRoot/strength  label \"Patrol\"", screen);
+            Assert.Contains("winHeroInfo/affairRoot/command  label \"Tax audit\"", screen);
+            // His relation with the Rider, whom the lord lacks.
+            const string relation = "winHeroMain/winRelation/grid/item00000/";
             screen = game.Type("click UI Root (2D)/winHeroMain/chkHeroEquip", "show");
-            Assert.Contains("winHeroMain/winRelation/objEmpty  object", screen);
+            Assert.Contains(relation + "labTitle  label \"Riders together\"", screen);
+            Assert.Contains(relation + "labRule  label \"Both in your service\"", screen);
+            Assert.Contains(relation + "labBuff0  label \"Attack +10\"", screen);
+            Assert.Contains(relation + "labActive  label \"Not active\"", screen);
+            Assert.Contains(relation + "grid/item00001/labHeroName  label \"[00ffa0]Rider[ffffff]\"", screen);
             Assert.DoesNotContain("winHeroInfo", screen);
         }
     }

@@ -62,13 +62,18 @@ namespace Belratia.Tests
         [Fact]
         public void Job60_HelpJumpsToTheStoreAndKeepsTheLevelGate()
         {
+            const string Behaviors = "UI Root (2D)/winBehavior(Clone)/grid/";
             game.EnterManor("device-lord", "Lord");
-            string gated = game.Type("button openWindow winBehavior", "click UI Root (2D)/winBehavior(Clone)/grid/item00001/btDoit Get",
-                "click Client/UI/winHelp/btGo Goto", "show");
+            game.Type("button openWindow winBehavior");
+            game.Until(() => game.Label(Behaviors + "item00001/lbTitle") != null);
+            string gated = game.Type("show", "click " + Behaviors + "item00001/btDoit Get", "show", "click Client/UI/winHelp/btGo Goto", "show");
+            // The merchant's behaviour: its title, its help and its level gate are the merchant's.
+            Assert.Contains(Behaviors + "item00001/lbTitle  label \"Trade with the merchant[ff0000](Level 10)\"", gated);
+            Assert.Contains("Client/UI/winHelp/lbContent  label \"Trade with the merchant when he comes by\"", gated);
             Assert.Contains("label \"Reach level 10 first\"", gated);
             Assert.DoesNotContain("winStore(Clone)  window Opened", gated);
 
-            string screen = game.Type("click UI Root (2D)/winBehavior(Clone)/grid/item00002/btDoit Get", "show", "click Client/UI/winHelp/btGo Goto", "show");
+            string screen = game.Type("click " + Behaviors + "item00002/btDoit Get", "show", "click Client/UI/winHelp/btGo Goto", "show");
             Assert.Contains("Client/UI/winHelp/lbContent  label \"Tokens are sold in the store\"", screen);
             Assert.Contains("winStore(Clone)  window Opened", screen);
         }
@@ -85,13 +90,17 @@ namespace Belratia.Tests
             Assert.Contains("winMes_Top/labMes  label \"You received 2 items\"", game.Type("show"));
 
             // The leading role raised a star: makeUp(56) names the made-up hero, who speaks; the money paid shows as a HUD text.
-            game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00001",
-                "click UI Root (2D)/winHeroMain/winHeroInfo/btTransmit OnClick_OpenAdvanceWin",
+            string screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00001",
+                "click UI Root (2D)/winHeroMain/winHeroInfo/btTransmit OnClick_OpenAdvanceWin", "show",
                 "click UI Root (2D)/winHeroMain/winHeroInfo/winAdvance/btnCall OnClick_Advance");
+            Assert.Contains("winAdvance/lbHeroPartNum  label \"10/10\"", screen);
             game.Until(() => game.Label(Chat + "/labChat") == "My new armour fits. On to battle!");
-            string screen = game.Type("show");
+            screen = game.Type("show");
             Assert.Contains(Chat + "/labHeroName  label \"[00ffa0]Young Lord in armour[ffffff]\"", screen);
             Assert.Contains("Client/UI/bdMesHud/icoMes  sprite IcoGold", screen);
+            // The advance done, the leading role's main skill is told.
+            game.Until(() => game.Label("Client/UI/panelRoot_1st/winMessageBox(Clone)/lbMes") == "Main skill: Banner");
+            Assert.Equal("Main skill: Banner", game.Label("Client/UI/panelRoot_1st/winMessageBox(Clone)/lbMes"));
             Assert.Equal(1, game.server.FindAccount(101).heroes["Hero_LvZiLing"][(byte)elnovik.Hero.SyncKey.starGrade]);
         }
     }
