@@ -340,8 +340,8 @@ namespace GameServer
 
 		/// <summary>
 		/// rankinglist(30): ranks the stored accounts that have a nickname on each board, stores each one's place in its
-		/// *Rank attributes, sends the asker's attributes and then rankinglist(33) {0:JSON list of RankingList}; the
-		/// composite entry's Reward is 1 once its reward is taken.
+		/// *Rank attributes, sends the asker's attributes and then rankinglist(33) {0:JSON list of RankingList}, the RankConfig's
+		/// top of each board; the composite entry's Reward is 1 once its reward is taken.
 		/// </summary>
 		[Request(C2S.rankinglist)]
 		void RankingRequest(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
@@ -369,6 +369,10 @@ namespace GameServer
 			foreach (KeyValuePair<StoredAccount, double> entry in values.OrderByDescending(v => v.Value).ThenBy(v => v.Key.id))
 			{
 				entry.Key[rankKeys[type]] = ++rank;
+				if (rank > elnovik.xml._XmlSet.Instance.rankConfig.RankTop)
+				{
+					continue;
+				}
 				list.Add(new RankingList {
 					ID = list.Count + 1, AccountID = (int)entry.Key.id, Nickname = entry.Key.nickname, RankValue = text(entry.Value), Rank = rank,
 					Type = type, CreateTime = DateTime.Today, Camp = (Account.CampKey)Convert.ToInt32(entry.Key[Account.SyncKey.camp]),
