@@ -30,14 +30,6 @@ namespace Belratia.Tests
         }
 
         // The lord in the manor with the events window open at the tab, once it shows the text.
-        string OpenTab(string tab, string shown)
-        {
-            // The events pay nothing in gold up front: the lord starts without any.
-            game.server.FindAccount(1)[elnovik.Account.SyncKey.deposit] = 0;
-            return OpenSeeded(tab, shown);
-        }
-
-        // The same, the lord as seeded.
         string OpenSeeded(string tab, string shown)
         {
             game.EnterManor("device-lord", "Lord");
@@ -54,7 +46,7 @@ namespace Belratia.Tests
         [Fact]
         public void Job48_SigningInListsTheDaysAndClaimsTodaysReward()
         {
-            string screen = OpenTab("chkSingIn", "winSingIn02/days  label \"1\"");
+            string screen = OpenSeeded("chkSingIn", "winSingIn02/days  label \"1\"");
             Assert.Contains("winSingIn02/grid/item00007/lbCondition  label \"8\"", screen);
             screen = After("moneyLabel  label \"1100\"", "click " + Active + "/winSingIn02/grid/item00000#1/btnGet Get");
             Assert.Contains("winSingIn02/grid/item00000#1/objGotten  object", screen);
@@ -64,7 +56,7 @@ namespace Belratia.Tests
         [Fact]
         public void Job55_AKeyOfTheWrongFormIsRefusedAndASeededKeyWorksOnce()
         {
-            OpenTab("chkActivationKey", "winActivationKey  window Opened");
+            OpenSeeded("chkActivationKey", "winActivationKey  window Opened");
             string screen = After("labMes", "type " + Key + "/keyInput short-key", "click " + Key + " OnClick_Submit");
             Assert.Contains("labMes  label \"A key is 16 letters and digits\"", screen);
             Assert.Contains("keyInput  input \"short-key\"", screen);
@@ -134,14 +126,18 @@ namespace Belratia.Tests
         public void Job53_TheExtraDepositOfferNeedsItsSpendThenPaysTodaysPart()
         {
             string more = Active + "/winMoreDeposit";
-            OpenTab("chkMoreDeposit", "winMoreDeposit/btnBuy");
+            // The lord's 40 gold, less the 30 of an action power buy (job 47), fall short of the offer's 20.
+            game.EnterManor("device-lord", "Lord");
+            After("winMain/labRMB  label \"10\"", "click UI Root (2D)/winMain/lbActNum OnClick_OpenActionWindow",
+                "click Client/UI/panelRoot_2nd/winActionInfo(Clone) OnClick_RMBBuyAction");
+            After("winMoreDeposit/btnBuy", "button openWindow winActive", "wait 1", "click " + Active + "/chkMoreDeposit", "wait 1");
             After("labMes  label \"Not enough gold\"", "click " + more + "/btnBuy btnBuy_Click");
             // The activation key's reward holds the offer's 20 gold.
             RedeemKey();
             After("winMoreDeposit/btnBuy", "click " + Active + "/chkMoreDeposit");
             string screen = After("winMoreDeposit/labDepositThis  label \"Today: 10\"", "click " + more + "/btnBuy btnBuy_Click");
             Assert.Contains("winMoreDeposit/labDeposit  label \"Still to come: 30\"", screen);
-            screen = After("labRMB  label \"10\"", "click " + more + "/btnGet btnGet_Click");
+            screen = After("labRMB  label \"20\"", "click " + more + "/btnGet btnGet_Click");
             Assert.DoesNotContain("winMoreDeposit/btnGet", screen);
             Assert.Equal(2, game.server.FindAccount(1)[elnovik.Account.SyncKey.moreDeposit]);
         }
@@ -150,22 +146,25 @@ namespace Belratia.Tests
         public void Job54_TheLuckStarSpinsOnceForEachSpinLeftAndPaysTheSlotItStopsAt()
         {
             string star = Active + "/winLuckStar";
-            string screen = OpenTab("chkLuckStar", "winLuckStar/lbContinueLoginDays  label \"Days logged in a row: 3\"");
+            string screen = OpenSeeded("chkLuckStar", "winLuckStar/lbContinueLoginDays  label \"Days logged in a row: 3\"");
             Assert.Contains("winLuckStar/lbCanPlayCount  label \"Spins left: 2\"", screen);
-            After("labMes  label \"Not enough gold\"", "click " + star + " OnClick_Buy");
-            After("winLuckStar/lbCanPlayCount  label \"Spins left: 1\"", "click " + star + "/Pan/btStar StartRotate");
+            // A spin more for each 10 of the lord's 40 gold, up to three bought a day.
+            for (int spins = 3; spins <= 5; spins++)
+                After("winLuckStar/lbCanPlayCount  label \"Spins left: " + spins + "\"", "click " + star + " OnClick_Buy");
+            After("labMes  label \"No times left\"", "click " + star + " OnClick_Buy");
+            After("winLuckStar/lbCanPlayCount  label \"Spins left: 4\"", "click " + star + "/Pan/btStar StartRotate");
             GameServer.StoredAccount lord = game.server.FindAccount(1);
             game.Until(() => lord.slotPending == 0);
             Assert.Contains("winLuckStar/Pan/btStar  button (enabled)", game.Type("show"));
             Assert.Equal(1, lord[elnovik.Account.SyncKey.slotMachineCount]);
             Assert.True((int)lord[elnovik.Account.SyncKey.money] > 1000 || (int)lord[elnovik.Account.SyncKey.food] > 500
-                || (int)lord[elnovik.Account.SyncKey.deposit] > 0 || lord.materials.ContainsKey("Ev_Chest"));
+                || (int)lord[elnovik.Account.SyncKey.deposit] > 10 || lord.materials.ContainsKey("Ev_Chest"));
         }
 
         [Fact]
         public void Job56_TheInvitePageShowsTheCodeAndItsCountsAndClaimsAReachedPosition()
         {
-            string screen = OpenTab("chkInviteCode", "winInviteCode/lbInviteCode  label \"INV00001\"");
+            string screen = OpenSeeded("chkInviteCode", "winInviteCode/lbInviteCode  label \"INV00001\"");
             Assert.Contains("winInviteCode/lbInviteCount  label \"Friends who used your code: 1\"", screen);
             Assert.Contains("winInviteCode/reward2/lbNeedCount  label \"2 more friends at level 10\"", screen);
             Assert.Contains("winInviteCode/reward2/btGet  button (disabled)", screen);

@@ -18,10 +18,9 @@ namespace Belratia.Tests
             game.Dispose();
         }
 
-        // The lord in the manor with 100 gold, the price of the hero jobs' buys.
+        // The lord in the manor with his seeded 40 gold, enough for the hero jobs' buys.
         void EnterManor()
         {
-            game.server.FindAccount(1)[elnovik.Account.SyncKey.deposit] = 100;
             game.EnterManor("device-lord", "Lord");
         }
 
@@ -160,7 +159,7 @@ namespace Belratia.Tests
             Assert.Equal(5, lord.Material("Hero_Farmer"));
             screen = game.Type("button openWindow winAddHeroNum", "click Client/UI/panelRoot_2nd/winAddHeroNum(Clone) OnClick_Add", "wait 0.5", "show");
             Assert.Contains("winHeroList/labHeroNum  label \"2/11\"", screen);
-            Assert.Equal(50, lord[elnovik.Account.SyncKey.deposit]);
+            Assert.Equal(10, lord[elnovik.Account.SyncKey.deposit]);
         }
 
         [Fact]
@@ -214,7 +213,7 @@ namespace Belratia.Tests
             screen = game.Type("click " + skill + "/skillProp/btnForgetVIP OnClick_ForgetVIP", "click Client/UI/winCost OnClick_OK", "wait 0.5", "show");
             Assert.DoesNotContain(skill + "/slotRoot/slot1/labName", screen);
             Assert.Equal(1, lord.Material("Skill_Volley"));
-            Assert.Equal(90, lord[elnovik.Account.SyncKey.deposit]);
+            Assert.Equal(30, lord[elnovik.Account.SyncKey.deposit]);
 
             // The third slot opens at level 20: the Bowman's 12 is refused with the code's message.
             screen = game.Type("click " + skill + "/slotRoot/slot2/checkBox", "click " + skill + "/slotProp/btnUnlock OnClick_Unlock", "show");

@@ -17,14 +17,9 @@ namespace Belratia.Tests
             game.Dispose();
         }
 
-        // The lord in the manor with his one hero, the leading role.
+        // The lord in the manor with his seeded heroes: in the garrison's hero list the leading role is the fifth.
         void EnterManor()
         {
-            GameServer.StoredAccount lord = game.server.FindAccount(1);
-            foreach (string hero in new System.Collections.Generic.List<string>(lord.heroes.Keys))
-                if (hero != "Hero_Lord")
-                    lord.heroes.Remove(hero);
-            lord[elnovik.Account.SyncKey.heroNum] = 1;
             game.EnterManor("device-lord", "Lord");
         }
 
@@ -69,7 +64,7 @@ namespace Belratia.Tests
         {
             Assert.Contains(Garrison + "buttonSubmit  button OnClick_OK (disabled)", OpenFirstStage());
             string screen = game.Type("click " + Garrison + "heroGroup0", "wait 1",
-                "click Client/UI/panelRoot_2nd/garrisonRoot(Clone)/heroListgrid/prefabItem(Clone)#2", "wait 1", "show");
+                "click Client/UI/panelRoot_2nd/garrisonRoot(Clone)/heroListgrid/prefabItem(Clone)#5", "wait 1", "show");
             Assert.Contains(Garrison + "heroGroup0/labName  label \"[00ffa0]The Lord[ffffff]\"", screen);
             Assert.Contains(Garrison + "challengeWindow/hero0/labHeroName  label \"Commander:[00ffa0]The Lord[ffffff]\"", screen);
             Assert.Contains(Garrison + "buttonSubmit  button OnClick_OK (enabled)", screen);
@@ -84,7 +79,7 @@ namespace Belratia.Tests
         void StartFirstStage()
         {
             OpenFirstStage();
-            game.Type("click " + Garrison + "heroGroup0", "wait 1", "click Client/UI/panelRoot_2nd/garrisonRoot(Clone)/heroListgrid/prefabItem(Clone)#2",
+            game.Type("click " + Garrison + "heroGroup0", "wait 1", "click Client/UI/panelRoot_2nd/garrisonRoot(Clone)/heroListgrid/prefabItem(Clone)#5",
                 "wait 1", "click " + Garrison + "buttonSubmit");
         }
 
