@@ -18,16 +18,10 @@ namespace Belratia.Tests
             game.Dispose();
         }
 
-        // The lord in the manor with his seeded 40 gold, enough for the hero jobs' buys.
-        void EnterManor()
-        {
-            game.EnterManor("device-lord", "Lord");
-        }
-
         [Fact]
         public void SummonHeroesOnTheHeroPlatform()
         {
-            EnterManor();
+            game.EnterManor("device-lord", "Lord");
             game.Type("click HeroPlatform_1(Clone)", "click UI Root (2D)/winBuilding/command_SummonHero GotoHeroPlatform", "wait 1",
                 "click UI Root (2D)/winHeroPlatForm/winBase OpenWindow_SummonHero", "click UI Root (2D)/winHeroPlatForm/winSumonHero/winUseItem/Item_SummonScroll", "wait 3");
             // The scroll's pack names the Rider and the Knight: one of them is drawn, shown and stored.
@@ -44,7 +38,7 @@ namespace Belratia.Tests
         [Fact]
         public void RecruitAHeroFromTheHandbook()
         {
-            EnterManor();
+            game.EnterManor("device-lord", "Lord");
             string screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/chkHeroBook", "show");
             Assert.Contains("winHeroBook/grid/item00001/lbState  label \"Recruited\"", screen);
             Assert.Contains("winHeroBook/grid/item00002/btSummon  button (enabled)", screen);
@@ -66,7 +60,7 @@ namespace Belratia.Tests
         [Fact]
         public void ChooseTheFirstHeroAndCatchItsStars()
         {
-            EnterManor();
+            game.EnterManor("device-lord", "Lord");
             const string first = "Client/UI/panelRoot_2nd/winFirstHero(Clone)/winSelectHero", callon = "UI Root (2D)/winHeroList/winHeroCallon";
             string screen = game.Type("button openWindow winFirstHero", "show");
             Assert.Contains(first + "/hero0/labHeroName  label \"[00ffa0]Rider[ffffff]\"", screen);
@@ -90,7 +84,7 @@ namespace Belratia.Tests
         [Fact]
         public void RaiseAStarGrade()
         {
-            EnterManor();
+            game.EnterManor("device-lord", "Lord");
             string screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00000",
                 "click UI Root (2D)/winHeroMain/winHeroInfo/btTransmit OnClick_OpenAdvanceWin", "show");
             Assert.Contains("winAdvance/lbHeroPartNum  label \"12/10\"", screen);
@@ -110,7 +104,7 @@ namespace Belratia.Tests
         [Fact]
         public void LevelAHeroWithStarItems()
         {
-            EnterManor();
+            game.EnterManor("device-lord", "Lord");
             string screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00004",
                 "click UI Root (2D)/winHeroMain/winHeroInfo/btTransmit OnClick_OpenLevelUpWin", "click UI Root (2D)/winHeroMain/winHeroInfo/winLevelUp/grid/item00000", "show");
             Assert.Contains("winLevelUp/grid/item00000/labName  label \"Bowman\"", screen);
@@ -131,7 +125,7 @@ namespace Belratia.Tests
         [Fact]
         public void ExchangeTwoHeroesDismissOneAndBuyHeroPlaces()
         {
-            EnterManor();
+            game.EnterManor("device-lord", "Lord");
             const string list = "UI Root (2D)/winHeroPlatForm/winDelHero/winDelHeroList";
             string screen = game.Type("click HeroPlatform_1(Clone)", "click UI Root (2D)/winBuilding/command_SummonHero GotoHeroPlatform", "wait 1",
                 "click UI Root (2D)/winHeroPlatForm/winBase OpenWindow_DelHero", "show");
@@ -165,7 +159,7 @@ namespace Belratia.Tests
         [Fact]
         public void MakeWearAndUpgradeEquipment()
         {
-            EnterManor();
+            game.EnterManor("device-lord", "Lord");
             const string info = "UI Root (2D)/winEquip(Clone)/winEquipInfo";
             string screen = game.Type("button openWindow winEquip", "click UI Root (2D)/winEquip(Clone)/grid/item00000", "show");
             Assert.Contains(info + "/labUpgrade  label \"Make\"", screen);
@@ -189,7 +183,7 @@ namespace Belratia.Tests
         [Fact]
         public void UnlockSlotsLearnTwoSkillsAndForgetOne()
         {
-            EnterManor();
+            game.EnterManor("device-lord", "Lord");
             const string skill = "UI Root (2D)/winHeroMain/winHeroSkill";
             string screen = game.Type("button openWindow winHeroList", "click UI Root (2D)/winHeroList/winHeroList/rootHeroList/item00000",
                 "click UI Root (2D)/winHeroMain/chkHeroSkill", "click " + skill + "/slotRoot/slot0/checkBox", "show");
@@ -223,7 +217,7 @@ namespace Belratia.Tests
         [Fact]
         public void BrowseHeroes()
         {
-            EnterManor();
+            game.EnterManor("device-lord", "Lord");
             string screen = game.Type("button openWindow winHeroList", "show");
             Assert.Contains("winHeroList/rootHeroList/item00000/labHeroName  label \"[00a0ff]Bowman[ffffff]\"", screen);
             Assert.Contains("winHeroList/rootHeroList/item00002/labHeroName  label \"[00ffa0]Guard[ffffff]\"", screen);

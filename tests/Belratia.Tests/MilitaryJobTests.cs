@@ -17,12 +17,6 @@ namespace Belratia.Tests
             game.Dispose();
         }
 
-        // The lord in the manor with his seeded heroes: in the garrison's hero list the leading role is the fifth.
-        void EnterManor()
-        {
-            game.EnterManor("device-lord", "Lord");
-        }
-
         [Fact]
         public void AMainMissionWhoseFactorIsMetIsClaimedAndTheNextFollows()
         {
@@ -47,7 +41,7 @@ namespace Belratia.Tests
         /// </summary>
         string OpenFirstStage()
         {
-            EnterManor();
+            game.EnterManor("device-lord", "Lord");
             return OpenStage();
         }
 
@@ -99,7 +93,7 @@ namespace Belratia.Tests
         [Fact]
         public void AStageFoughtItsMostTimesTodayShowsTheCodesMessageAndSendsNothing()
         {
-            EnterManor();
+            game.EnterManor("device-lord", "Lord");
             game.Type("button GoToLevel");
             game.Until(() => Application.loadedLevelName == "Level" && game.Label("Level_0(Clone)/group2/groupState/labName") == "The ford");
             string screen = game.Type("click Level_0(Clone)/group2", "wait 1", "show");
@@ -152,7 +146,7 @@ namespace Belratia.Tests
         [Fact]
         public void AnAllStarGroupGivesItsRewardAndASweepItsSpoils()
         {
-            EnterManor();
+            game.EnterManor("device-lord", "Lord");
             game.Type("button GoToLevel");
             game.Until(() => Application.loadedLevelName == "Level" && game.Label("Level_0(Clone)/group2/groupState/labName") == "The ford");
             string screen = game.Type("click Level_0(Clone)/group2/groupState/objBox AllStarReward", "wait 1", "show");
@@ -173,7 +167,7 @@ namespace Belratia.Tests
         [Fact]
         public void AStageOfAllKindsFightsTheMeleeAfterTheChallenge()
         {
-            EnterManor();
+            game.EnterManor("device-lord", "Lord");
             game.Type("button GoToLevel");
             game.Until(() => Application.loadedLevelName == "Level" && game.Label("Level_0(Clone)/group2/groupState/labName") == "The ford");
             game.Type("click Level_0(Clone)/group2", "wait 1", "click UI Root (2D)/winLevelGp/levelGrid/item00001", "wait 1",
