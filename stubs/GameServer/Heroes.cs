@@ -20,14 +20,6 @@ namespace GameServer
 		static readonly Random random = new Random();
 
 		/// <summary>
-		/// The shared model's tables, which Start loads.
-		/// </summary>
-		static _ExcelSet Tables
-		{
-			get { return _ExcelSet.Instance; }
-		}
-
-		/// <summary>
 		/// hero(8) {0:C2SHero, 1:id}: Summon uses a summon item; Handbook shows a hero whose stars open its handbook entry
 		/// (handBook(57)); HandbookFirst gives the first hero's handbook item while prestige is under 4; Exchange recruits;
 		/// Upgrade raises the star grade; Delete dismisses one hero, or exchanges two ({1:quality, 2, 3:heroes}).
@@ -47,15 +39,15 @@ namespace GameServer
 				}
 				break;
 			case C2SHero.Handbook:
-				if (account.Material(id) >= Tables.hero.Items[id].starNum)
+				if (account.Material(id) >= _ExcelSet.Instance.hero.Items[id].starNum)
 				{
 					peer.Send((byte)S2C.handBook, new Dictionary<byte, object> { { 0, id } });
 				}
 				break;
 			case C2SHero.HandbookFirst:
-				if ((int)account[Account.SyncKey.prestigeLevel] < 4 && !string.IsNullOrEmpty(Tables.hero.Items[id].handbookItem))
+				if ((int)account[Account.SyncKey.prestigeLevel] < 4 && !string.IsNullOrEmpty(_ExcelSet.Instance.hero.Items[id].handbookItem))
 				{
-					GiveMaterial(peer, account, Tables.hero.Items[id].handbookItem, 1);
+					GiveMaterial(peer, account, _ExcelSet.Instance.hero.Items[id].handbookItem, 1);
 					peer.Send((byte)S2C.handBook, new Dictionary<byte, object> { { 0, id } });
 				}
 				break;
@@ -106,7 +98,7 @@ namespace GameServer
 			switch ((C2SEquip)(int)parameters[(byte)DataKey.OperationCode])
 			{
 			case C2SEquip.Upgrade:
-				EquipData next = node.level > 0 ? (node.equip.advance != null ? Tables.equipData.Items[node.equip.advance] : null) : node.equip;
+				EquipData next = node.level > 0 ? (node.equip.advance != null ? _ExcelSet.Instance.equipData.Items[node.equip.advance] : null) : node.equip;
 				if (!node.active || next == null || next.levelNeed > hero.level || (next.requireBuilding != null && model.CountBuilding(next.requireBuilding) <= 0)
 					|| !model.CheckPack(next.material))
 				{
@@ -136,11 +128,11 @@ namespace GameServer
 				if ((C2SEquip)(int)parameters[(byte)DataKey.OperationCode] == C2SEquip.DepositBreak)
 				{
 					int essence = 0;
-					for (EquipData data = Tables.equipData.Items[node.equip.id]; data != null; data = Tables.equipData.Items.Values.SingleOrDefault(e => e.advance == data.id))
+					for (EquipData data = _ExcelSet.Instance.equipData.Items[node.equip.id]; data != null; data = _ExcelSet.Instance.equipData.Items.Values.SingleOrDefault(e => e.advance == data.id))
 					{
-						essence += Tables.materialGroup.Items[data.material].items.Where(i => i.material == "Item_TianDiJingHua").Sum(i => i.num);
+						essence += _ExcelSet.Instance.materialGroup.Items[data.material].items.Where(i => i.material == "Item_TianDiJingHua").Sum(i => i.num);
 					}
-					if (!Pay(account, Account.SyncKey.deposit, (int)(essence * Tables.calcParam.Items["BreakEquipParam"][1])))
+					if (!Pay(account, Account.SyncKey.deposit, (int)(essence * _ExcelSet.Instance.calcParam.Items["BreakEquipParam"][1])))
 					{
 						return;
 					}
@@ -181,12 +173,12 @@ namespace GameServer
 			Dictionary<byte, object> tree = account.Skills(hero);
 			byte flagKey = (byte)((byte)SkillTree.SyncKey.Slot + slot), branchKey = (byte)((byte)SkillTree.SyncKey.Branch + slot);
 			bool opened = (int)tree[flagKey] == (int)SkillTree.Slot.Flag.opened;
-			SkillParam skills = Configs().skillParam;
+			SkillParam skills = _XmlSet.Instance.skillParam;
 			switch ((C2SSkill)(int)parameters[0])
 			{
 			case C2SSkill.learn:
 				string book = (string)parameters[3];
-				if (!opened || tree[branchKey] != null || account.Material(book) < 1 || !Tables.skill.Items.ContainsKey(book) || !model.CheckPack(skills.cost.learn))
+				if (!opened || tree[branchKey] != null || account.Material(book) < 1 || !_ExcelSet.Instance.skill.Items.ContainsKey(book) || !model.CheckPack(skills.cost.learn))
 				{
 					return;
 				}
@@ -250,7 +242,7 @@ namespace GameServer
 		{
 			StoredAccount account = session.account;
 			string heroId = (string)parameters[(byte)ParameterCode.C2SHero.Key.ID];
-			CalcParam cost = Tables.calcParam.Items["RequestHeroStar"];
+			CalcParam cost = _ExcelSet.Instance.calcParam.Items["RequestHeroStar"];
 			int stars;
 			switch ((int)parameters[(byte)ParameterCode.C2SHero.Key.SubFunction])
 			{
@@ -273,7 +265,7 @@ namespace GameServer
 				stars = random.Next((int)cost[4], (int)cost[5] + 1);
 				break;
 			default:
-				if (Pay(account, Account.SyncKey.deposit, Configs().activityConfig.moreCatchDeposit))
+				if (Pay(account, Account.SyncKey.deposit, _XmlSet.Instance.activityConfig.moreCatchDeposit))
 				{
 					account[Account.SyncKey.catchHeroToday] = (int)account[Account.SyncKey.catchHeroToday] + 1;
 					SendAttributes(peer, account, Account.SyncKey.deposit, Account.SyncKey.catchHeroToday);
@@ -301,7 +293,7 @@ namespace GameServer
 		/// </summary>
 		void Recruit(ServerPeer peer, StoredAccount account, string heroId)
 		{
-			elnovik.excel.Hero row = Tables.hero.Items[heroId];
+			elnovik.excel.Hero row = _ExcelSet.Instance.hero.Items[heroId];
 			bool item = !string.IsNullOrEmpty(row.exchnageItem) && row.exchangeItemNum > 0;
 			if (account.heroes.ContainsKey(heroId) || account.Material(heroId) < row.exchangeNum || (item && account.Material(row.exchnageItem) < row.exchangeItemNum)
 				|| account.heroes.Count >= Model(account).HeroNumLimit)
@@ -327,8 +319,8 @@ namespace GameServer
 			string heroId = (string)parameters[(byte)ParameterCode.C2SHero.Key.Num];
 			string[] stars = { (string)parameters[(byte)ParameterCode.C2SHero.Key.ID], (string)parameters[(byte)ParameterCode.C2SHero.Key.HeroID],
 				(string)parameters[(byte)ParameterCode.C2SHero.Key.Exp] };
-			int quality = Tables.hero.Items[heroId].quality;
-			if (stars.Any(s => s == heroId || !Tables.hero.Items.ContainsKey(s) || Tables.hero.Items[s].quality != quality || account.Material(s) < stars.Count(t => t == s)))
+			int quality = _ExcelSet.Instance.hero.Items[heroId].quality;
+			if (stars.Any(s => s == heroId || !_ExcelSet.Instance.hero.Items.ContainsKey(s) || _ExcelSet.Instance.hero.Items[s].quality != quality || account.Material(s) < stars.Count(t => t == s)))
 			{
 				return;
 			}
@@ -352,7 +344,7 @@ namespace GameServer
 			}
 			RemoveHero(peer, account, heroId);
 			int back;
-			if (Configs().summonHero.backStar.TryGetValue(hero.template.starLimit, out back) && back > 0)
+			if (_XmlSet.Instance.summonHero.backStar.TryGetValue(hero.template.starLimit, out back) && back > 0)
 			{
 				GiveMaterial(peer, account, heroId, back);
 			}
@@ -365,7 +357,7 @@ namespace GameServer
 		void ExchangeHeroes(ServerPeer peer, StoredAccount account, int quality, string[] heroIds)
 		{
 			Account model = Model(account);
-			List<SummonHero.ExchangeParam> exchanges = Configs().summonHero.itemExchange;
+			List<SummonHero.ExchangeParam> exchanges = _XmlSet.Instance.summonHero.itemExchange;
 			if (quality < 0 || quality >= exchanges.Count || heroIds[0] == heroIds[1]
 				|| heroIds.Any(id => model.FindHero(id) == null || !model.FindHero(id).IsDeleteable() || model.FindHero(id).template.quality != quality))
 			{
@@ -385,7 +377,7 @@ namespace GameServer
 		void DepositBuyHeroLimit(ServerPeer peer, Session session, Dictionary<byte, object> parameters)
 		{
 			StoredAccount account = session.account;
-			ManorParam.Global manor = Configs().manorParam.global;
+			ManorParam.Global manor = _XmlSet.Instance.manorParam.global;
 			int bought = (int)account[Account.SyncKey.buyHeroLimitNum], cost = (int)account[Account.SyncKey.BuyHeroLimitCostDeposit];
 			if (bought + manor.buyHeroUpperLimitNum > manor.buyHeroUpperLimitTotalNum || (int)account[Account.SyncKey.deposit] < cost)
 			{
@@ -405,7 +397,7 @@ namespace GameServer
 			StoredAccount account = session.account;
 			string item = (string)parameters[0];
 			SummonHero.SummonCost cost;
-			if (!Configs().summonHero.listSummonCost.TryGetValue(item, out cost) || (int)account[Account.SyncKey.deposit] < cost.cost
+			if (!_XmlSet.Instance.summonHero.listSummonCost.TryGetValue(item, out cost) || (int)account[Account.SyncKey.deposit] < cost.cost
 				|| account.heroes.Count >= Model(account).HeroNumLimit)
 			{
 				return;
@@ -433,7 +425,7 @@ namespace GameServer
 			foreach (string item in ((string)parameters[(byte)ParameterCode.C2SHero.Key.ID]).Split(','))
 			{
 				int num = account.Material(item);
-				int starExp = Configs().summonHero.starExp[Tables.hero.Items[item].quality];
+				int starExp = _XmlSet.Instance.summonHero.starExp[_ExcelSet.Instance.hero.Items[item].quality];
 				exp += (starExp >= 1 ? starExp : hero.exp * starExp) * num;
 				Take(peer, account, item, num);
 			}
@@ -452,12 +444,12 @@ namespace GameServer
 			Account model = Model(account);
 			Hero hero = model.FindHero(heroId);
 			HeroStarEffect effect;
-			if (hero == null || hero.starGrade >= Configs().heroParam.global.maxStarGrade
-				|| !Tables.heroStarEffect.Items.TryGetValue((hero.starGrade + 1).ToString(), out effect) || hero.level < effect.requireLevel)
+			if (hero == null || hero.starGrade >= _XmlSet.Instance.heroParam.global.maxStarGrade
+				|| !_ExcelSet.Instance.heroStarEffect.Items.TryGetValue((hero.starGrade + 1).ToString(), out effect) || hero.level < effect.requireLevel)
 			{
 				return;
 			}
-			int parts = Tables.heroStar.Items[(hero.template.star + hero.starGrade + 1).ToString()].collectNum;
+			int parts = _ExcelSet.Instance.heroStar.Items[(hero.template.star + hero.starGrade + 1).ToString()].collectNum;
 			if (account.Material(heroId) < parts || (effect.needMaterial != null && !model.CheckPack(effect.needMaterial)))
 			{
 				return;
@@ -478,7 +470,7 @@ namespace GameServer
 		/// </summary>
 		void Summon(ServerPeer peer, StoredAccount account, string item)
 		{
-			MaterialGroup pack = Tables.materialGroup.Items[Tables.material.Items[item].usedMaterialGroup];
+			MaterialGroup pack = _ExcelSet.Instance.materialGroup.Items[_ExcelSet.Instance.material.Items[item].usedMaterialGroup];
 			double draw = random.NextDouble() * pack.items.Sum(i => i.chance);
 			MaterialGroup.Item drawn = pack.items.Last();
 			foreach (MaterialGroup.Item i in pack.items)
@@ -506,7 +498,7 @@ namespace GameServer
 			{
 				hero[(byte)key] = 0;
 			}
-			hero[(byte)Hero.SyncKey.level] = Tables.hero.Items[heroId].level;
+			hero[(byte)Hero.SyncKey.level] = _ExcelSet.Instance.hero.Items[heroId].level;
 			account.heroes[heroId] = hero;
 			SendHero(peer, account, heroId);
 			account[Account.SyncKey.heroNum] = account.heroes.Count;
@@ -559,14 +551,6 @@ namespace GameServer
 			return model;
 		}
 
-		/// <summary>
-		/// The configs, loaded with the tables.
-		/// </summary>
-		static _XmlSet Configs()
-		{
-			return _XmlSet.Instance;
-		}
-
 		void SendHero(ServerPeer peer, StoredAccount account, string heroId)
 		{
 			Dictionary<byte, object> message = new Dictionary<byte, object>(account.heroes[heroId]);
@@ -591,7 +575,7 @@ namespace GameServer
 		/// </summary>
 		void TakePack(ServerPeer peer, StoredAccount account, string packId)
 		{
-			MaterialGroup pack = Tables.materialGroup.Items[packId];
+			MaterialGroup pack = _ExcelSet.Instance.materialGroup.Items[packId];
 			account[Account.SyncKey.money] = (int)account[Account.SyncKey.money] - pack.money;
 			account[Account.SyncKey.food] = (int)account[Account.SyncKey.food] - pack.food;
 			account[Account.SyncKey.wood] = (int)account[Account.SyncKey.wood] - pack.wood;

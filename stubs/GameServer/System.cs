@@ -62,7 +62,7 @@ namespace GameServer
 		/// </summary>
 		void SendMakeUp(ServerPeer peer, StoredAccount account, string heroId)
 		{
-			string madeUp = Tables.hero.Items[heroId].herpUpdate;
+			string madeUp = elnovik.excel._ExcelSet.Instance.hero.Items[heroId].herpUpdate;
 			if (madeUp != null && heroId == (string)account[Account.SyncKey.leadingRole])
 			{
 				peer.Send((byte)S2C.makeUp, new Dictionary<byte, object> { { 0, madeUp } });
