@@ -45,17 +45,18 @@ public class AccountSet<T> where T : Account {
 				item = Activator.CreateInstance(typeof(T), id) as T;
 				items[id] = item;
 			}
+			// The count is raised under the lock, so a concurrent Release cannot drop the entry first.
+			item.AddRef();
 		}
-		// The count is raised outside the lock, so a concurrent Release can drop the entry before
-		// this AddRef runs.
-		item.AddRef();
 		return item;
 	}
 
 	public virtual void Release(T item) {
-		item.DecRef();
-		if(item.refrence > 0) return;
-		Remove(item);
+		lock(items) {
+			item.DecRef();
+			if(item.refrence > 0) return;
+			Remove(item);
+		}
 	}
 
 	public void Remove(T item) {
