@@ -54,6 +54,11 @@ public class ExcelLoader {
 				break;
 			}
 		}
+		if(cs != null || _file_data.Count != column_count * row_count) {
+			_file_data.Add(cs); cs = null;
+			if(row_count == 0) column_count++;
+			row_count++;
+		}
 		return true;
 	}
 
