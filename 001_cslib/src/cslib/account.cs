@@ -273,16 +273,13 @@ namespace cslib
 				{
 					if (Filter(applicant.dict, wildDict)) applicantsPassed.Add(applicant);
 				}
+				foreach (var applicant in applicantsPassed) applicants.Remove(applicant);
 			}
-			// Callbacks run outside the lock, and each applicant is removed only after its
-			// callback returns.
+			// Callbacks run outside the lock, and each applicant is removed under the lock
+			// before its callback runs.
 			foreach (var applicant in applicantsPassed)
 			{
 				if (applicant.action != null) applicant.action(new QueryResult(this, applicant.dict));
-				lock (applicants)
-				{
-					applicants.Remove(applicant);
-				}
 			}
 		}
 
