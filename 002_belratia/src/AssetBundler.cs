@@ -38,7 +38,7 @@ public class AssetBundler : MonoBehaviour
 
         yield return bundle;
 
-        if (bundle != null)
+        if (bundle != null && string.IsNullOrEmpty(bundle.error))
         {
             // The asset inside the bundle must have the same name as the bundle.
             _tex = bundle.assetBundle.Load(name) as Texture;
