@@ -269,7 +269,7 @@ class AutoUpdateApk : MonoBehaviour
     {
         long now = System.DateTime.Now.Ticks / 1000L;
         Debug.Log((string.Format("now:{0} last:{1} delta:{2}", now, last_update, now - last_update)));
-        if (forced || last_update + UPDATE_INTERVAL < now)
+        if (forced || last_update + UPDATE_INTERVAL * 10L < now)
         {
             last_update = now;
             PlayerPrefs.SetString(LAST_UPDATE_KEY, last_update.ToString());
