@@ -404,7 +404,10 @@ public class BuildingControler : MonoBehaviour
         if (forward == false)
         {
             if (_effectHavest)
+            {
                 NGUITools.Destroy(_effectHavest);
+                _effectHavest = null;
+            }
         }
         else if (forward)
         {
