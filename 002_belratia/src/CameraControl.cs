@@ -137,6 +137,8 @@ public class CameraControl : IgnoreTimeScale
         }
         else if (e.Phase == FingerMotionPhase.Updated)
         {
+            if (UICamera.pressedObject != null && UICamera.pressedObject.layer == LayerMask.NameToLayer("UI"))
+                return;
             // The map moves opposite to the finger so it follows the drag. Screen y maps to world
             // z.
             Vector3 m = new Vector3(
