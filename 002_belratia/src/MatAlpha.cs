@@ -65,6 +65,7 @@ public class MatAlpha : MonoBehaviour
 
     void OnDisable()
     {
+        StopAllCoroutines();
         alpha = 0.1f;
     }
 }

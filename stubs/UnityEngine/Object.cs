@@ -161,6 +161,8 @@ namespace UnityEngine
 			IEnumerator routine = Engine.Invoke(this, methodName, value, value != null, true) as IEnumerator;
 			return Engine.StartCoroutine(this, routine);
 		}
+
+		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 	}
 
 	public sealed class GameObject : Object
