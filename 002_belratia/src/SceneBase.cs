@@ -29,6 +29,9 @@ public class SceneBase : MonoBehaviour {
         if (winDict == null) {
             winDict = new Dictionary<string, GameObject>();
         } else {
+            foreach (var cached in winDict.Values) {
+                if (cached != null) { Destroy(cached); }
+            }
             winDict.Clear();
             Resources.UnloadUnusedAssets();
         }
