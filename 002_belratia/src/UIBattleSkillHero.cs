@@ -61,6 +61,10 @@ public class UIBattleSkillHero : MonoBehaviour
 
     public void Hide()
     {
+        if (hero != null)
+        {
+            hero.buffSet.changeEvent -= OnBuffChanged;
+        }
         hero = null;
         NGUITools.SetActive(this.gameObject, false);
     }
