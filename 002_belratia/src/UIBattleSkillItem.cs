@@ -39,6 +39,10 @@ public class UIBattleSkillItem : MonoBehaviour {
 
     public void Hide()
     {
+        if (skill != null)
+        {
+            skill.coolingEvent -= OnSkillCooling;
+        }
         skill = null;
         NGUITools.SetActive(this.gameObject, false);
     }
