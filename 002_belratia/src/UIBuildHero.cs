@@ -28,9 +28,9 @@ public class UIBuildHero : UIWindow
         grid.SortByCustom += SortGrid;
         curSelectHero = null;
 
-        // hide current
+        // remove current
         foreach (UIBuildHeroListItem item in elements)
-            NGUITools.SetActive(item.gameObject, false);
+            NGUITools.Destroy(item.gameObject);
 
         elements.Clear();
 
@@ -55,6 +55,7 @@ public class UIBuildHero : UIWindow
                 grid.GetComponent<UIGrid>().Reposition();
             }
         }
+        elementNum = elements.Count;
     }
 
     public void AddHeroItem(ClientHero hero)
@@ -72,6 +73,7 @@ public class UIBuildHero : UIWindow
         {
             GameObject obj = NGUITools.AddChild(grid.gameObject, prefabItem);
             UIBuildHeroListItem item = obj.GetComponent<UIBuildHeroListItem>();
+            item.listWindow = this;
             elements.Add(item);
         }
         return elements[elementNum++];
