@@ -149,7 +149,7 @@ public class UIBuildingCombineWindow : UIWindow
             // The request identifies the partner by its position.
             building.RequestCombine(combineTargetBuilding.position);
         }
-        else
+        else if (building != null)
         {
             // These checks use the templates and partner from the last RefreshInfo, not from a
             // fresh lookup.
