@@ -139,8 +139,8 @@ public class UICenterInfo : UIWindow
         UIMessage.FillInPbText(current.food, centerData.food, nowFood, pbFood);
         UIMessage.FillInPbText(current.wood, centerData.wood, nowWood, pbWood);
 
-        // At max rank this returns before the requirement labels and RefreshLevyInfo, so those
-        // keep whatever they last showed.
+        // At max rank this refreshes the levy info and returns before the requirement labels, so
+        // those keep whatever they last showed.
         if (centerDataNext == null)
         {
             nowName.text += "(Max)";
@@ -149,6 +149,7 @@ public class UICenterInfo : UIWindow
             nextNeedLevel.text = str;
             nextNeedProsperity.text = str;
             nextNeedLoyalty.text = str;
+            RefreshLevyInfo();
             return;
         }
 
