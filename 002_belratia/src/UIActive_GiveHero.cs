@@ -41,7 +41,7 @@ public class UIActive_GiveHero : UIWindow
     public UILabel lbNotActiveHero;
     public UILabel lbTimeInfo;
 
-    ClientAccount _selfAccount = AccountSet.Instance.current;
+    ClientAccount _selfAccount { get { return AccountSet.Instance.current; } }
     int _currentId = 1;
     /// <summary>
     /// 1-based tier index into rmbReward.rewards, clamped to [1, Count]. With Count 3, setting 5

@@ -56,7 +56,7 @@ public class UIActive_LuckStar : UIWindow {
     /// </summary>
     private int iContinusLoginDays = 0;
 
-    public ClientAccount self = AccountSet.Instance.self;
+    public ClientAccount self { get { return AccountSet.Instance.self; } }
 
     protected override void OnOpen() {
         AccountSet.Instance.current.attributes.changedEvent += OnAccountChanged;

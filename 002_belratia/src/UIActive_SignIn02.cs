@@ -19,7 +19,7 @@ public class UIActive_SignIn02 : UIWindow {
 
     private List<DailySignIn> dsis = new List<DailySignIn>();
     private GridItemBuffer<UIDailyRewardElement> itemBuffer = new GridItemBuffer<UIDailyRewardElement>();
-    private ClientAccount _selfAccount = AccountSet.Instance.current;
+    private ClientAccount _selfAccount { get { return AccountSet.Instance.current; } }
     /// <summary>
     /// Number of upcoming days added after the signed days so their rewards can be previewed.
     /// </summary>

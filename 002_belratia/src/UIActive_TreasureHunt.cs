@@ -25,7 +25,7 @@ public class UIActive_TreasureHunt : UIWindow {
 
     private bool _complete;
 
-    private ClientAccount _account = AccountSet.Instance.current;
+    private ClientAccount _account { get { return AccountSet.Instance.current; } }
 
     /// <summary>
     /// Asks the server for the mission state. Later account messages redraw the window.

@@ -12,9 +12,9 @@ public class UICenterResearch : UIWindow
     private GridItemBuffer<UIScienceElement> itemBuffer = new GridItemBuffer<UIScienceElement>();
    
     /// <summary>
-    /// Captured once when the component is created.
+    /// Read from the account set each time it is used.
     /// </summary>
-    private ClientAccount _selfAccount = AccountSet.Instance.current;
+    private ClientAccount _selfAccount { get { return AccountSet.Instance.current; } }
 
     protected override void OnOpen()
     {

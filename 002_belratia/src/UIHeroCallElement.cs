@@ -26,7 +26,7 @@ public class UIHeroCallElement : MonoBehaviour
 
     private int _starNum;
 
-    private ClientAccount _account = AccountSet.Instance.current;
+    private ClientAccount _account { get { return AccountSet.Instance.current; } }
 
     public ClientHero hero
     {

@@ -27,7 +27,7 @@ public class UIHeroCallWindow : UIWindow
 
     public string factionId = string.Empty;
 
-    ClientAccount _account = AccountSet.Instance.current;
+    ClientAccount _account { get { return AccountSet.Instance.current; } }
 
     GridItemBuffer<UIHeroCallElement> itemBuffer = new GridItemBuffer<UIHeroCallElement>();
 

@@ -18,11 +18,9 @@ public class UIMoreDeposit : UIWindow
     public UISprite Deposit;//返利部分
 
     /// <summary>
-    /// Captured once when the component is constructed, so a later change of
-    /// AccountSet.Instance.current is not followed here, unlike the property getters in other
-    /// windows.
+    /// Read from the account set each time it is used.
     /// </summary>
-    private ClientAccount account = AccountSet.Instance.current;
+    private ClientAccount account { get { return AccountSet.Instance.current; } }
     /// <summary>
     /// Read once at construction as well; the offer times and amounts stay as they were when the
     /// component was created.

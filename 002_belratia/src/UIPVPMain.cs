@@ -12,7 +12,7 @@ public class UIPVPMain : UIWindow {
     public UIGrid rootHeroList;
     public GameObject uiHeroList;
     public UIPVPWindow pvpWindow;
-    public ClientAccount self = AccountSet.Instance.self;
+    public ClientAccount self { get { return AccountSet.Instance.self; } }
 
     private GridItemBuffer<UIHeroList> itemBuffer = new GridItemBuffer<UIHeroList>();
  

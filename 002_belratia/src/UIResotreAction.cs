@@ -20,7 +20,7 @@ public class UIResotreAction : UIWindow
 	public UILabel labDayMsg;
 	public UILabel labNightMsg;
 
-	ClientAccount account = AccountSet.Instance.current;
+	ClientAccount account { get { return AccountSet.Instance.current; } }
 
 	protected override void OnOpen()
 	{
