@@ -24,8 +24,8 @@ public class UICenterUpWindow : UIWindow
         // Reads the row after the current rank, so this window relies on that row existing.
         CenterData centerDataNext = _ExcelSet.Instance.centerData.Items[(self.rank + 1).ToString()];
 
-        // Rank 0 grants 3 lands. Higher ranks report the next row's landNum minus 3.
-        int getLandNum = (self.rank < 1) ? 3 : (centerDataNext.landNum - 3);
+        // Rank 0 grants 3 lands. Higher ranks report the next row's landNum minus the current row's landNum.
+        int getLandNum = (self.rank < 1) ? 3 : (centerDataNext.landNum - centerData.landNum);
         lbUpInfo.text = string.Format(UITextLib.Text("ui_CenterLvUp_Info"), centerDataNext.id, centerDataNext.hero, getLandNum, centerDataNext.money, centerDataNext.soldier);
     }
 }

@@ -32,7 +32,7 @@ namespace Belratia.Tests
             string screen = game.Type("wait 1", "click Center_1(Clone)", "wait 1", "click " + Info + "btnUp RankUp", "wait 1", "show",
                 "click " + Info + "btnUp RankUp");
             Assert.Contains(Info + "nowName  label \"Town halllv.2\"", screen);
-            Assert.Contains(Info + "winUpMes/lbUpInfo  label \"The hall is now rank 2: 7 heroes, 5 more plots, 40000 money stored, 3000 soldiers\"", screen);
+            Assert.Contains(Info + "winUpMes/lbUpInfo  label \"The hall is now rank 2: 7 heroes, 2 more plots, 40000 money stored, 3000 soldiers\"", screen);
             Assert.Contains(Info + "upRqur_Level  label \"10\"", screen);
             Assert.Contains(Info + "btnUp  button (disabled)", screen);
             Assert.EndsWith(Info + "btnUp is disabled" + Environment.NewLine, screen);
