@@ -108,15 +108,15 @@ public class UIEquipNoticeBreak : UIWindow
 		    // * 7 = 3.5 shows as 4.
 		    int dblall = (int)System.Math.Ceiling(_ExcelSet.Instance.calcParam.Items["BreakEquipParam"][0] * les.Sum(i => i.count));
 		    int dtall = ks.Sum(i => i.count);
-            // Needs at least one entry in les; the first entry's material name labels the whole
-            // sum.
-            string all = string.Format("{0}{1},{2}{3}",dblall,UITextLib.Text(les[0].material),dtall,UITextLib.Text("ui_name_TianDiJingHua"));
+            // The first entry's material name in les labels the whole sum; with no entry the label
+            // is empty.
+            string all = string.Format("{0}{1},{2}{3}",dblall,(les.Count > 0 ? UITextLib.Text(les[0].material) : string.Empty),dtall,UITextLib.Text("ui_name_TianDiJingHua"));
             return all;
         }
         else
         {
             int blall = les.Sum(i => i.count);
-            string bl = blall + UITextLib.Text(les[0].material);
+            string bl = blall + (les.Count > 0 ? UITextLib.Text(les[0].material) : string.Empty);
             return bl;
         }
     }
