@@ -230,7 +230,7 @@ public class UIEquipWindow : UIWindow
     protected override void OnClose()
 	{
 		// 开启装备按钮
-		_btCurrent.isEnabled = true;
+		if (_btCurrent != null) _btCurrent.isEnabled = true;
 		_btCurrent = null;
 	}
 	
