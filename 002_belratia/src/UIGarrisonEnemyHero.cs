@@ -110,7 +110,7 @@ public class UIGarrisonEnemyHero : MonoBehaviour
             }
             else
             {
-                labLv.text = hero.soldierTemplate.level.ToString();
+                labLv.text = string.Empty;
             }
 
             labName.text = belratia.client.ClientHero.GetHeroName(heroId);
