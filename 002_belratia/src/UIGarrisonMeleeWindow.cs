@@ -119,7 +119,7 @@ public class UIGarrisonMeleeWindow : UIWindow {
         ClientHero hero = null;
         indexP = 0;
         for (int i = 0; i < 6; i++) {
-            hero = enemyHeroList[i];
+            hero = i < enemyHeroList.Count ? enemyHeroList[i] : null;
             if (hero != null) {
                 enemyHeros[i].hero = hero;
                 enemyHeros[i].heroId = hero.id;
