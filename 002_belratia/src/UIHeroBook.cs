@@ -169,7 +169,7 @@ public class UIHeroBook : UIWindow
             {
                 // A slot stays filled only while its fragment is still held. A spent slot goes
                 // blank with count 0.
-                if (!string.IsNullOrEmpty(element.Value) && account.materialsClone[element.Value].num > 0)
+                if (!string.IsNullOrEmpty(element.Value) && account.materialsClone.ContainsKey(element.Value) && account.materialsClone[element.Value].num > 0)
                 {
                     icos[element.Key].spriteName = _ExcelSet.Instance.material.Items[element.Value].icon;
                     nums[element.Key].text = account.materialsClone[element.Value].num.ToString();
