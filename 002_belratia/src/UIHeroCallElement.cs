@@ -187,8 +187,8 @@ public class UIHeroCallElement : MonoBehaviour
                 lbState.text = string.Empty;
                 sliderProgress.sliderValue = 1.0f * _starNum / hero.template.starNum;//合成英雄进度条
                 sliderLab.text = string.Format("{0}/{1}", _starNum, hero.template.starNum);//合成英雄含英雄的龙魄量
-                NGUITools.SetActive(btOpen.gameObject, false);
-                NGUITools.SetActive(sliderProgress.gameObject, false);
+                NGUITools.SetActive(btOpen.gameObject, true);
+                NGUITools.SetActive(sliderProgress.gameObject, true);
                 break;
             case handbookState.unlock:
                 //已开启，未召唤
