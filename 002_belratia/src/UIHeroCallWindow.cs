@@ -62,10 +62,11 @@ public class UIHeroCallWindow : UIWindow
             spItem2.spriteName = elnovik.excel._ExcelSet.Instance.material.Items[_hero.id].icon;
             labItem1.text = UITextLib.Text(elnovik.excel._ExcelSet.Instance.material.Items[_hero.template.exchnageItem].name);
             // For example, 12 held against exchangeNum 30 shows "12/30" and sets the bar to 0.4.
-            labItem2Num.text = string.Format("{0}/{1}", _account.materialsClone[_hero.id].num, _hero.template.exchangeNum); ;
+            var held = _account.materialsClone.ContainsKey(_hero.id) ? _account.materialsClone[_hero.id].num : 0;
+            labItem2Num.text = string.Format("{0}/{1}", held, _hero.template.exchangeNum); ;
 
             ClientHero.GetHeroTexture(_hero.id, spSummonHero);
-            progressBar.sliderValue = 1.0f * _account.materialsClone[_hero.id].num / _hero.template.exchangeNum;
+            progressBar.sliderValue = 1.0f * held / _hero.template.exchangeNum;
             OpenChildWindow(winSummon);
         }
     }
