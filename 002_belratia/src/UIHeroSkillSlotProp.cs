@@ -38,7 +38,7 @@ public class UIHeroSkillSlotProp : MonoBehaviour
 	void Awake ()
 	{
 		// Subscribed for the object's whole life, not just while visible. A material change
-		// therefore refreshes even when hidden, and Refresh needs a selected slot.
+		// therefore refreshes even when hidden, but only once a slot is selected.
 		AccountSet.Instance.self.materialEvent += MaterialEventHandler;
 	}
 
@@ -49,6 +49,9 @@ public class UIHeroSkillSlotProp : MonoBehaviour
 
 	public void MaterialEventHandler (ClientAccount account, string materialID, int oldNum, int newNum)
 	{
+		if (skillWindow.slotRoot.selectedSlot == null) {
+			return;
+		}
 		Refresh ();
 	}
 
