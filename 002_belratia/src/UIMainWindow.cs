@@ -149,8 +149,9 @@ public class UIMainWindow : UIWindow
 		RefreshActiveButton();
         RefreshBehaviorCount();
 
-        // Each call to RefreshInfo starts another UpDay loop.
-        StartCoroutine(UpDay());
+        // Each call to RefreshInfo restarts the UpDay loop.
+        StopCoroutine("UpDay");
+        StartCoroutine("UpDay");
 
         OpenChildWindow(winOption);
     }
@@ -231,7 +232,7 @@ public class UIMainWindow : UIWindow
         solarTermPlant.text = UITextLib.Text("plant_solarTerm_" + SolarTermBase.index);
         solarTermLabel.text = SolarTerm.name;
         yield return new WaitForSeconds(60);
-        StartCoroutine(UpDay());
+        StartCoroutine("UpDay");
     }
 
     void OnClick_OpenTroopInfo()

@@ -33,6 +33,7 @@ namespace UnityEngine
 		internal int waitFrame;
 		internal float waitUntil;
 		internal bool done;
+		internal string method;
 
 		internal Coroutine(MonoBehaviour owner) { this.owner = owner; }
 	}
@@ -669,11 +670,11 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour mb)
+		internal static void StopCoroutines(MonoBehaviour mb, string method = null)
 		{
 			foreach (Coroutine co in coroutines)
 			{
-				if (co.owner == (object)mb)
+				if (co.owner == (object)mb && (method == null || co.method == method))
 				{
 					co.done = true;
 				}

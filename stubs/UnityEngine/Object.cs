@@ -159,8 +159,16 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			IEnumerator routine = Engine.Invoke(this, methodName, value, value != null, true) as IEnumerator;
-			return Engine.StartCoroutine(this, routine);
+			Coroutine co = Engine.StartCoroutine(this, routine);
+			if (co != null)
+			{
+				co.method = methodName;
+			}
+			return co;
 		}
+
+		// Stops the coroutines that StartCoroutine started by this method name, as Unity does.
+		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 
 		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 	}
