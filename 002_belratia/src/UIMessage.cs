@@ -76,6 +76,12 @@ public class UIMessage : MonoBehaviour
 	public void OnDestroy()
 	{
 		AccountSet.Instance.appointEvent -= OnAppointAccount; 
+		if(account != null)
+		{
+			account.attributes.changedEvent -= OnAccountChanged;
+			account.marchEvent -= OnMarchEvent;
+			account.materialEvent -= OnMaterialChangeEvent;
+		}
 	}
 	
 	private void OnAppointAccount(WatchMode _watchMode, bool _manual)
