@@ -118,9 +118,13 @@ public class UIMissionWindow : UIWindow {
 		
 		
 		
-		// Without a reward pack the reward grid is not refilled and keeps its earlier items.
+		// Without a reward pack the reward grid is emptied.
 		if( _mission.record.rewardPack == null )
+		{
+			rewardBuffer.BeginFill( rewardGrid, pbmisReward );
+			rewardBuffer.EndFill();
 			return;
+		}
 		
 		List<ResFactorItem> rewardItems = new List<ResFactorItem>();
 		PackageHelper.Instance.Parse( _mission.record.rewardPack, rewardItems, null );
