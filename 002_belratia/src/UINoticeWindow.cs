@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using elnovik;
-using System.Net;
 using cslib.LitJson;
 using LitJson;
 using elnovik.xml;
@@ -98,10 +97,14 @@ public class UINoticeWindow : UIWindow {
     /// </summary>
     private void  GetNotice()
     {
-        WebClient wClient = new WebClient();
-        wClient.Encoding = System.Text.Encoding.UTF8;
-        // Downloads the notice list as a UTF-8 JSON array from the configured notice server.
-        string respHtml = wClient.DownloadString(_XmlSet.Instance.accountParam.noticeServer);
+        // Downloads the notice list as a UTF-8 JSON array from the configured notice server, without
+        // waiting for it; a failed download leaves the notices as they were.
+        WWWDownload.New().Download(_XmlSet.Instance.accountParam.noticeServer, OnNoticeDownloaded);
+    }
+
+    private void OnNoticeDownloaded(WWW www)
+    {
+        string respHtml = www.text;
         if (!String.IsNullOrEmpty(respHtml))
         {
             Notices = JsonMapper.ToObject<List<Notice>>(respHtml);
