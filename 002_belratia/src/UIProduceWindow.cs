@@ -22,7 +22,7 @@ public class UIProduceWindow : UIWindow {
     {
         // GetPrompt reads _curBuilding, so a building must be selected before opening.
         labPrompt.text = GetPrompt();
-        labBuff.text = string.Empty;
+        labBuff.text = GetBuff();
     }
 
     public override void RefreshInfo()
