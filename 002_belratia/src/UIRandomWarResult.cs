@@ -111,6 +111,7 @@ public class UIRandomWarResult : UIWindow
 
     private void OnClick_DepositRob(GameObject sender)
     {
+        if (!_preyable) return;
         int depositRobCost = self.depositRobCost;
         if (!CheckDeposit(depositRobCost)) return;
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -79,6 +80,8 @@ namespace Belratia.Tests
         public void Job34_ARaidFindsAnotherManorFightsItsGarrisonAndScores()
         {
             const string War = "UI Root (2D)/winRandomWar/";
+            StringWriter log = new StringWriter();
+            game.server.Log = TextWriter.Synchronized(log);
             game.EnterManor("device-champion", "Champion");
             game.Type("button GoToRandomWar", "wait 2");
             Assert.Equal("80/400", game.Label(War + "labFood01"));
@@ -105,6 +108,9 @@ namespace Belratia.Tests
             game.Type("click UI Root (2D)/winRandomWarResult/btnPreyResource OnClick_DepositRob");
             game.Until(() => (int)champion[elnovik.Account.SyncKey.deposit] == 10);
             Assert.Equal(1, (int)champion[elnovik.Account.SyncKey.depositRobCount]);
+            // A second click on the rob sends nothing more.
+            game.Type("click UI Root (2D)/winRandomWarResult/btnPreyResource OnClick_DepositRob", "wait 1");
+            Assert.DoesNotContain("nothing to rob", log.ToString());
             // Back to the choice, the last token is spent: the code's message.
             screen = game.Type("click UI Root (2D)/winRandomWarResult OnClick_Leave", "wait 2", "click UI Root (2D)/winRandomWar OnClick_SeekWar", "show");
             Assert.Contains("labMes  label \"No war tokens left\"", screen);
