@@ -38,6 +38,8 @@ public class UIRankCompetition : UIWindow
   		var ele = itemBuffer.Pick() as UIRankingElement;
   		ele.Show(rl);
   	}
+
+  	itemBuffer.EndFill();
   }
 
 }
