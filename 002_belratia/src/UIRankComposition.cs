@@ -35,6 +35,7 @@ public class UIRankComposition : UIWindow
   		var ele = itemBuffer.Pick() as UIRankingElement;
   		ele.Show(rl);
   	}
+  	itemBuffer.EndFill();
       grid.Reposition();
   }
 
