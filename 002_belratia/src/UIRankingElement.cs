@@ -148,7 +148,7 @@ public class UIRankingElement : MonoBehaviour
 
   		// The composite value arrives as a decimal string and is shown scaled by 1000 and
   		// truncated, so "0.1234" becomes 123.
-  		labNum.text = ((int)(Convert.ToSingle(rl.RankValue) * 1000)).ToString();
+  		labNum.text = ((int)(Convert.ToSingle(rl.RankValue, System.Globalization.CultureInfo.InvariantCulture) * 1000)).ToString();
 
   	}
   	else

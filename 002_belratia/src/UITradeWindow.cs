@@ -93,7 +93,7 @@ public class UITradeWindow : UIWindow
             }
 
             // The price is rounded up to two decimals, e.g. "3.141" shows 3.15.
-            element.lbUnitPrice.text = ((float)(System.Math.Ceiling(Convert.ToSingle(price[i]) * 100) / 100)).ToString();
+            element.lbUnitPrice.text = ((float)(System.Math.Ceiling(Convert.ToSingle(price[i], System.Globalization.CultureInfo.InvariantCulture) * 100) / 100)).ToString();
         }
 
         itemBuffer.EndFill();
@@ -215,7 +215,7 @@ public class UITradeWindow : UIWindow
 
         lbGoods.text = UITextLib.Text(material.name);
         lbMarketRequre.text = nums[_currentIndex];
-        var _currentPrice = (float)(System.Math.Ceiling(Convert.ToSingle(price[_currentIndex]) * 100) / 100);
+        var _currentPrice = (float)(System.Math.Ceiling(Convert.ToSingle(price[_currentIndex], System.Globalization.CultureInfo.InvariantCulture) * 100) / 100);
         lbGoodsPrice.text = _currentPrice.ToString();
         lbMoney.text = account.money.ToString();
 
@@ -267,7 +267,7 @@ public class UITradeWindow : UIWindow
             }
 
             // Uses the raw price, not the two-decimal rounded price the panel shows.
-            float currentPrice = Convert.ToSingle(price[_currentIndex]);
+            float currentPrice = Convert.ToSingle(price[_currentIndex], System.Globalization.CultureInfo.InvariantCulture);
 
             int buyPrice = (int)(currentPrice * current.num);
             if (account.money >= buyPrice)

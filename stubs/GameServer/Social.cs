@@ -358,7 +358,7 @@ namespace GameServer
 				}
 				Rank(list, board.Key, ranked.ToDictionary(a => a, a => Convert.ToDouble(a[board.Value])), v => ((long)v).ToString());
 			}
-			Rank(list, RankType.Composite, composite, v => v.ToString("0.0000"));
+			Rank(list, RankType.Composite, composite, v => v.ToString("0.0000", System.Globalization.CultureInfo.InvariantCulture));
 			SendAttributes(peer, session.account);
 			peer.Send((byte)S2C.rankinglist, new Dictionary<byte, object> { { 0, LitJson.JsonMapper.ToJson(list) } });
 		}
