@@ -162,15 +162,17 @@ public class UISummonHero : UIWindow {
 		if(_curState == SummonState.Ready || _curState == SummonState.Finish)
 			Close();
 		else {
+			_curState = SummonState.Ready;
 			CloseAllChildWindow();
 			RefreshInfo();
 		}
 	}
 
 	/// <summary>
-	/// Undoes what OnOpen and OnSummonComplete set up, including the shake listener.
+	/// Undoes what OnOpen, StartSummon and OnSummonComplete set up, including the shake listener.
 	/// </summary>
 	protected override void OnClose() {
+		_curState = SummonState.Ready;
 		if(_objHero != null)
 			GameObject.Destroy(_objHero);
 		sceneRoot.SwitchHeroPlatForm(false);
