@@ -168,7 +168,7 @@ public class UISweepWindowNew : UIWindow
             if (IsDepositFinish)
             {
                 RefreshReward(missionGroup.record.SweepGiveMaterialGroupID, null, false);
-                RefreshReward(missionGroup.record.SweepGiveMaterialGroupID, chanceList, true);
+                RefreshReward(missionGroup.record.DepositSweepGiveMaterialGroupID, chanceList, true);
                 bottomLabel.text = UITextLib.Text("ui_title_SweepBaseBefore");
                 bottomLabel2.text = UITextLib.Text("ui_title_SweepItemBefore");
                 bottomLabel_deposit.text = UITextLib.Text("ui_title_SweepBaseAfter");
