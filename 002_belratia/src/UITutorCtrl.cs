@@ -34,6 +34,8 @@ public class UITutorCtrl : MonoBehaviour
         // Once the main tutorial is finished, the prompt stays hidden.
         if (TutorialLib.instance.tutorKey(TutorialLib.Type.Main) != elnovik.Account.tutorialFinishValue)
             Refresh();
+        else
+            UIMessage.SetUIWidgets(gameObject, true);
     }
 
     public void Refresh()
