@@ -733,9 +733,9 @@ public class UIHeroInfo : UIWindow
 
     private void OnAccountHeroChanged(Account _account, elnovik.Hero hero, bool add)
     {
-        // Reacts only to removals on the displayed hero's owner; additions and other accounts are
-        // ignored.
-        if (add || this._hero.owner != _account)
+        // Reacts only to removal of the displayed hero itself; additions, other heroes and other
+        // accounts are ignored.
+        if (add || this._hero.owner != _account || (object)hero != (object)this._hero)
             return;
         if ((UnityEngine.Object)this._heroObj != (UnityEngine.Object)null)
             this.thisHero.DestroyInstance();
