@@ -79,8 +79,12 @@ public class UIWindow : MonoBehaviour
     {
         if (isActive && state != State.Closed)
         {   //不知道是什么情况下杀方法会出现状态为Open的情况
+            if (fullWindow && _state == State.Opened && Camera.main != null)
+                Camera.main.cullingMask = 1;
             _state = State.Closed;
             OnClosed();
+            if (fullWindow && UIPanelRoot.go != null)
+                UIPanelRoot.go.SetActive(true);
             isActive = false;
         }
     }
