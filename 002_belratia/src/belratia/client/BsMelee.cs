@@ -64,6 +64,7 @@ namespace belratia.client
             ChangeState(MeleeState.Type.none);
             stateDriver.Update(0.0f);
             boutQueue.Clear();
+            lifesQueue.Clear();
             boutIndex = 0;
 
             battleUI.battleSkillWindow.Close();
