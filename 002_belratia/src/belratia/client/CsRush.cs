@@ -20,7 +20,7 @@ namespace belratia.client
 		protected override void OnUpdate (float deltaTime)
 		{
 			base.OnUpdate (deltaTime);
-			if (this.timer >= ((BattleParam.Bout)Challenge.Param).RetreatTime)
+			if (this.timer >= ((BattleParam.Bout)Challenge.Param).RushTime)
 				this.finished = true;
 		}
 	}
