@@ -68,7 +68,8 @@ namespace belratia.client
 			}
 
 			// Cleared before rebinding, so CheckAllMission below always re-picks the main mission.
-			// switchEvent fires if one is found.
+			// switchEvent fires if one is found, or if the previous one is dropped without a replacement.
+			ClientMission last_current = current;
 			current = null;
 			account = AccountSet.Instance.current;
 
@@ -84,6 +85,11 @@ namespace belratia.client
 				AddBuildingEvents();
 
 				CheckAllMission();
+			}
+
+			if (last_current != null && current == null && switchEvent != null)
+			{
+				switchEvent();
 			}
 		}
 
