@@ -8,8 +8,11 @@ namespace belratia.client {
 	 */
 	public class MsRetreat : MeleeState {
 
+		private Vector3 startPos;
+
 		protected override void OnEnter(cslib.State prev) {
 			base.OnEnter(prev);
+			startPos = bout.Host.Group.rootNode.transform.position;
 			bout.Host.Group.PlayAni("run");
 		}
 
@@ -27,10 +30,10 @@ namespace belratia.client {
 				return;
 			}
 
-			// t runs from 0 to 1 over RetreatTime, moving the group from the target's position
+			// t runs from 0 to 1 over RetreatTime, moving the group from where it stood on entering
 			// back home.
 			float t = timer / (meleeParam as BattleParam.Bout).RetreatTime;
-			bout.Host.Group.rootNode.transform.position = Vector3.Lerp(bout.FirstTarget.groupPos, bout.Host.groupPos, t);
+			bout.Host.Group.rootNode.transform.position = Vector3.Lerp(startPos, bout.Host.groupPos, t);
 		}
 	}
 }
