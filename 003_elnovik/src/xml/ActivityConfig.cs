@@ -43,7 +43,7 @@ namespace elnovik.xml
 
         /// <summary>
         /// restoreTimes and depositMore are created once and filled by loadData; loading again
-        /// appends to restoreTimes instead of replacing it.
+        /// replaces the contents of restoreTimes.
         /// </summary>
         public List<RestoreTime> restoreTimes = new List<RestoreTime>();
         public DepositMore depositMore = new DepositMore();
@@ -70,6 +70,7 @@ namespace elnovik.xml
 
             XmlNode restore = root.SelectSingleNode("restore");
             XmlNodeList restoreItem = restore.SelectNodes("item");
+            restoreTimes.Clear();
             foreach (XmlNode item in restoreItem) {
                 // Restore items use lowercase begintime and endtime, while the other sections use
                 // beginTime and endTime; element names are case-sensitive.
