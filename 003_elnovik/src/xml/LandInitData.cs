@@ -23,9 +23,9 @@ namespace elnovik.xml {
 
 			System.Xml.XmlNode root = doc.DocumentElement;
 
-			// The loop stops at the first non-element child, so a comment or whitespace node
-			// before or between groups ends parsing and skips every later group.
-			for (System.Xml.XmlNode xn = root.FirstChild; (xn != null) && (xn.NodeType == System.Xml.XmlNodeType.Element); xn = xn.NextSibling) {
+			// Non-element children such as comment or whitespace nodes are skipped.
+			for (System.Xml.XmlNode xn = root.FirstChild; xn != null; xn = xn.NextSibling) {
+				if (xn.NodeType != System.Xml.XmlNodeType.Element) continue;
 				Group g = new Group ();
 				for (System.Xml.XmlNode xn2 = xn ["building"]; xn2 != null; xn2 = xn2.NextSibling) {
 					if ((xn2.NodeType == System.Xml.XmlNodeType.Element) && (xn2.Name == "building")) g.buildings.Add (xn2.Attributes ["id"].Value);
