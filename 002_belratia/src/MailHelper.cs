@@ -89,7 +89,7 @@ public class MailHelper
 			parameters[0] = OperationCode.C2SMail.receive;
 			parameters[1] = (int)_mailType;
 			parameters[2] = (int)_minID;
-			Client.instance.SendRequest(25, parameters);
+			Client.instance.SendRequest((byte)OperationCode.C2S.mail, parameters);
 			Requesting = true;
 		}
 	}

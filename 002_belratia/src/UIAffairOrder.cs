@@ -64,7 +64,7 @@ public class UIAffairOrder : MonoBehaviour
 		Dictionary<byte, object> dictionary = new Dictionary<byte, object>();
 		dictionary[0] = this.selfAccount.dayAffairs.Count;
 		dictionary[1] = this.thisHero.id;
-		Client.instance.SendRequest(38, dictionary);
+		Client.instance.SendRequest((byte)OperationCode.C2S.queryAffair, dictionary);
 	}
 
 	private void Update()

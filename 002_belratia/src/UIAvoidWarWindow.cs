@@ -65,7 +65,7 @@ public class UIAvoidWarWindow : UIWindow
                     msgData[0] = elnovik.OperationCode.C2SRandomWar.AvoidWar;
                     msgData[1] = btParam.paramString;
 
-                    Client.instance.SendRequest(17, msgData);
+                    Client.instance.SendRequest((byte)elnovik.OperationCode.C2S.randomWar, msgData);
                 }
             );
         }

@@ -234,7 +234,7 @@ public class UIBuildingMove : UIWindow
         Dictionary<byte, object> requestData = new Dictionary<byte, object>();
         requestData[(byte)0] = building.position;
         requestData[(byte)1] = (object)OperationCode.C2SBuilding.Sell;
-        Client.instance.SendRequest(2, requestData);
+        Client.instance.SendRequest((byte)OperationCode.C2S.building, requestData);
 
         SfxLibrary.instance.PlaySound(SfxLibrary.instance.Query("sfxBuildDestroy"));
 

@@ -211,7 +211,7 @@ public class UIBuildingStateWindow : MonoBehaviour
             var temp = new System.Collections.Generic.Dictionary<byte, object>();
             temp[(byte)0] = thisBuilding.position;
             temp[(byte)1] = 9;
-            Client.instance.SendRequest(2, temp);
+            Client.instance.SendRequest((byte)OperationCode.C2S.building, temp);
 
             SfxLibrary.instance.PlaySound(SfxLibrary.instance.Query("sfxWarter"));
             FxLibrary.instance.PlayFx(thisBuilding.gameObject.transform.position, FxLibrary.instance.fxWater);

@@ -116,7 +116,7 @@ public class UIChargeElement : MonoBehaviour
         requestParameters[(byte)0] = elnovik.OperationCode.C2SCharge.buy;
         requestParameters[(byte)1] = item.key;
 
-        Client.instance.SendRequest(50, requestParameters);
+        Client.instance.SendRequest((byte)elnovik.OperationCode.C2S.charge, requestParameters);
     }
 }
 

@@ -43,8 +43,8 @@ public class UILevelUpWindow : UIWindow, IHeroStarCount
 
         // These handlers must be removed in Close with the same codes, or a closed window keeps
         // receiving responses.
-        Client.instance.response[(byte)5].Event += Response_HeroExp;
-        Client.instance.response[(byte)8].Event += Response_Material;
+        Client.instance.response[OperationCode.S2C.hero].Event += Response_HeroExp;
+        Client.instance.response[OperationCode.S2C.material].Event += Response_Material;
 
 
         base.Open();
@@ -53,8 +53,8 @@ public class UILevelUpWindow : UIWindow, IHeroStarCount
 
     public override void Close()
     {
-        Client.instance.response[(byte)5].Event -= Response_HeroExp;
-        Client.instance.response[(byte)8].Event -= Response_Material;
+        Client.instance.response[OperationCode.S2C.hero].Event -= Response_HeroExp;
+        Client.instance.response[OperationCode.S2C.material].Event -= Response_Material;
 
         base.Close();
     }

@@ -135,7 +135,7 @@ public class UILordInfo : UIWindow
         if (current.prestigeLevel < limitLv)
         {
             CloseChildWindow(winPrestigeLvUp);
-            Client.instance.SendRequest(27, null);
+            Client.instance.SendRequest((byte)OperationCode.C2S.upPrestige, null);
         }
     }
 

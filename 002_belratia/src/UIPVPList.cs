@@ -34,7 +34,7 @@ public class UIPVPList : UIWindow {
         parameters[(byte)0] = data;
         parameters[(byte)1] = page;
         parameters[(byte)2] = offset;
-        Client.instance.SendRequest(71, parameters);
+        Client.instance.SendRequest((byte)OperationCode.C2S.GetPVPList, parameters);
     }
 
     //刷新列表

@@ -49,7 +49,7 @@ public class UIRankingListWindow : UIWindow {
 			var parameters = new Dictionary<byte, object>();
 			// Key 0 carries the player's id for request 30.
 			parameters[(byte)0]=(int)_selfAccount.id;
-			Client.instance.SendRequest(30, parameters);
+			Client.instance.SendRequest((byte)OperationCode.C2S.rankinglist, parameters);
 		}
 		else
 		{
@@ -202,7 +202,7 @@ public class UIRankingListWindow : UIWindow {
     // Emptying the cache also makes the next OnOpen send a request.
     rankingList.Clear();
   	var parameters = new Dictionary<byte, object>();
-     Client.instance.SendRequest(30, parameters);
+     Client.instance.SendRequest((byte)OperationCode.C2S.rankinglist, parameters);
   }
   
   public void spReward_Click ()

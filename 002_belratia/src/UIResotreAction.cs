@@ -24,12 +24,12 @@ public class UIResotreAction : UIWindow
 
 	protected override void OnOpen()
 	{
-	    Client.instance.response[(byte)2].Event += Response_Account_Action;
+	    Client.instance.response[OperationCode.S2C.account].Event += Response_Account_Action;
 	}
 
     protected override void OnClosed()
     {
-        Client.instance.response[(byte)2].Event -= Response_Account_Action;
+        Client.instance.response[OperationCode.S2C.account].Event -= Response_Account_Action;
     }
 
 	/// <summary>

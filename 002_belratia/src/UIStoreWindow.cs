@@ -285,7 +285,7 @@ public class UIStoreWindow : UIWindow
 		param[(byte)1] = selected.item.key;
 		param[(byte)2] = 1;
 		
-		Client.instance.SendRequest(37, param);
+		Client.instance.SendRequest((byte)OperationCode.C2S.store, param);
 		
 		CloseChildWindow(winConfirm);
 	}

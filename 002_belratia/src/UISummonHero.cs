@@ -252,7 +252,7 @@ public class UISummonHero : UIWindow {
 		Dictionary<byte, object> pars = new Dictionary<byte, object>();
 		pars[0] = OperationCode.C2SHero.Summon;
 		pars[1] = materialID;
-		Client.instance.SendRequest(8, pars);
+		Client.instance.SendRequest((byte)OperationCode.C2S.hero, pars);
 		// Leaving Summon right away stops UpdateInfo from sending again while waiting.
 		_curState = SummonState.Finish;
 	}
@@ -261,7 +261,7 @@ public class UISummonHero : UIWindow {
 	{
 		Dictionary<byte, object> pars = new Dictionary<byte, object>();
 		pars[(byte)0] = materialID;
-		Client.instance.SendRequest(66, pars);
+		Client.instance.SendRequest((byte)OperationCode.C2S.depositSummonHero, pars);
 		_curState = SummonState.Finish;
 	}
 	#endregion

@@ -193,7 +193,7 @@ public class UITradeWindow : UIWindow
     {
         var parameter = new Dictionary<byte, object>();
         parameter[0] = (int)OperationCode.C2STrade.tradeList;
-        Client.instance.SendRequest(52, parameter);
+        Client.instance.SendRequest((byte)OperationCode.C2S.Trade, parameter);
     }
 
     public void Checked(string commodityId)
@@ -275,7 +275,7 @@ public class UITradeWindow : UIWindow
                 var parameter = new Dictionary<byte, object>();
                 parameter[0] = (int)OperationCode.C2STrade.tradeBuy;
                 parameter[1] = _current;
-                Client.instance.SendRequest(52, parameter);
+                Client.instance.SendRequest((byte)OperationCode.C2S.Trade, parameter);
             }
         }
     }
@@ -303,7 +303,7 @@ public class UITradeWindow : UIWindow
                 var parameter = new Dictionary<byte, object>();
                 parameter[0] = (int)OperationCode.C2STrade.tradeSale;
                 parameter[1] = _current;
-                Client.instance.SendRequest(52, parameter);
+                Client.instance.SendRequest((byte)OperationCode.C2S.Trade, parameter);
             }
             else
             {

@@ -85,7 +85,7 @@ namespace belratia.client
             if (queried) return;
             Dictionary<byte, object> parameters = new Dictionary<byte, object>();
             parameters[0] = OperationCode.C2SCharge.query;
-            Client.instance.SendRequest(50, parameters);
+            Client.instance.SendRequest((byte)OperationCode.C2S.charge, parameters);
 
             _items.Clear();
             queried = true;

@@ -29,7 +29,7 @@ namespace belratia.client
 			sendParam[1] = nAccountID;
 			sendParam[2] = infoText;
 			//发送指令到服务器
-			Client.instance.SendRequest(86, sendParam);
+			Client.instance.SendRequest((byte)OperationCode.C2S.ChitChat, sendParam);
 			//本地先显示
 			DateTime time = DateTime.Now;
 			string sayText = UITextLib.Text("ui_WinChat_Say");

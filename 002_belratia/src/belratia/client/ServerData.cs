@@ -52,7 +52,7 @@ namespace belratia.client {
 		public void GetNotices() {
 			Dictionary<byte, object> param = new Dictionary<byte, object>();
 			// The reply is not handled here; this method does not fill Notices.
-			Client.instance.SendRequest(31, param);
+			Client.instance.SendRequest((byte)OperationCode.C2S.notice, param);
 		}
 	}
 }
