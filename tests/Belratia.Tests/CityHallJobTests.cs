@@ -7,7 +7,7 @@ using elnovik;
 namespace Belratia.Tests
 {
     /// <summary>
-    /// The city hall's jobs (13 to 18) as the Player joins them (see Game): the hall opens with a click on the CENTER building.
+    /// The city hall's jobs as the Player joins them (see Game): the hall opens with a click on the CENTER building.
     /// </summary>
     [Collection("Tables")]
     public class CityHallJobTests : IDisposable
@@ -26,7 +26,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job13_TheLordRaisesTheHallRankUntilHisLevelIsTooLow()
+        public void TheLordRaisesTheHallRankUntilHisLevelIsTooLow()
         {
             game.EnterManor("device-lord", "Lord");
             string screen = game.Type("wait 1", "click Center_1(Clone)", "wait 1", "click " + Info + "btnUp RankUp", "wait 1", "show",
@@ -42,7 +42,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job14_TheLordLeviesMoneyClearsTheCoolDownAndForcesALevyOfFood()
+        public void TheLordLeviesMoneyClearsTheCoolDownAndForcesALevyOfFood()
         {
             game.EnterManor("device-lord", "Lord");
             string screen = game.Type("wait 1", "click Center_1(Clone)", "wait 1",
@@ -63,7 +63,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job15_TheStewardFreesARejectedHeroAndExecutesTwoTaxAuditsAsOne()
+        public void TheStewardFreesARejectedHeroAndExecutesTwoTaxAuditsAsOne()
         {
             const string Affairs = "UI Root (2D)/winCenter(Clone)/winCenterAffairs/";
             game.EnterManor("device-steward", "Steward");
@@ -90,7 +90,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job16_TheLordResearchesFarmingToItsTopAndRaisesTheSoldierLevelUntilTheRankIsTooLow()
+        public void TheLordResearchesFarmingToItsTopAndRaisesTheSoldierLevelUntilTheRankIsTooLow()
         {
             const string Research = "UI Root (2D)/winCenter(Clone)/winCenterResearch/grid/";
             game.EnterManor("device-lord", "Lord");
@@ -112,7 +112,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job17_TheLordRaisesHisPrestigeUpToTheLimit()
+        public void TheLordRaisesHisPrestigeUpToTheLimit()
         {
             const string Lord = "UI Root (2D)/winLord(Clone)/winLordInfo/";
             game.EnterManor("device-lord", "Lord");
@@ -127,7 +127,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job18_ANomadChoosesShuOnceAndItsHeroIntroducesItself()
+        public void ANomadChoosesShuOnceAndItsHeroIntroducesItself()
         {
             StringWriter log = new StringWriter();
             game.server.Log = TextWriter.Synchronized(log);

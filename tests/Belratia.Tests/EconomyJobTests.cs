@@ -6,7 +6,7 @@ using Xunit;
 namespace Belratia.Tests
 {
     /// <summary>
-    /// The economy jobs (42-47) as the Player joins them (see Game), from the seeded lord's manor.
+    /// The economy jobs as the Player joins them (see Game), from the seeded lord's manor.
     /// </summary>
     [Collection("Tables")]
     public class EconomyJobTests : IDisposable

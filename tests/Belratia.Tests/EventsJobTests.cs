@@ -5,7 +5,7 @@ using Xunit;
 namespace Belratia.Tests
 {
     /// <summary>
-    /// The events jobs (48 to 56) as the Player reaches them: the events window from the manor's HUD, then a tab.
+    /// The events jobs as the Player reaches them: the events window from the manor's HUD, then a tab.
     /// </summary>
     [Collection("Tables")]
     public class EventsJobTests : IDisposable
@@ -44,7 +44,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job48_SigningInListsTheDaysAndClaimsTodaysReward()
+        public void SigningInListsTheDaysAndClaimsTodaysReward()
         {
             string screen = OpenSeeded("chkSingIn", "winSingIn02/days  label \"1\"");
             Assert.Contains("winSingIn02/grid/item00007/lbCondition  label \"8\"", screen);
@@ -54,7 +54,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job55_AKeyOfTheWrongFormIsRefusedAndASeededKeyWorksOnce()
+        public void AKeyOfTheWrongFormIsRefusedAndASeededKeyWorksOnce()
         {
             OpenSeeded("chkActivationKey", "winActivationKey  window Opened");
             string screen = After("labMes", "type " + Key + "/keyInput short-key", "click " + Key + " OnClick_Submit");
@@ -67,7 +67,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job52_TheFirstChargeGiftShowsAndTheTopUpAndLevelRewardsTheLordReachesAreClaimedOnce()
+        public void TheFirstChargeGiftShowsAndTheTopUpAndLevelRewardsTheLordReachesAreClaimedOnce()
         {
             string first = Active + "/winFirstCharge";
             string screen = OpenSeeded("chkFirstCharge", "winFirstCharge/lbRate  label \"11\"");
@@ -86,7 +86,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job50_ActivenessScoresTheBehavioursAndPaysTheRewardItReaches()
+        public void ActivenessScoresTheBehavioursAndPaysTheRewardItReaches()
         {
             const string behavior = "UI Root (2D)/winBehavior(Clone)";
             game.EnterManor("device-lord", "Lord");
@@ -101,7 +101,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job49_TheTreasureHuntCompletesOnceTheRequiredItemsAreHeld()
+        public void TheTreasureHuntCompletesOnceTheRequiredItemsAreHeld()
         {
             string hunt = Active + "/winTreasureHunt";
             const string notStarted = "winTreasureHunt/lbChat  label \"A treasure lies hidden: will you hunt for it?\"";
@@ -123,10 +123,10 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job53_TheExtraDepositOfferNeedsItsSpendThenPaysTodaysPart()
+        public void TheExtraDepositOfferNeedsItsSpendThenPaysTodaysPart()
         {
             string more = Active + "/winMoreDeposit";
-            // The lord's 40 gold, less the 30 of an action power buy (job 47), fall short of the offer's 20.
+            // The lord's 40 gold, less the 30 of an action power buy, fall short of the offer's 20.
             game.EnterManor("device-lord", "Lord");
             After("winMain/labRMB  label \"10\"", "click UI Root (2D)/winMain/lbActNum OnClick_OpenActionWindow",
                 "click Client/UI/panelRoot_2nd/winActionInfo(Clone) OnClick_RMBBuyAction");
@@ -143,7 +143,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job54_TheLuckStarSpinsOnceForEachSpinLeftAndPaysTheSlotItStopsAt()
+        public void TheLuckStarSpinsOnceForEachSpinLeftAndPaysTheSlotItStopsAt()
         {
             string star = Active + "/winLuckStar";
             string screen = OpenSeeded("chkLuckStar", "winLuckStar/lbContinueLoginDays  label \"Days logged in a row: 3\"");
@@ -162,7 +162,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job56_TheInvitePageShowsTheCodeAndItsCountsAndClaimsAReachedPosition()
+        public void TheInvitePageShowsTheCodeAndItsCountsAndClaimsAReachedPosition()
         {
             string screen = OpenSeeded("chkInviteCode", "winInviteCode/lbInviteCode  label \"INV00001\"");
             Assert.Contains("winInviteCode/lbInviteCount  label \"Friends who used your code: 1\"", screen);
@@ -175,7 +175,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job51_ATopUpHeroTierThePaidTotalReachesGivesTheChosenHeroOnce()
+        public void ATopUpHeroTierThePaidTotalReachesGivesTheChosenHeroOnce()
         {
             string give = Active + "/winGiveHero";
             // The seed's top-ups of the event came to 100.

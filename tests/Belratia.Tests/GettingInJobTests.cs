@@ -22,7 +22,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job1_AHigherVersionIsDownloadedAndHandedToTheInstaller()
+        public void AHigherVersionIsDownloadedAndHandedToTheInstaller()
         {
             File.WriteAllText(Path.Combine(game.server.WwwRoot, "update.xml"), "<update rurl=\"http://127.0.0.1:" + game.server.HttpPort +
                 "/\"><version><code>2</code><rcode>1</rcode><name>belratia.apk</name><app_url>belratia.apk</app_url></version><patchs/></update>");
@@ -42,7 +42,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job2_ADeactivatedAccountCannotStartAndThePlatformLogoffGoesBackToTheLogin()
+        public void ADeactivatedAccountCannotStartAndThePlatformLogoffGoesBackToTheLogin()
         {
             StringWriter log = new StringWriter();
             game.server.Log = TextWriter.Synchronized(log);
@@ -62,7 +62,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job3_ANewPlayerTakesTheLeadingHeroAndGoesToSchool()
+        public void ANewPlayerTakesTheLeadingHeroAndGoesToSchool()
         {
             game.Launch("device-new", "Start");
             game.Type("click UI Root (2D)/mesBtnStart");
@@ -85,7 +85,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job5_TheClientRejoinsWhenTheServerIsBackAndCanReturnToTheLogin()
+        public void TheClientRejoinsWhenTheServerIsBackAndCanReturnToTheLogin()
         {
             game.EnterManor("device-lord", "Lord");
             int port = game.server.Port, httpPort = game.server.HttpPort;
@@ -108,7 +108,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job4_ANewPlayerFightsTheNewbieBattleWithTheLeadingHeroAndIsAskedToSignIn()
+        public void ANewPlayerFightsTheNewbieBattleWithTheLeadingHeroAndIsAskedToSignIn()
         {
             game.Launch("device-newbie", "Start");
             game.Type("click UI Root (2D)/mesBtnStart");
@@ -136,7 +136,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job4_AfterTheNewbieBattleThePlayerSignsUpAndEntersTheManor()
+        public void AfterTheNewbieBattleThePlayerSignsUpAndEntersTheManor()
         {
             // device-school has won the newbie battle (its fight tutorial is at step 1): the guide chat, then the sign-in window.
             game.Launch("device-school", "Continue");

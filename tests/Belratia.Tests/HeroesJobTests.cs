@@ -6,7 +6,7 @@ using Xunit;
 namespace Belratia.Tests
 {
     /// <summary>
-    /// The hero jobs (19 to 27) as the Player joins them (see Game), from the seeded lord's manor.
+    /// The hero jobs as the Player joins them (see Game), from the seeded lord's manor.
     /// </summary>
     [Collection("Tables")]
     public class HeroesJobTests : IDisposable

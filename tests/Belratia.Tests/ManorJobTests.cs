@@ -7,7 +7,7 @@ using Xunit;
 namespace Belratia.Tests
 {
     /// <summary>
-    /// The manor's jobs (6 to 12) as the Player joins them, on the seeded lord's manor: a Center, a Farm, a
+    /// The manor's jobs as the Player joins them, on the seeded lord's manor: a Center, a Farm, a
     /// Kitchen with bread to collect, a Castle, a Farm under construction, an Orchard beside the first Farm, two empty plots, weeds and barren land under construction.
     /// </summary>
     [Collection("Tables")]
@@ -45,7 +45,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job6_ViewTheManorAndCollectOutput()
+        public void ViewTheManorAndCollectOutput()
         {
             game.Until(() => (game.Label("UI Root (2D)/dynamicRoot/uiBuildingState(Clone)#5/timerSlider/labTime") ?? "").StartsWith("0:"));
             string screen = game.Type("show");
@@ -62,7 +62,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job6_WeedsAreClearedAndBarrenLandIsWatered()
+        public void WeedsAreClearedAndBarrenLandIsWatered()
         {
             game.Type("click weeds(Clone)", "wait 2");
             game.Until(() => (string)Stored(8)[2] == Building.spaceID);
@@ -74,7 +74,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job7_BuildOnAnEmptyPlot()
+        public void BuildOnAnEmptyPlot()
         {
             string screen = game.Type("click space(Clone)#1", "click UI Root (2D)/winBuild/rootBuildButton/item00002", "show");
             Assert.Contains("winBuild/labPrompt  label \"Not enough money\"", screen);
@@ -92,7 +92,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job8_UpgradeOrCombine()
+        public void UpgradeOrCombine()
         {
             string screen = game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/command_Upgrade OpenUpWindow", "show");
             Assert.Contains("winBuilding/winUp/labReqMoney  label \"200\"", screen);
@@ -115,7 +115,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job11_ProduceGoods()
+        public void ProduceGoods()
         {
             game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/command_Farm OpenProduceWindow");
             string screen = game.Type("click UI Root (2D)/winBuilding/winProduce/gridRoot/item00000 OnClick_Produce", "show");
@@ -139,7 +139,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job12_RecruitSoldiers()
+        public void RecruitSoldiers()
         {
             game.Type("click Castle_1(Clone)", "click UI Root (2D)/winBuilding/command_Recruit OpenRecruitWindow");
             string screen = game.Type("click UI Root (2D)/winBuilding/winRecruit/btGoldDraft OnClick_GoldDraft", "show");
@@ -158,7 +158,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job10_SpeedUp()
+        public void SpeedUp()
         {
             game.Type("click Orchard_1(Clone)#1", "click UI Root (2D)/winBuilding/command_SpeedUpable OpenSpeedupWindow", "wait 0.5");
             string screen = game.Type("show");
@@ -182,7 +182,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job9_MoveOrSell()
+        public void MoveOrSell()
         {
             string screen = game.Type("click Farm_1(Clone)", "click UI Root (2D)/winBuilding/command_Move OpenMoveWindow", "show");
             Assert.Contains("winMove/btRight  button (enabled)", screen);

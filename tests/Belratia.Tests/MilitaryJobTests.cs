@@ -5,7 +5,7 @@ using Xunit;
 namespace Belratia.Tests
 {
     /// <summary>
-    /// The military jobs (28-32) as the Player joins them, from the seeded lord's manor.
+    /// The military jobs as the Player joins them, from the seeded lord's manor.
     /// </summary>
     [Collection("Tables")]
     public class MilitaryJobTests : IDisposable

@@ -6,7 +6,7 @@ using Xunit;
 namespace Belratia.Tests
 {
     /// <summary>
-    /// The military jobs of the domain, the arena, practice and random war (33-36) from the Player's typed lines.
+    /// The military jobs of the domain, the arena, practice and random war from the Player's typed lines.
     /// </summary>
     [Collection("Tables")]
     public class MilitaryTwoJobTests : IDisposable
@@ -19,7 +19,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job36_TheDomainMapShowsProvincesCountiesAndCitiesWithTheirHolders()
+        public void TheDomainMapShowsProvincesCountiesAndCitiesWithTheirHolders()
         {
             game.EnterManor("device-lord", "Lord");
             string screen = game.Type("button GoToDomain", "wait 2", "click domain_FrameWindow/worldWindow/grid/item00000",
@@ -34,7 +34,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job33_APracticeRoadRetriedWithAPaperIsWonToItsFinishAndLeft()
+        public void APracticeRoadRetriedWithAPaperIsWonToItsFinishAndLeft()
         {
             const string Challenge = "UI Root (2D)/winHeroChallenge/";
             game.EnterManor("device-champion", "Champion");
@@ -77,7 +77,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job34_ARaidFindsAnotherManorFightsItsGarrisonAndScores()
+        public void ARaidFindsAnotherManorFightsItsGarrisonAndScores()
         {
             const string War = "UI Root (2D)/winRandomWar/";
             StringWriter log = new StringWriter();
@@ -123,7 +123,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job35_TheArenaListsOtherAccountsHeroesAndAFightScores()
+        public void TheArenaListsOtherAccountsHeroesAndAFightScores()
         {
             const string Arena = "Client/UI/panelRoot_2nd/winHeroFight(Clone)/";
             game.EnterManor("device-champion", "Champion");

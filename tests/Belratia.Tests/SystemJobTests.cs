@@ -5,7 +5,7 @@ using Xunit;
 namespace Belratia.Tests
 {
     /// <summary>
-    /// The system jobs (57-61) from the Player's typed lines.
+    /// The system jobs from the Player's typed lines.
     /// </summary>
     [Collection("Tables")]
     public class SystemJobTests : IDisposable
@@ -18,7 +18,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job57_NoticesAreDownloadedAndScrollingNoticesShowByType()
+        public void NoticesAreDownloadedAndScrollingNoticesShowByType()
         {
             game.EnterManor("device-lord", "Lord");
             string screen = game.Type("button openWindow winNotice", "click Client/UI/panelRoot_2nd/winNotice(Clone)/gridNotice/item00001/uiCheck", "wait 2", "show");
@@ -30,7 +30,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job58_OptionsKeepTheMuteAndHideTheBuildingHuds()
+        public void OptionsKeepTheMuteAndHideTheBuildingHuds()
         {
             game.EnterManor("device-lord", "Lord");
             Assert.Contains("objBase/labName  label \"City hall\"", game.Type("show"));
@@ -43,7 +43,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job59_TheTutorialStepBroughtBackAtLoginShowsItsGuideAndTheNextStepIsRecorded()
+        public void TheTutorialStepBroughtBackAtLoginShowsItsGuideAndTheNextStepIsRecorded()
         {
             // The pupil's main tutorial stands at the hero advance step (tutorial(18) at login): the hero opens on its advance window.
             game.EnterManor("device-pupil", "Pupil");
@@ -60,7 +60,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job60_HelpJumpsToTheStoreAndKeepsTheLevelGate()
+        public void HelpJumpsToTheStoreAndKeepsTheLevelGate()
         {
             const string Behaviors = "UI Root (2D)/winBehavior(Clone)/grid/";
             game.EnterManor("device-lord", "Lord");
@@ -79,7 +79,7 @@ namespace Belratia.Tests
         }
 
         [Fact]
-        public void Job61_TheServersPromptAndTheLeadingRolesMakeUpShowOnce()
+        public void TheServersPromptAndTheLeadingRolesMakeUpShowOnce()
         {
             // The heir's gift mail claimed: feedback(34) shows its text key with the mail's count.
             const string Mail = "Client/UI/panelRoot_2nd/winMail(Clone)/", Chat = "Client/UI/panelRoot_2nd/winMissionChat(Clone)";
