@@ -85,7 +85,7 @@ public class PlaneDrag : MonoBehaviour
         // moved to the new hit point after each update.
         Vector3 move = pos - startPos;
 
-        if(eventReceiver != null) eventReceiver.SendMessage(updateEventName, (object)move, SendMessageOptions.DontRequireReceiver);
+        if(eventReceiver != null) eventReceiver.SendMessage(updateEventName, move, SendMessageOptions.DontRequireReceiver);
         startPos = CalcHitPos();
     }
 

@@ -233,7 +233,7 @@ public class UIBuildingMove : UIWindow
         // same layout as the barren-land request in UIBuildingStateWindow.
         Dictionary<byte, object> requestData = new Dictionary<byte, object>();
         requestData[(byte)0] = building.position;
-        requestData[(byte)1] = (object)OperationCode.C2SBuilding.Sell;
+        requestData[(byte)1] = OperationCode.C2SBuilding.Sell;
         Client.instance.SendRequest((byte)OperationCode.C2S.building, requestData);
 
         SfxLibrary.instance.PlaySound(SfxLibrary.instance.Query("sfxBuildDestroy"));

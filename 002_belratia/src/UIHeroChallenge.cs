@@ -38,7 +38,7 @@ public class UIHeroChallenge : UIWindow
     public void SetHero(belratia.client.ClientHero hero)
     {
         if (objHero != null)
-            UnityEngine.Object.Destroy((UnityEngine.Object)objHero);
+            UnityEngine.Object.Destroy(objHero);
         Open(true);
         this.winHeroTips.thisHero = hero;
         OpenChildWindow((UIWindow)this.winHeroTips, true);

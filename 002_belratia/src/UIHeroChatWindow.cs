@@ -15,7 +15,7 @@ public class UIHeroChatWindow : UIWindow
         }
         else
         {
-            UIMessage.instance.StartDelayCall(0.5f, (System.Action)(() => this.Open()));
+            UIMessage.instance.StartDelayCall(0.5f, () => this.Open());
         }
     }
 

@@ -78,7 +78,7 @@ public class UIHeroEquipInfo : UIWindow
             this._hero = value;
             // Assigning a hero while the panel is not opened only stores it; nothing is redrawn
             // here.
-            if (this._hero == null || (State)this.state != State.Opened)
+            if (this._hero == null || this.state != State.Opened)
                 return;
             this.RefreshInfo();
         }
@@ -178,7 +178,7 @@ public class UIHeroEquipInfo : UIWindow
         // _selectedId comes from the last RefreshSelectEquipInfo call, and is 0 if none happened.
         this.thisHero.RequestUseEquip(this._equipType, this._selectedId);
         // The panel is redrawn 0.5 s later, not in answer to the request.
-        UIMessage.instance.StartDelayCall(0.5f, (System.Action)(() => this.RefreshInfo()));
+        UIMessage.instance.StartDelayCall(0.5f, () => this.RefreshInfo());
     }
 
     public void RefreshCurEquipInfo(Equip.Type equipType)
@@ -198,7 +198,7 @@ public class UIHeroEquipInfo : UIWindow
             return;
         this.winEpNoticeBreak.equipNode = this._curEquipNode;
         this.winEpNoticeBreak.isDeposit = false;
-        this.OpenChildWindow((UIWindow)this.winEpNoticeBreak);
+        this.OpenChildWindow(this.winEpNoticeBreak);
         this.RefreshInfo();
     }
 
@@ -222,12 +222,12 @@ public class UIHeroEquipInfo : UIWindow
     {
         if (equipNode.level > 0 && equipNode.active)
         {
-            if (equipNode.nextNodes.Where<elnovik.EquipNode>((Func<elnovik.EquipNode, bool>)(n =>
+            if (equipNode.nextNodes.Where<elnovik.EquipNode>(n =>
             {
                 if (n.active)
                     return n.level > 0;
                 return false;
-            })).Count<elnovik.EquipNode>() <= 0)
+            }).Count<elnovik.EquipNode>() <= 0)
                 return true;
         }
         return false;
@@ -256,7 +256,7 @@ public class UIHeroEquipNode : MonoBehaviour
             this.icoEquip.enabled = true;
             this.icoEquip.spriteName = equip1.name;
             // Level 3 shows as "lv.3".
-            this.labEquipLv.text = string.Format("lv.{0}", (object)level);
+            this.labEquipLv.text = string.Format("lv.{0}", level);
         }
         else
         {
@@ -436,7 +436,7 @@ public class UIHeroFirstWindow : UIWindow
             this.OpenChildWindow(this.winSelectHero, false);
         else
         {
-            this.OpenChildWindow((UIWindow)this.winHeroCallon, false);
+            this.OpenChildWindow(this.winHeroCallon, false);
             return;
         }
         // Keeps heroInit order for the account's camp; it must yield at least heroList.Length
@@ -499,7 +499,7 @@ public class UIHeroInfo : UIWindow
         set
         {
             this._hero = value;
-            if (this._hero == null || (State)this.state != State.Opened)
+            if (this._hero == null || this.state != State.Opened)
                 return;
             this.RefreshInfo();
         }
@@ -516,7 +516,7 @@ public class UIHeroInfo : UIWindow
         if (this._heroObj != null)
             this.thisHero.DestroyInstance();
         if (this._fxDelHero != null)
-            UnityEngine.Object.Destroy((UnityEngine.Object)this._fxDelHero);
+            UnityEngine.Object.Destroy(this._fxDelHero);
         // Must remove the same handler from the same owner that OnOpen subscribed to.
         this._hero.owner.heroChangedEvent -= new Account.HeroChangedEvent(this.OnAccountHeroChanged);
     }
@@ -530,8 +530,8 @@ public class UIHeroInfo : UIWindow
 
         labHeroOccup.text = this.thisHero.ProfessionName();
         // Training is shown against half the command, truncated: command 25 gives "x/12".
-        labHeroTrain.text = string.Format("{0}/{1}", (object)this.thisHero.train, (object)(int)((double)this.thisHero.command / 2.0));
-        labHeroCallName.text = string.Format("{0}:{1}", (object)UITextLib.Text("ui_Text_Zi"), (object)UITextLib.Text(this.thisHero.template.title));
+        labHeroTrain.text = string.Format("{0}/{1}", this.thisHero.train, (int)(this.thisHero.command / 2.0));
+        labHeroCallName.text = string.Format("{0}:{1}", UITextLib.Text("ui_Text_Zi"), UITextLib.Text(this.thisHero.template.title));
         labHeroLv.text = this.thisHero.level.ToString();
         labCurExp.text = this.thisHero.exp.ToString();
         labHeroState.text = this.thisHero.GetStateString();
@@ -544,7 +544,7 @@ public class UIHeroInfo : UIWindow
             // label.
             for (int index = 1; index < affairHero.affairRandom.Count + 1; ++index)
             {
-                if ((double)affairHero.affairRandom[index] > 0.0)
+                if (affairHero.affairRandom[index] > 0)
                 {
                     componentsInChildren[index - 1].gameObject.SetActive(true);
                     componentsInChildren[index - 1].text = UIAffairInfo.GetAffairName(index);
@@ -554,7 +554,7 @@ public class UIHeroInfo : UIWindow
             }
             // The grid is laid out again 0.2 s later, after the labels' active states have
             // changed.
-            UIMessage.instance.StartDelayCall(0.2f, (System.Action)(() => this.affairRoot.Reposition()));
+            UIMessage.instance.StartDelayCall(0.2f, () => this.affairRoot.Reposition());
         }
         int maxExp = belratia.client.ClientHero.GetMaxExp(this.thisHero.level);
         labMaxExp.text = "/" + maxExp.ToString();
@@ -566,52 +566,52 @@ public class UIHeroInfo : UIWindow
         // A bonus is added in NGUI green only when the total exceeds the base: 100 and 130 give
         // "100[00ff00]+30"; an equal or lower total shows the base alone.
         if (thisHero.lifeMax > thisHero.baseLife)
-            labHp.text = string.Format("{0}[00ff00]+{1}", (object)str, (object)Math.RoundInt(thisHero.lifeMax - thisHero.baseLife));
+            labHp.text = string.Format("{0}[00ff00]+{1}", str, Math.RoundInt(thisHero.lifeMax - thisHero.baseLife));
         else
             labHp.text = str;
 
         str = Math.RoundInt(thisHero.baseAttack).ToString();
         if (thisHero.attack > thisHero.baseAttack)
-            labAp.text = string.Format("{0}[00ff00]+{1}", (object)str, (object)Math.RoundInt(thisHero.attack - thisHero.baseAttack));
+            labAp.text = string.Format("{0}[00ff00]+{1}", str, Math.RoundInt(thisHero.attack - thisHero.baseAttack));
         else
             labAp.text = str;
 
         str = Math.RoundInt(thisHero.baseDefense).ToString();
         if (thisHero.defense > thisHero.baseDefense)
-            labDp.text = string.Format("{0}[00ff00]+{1}", (object)str, (object)Math.RoundInt(thisHero.defense - thisHero.baseDefense));
+            labDp.text = string.Format("{0}[00ff00]+{1}", str, Math.RoundInt(thisHero.defense - thisHero.baseDefense));
         else
             labDp.text = str;
 
-        str = string.Format("{0}", (object)Math.RoundInt(this.thisHero.baseStrength));
+        str = string.Format("{0}", Math.RoundInt(this.thisHero.baseStrength));
         if (this.thisHero.strength > this.thisHero.baseStrength)
-            this.labStrength.text = string.Format("{0}[00ff00]+{1}", (object)str, (object)Math.RoundInt(this.thisHero.strength - this.thisHero.baseStrength));
+            this.labStrength.text = string.Format("{0}[00ff00]+{1}", str, Math.RoundInt(this.thisHero.strength - this.thisHero.baseStrength));
         else
             this.labStrength.text = str;
 
-        str = string.Format("{0}", (object)Math.RoundInt(this.thisHero.baseWits));
+        str = string.Format("{0}", Math.RoundInt(this.thisHero.baseWits));
         if (this.thisHero.wits > this.thisHero.baseWits)
-            this.labWits.text = string.Format("{0}[00ff00]+{1}", (object)str, (object)Math.RoundInt(this.thisHero.wits - this.thisHero.baseWits));
+            this.labWits.text = string.Format("{0}[00ff00]+{1}", str, Math.RoundInt(this.thisHero.wits - this.thisHero.baseWits));
         else
             this.labWits.text = str;
 
-        str = string.Format("{0}", (object)Math.RoundInt(this.thisHero.baseCommand));
+        str = string.Format("{0}", Math.RoundInt(this.thisHero.baseCommand));
         if (this.thisHero.command > this.thisHero.baseCommand)
-            this.labCommand.text = string.Format("{0}[00ff00]+{1}", (object)str, (object)Math.RoundInt(this.thisHero.command - this.thisHero.baseCommand));
+            this.labCommand.text = string.Format("{0}[00ff00]+{1}", str, Math.RoundInt(this.thisHero.command - this.thisHero.baseCommand));
         else
             this.labCommand.text = str;
 
-        str = string.Format("{0}", (object)Math.RoundInt(this.thisHero.basePower));
+        str = string.Format("{0}", Math.RoundInt(this.thisHero.basePower));
         if (this.thisHero.power > this.thisHero.basePower)
-            this.labPower.text = string.Format("{0}[00ff00]+{1}", (object)str, (object)Math.RoundInt(this.thisHero.power - this.thisHero.basePower));
+            this.labPower.text = string.Format("{0}[00ff00]+{1}", str, Math.RoundInt(this.thisHero.power - this.thisHero.basePower));
         else
             this.labPower.text = str;
 
         this.labArmy.text = UITextLib.Text(this.thisHero.soldierTemplate.name);
         // The base soldier lead is prefixed with the effect name; the bonus follows the same green
         // rule.
-        str = string.Format("{0}:{1}", (object)EffectHelper.Instance.GetTypeName(Effect.Type.lead), (object)Math.RoundInt(this.thisHero.baseSoldierLead));
-        if ((double)this.thisHero.soldierLead > (double)this.thisHero.baseSoldierLead)
-            this.labSp.text = string.Format("{0}[00ff00]+{1}", (object)str, (object)Math.RoundInt(this.thisHero.soldierLead - this.thisHero.baseSoldierLead));
+        str = string.Format("{0}:{1}", EffectHelper.Instance.GetTypeName(Effect.Type.lead), Math.RoundInt(this.thisHero.baseSoldierLead));
+        if (this.thisHero.soldierLead > this.thisHero.baseSoldierLead)
+            this.labSp.text = string.Format("{0}[00ff00]+{1}", str, Math.RoundInt(this.thisHero.soldierLead - this.thisHero.baseSoldierLead));
         else
             this.labSp.text = str;
 
@@ -623,7 +623,7 @@ public class UIHeroInfo : UIWindow
         if (this.thisHero.isAdvanceable && TutorialLib.instance.tutorKey(TutorialLib.Type.Main).ToString() == elnovik.excel._ExcelSet.Instance.tutorKey.Items["heroAdvance"].keys[0])
         {
             this.winAdvance.hero = this.thisHero;
-            this.OpenChildWindow((UIWindow)this.winAdvance, false);
+            this.OpenChildWindow(this.winAdvance, false);
         }
         else
             this.OpenChildWindow(this.winBase, false);
@@ -642,7 +642,7 @@ public class UIHeroInfo : UIWindow
         if (this._heroObj != null)
         {
             UnityEngine.Object.DestroyObject(this._heroObj);
-            this._heroObj = (GameObject)null;
+            this._heroObj = null;
         }
         // Lets the deferred destroy finish before the new model is created under heroRoot.
         yield return new WaitForEndOfFrame();
@@ -698,7 +698,7 @@ public class UIHeroInfo : UIWindow
         this.CloseAllChildWindow();
         this.winChat.Show(UITextLib.Text("ui_winHeroPrompt_Advance"), 1f);
         this.winAdvance.hero = this.thisHero;
-        this.OpenChildWindow((UIWindow)this.winAdvance, false);
+        this.OpenChildWindow(this.winAdvance, false);
     }
 
     private void OnClick_OpenEquipWin()
@@ -714,9 +714,9 @@ public class UIHeroInfo : UIWindow
         // backStar is indexed by the hero's starLimit; the value found is shown in the confirm
         // text.
         int num = elnovik.xml._XmlSet.Instance.summonHero.backStar[this.thisHero.template.starLimit];
-        UIMessage.instance.winConfirm.labMessage.text = string.Format(UITextLib.Text("ui_hero_delete_confirm"), (object)heroName, (object)num);
+        UIMessage.instance.winConfirm.labMessage.text = string.Format(UITextLib.Text("ui_hero_delete_confirm"), heroName, num);
         UIMessage.instance.winConfirm.call = new System.Action(this.OnClick_DeleteHero);
-        ((UIWindow)UIMessage.instance.winConfirm).Open();
+        UIMessage.instance.winConfirm.Open();
     }
 
     private void OnClick_DeleteHero()
@@ -735,13 +735,13 @@ public class UIHeroInfo : UIWindow
     {
         // Reacts only to removal of the displayed hero itself; additions, other heroes and other
         // accounts are ignored.
-        if (add || this._hero.owner != _account || (object)hero != (object)this._hero)
+        if (add || this._hero.owner != _account || hero != this._hero)
             return;
-        if ((UnityEngine.Object)this._heroObj != (UnityEngine.Object)null)
+        if (this._heroObj != null)
             this.thisHero.DestroyInstance();
         SfxLibrary.instance.PlaySound(SfxLibrary.instance.Query("sfxDelHeroComplete"));
         // Goes back to the previous UI 2 s after the sound starts.
-        UIMessage.instance.StartDelayCall(2f, (System.Action)(() => SceneBase.instance.BackUI()));
+        UIMessage.instance.StartDelayCall(2f, () => SceneBase.instance.BackUI());
     }
 }
 #pragma warning restore 0649
@@ -806,7 +806,7 @@ public class UIHeroList : MonoBehaviour
         // repeated calls.
         if (this.hero != null)
             this.hero.DisposeIfNoOwner();
-        this.hero = (belratia.client.ClientHero)null;
+        this.hero = null;
     }
 
     private void OnHeroChangedEvent(cslib.Attributes attributes, byte key, object oldValue, object newValue)
@@ -828,13 +828,13 @@ public class UIHeroList : MonoBehaviour
             this.hero.GetStateIcon(this.icoState);
 
         if (this.coloredBg != null)
-            this.coloredBg.color = (object)this.hero.owner != null ? belratia.client.ClientHero.UIColor(this.hero.id) : Color.gray;
+            this.coloredBg.color = this.hero.owner != null ? belratia.client.ClientHero.UIColor(this.hero.id) : Color.gray;
 
         if (this.labHeroLv != null)
-            this.labHeroLv.text = (object)this.hero.owner != null ? this.hero.level.ToString() : "-";
+            this.labHeroLv.text = this.hero.owner != null ? this.hero.level.ToString() : "-";
         this.icoHero.spriteName = this.hero.template.prefab;
-        this.icoHero.alpha = (object)this.hero.owner != null ? 1f : 0.5f;
-        this.labHeroName.text = belratia.client.ClientHero.GetHeroName((elnovik.Hero)this.hero);
+        this.icoHero.alpha = this.hero.owner != null ? 1f : 0.5f;
+        this.labHeroName.text = belratia.client.ClientHero.GetHeroName(this.hero);
     }
 
     private void OnClick()
