@@ -217,9 +217,10 @@ public class UIRankingListWindow : UIWindow {
     
   public void Reward_Click ()
   {
-    // Relies on the player's own composite entry existing. The button is enabled only when it
-    // does.
+    // The player's own composite entry can be missing, as after Reload empties the list, while
+    // the button is still enabled; nothing is claimed then.
     myRanking = rankingList.SingleOrDefault(r => r.AccountID == (long)_selfAccount.id && r.Type == RankType.Composite);
+    if (myRanking == null) return;
     if (myRanking.Reward != 0)
     {
         UIMessage.instance.SendMes("已领过");

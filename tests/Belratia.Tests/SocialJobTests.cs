@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using ExitGames.Client.Photon;
 using elnovik;
@@ -156,7 +157,18 @@ namespace Belratia.Tests
             Assert.Contains(Rank + "winMoney/grid/item00002/labNum  label \"1000\"", screen);
             Assert.DoesNotContain(Rank + "winComposite", screen);
 
-            screen = game.Type("click " + Rank + "btGetReward Reward_Click", "wait 1", "show");
+            // Claimed while Reload's answer is on its way: the emptied list holds no entry to claim, and nothing throws.
+            TextWriter errors = Console.Error;
+            StringWriter thrown = new StringWriter();
+            Console.SetError(thrown);
+            game.host.settleFrames = 0;
+            game.Type("click UI Root (2D)/winRankingList(Clone) Reload", "click " + Rank + "btGetReward Reward_Click");
+            game.host.settleFrames = 10;
+            Console.SetError(errors);
+            Assert.Equal("", thrown.ToString());
+            Assert.False(game.server.FindAccount(1).materials.ContainsKey("Mat_Stone"));
+
+            screen = game.Type("wait 1", "click " + Rank + "btGetReward Reward_Click", "wait 1", "show");
             Assert.Contains(Rank + "btGetReward  button (disabled)", screen);
             game.Until(() => game.server.FindAccount(1).materials.ContainsKey("Mat_Stone"));
             Assert.Equal(5, game.server.FindAccount(1).materials["Mat_Stone"]);
