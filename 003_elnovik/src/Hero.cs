@@ -713,7 +713,9 @@ namespace elnovik
             hero.InitAttributs();
             hero.CloneSkill(skillTree);
             hero.CloneEquip(equips);
-            hero.ChangeSoldierTemplate();
+            // A hero without an owning account keeps the soldier template it was copied with.
+            if (owner != null)
+                hero.ChangeSoldierTemplate();
 
             return hero;
         }
