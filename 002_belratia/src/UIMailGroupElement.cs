@@ -56,10 +56,10 @@ public class UIMailGroupElement : MonoBehaviour
                 break;
             case MailHelper.EventType.content:
                 ClientMail mail = param as ClientMail;
-                // Mail of other types, or mail arriving while the page is hidden, is ignored.
-                // While the group is still requesting, mails are appended one by one; otherwise
-                // the page is rebuilt.
-                if (mail.type == mailType && page.gameObject.activeSelf)
+                // Mail of other types, or mail arriving while the page is hidden or shows another
+                // tab, is ignored. While the group is still requesting, mails are appended one by
+                // one; otherwise the page is rebuilt.
+                if (mail.type == mailType && page.gameObject.activeSelf && UIManager.instance.winMail.FocusElement == this)
                 {
                     MailHelper.Group group = MailHelper.Instance.RetreiveGroup(mailType);
                     if (group.Requesting)
@@ -95,6 +95,7 @@ public class UIMailGroupElement : MonoBehaviour
         if (isChecked)
         {
             UIManager.instance.winMail.FocusElement = this;
+            page.MailType = mailType;
             OnPageShow();
         }
     }

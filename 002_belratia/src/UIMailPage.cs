@@ -22,7 +22,16 @@ public class UIMailPage : MonoBehaviour
 
     protected GridItemBuffer<UIMailElement> itemBuffer = new GridItemBuffer<UIMailElement>();
 
-    public elnovik.Mail.Type MailType { get; set; }
+    elnovik.Mail.Type mailType;
+
+    /// <summary>
+    /// A page that turns to another type counts as not yet refreshed, so it is rebuilt for that type.
+    /// </summary>
+    public elnovik.Mail.Type MailType
+    {
+        get { return mailType; }
+        set { Refreshed &= value == mailType; mailType = value; }
+    }
 
     public bool Refreshed { get; private set; }
 
