@@ -95,7 +95,8 @@ public class UIAvoidWarWindow : UIWindow
         {
             labInfo.text = UITextLib.Text("NoWarToken_End");
             labTimer.text = UIMessage.TimeDisplay(_avoidCD);
-            pbTimer.sliderValue = (float)(_avoidCD / self.competition.avoidWarCDTime.TimeOfDay.TotalSeconds);
+            // The cooling down starts where the truce ends.
+            pbTimer.sliderValue = (float)(_avoidCD / (self.competition.avoidWarCDTime - self.competition.avoidWarEndTime).TotalSeconds);
 
             SetButton(false);
         }
