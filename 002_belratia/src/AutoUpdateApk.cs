@@ -349,7 +349,7 @@ class AutoUpdateApk : MonoBehaviour
 
         if (uiMainWin != null)
         {
-            uiMainWin.Close();
+            uiMainWin.Open();
         }
         Client.instance.ChangeState(elnovik.GameState.Type.login);
     }
